@@ -1,0 +1,15 @@
+using UnityEngine;
+using CharacterStatus;
+using BattleSystem;
+
+public class Actor : MonoBehaviour, IActor {
+	public Actor(){}
+	
+	/// <summary>
+	/// Empty by default; subclasses override it to add behaviour.
+	/// </summary>
+	public virtual void CreateBehavior(Actor sender, Actor receiver,  string behaviorName)
+	{  
+	
+	}
+}

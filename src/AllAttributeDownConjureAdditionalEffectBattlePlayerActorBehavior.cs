@@ -1,0 +1,8 @@
+public class AllAttributeDownConjureAdditionalEffectBattlePlayerActorBehavior : UnitSkillConjureBattlePlayerActorBehavior
+{
+	protected override void SetActorBehaviorProperty()
+	{
+		base.SetActorBehaviorProperty();
+		this.isAttack = false;
+	}
+}

@@ -1,0 +1,13 @@
+namespace AssemblyCSharp
+{
+	/// <summary>
+	/// Empty class with no members.
+	/// </summary>
+	public class BattleArmorAttachedEffect
+	{
+		public BattleArmorAttachedEffect ()
+		{
+		}
+	}
+
+}

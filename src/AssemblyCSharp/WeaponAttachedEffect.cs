@@ -1,0 +1,9 @@
+namespace AssemblyCSharp
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class WeaponAttachedEffect
+    {
+    }
+}

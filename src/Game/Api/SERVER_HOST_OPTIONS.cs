@@ -1,0 +1,14 @@
+namespace Game.Api
+{
+	public class SERVER_HOST_OPTIONS
+	{
+		/// <summary>
+		/// Host choices for the API client.
+		/// </summary>
+		public static string[] SERVER_STRING = {
+			"http://feature1.staging.example",
+			"http://192.168.10.36:8000",
+			"http://develop.staging.example"
+		};
+	}
+}

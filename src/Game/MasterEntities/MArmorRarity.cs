@@ -1,0 +1,12 @@
+using MasterUtil;
+
+namespace Game.MasterEntities
+{
+    /// <summary>
+    /// マスタ名		防具レアリティ
+    /// </summary>
+    public class MArmorRarity : MRarity
+    { 
+    }
+
+}

@@ -1,0 +1,23 @@
+using System.Xml.Serialization;
+using UnityEngine;
+using Game.Encoder.PKCS;
+using Game.Network.HTTP.Request;
+using Game.Api.Model;
+using Game.Api.Error;
+using Game.Api.XmlConverter;
+using Game.Api.ServerAPI;
+using Game.BusinessEntities;
+using Game.Scene.Common;
+
+namespace Game.Scene.Materials
+{
+    /// <summary>
+    /// Component for a detail row. SetItemData does nothing and takes no arguments.
+    /// </summary>
+    public class MaterialtemDetailIListItem : MonoBehaviour
+    {
+        public void SetItemData()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Empty placeholder class.
+/// </summary>
+public class GameMap
+{
+	public GameMap ()
+	{
+	}
+}

@@ -1,0 +1,26 @@
+/// <summary>
+/// Removal leaves all stats as they are, so only the list, icon and log are handled.
+/// </summary>
+public class WaterAttributeDefenseUpAdditionalEffect : AdditionalHelpfulEffect
+{
+	public WaterAttributeDefenseUpAdditionalEffect()
+	{
+		additionalEffectType = ConflictRelationType.WATERDENFENSE;
+		Priority = 3;
+	}
+
+	public override void RemoveAdditionalEffect(bool flag)
+	{
+		// Leave the helpful list first so the effect no longer applies.
+		defenderPlayer.additionalHelpfulEffectList.Remove(this);
+		if (getIconName() != string.Empty && isRemoveIconImage())
+		{
+			defenderPlayer.removeAdditionalEffectIcon(getIconName());
+		}
+		AdditionalEffectManager.GetInstance().DestroyAdditionalEffect(defenderPlayer, this);
+		if (flag)
+		{
+			ShowInfoOnLogPanelForRemove();
+		}
+	}
+}

@@ -1,0 +1,14 @@
+using USTCreateParameter;
+using UnityEngine;
+
+/// <summary>
+/// Hits enemies; everything else comes from the base class.
+/// </summary>
+public class WindAttributeAttackDownConjureAdditionalBattlePlayerActorBehavior : UnitSkillConjureBattlePlayerActorBehavior
+{
+	protected override void SetActorBehaviorProperty()
+	{
+		base.SetActorBehaviorProperty ();
+		this.isAttack = true;
+	}
+}

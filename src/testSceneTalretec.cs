@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class testSceneTalretec:MonoBehaviour
+{
+    public testSceneTalretec()
+    {
+    }
+}

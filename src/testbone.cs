@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty placeholder component.
+/// </summary>
+public class testbone:MonoBehaviour
+{
+    public testbone()
+    {
+    }
+}
