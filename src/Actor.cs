@@ -1,6 +1,4 @@
 using UnityEngine;
-using CharacterStatus;
-using BattleSystem;
 
 public class Actor : MonoBehaviour, IActor {
 	public Actor(){}

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using Actor = BattleUniverse.Actor.BaseActor;
-using Game.Api.Model.GameService;
 using Game.Api.Model.BattleResponse.Player;
 using Game.Api.Model.BattleResponse.Battle;
 

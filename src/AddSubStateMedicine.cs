@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Game.Api.Model.BattleResponse.Player;
 using Game.GlobalData;
-using Game.Api.Model.Common;
 using Game.Api.Model.BattleResponse.Param;
 public class AddSubStateMedicine : MedicineBase {
     /// <summary>

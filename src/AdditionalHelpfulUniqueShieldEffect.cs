@@ -4,6 +4,7 @@ using Game;
 using Game.MasterEntities;
 using Game.Api.Model.BattleResponse.Param;
 using Game.Scene.Common;
+using GlobalData = Game.GlobalData;
 
 /// <summary>
 /// Shield-style buff that plays guard visuals and sound for the hit, invoke, continue and break

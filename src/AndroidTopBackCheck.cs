@@ -2,7 +2,6 @@ using UnityEngine;
 using Game.Scene;
 using Game.Scene.Common;
 using Game.Language;
-using Game.Api.Model.SimpleUserData;
 
 /// <summary>
 /// Back key handler for top-level pages. Outside My Page it goes to My Page. On My Page the first

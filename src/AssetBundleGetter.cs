@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 using Game.Scene.Common;
-using Game.Api.Model.SimpleUserData;
 using Game.Api;
 using Game.Util;
 using Game.MasterEntities;

@@ -4,6 +4,7 @@ using Game.Scene.Common;
 using Game.MasterEntities;
 using UnityEngine;
 using LibUniSWF;
+using GlobalData = Game.GlobalData;
 
 /// <summary>
 /// バトル演出を管理するクラスです

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataController;
 using Game.BusinessEntities;
 using Game.GlobalData;
 using Game.MasterEntities;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Holoville.HOTween;
-using DataController;
 using Game.BusinessEntities;
 
 /// <summary>

@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Game.GlobalData;
-using Game.Api.Request;
 
 using Game.Scene;
 

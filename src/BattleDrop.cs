@@ -1,5 +1,4 @@
 using UnityEngine;
-using Game.Api.Response;
 using Game.Api.Model;
 
 /// <summary>

@@ -9,7 +9,7 @@ using Game.Api.Model.BattleResponse.Battle;
 /// Enemy side of a battle: faces the other way (ForwardRotation 180), picks its action through
 /// BattleEnemyAI, can flee, and on death adds drops unless it ran away.
 /// </summary>
-public class BattleEnemy : Game.Battle.Controller.BattlePlayer
+public class BattleEnemy : BattlePlayer
 {
 	public override void Init()
 	{
@@ -38,7 +38,7 @@ public class BattleEnemy : Game.Battle.Controller.BattlePlayer
 		battlePlayerAnimation.SetAnimationName(0, battlePlayerAnimation.animationObject.readyAnimation, true);
 	}
 
-	public override void RunTo(Game.Battle.Controller.BattlePlayer battlePlayer)
+	public override void RunTo(BattlePlayer battlePlayer)
 	{
 		DustEffect();
 		SetRunAnimation();
@@ -136,7 +136,7 @@ public class BattleEnemy : Game.Battle.Controller.BattlePlayer
 		SetBoxCollider();
 		SetBackAnimation();
 		HOTween.To(gameObject.transform, BattleState.SPEED * 4, new TweenParms().Prop("localPosition", new UnityEngine.Vector3(originalPosition.x + 600, originalPosition.y, originalPosition.z)).OnComplete(new TweenDelegate.TweenCallback(RunAwayComplete)));
-		playerStatus = Game.Battle.Controller.PlayerStatus.Dead;
+		playerStatus = PlayerStatus.Dead;
 	}
 
 	private void RunAwayComplete()
@@ -183,14 +183,14 @@ public class BattleEnemy : Game.Battle.Controller.BattlePlayer
 	/// </summary>
 	public override void CriticalDamagedAction()
 	{
-		if (gameObject.GetComponent<Game.Battle.Controller.CriticalKnockbackMovement>() == null)
+		if (gameObject.GetComponent<CriticalKnockbackMovement>() == null)
 		{
-			UnityEngine.Component comp = gameObject.AddComponent<Game.Battle.Controller.CriticalKnockbackMovement>();
-			(comp as Game.Battle.Controller.CriticalKnockbackMovement).StartAction(70);
+			UnityEngine.Component comp = gameObject.AddComponent<CriticalKnockbackMovement>();
+			(comp as CriticalKnockbackMovement).StartAction(70);
 		}
 		else
 		{
-			gameObject.GetComponent<Game.Battle.Controller.CriticalKnockbackMovement>().RestartAction(70);
+			gameObject.GetComponent<CriticalKnockbackMovement>().RestartAction(70);
 		}
 	}
 
@@ -219,7 +219,7 @@ public class BattleEnemy : Game.Battle.Controller.BattlePlayer
 	{
 		base.CreateActorBehaviorAction(attacker, battleCheckUseSkillObject);
 		// Overrides whatever the base set with an enemy-side behavior.
-		actorBehavior = new Game.Battle.Controller.Factory.Behavior.EnemyActorBehaviorFactory().Create(attacker, battleCheckUseSkillObject);
+		actorBehavior = new EnemyActorBehaviorFactory().Create(attacker, battleCheckUseSkillObject);
 	}
 
 	public override void RemoveFromList()
@@ -240,7 +240,7 @@ public class BattleEnemy : Game.Battle.Controller.BattlePlayer
 		{
 			BattleEnemyDropManager.AddDrops(battlePropertyObject.battleQuestBattleMonsterDropList);
 
-			Game.Battle.Controller.BattleGemGoldCreator bggc = gameObject.GetComponent<Game.Battle.Controller.BattleGemGoldCreator>();
+			BattleGemGoldCreator bggc = gameObject.GetComponent<BattleGemGoldCreator>();
 			foreach (var info in battlePropertyObject.battleQuestBattleMonsterDropList)
 			{
 				// Drop types 0 and 12 go only to BattleEnemyDropManager and get no visual drop
@@ -271,11 +271,11 @@ public class BattleEnemy : Game.Battle.Controller.BattlePlayer
 
 			CreateActorBehavior(battleCheckUseSkillObject);
 		}
-		else if (actorBehavior is Game.Battle.Controller.Behavior.MultiActionUnitSkillConjureAdditionalEffectBattlePlayerActorBehavior)
+		else if (actorBehavior is MultiActionUnitSkillConjureAdditionalEffectBattlePlayerActorBehavior)
 		{
 			if (hasMultiAction)
 			{
-				battleCheckUseSkillObject = CheckIfMultiActionSkill((actorBehavior as Game.Battle.Controller.Behavior.ActorBehavior).battleCheckUseSkillObject);
+				battleCheckUseSkillObject = CheckIfMultiActionSkill((actorBehavior as ActorBehavior).battleCheckUseSkillObject);
 				actorBehavior = null;
 				CreateActorBehavior(battleCheckUseSkillObject);
 			}
@@ -357,7 +357,7 @@ public class BattleEnemy : Game.Battle.Controller.BattlePlayer
 	public override void AddToList(bool isReborn)
 	{
 		base.AddToList(isReborn);
-		this.playerType = Game.Battle.Controller.PlayerType.Enemy;	// 玩家种类
+		this.playerType = PlayerType.Enemy;	// 玩家种类
 
 		// A reborn enemy goes to the end of the turn order. A new enemy gets a random slot in the
 		// order and a matching order ball.

@@ -1,9 +1,7 @@
-using Game.Api.Response;
 using Game.Api.Model;
 
 using Game.Manager;
 using Game.Scene.Common;
-using Game.Scene.Util;
 
 using Game.Api.Model.BattleResponse.Battle;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Game.Api.Response;
 using Game.GlobalData;
 using Game.MasterEntities;
 using Game.Scene.Common;

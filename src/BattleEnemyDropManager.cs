@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 using Game.GlobalData;
-using Game.Api.Response;
 using Game.Api.Model.PlayerSignIn;
 using Game.Api.Model;
 using Game.Api.Model.BattleResponse.Battle; 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Game.Network;
-using Game.Api.Model.ApiResponse;
 using Game.Api.Model.BattleResponse;
 using Game.Api.Model.BattleResponse.Battle;
 

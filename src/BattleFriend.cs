@@ -10,7 +10,7 @@ using Game.Api.Model.BattleResponse.Battle;
 /// Ally side: keeps the battle panel's HP, sword and unit skill bars in sync, kneels at low HP, and
 /// keeps a dead ally's panel box.
 /// </summary>
-public class BattleFriend : Game.Battle.Controller.BattlePlayer
+public class BattleFriend : BattlePlayer
 {
 	public override void Init()
 	{
@@ -49,7 +49,7 @@ public class BattleFriend : Game.Battle.Controller.BattlePlayer
 		battlePlayerEffectAnimation.SetAnimationName(1, battlePlayerAnimation.animationObject.normalAttackAnimation, false);
 	}
 
-	public override void RunTo(Game.Battle.Controller.BattlePlayer battlePlayer)
+	public override void RunTo(BattlePlayer battlePlayer)
 	{
 		DustEffect();
 		SetRunAnimation();
@@ -78,14 +78,14 @@ public class BattleFriend : Game.Battle.Controller.BattlePlayer
 
 	public override void CriticalDamagedAction()
 	{
-		if (gameObject.GetComponent<Game.Battle.Controller.CriticalKnockbackMovement>() == null)
+		if (gameObject.GetComponent<CriticalKnockbackMovement>() == null)
 		{
-			UnityEngine.Component comp = gameObject.AddComponent<Game.Battle.Controller.CriticalKnockbackMovement>();
-			(comp as Game.Battle.Controller.CriticalKnockbackMovement).StartAction(-70);
+			UnityEngine.Component comp = gameObject.AddComponent<CriticalKnockbackMovement>();
+			(comp as CriticalKnockbackMovement).StartAction(-70);
 		}
 		else
 		{
-			gameObject.GetComponent<Game.Battle.Controller.CriticalKnockbackMovement>().RestartAction(-70);
+			gameObject.GetComponent<CriticalKnockbackMovement>().RestartAction(-70);
 		}
 	}
 
@@ -116,7 +116,7 @@ public class BattleFriend : Game.Battle.Controller.BattlePlayer
 	public override void CreateActorBehaviorAction(Actor attacker, BattleCheckUseSkillObject battleCheckUseSkillObject)
 	{
 		base.CreateActorBehaviorAction(attacker, battleCheckUseSkillObject);
-		actorBehavior = new Game.Battle.Controller.Factory.Behavior.FriendActorBehaviorFactory().Create(attacker, battleCheckUseSkillObject);
+		actorBehavior = new FriendActorBehaviorFactory().Create(attacker, battleCheckUseSkillObject);
 	}
 
 	public void UpdateSwordSkillBar()
@@ -124,7 +124,7 @@ public class BattleFriend : Game.Battle.Controller.BattlePlayer
 		battlePanelController.UpdateSwordSkillBar();
 	}
 
-	public void UpdateSingleSwordSkillBar(Game.Battle.Controller.BattlePlayer battlePlayer)
+	public void UpdateSingleSwordSkillBar(BattlePlayer battlePlayer)
 	{
 		battlePanelController.UpdateSingleSwordSkillBar(battlePlayer);
 	}
@@ -165,7 +165,7 @@ public class BattleFriend : Game.Battle.Controller.BattlePlayer
 	{
 		base.AddToList(isReborn);
 		BattleDataManager.GetInstance().FriendsList.Add(this);
-		this.playerType = Game.Battle.Controller.PlayerType.Friend;
+		this.playerType = PlayerType.Friend;
 
 		if (isReborn)
 		{

@@ -4,7 +4,6 @@ using Game.Api.Model.BattleResponse.Player;
 using Game.Util;
 using Game.Util.CSVFileProcessors;
 using Game.GlobalData;
-using Game.Api.Model.BattleResponse.Enemy.Classes;
 
 using System.Collections;
 using Game.MasterEntities;

@@ -10,7 +10,6 @@ using Game.GlobalData;
 using Game.Scene;
 using Game.Scene.Battle;
 using Game.Manager;
-using Game.Scene.Battle.InBattle.SkillEffect;
 using Game.Scene.Common;
 using Game.Scene.Tutorial;
 

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using Boomlagoon.JSON;
-using Game.Data.Manager;
 using Game.Api.Model.BattleResponse.Battle;
 using Holoville.HOTween;
 using pumpkin.display;

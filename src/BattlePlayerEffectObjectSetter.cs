@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using GlobalData = Game.GlobalData;
 
 /// <summary>
 /// 根据不同的角色配置 不同的特效

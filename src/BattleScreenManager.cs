@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Game.Scene.Common;
-using Config;
 
 public class BattleScreenManager : MonoBehaviour
 {

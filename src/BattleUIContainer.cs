@@ -1,4 +1,3 @@
-using Explore;
 using UnityEngine;
 using Game.Scene.Common;
 

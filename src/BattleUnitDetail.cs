@@ -1,17 +1,9 @@
 using Game.Scene.Common;
 using UnityEngine;
-using Game.Api.Controller;
 using System;
 using Model = Game.Api.Model;
 using Game.Api.Model.BattleResponse.Player;
-using Game.GUIDataSource;
 using Game.GlobalData;
-using Game.GlobalDefine;
-using Game.Battle;
-using Game.Api.Model.Common;
-using Game.Combo;
-using Game.Combo.Data;
-using Game.Params;
 using Game.Scene;
 using Game.Scene.Tutorial;
 using Game.Scenario;

@@ -1,6 +1,5 @@
 using System;
 using Game.Util;
-using Game.Api.Common;
 using Game.Scene.Common;
 using Game.Language;
 using Game.Api.Model.PlayerSignIn;

@@ -1,4 +1,3 @@
-using Game.Api.Common;
 using Game.Api.Model.PlayerSignIn;
 using Game.Language;
 using Game.Scene;

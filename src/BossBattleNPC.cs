@@ -7,7 +7,6 @@ using UnityEngine;
 using Game.Language;
 using Game.Scene.Common;
 using Game.Scene;
-using Game.Api.Common;
 
 /// <summary>
 /// One stage node on the map. It draws a black guide line to the next node, plus an active line

@@ -6,11 +6,9 @@ using Holoville.HOTween;
 using Game;
 using Game.Api;
 using Game.Api.Model;
-using Game.Api.Model.SimpleUserData;
 using Game.BusinessEntities;
 using Game.Scene;
 using Game.Scene.Common;
-using Game.Scene.Components;
 using Game.Util;
 using Object = UnityEngine.Object;
 

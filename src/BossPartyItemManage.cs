@@ -4,7 +4,7 @@ using Game.Language;
 using Game.MasterEntities;
 using Game.Scene;
 using Game.Scene.Common;
-using Game.Scene.Present;
+using PlayerSignIn = Game.Api.Model.PlayerSignIn;
 
 public class BossPartyItemManage : MonoBehaviour
 {

@@ -10,12 +10,10 @@ using Game.Language;
 using Game.MasterEntities;
 using Game.Scene;
 using Game.Scene.Common;
-using Game.Scene.Home;
-using Game.Scene.HuntOrder;
-using Game.Scene.Party;
-using Game.Scene.Present;
 using Game.Scene.Quest;
 using Game.Util;
+using GlobalData = Game.GlobalData;
+using PlayerSignIn = Game.Api.Model.PlayerSignIn;
 
 /// <summary>
 /// Stage detail screen. SetPartyItemDta must be called before Start runs, because Start reads the

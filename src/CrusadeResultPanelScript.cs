@@ -5,8 +5,6 @@ using Game.BusinessEntities;
 using Game.Scene;
 using Game.Scene.Common;
 using Game.Language;
-using Game.Entity;
-using Game.Scene.battle.entity;
 
 public class CrusadeResultPanelScript : MonoBehaviour
 {

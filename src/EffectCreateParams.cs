@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Game.MasterEntities;
 using Game;
+using GlobalData = Game.GlobalData;
 
 public class EffectCreateParams
 {

@@ -5,7 +5,6 @@ using Game.Scene.Materials;
 using Game.BusinessEntities;
 using Game.Scene.Common;
 using Game.Scene;
-using Game.UI.Authorize;
 using FiveRocksCommand;
 
 

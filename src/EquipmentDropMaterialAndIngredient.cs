@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Game.Scene.Common;
 using Game.MasterEntities;
-using Game.Scene.Finalize;
 using Game.Language;
 using Game.BusinessEntities;
 using Game.GlobalData;

@@ -6,20 +6,14 @@ using System.Collections.Generic;
 using UnityEngine;
 using Game;
 using Game.Scene;
-using Game.Scene.Arena.Result;
-using Game.Scene.Arena;
 
 using Game.Scene.Common;
 using FiveRocks.UnitySDK2;
 
-using Game.Scene.Dungeon;
 using Game.Api;
-using Game.Scene.XmlParser;
-using Game.Scene.Column;
 using Game.BusinessEntities;
-using Game.Common;
 using Game.Scene.Tutorial;
-using Game.Storage;
+using GlobalData = Game.GlobalData;
 
 /// <summary>
 /// Loads login assets one after another in Start, then raises loadComplete once; each helper

@@ -2,7 +2,6 @@ using UnityEngine;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 using Game.Events;
-using Game.Logic;
 
 public class GooglePlayPef : MonoBehaviour
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 using Game.Api;
 using Game.BusinessEntities;
 using Game.Language;
-using Game.Net.Communicator;
 using Game.Scene;
 using Game.Scene.Common;
 using Game.Util;

@@ -1,10 +1,6 @@
 using UnityEngine;
-using Materia;
 using Game.Scene;
 using Game.Api.Model.PlayerSignIn;
-using Gacha.Mypage;
-using Gacha.Brana;
-using Game.Storage;
 
 /// <summary>
 /// Pairs a code name with its image resource name, as sent in the sign-in data.

@@ -6,7 +6,7 @@ using Game.GlobalData;
 using Game.Scene.Common;
 using Game.Scene.Touchs;
 
-using MyNs;
+using Game.Util;
 
 /// <summary>
 /// Startup screen controller: shows version and player id, wires the entry, migration and

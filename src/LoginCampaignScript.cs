@@ -4,7 +4,6 @@ using System;
 using System.Linq;
 using Game.Scene;
 using Game.Scene.Unit;
-using Game.Background.Login.Phase;
 using Game.GlobalData;
 using Game.Scene.Common;
 using Game.BusinessEntities;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Game.Scene.Unit;
-using Game.Background.Login.Phase;
 using Game.GlobalData;
 using Game.Scene.Common;
 using Game.BusinessEntities;

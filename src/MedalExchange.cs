@@ -4,10 +4,7 @@ using Game.Language;
 using Game.BusinessEntities;
 using Game.Scene;
 using Game.Scene.Common;
-using Game.Api.API;
-using Game.Api.Response;
 using Game.Api;
-using Game.Api.Request;
 using Game.Api.Model;
 using System;
 

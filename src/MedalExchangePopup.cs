@@ -5,7 +5,6 @@ using Game.Scene.Unit;
 using Game.Scene;
 using Game.Language;
 using Game.Api;
-using Game.Exceptions;
 using Game.MasterEntities;
 
 /// <summary>

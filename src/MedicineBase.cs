@@ -1,8 +1,8 @@
 using Game;
 using Game.Api.Model.BattleResponse.Player;
-using Game.ClientUser.BattleT;
 using Game.MasterEntities;
 using UnityEngine;
+using GlobalData = Game.GlobalData;
 
 public class MedicineBase
 {

@@ -4,14 +4,10 @@ using Game.BusinessEntities;
 using Game.Language;
 using Game.Scene;
 using Game.Scene.Common;
-using Game.Scene.Home;
-using Game.Scene.Party;
-using Game.Scene.HuntOrder;
 using Game.Util;
 using Game.Scene.Quest;
 using Game.MasterEntities;
-using Game.Scene.Present;
-using Cache;
+using PlayerSignIn = Game.Api.Model.PlayerSignIn;
 
 public class MonsterHead : MonoBehaviour
 {

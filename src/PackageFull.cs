@@ -1,4 +1,3 @@
-using Game.LoginBonus;
 using Game.Scene;
 using Game.Scene.Common;
 using Game.Scene.Equipment;
@@ -6,7 +5,6 @@ using Game.Scene.Inventry;
 using Game.Scene.Materials;
 using Game.Scene.Shop;
 using Game.Scene.Unit;
-using Game.Scene.Util;
 using System;
 using UnityEngine;
 

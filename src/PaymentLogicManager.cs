@@ -1,31 +1,19 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Game.Api.Connection;
 using Game.Api.Model;
-using Game.Api.Model.ChatGame;
 using Game.BusinessEntities;
 using Game.Events;
 using Game.GlobalData;
 using Game.Language;
 using Game.Scene;
 using Game.Scene.Battle;
-using Game.Scene.Battle.ChatGame;
-using Game.Scene.Colosseum;
 using Game.Scene.Common;
-using Game.Scene.ContestBeforeStartPage;
-using Game.Scene.EncyclopediaPhotograph;
-using Game.Scene.Event;
-using Game.Scene.Gaming;
-using Game.Scene.LevelUpResult;
-using Game.Scene.Login;
-using Game.Scene.Mypage;
-using Game.Scene.Mypage.Message;
 using Game.Scene.Shop;
-using Game.System.Common;
 using UnityEngine;
 using FiveRocksUnity;
 using Game.MasterEntities;
+using GameData = Game.GlobalData;
 /// <summary>
 /// Drives one purchase through age check, monthly limit display, pre-purchase check, store payment
 /// and server receipt verification, with one shared click lock across all steps.

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Game.MSelect.UI;
-using Game.MSelect.Utility;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,5 @@
 using Game.Manager;
 using Game.MasterEntities;
-using Game.MSelect.UI;
-using Game.MSelect.Utility;
 using UnityEngine;
 
 /// <summary>

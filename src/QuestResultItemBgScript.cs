@@ -1,7 +1,5 @@
 using UnityEngine;
-using Game.Domain.Entity.UseCaseInteractor;
 using Game.Api.Model.BattleResponse;
-using Game.Api.Model.TowerRankingResponse;
 
 public class QuestResultItemBgScript : MonoBehaviour
 {

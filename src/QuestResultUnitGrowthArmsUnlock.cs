@@ -4,6 +4,7 @@ using Game.BusinessEntities;
 using Game.MasterEntities;
 using Game;
 using Game.Api.Model.PlayerSignIn;
+using GlobalData = Game.GlobalData;
 
 /// <summary>
 /// Pop-up announcing a weapon category a character has unlocked.

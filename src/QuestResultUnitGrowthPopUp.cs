@@ -5,6 +5,7 @@ using Game.GlobalData;
 using Game.MasterEntities;
 using Holoville.HOTween;
 using Game.Scene.Common;
+using GlobalData = Game.GlobalData;
 
 
 /// <summary>

@@ -3,6 +3,7 @@ using UnityEngine;
 using Game.BusinessEntities;
 using Game.GlobalData;
 using Game.MasterEntities;
+using GlobalData = Game.GlobalData;
 
 
 /// <summary>

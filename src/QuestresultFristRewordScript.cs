@@ -4,10 +4,9 @@ using Game.GlobalData;
 using Game.BusinessEntities;
 using Game.Scene.Common;
 using Game.Scene;
-using Cute;
 using Game.Api;
-using Game.Scene.Scene;
 using Holoville.HOTween;
+using GlobalData = Game.GlobalData;
 
 /// <summary>
 /// Popup for first-clear rewards. It splits the reward list into rows of four, reveals one row

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Game;
 using Game.Api.Model.BattleResponse.Player;
+using GlobalData = Game.GlobalData;
 
 /**
   * @class ResurrectionMedicine

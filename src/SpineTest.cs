@@ -1,4 +1,3 @@
-using Game.Logic;
 using Game.Scene.Common;
 using Game.Util;
 using UnityEngine;

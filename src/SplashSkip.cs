@@ -4,10 +4,7 @@ using Game.Events;
 using Game.Manager;
 using Game.Api;
 using Game.Scene.Common;
-using Game.Scene.MyPage.Gift;
 using Game.GlobalData;
-using Game.Scene.AntiLost;
-using Game.Scene.MyPage.Joint;
 
 public class SplashSkip : MonoBehaviour
 {

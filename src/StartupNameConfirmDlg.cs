@@ -6,8 +6,6 @@ using Game.Util;
 using Game.BusinessEntities;
 using Game.Language;
 using Game.Network;
-using Game.Net.WelriVel.Scripts.Response;
-using Game.Net.WelriVel.Scripts;
 
 /// <summary>
 /// Confirms the chosen name and sends it to the server.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Game.Api;
 using Game.Scene.Common;
-using Game.Scene.Battle.baseclass;
 
 public class TestBattleJsonPickerScript : MonoBehaviour
 {

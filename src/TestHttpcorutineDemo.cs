@@ -12,6 +12,7 @@ using Game.Api.Model.BattleResponse;
 using Game.MasterEntities;
 using Game.Network;
 using System;
+using GlobalData = Game.GlobalData;
 
 /// <summary>
 /// Test scene for the game server API. Start loads master data, sets the per-device player id, then

@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using Game.Util;
-using Game.Api.APIs;
+using static Game.Api.APIs;
 
 /// <summary>
 /// Watches one WWW request on its own GameObject. It reports a 408 error if the request is not done

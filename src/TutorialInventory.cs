@@ -6,6 +6,7 @@ using Game.Scene;
 using Game.Scene.Equipment;
 using Game.Scene.Tutorial;
 using Game.Scene.Common;
+using GlobalData = Game.GlobalData;
 
 /// <summary>
 /// Step controller for the inventory and equipment part of the tutorial. Each tap on the tutorial

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Game.Common;
 
 /// <summary>
 /// Attacks every receiver with a unit skill, then, when the skill has a positive heal_rate, heals

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Game.Common;
 
 /// <summary>
 /// Attacks every receiver with a unit skill, then, when heal_rate is positive, heals only the

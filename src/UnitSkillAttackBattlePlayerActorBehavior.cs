@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Game.Common;
 
 /// <summary>
 /// Attacks every receiver with a unit skill and removes defeated ones, with no healing.

@@ -1,4 +1,3 @@
-using USTCreateParameter;
 using UnityEngine;
 
 /// <summary>

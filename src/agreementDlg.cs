@@ -1,15 +1,11 @@
 using UnityEngine;
 using Game.Scene;
-using Game.Scene.MyPage.Joint;
 using Game.GlobalData;
 using Game.Language;
 using Game.Scene.Common;
 using Game.Api;
-using Game.Util.CodecYAJ;
-using Game.Logic;
 using Game.BusinessEntities;
 
-using Game.Scene.Tutorial.Communication.Request;
 using Game.Scene.Tutorial;
 
 public class AgreementDlg : MonoBehaviour

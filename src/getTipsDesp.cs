@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Game.Data;
 using System.Collections.Generic;
 using Game.Util;
 using Game.GlobalData;

@@ -3,16 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Net;
-using Game.Api.Model.BattleRequest;
 using Game.Api.Model.BattleResponse;
 using Game.Api;
-using Game.UI;
 using Game.Manager;
-using Game.Api.Model.SignInResponse;
 using Game.Api.Model.BattleResponse.Player;
 using Game.GlobalData;
-using Game.Api.Model.EndRequest;
-using MasterData;
 
 namespace Game.Api
 {

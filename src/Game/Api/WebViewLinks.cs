@@ -1,4 +1,3 @@
-using Game.Api.Model.SignInResponse;
 using Game.Api.Model.BattleResponse.Player;
 using Game.GlobalData;
 using UnityEngine;

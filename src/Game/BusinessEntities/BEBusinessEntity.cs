@@ -1,9 +1,6 @@
 namespace Game.BusinessEntities
 {
 using GlobalData;
-using Http.Error;
-using Http.Request;
-using JsonMapper.Entities.JsonData;
 /// <summary>
 /// Base fields shared by dishes, ingredients and equipment.
 /// </summary>

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Game.BusinessEntities;
 using Game.Api.Model.PlayerSignIn;
 using Game.GlobalData;
-using Game.NetWorkConst;
 
 
 namespace Game.BusinessEntities

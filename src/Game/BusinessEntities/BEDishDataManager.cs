@@ -1,14 +1,8 @@
 namespace Game.BusinessEntities
 {
 using Api.Model.PlayerSignIn;
-using Api.Request;
-using Api.Response;
-using Collections;
 using Game.Scene;
 using GlobalData;
-using Http;
-using Http.Error;
-using Http.Request;
 using MasterEntities;
 using System;
 using System.Collections;

@@ -2,10 +2,7 @@ namespace Game.BusinessEntities
 {
 using Api.Model.BattleResponse.Player;
 using Api.Model.PlayerSignIn;
-using Api.Response;
 using GlobalData;
-using Http.Error;
-using Http.Request;
 using LitJson;
 using MasterEntities;
 using System.Collections;

@@ -3,7 +3,6 @@ using Game.Scene.Equipment;
 using Game.MasterEntities;
 using LibUniSWF;
 using Game.Scene;
-using Game.BusinessEntities.Avatar;
 using FiveRocks;
 using Game.Api.Model.PlayerSignIn;
 using System.Collections;

@@ -1,5 +1,4 @@
 using System;
-using Game.GlobalEntities;
 
 namespace Game.BusinessEntities
 {

@@ -1,6 +1,5 @@
 using Game.MasterEntities;
 using Game.Api.Model.PlayerSignIn;
-using Game.GlobalEntities;
 
 namespace Game.BusinessEntities 
 { 

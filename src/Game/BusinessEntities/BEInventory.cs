@@ -2,10 +2,7 @@ using System;
 using Game.MasterEntities;
 using System.Collections.Generic;
 using System.Collections;
-using Game.Scene.HeadUpDisplay;
 using Game.Scene;
-using Game.Scene.PopUp;
-using Game.GlobalEntities;
 using Game.Scene.Equipment;
 using Game.Api.Model.PlayerSignIn;
 

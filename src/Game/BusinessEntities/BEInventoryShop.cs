@@ -1,9 +1,7 @@
 using Game.MasterEntities;
 using System.Collections.Generic;
 using System.Collections;
-using Game.Scene.HeadUpDisplay;
 using Game.Scene;
-using Game.GlobalEntities;
 
 namespace Game.BusinessEntities
 {

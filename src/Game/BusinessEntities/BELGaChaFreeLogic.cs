@@ -5,7 +5,6 @@ using Game.Api.Model.PlayerSignIn;
 using Game.Scene.Common;
 using LitJson;
 using System.Collections.Generic;
-using Game.Api.Model.Raid;
 
 
 namespace Game.BusinessEntities

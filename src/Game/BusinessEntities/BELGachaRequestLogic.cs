@@ -8,7 +8,6 @@ using Game.Scene.Common;
 using Game.Language;
 using Game.Scene;
 using Game.Scene.Shop;
-using Game.Api.Model.Raid;
 
 
 namespace Game.BusinessEntities

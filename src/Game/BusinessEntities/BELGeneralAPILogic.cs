@@ -6,12 +6,9 @@ using Game.Scene.Common;
 using Game.GlobalData;
 using System;
 using Holoville.HOTween;
-using Game.Api.Model.Profile;
-using Game.Api.Model.Story;
 using Game.Language;
 using LitJson;
 using Game.BusinessEntities;
-using Game.Utility;
 
 namespace Game.BusinessEntities
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Game.Api.Model;
-using Game.Api.Model.Raid;
 
 namespace Game.BusinessEntities
 {

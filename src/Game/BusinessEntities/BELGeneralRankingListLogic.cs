@@ -5,7 +5,6 @@ using LitJson;
 using System.Collections.Generic;
 using Game.Scene.Common;
 using Game.GlobalData;
-using Game.Api.Model.Raid;
 
 
 namespace Game.BusinessEntities

@@ -1,8 +1,6 @@
 using Game.Api;
 using Game.Api.Model;
-using Game.Api.Model.Disassembly;
 using Game.Api.Model.PlayerSignIn;
-using com.misavio.framework.api;
 using LitJson;
 using Game.MasterEntities;
 using Game.Events;

@@ -1,4 +1,3 @@
-using com.misavio.framework.api;
 using Game.Api;
 using Game.Api.Model.PlayerSignIn;
 using Game.GlobalData;

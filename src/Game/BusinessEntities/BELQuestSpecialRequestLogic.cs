@@ -5,7 +5,6 @@ using Game.Api.Model;
 using Game.GlobalData;
 using Game.Scene.Common;
 using Game.Api.Model.PlayerSignIn;
-using com.misavio.framework.api;
 using LitJson;
 using Game.MasterEntities;
 

@@ -1,6 +1,5 @@
 using Game.Api;
 using LitJson;
-using Constants = Game.Scene.Constants;
 
 namespace Game.BusinessEntities
 {

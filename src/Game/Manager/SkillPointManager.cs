@@ -4,7 +4,6 @@ using Game.Util;
 using Game.Api.Model.BattleResponse.Battle;
 using Game.Api.Model.BattleResponse.Player;
 using Game.Api.Model.BattleResponse.Param;
-using Game.ValueObject;
 using System.Collections;
 
 namespace Game.Manager{

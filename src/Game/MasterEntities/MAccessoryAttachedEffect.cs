@@ -1,8 +1,5 @@
 using System.Collections.Generic;
-using Game.Api.Response;
-using Game.Json;
 using Game.GlobalData;
-using Game.Const;
 using Game.Api.Model.BattleResponse.Player;
 
 namespace Game.MasterEntities

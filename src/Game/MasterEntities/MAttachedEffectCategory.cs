@@ -1,7 +1,4 @@
-using Game.Api.Response;
-using Game.Json;
 using Game.GlobalData;
-using Game.Const;
 using Game.Api.Model.BattleResponse.Battle;
 using Game.Api.Model.BattleResponse.Player;
 

@@ -1,7 +1,4 @@
-using Game.Json;
 using Game.GlobalData;
-using Game.Api.Response;
-using Game.Const;
 
 namespace Game.MasterEntities
 {

@@ -1,5 +1,4 @@
 using System;
-using MasterUtil;
 using LitJson;
 
 namespace Game.MasterEntities

@@ -1,4 +1,3 @@
-using MasterUtil;
 
 namespace Game.MasterEntities
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using MasterUtil;
 using Game.Api.Model.BattleResponse.Player;
 using Game.GlobalData;
 

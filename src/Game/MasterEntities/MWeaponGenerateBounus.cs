@@ -1,5 +1,4 @@
 using System;
-using MasterUtil;
  
 namespace Game.MasterEntities
 {

@@ -3,8 +3,6 @@ using Game.Events;
 using System.Collections.Generic;
 using Game.Api.Model.BattleResponse.Player;
 using Game.Api.Model.BattleResponse;
-using Game.SpecialSkill;
-using Game.SpecialSkill.Emitter;
 
 namespace Game.Scene 
 {

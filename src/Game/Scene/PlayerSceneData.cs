@@ -4,6 +4,7 @@ using Game.Api.Model;
 using Game.BusinessEntities;
 using Game.Scenario;
 using Game.GlobalData;
+using BattleResponse = Game.Api.Model.BattleResponse;
 
 namespace Game.Scene
 {

@@ -5,6 +5,7 @@ using Game.Util;
 using Game.Util.CSVFileProcessors;
 using UnityEngine;
 using Game.MasterEntities;
+using GlobalData = Game.GlobalData;
 
 namespace test.melvario
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using csList;
 using Game.Scene;
 using Game.Scene.Common;
 

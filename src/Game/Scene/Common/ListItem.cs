@@ -2,12 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Game.Api;
-using Game.Api.Model.Quest;
 using Game.BusinessEntities;
-using Game.GlobalDefine;
 using Game.Language;
 using Game.MasterEntities;
-using Game.Scene.Prefabs;
 using Holoville.HOTween;
 using UnityEngine;
 

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Game.Scene.Home;
-using Game.Scene.Gacha;
 
 namespace Game.Scene.Common
 {

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using LitJson;
 using Holoville.HOTween;
-using Game.Data;
 using Game.Util;
 using Game.GlobalData;
 using Game.Language;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Game.MasterEntities;
-using Game.Data;
 using Game.Util;
 using Game.GlobalData;
 using Game.Language;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Game.Data;
 using Game.GlobalData;
 using Game.Language;
 using Game.Scene.Common;

@@ -5,7 +5,6 @@ using System.Linq;
 using UnityEngine;
 using Holoville.HOTween;
 using Game.BusinessEntities;
-using Game.BusinessEntities.Response;
 using Game.Scene;
 using Game.Scene.Common;
 using Game.Api;

@@ -128,8 +128,8 @@ namespace Game.Scene.Equipment
 														// the index of its target item so it can point at
 														// that item.
 														if (TutorialController.TutorialSecond (TutorialSecondPageType.InventoryTop)) {
-																if (Game.Scene.Tutorial.TutorialInventory.Instance.equipmentProduceId == equipment.id) {
-																		Game.Scene.Tutorial.TutorialInventory.Instance.equipmentProduceSelectIndex = i;
+																if (TutorialInventory.Instance.equipmentProduceId == equipment.id) {
+																		TutorialInventory.Instance.equipmentProduceSelectIndex = i;
 																}
 														}
 												}
@@ -199,8 +199,8 @@ namespace Game.Scene.Equipment
 										}
 
 										if (TutorialController.TutorialSecond (TutorialSecondPageType.InventoryTop)) {
-												if (Game.Scene.Tutorial.TutorialInventory.Instance.equipmentProduceId == equipment.id) {
-														Game.Scene.Tutorial.TutorialInventory.Instance.equipmentProduceSelectIndex = i;
+												if (TutorialInventory.Instance.equipmentProduceId == equipment.id) {
+														TutorialInventory.Instance.equipmentProduceSelectIndex = i;
 												}
 										}
 

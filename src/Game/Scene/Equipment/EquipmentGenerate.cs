@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Game.BusinessEntities;
 using Game.Scene.Common;
-using Game.Scene.SceneStatus;
 using Game.Scene.Tutorial;
 using Game.GlobalData;
 

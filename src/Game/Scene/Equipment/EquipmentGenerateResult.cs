@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Game.BusinessEntities;
 using Game.Api.Model.PlayerSignIn;
-using Game.Api.Model.BasicData;
-using BasicData = Game.Api.Model.BasicData;
 using Holoville.HOTween;
 using Game.Scene.Common;
 using Game.Scene.Tutorial;

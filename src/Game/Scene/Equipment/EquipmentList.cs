@@ -137,8 +137,8 @@ namespace Game.Scene.Equipment
 		public void RefreshList()
 		{
 			// check changed or removed items
-			if (Scene.Common.PlayerSceneData.GetInstance().playerChangedItemId != -1 ||
-			    Scene.Common.PlayerSceneData.GetInstance().playerRemovedItemIds.Count > 0) {
+			if (PlayerSceneData.GetInstance().playerChangedItemId != -1 ||
+			    PlayerSceneData.GetInstance().playerRemovedItemIds.Count > 0) {
 				if (this.slotItem != null) {
 					Destroy (this.slotItem);
 					this.slotItem = null;
@@ -148,22 +148,22 @@ namespace Game.Scene.Equipment
 
 				for (int i = 0; i < this.itemList.Count; i++) {
 					var item = this.itemList[i];
-					if (Common.PlayerSceneData.GetInstance().playerRemovedItemIds.Contains(item.itemObject.id)) {
+					if (PlayerSceneData.GetInstance().playerRemovedItemIds.Contains(item.itemObject.id)) {
 						Destroy(item.gameObject);
 						// Each removed id is taken off the shared pending set as its row is
 						// deleted. Ids with no matching row stay in the set.
-						Common.PlayerSceneData.GetInstance().playerRemovedItemIds.Remove(item.itemObject.id);
+						PlayerSceneData.GetInstance().playerRemovedItemIds.Remove(item.itemObject.id);
 						removeItemList.Add(item);
 						// A row that was both changed and removed counts as removed, so the change
 						// marker is reset too.
-						if(Scene.Common.PlayerSceneData.GetInstance().playerChangedItemId == item.itemObject.id){
-							Scene.Common.PlayerSceneData.GetInstance().playerChangedItemId = -1;
+						if(PlayerSceneData.GetInstance().playerChangedItemId == item.itemObject.id){
+							PlayerSceneData.GetInstance().playerChangedItemId = -1;
 						}
-					}else if (item.itemObject.id == Common.PlayerSceneData.GetInstance().playerChangedItemId) {
-						BusinessEntities.BEEquipment equipment = BusinessEntities.BEEquipment.EquipmentFromIdAndType(Common.PlayerSceneData.GetInstance().playerChangedItemId,(item.itemObject as BusinessEntities.BEEquipment).type);
+					}else if (item.itemObject.id == PlayerSceneData.GetInstance().playerChangedItemId) {
+						BusinessEntities.BEEquipment equipment = BusinessEntities.BEEquipment.EquipmentFromIdAndType(PlayerSceneData.GetInstance().playerChangedItemId,(item.itemObject as BusinessEntities.BEEquipment).type);
 						item.SetItemData (equipment, this.itemType,this.sortType);
 						item.isSelected = false;
-						Scene.Common.PlayerSceneData.GetInstance().playerChangedItemId =-1;
+						PlayerSceneData.GetInstance().playerChangedItemId =-1;
 					}
 				}
 

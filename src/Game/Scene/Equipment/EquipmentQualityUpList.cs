@@ -2,15 +2,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Game.Net;
 using Game.BusinessEntities;
 using Game.Scene;
 using Game.Scene.Common;
-using Game.Scene.Parameter;
 using Game.Scene.Tutorial;
-using Game.Communication.LogModel;
 using Game.Language;
-using Game.Scene.Guild;
 
 namespace Game.Scene.Equipment
 {

@@ -5,11 +5,7 @@ using Game.Scene.Common;
 using Game.MasterEntities;
 using Game.BusinessEntities;
 using Game.Api.Model;
-using Game.Api.Command;
-using Game.Controller;
-using Game.BusinessCommon;
 using Game.Language;
-using Game.Exceptions;
 namespace Game.Scene.Equipment
 {
     /// <summary>

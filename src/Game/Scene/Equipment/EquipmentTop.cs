@@ -2,14 +2,10 @@ using System.Collections.Generic;
 using Game.Scene.Common;
 using LibUniSWF;
 using UnityEngine;
-using Game.Api.Command;
 using Game.Api.Model;
-using Game.Controller;
 using Game.GlobalData;
-using Game.BusinessCommon;
 using Game.BusinessEntities;
 using Game.MasterEntities;
-using Game.Exceptions;
 using Game.Language;
 using Game.Scene.Materials;
 

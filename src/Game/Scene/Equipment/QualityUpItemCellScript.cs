@@ -1,4 +1,3 @@
-using Game.Menu;
 using Game.BusinessEntities;
 using Game.Language;
 using Game.Scene.Common;

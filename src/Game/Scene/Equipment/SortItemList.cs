@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Game.BusinessEntities;
-using Game.BusinessCommon;
 using Game.GlobalData;
 using Game.MasterEntities;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Game.BusinessEntities;
-using Game.BusinessCommon;
 using Game.GlobalData;
 using Game.MasterEntities;
 

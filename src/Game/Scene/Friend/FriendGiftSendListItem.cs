@@ -1,18 +1,11 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Game.Common;
 using Game.BusinessEntities;
 using Game.MasterEntities;
-using Game.NetworkHelper;
-using Game.Task;
-using Game.EntityEnums;
 using Game.Scene.Common;
 using Game.GlobalData;
-using Game.Tutorial;
 using Game.Language;
 using Game.Api.Model;
-using Game.Api.Endpoints;
-using Game.EntityModel;
 
 namespace Game.Scene.Friend
 {

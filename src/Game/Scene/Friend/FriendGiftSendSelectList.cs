@@ -1,17 +1,11 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Game.Common;
 using Game.BusinessEntities;
-using Game.NetworkHelper;
-using Game.EntityEnums;
 using Game.Scene.Common;
 using Game.Scene.Unit;
 using Game.Language;
 using Game.Api.Model;
-using Game.Api.Endpoints;
 using Game.MasterEntities;
-using Game.EntityModel;
-using Game.Tutorial;
 using Game.GlobalData;
 
 namespace Game.Scene.Friend

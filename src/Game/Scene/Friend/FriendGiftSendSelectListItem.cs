@@ -1,16 +1,10 @@
 using UnityEngine;
 
-using Game.Common;
 using Game.BusinessEntities;
-using Game.NetworkHelper;
-using Game.EntityEnums;
 using Game.Scene.Common;
 using Game.Scene.Unit;
 using Game.Language;
 using Game.Api.Model;
-using Game.Api.Endpoints;
-using Game.EntityModel;
-using Game.Tutorial;
 
 namespace Game.Scene.Friend
 {

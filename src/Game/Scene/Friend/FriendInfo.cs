@@ -1,17 +1,10 @@
 using UnityEngine;
-using Game.Common;
 using Game.Scene.Unit;
 using Game.MasterEntities;
 using Game.BusinessEntities;
 using Game.Scene.Common;
-using Game.Tutorial;
 using Game.Language;
-using Game.NetworkHelper;
 using Game.Api.Model;
-using Game.Api.Endpoints;
-using Game.TimerTask;
-using Game.EntityModel;
-using Game.NetworkHelper.AddressDefine;
 
 namespace Game.Scene.Friend
 {

@@ -3,14 +3,9 @@ using SwfClipLoaders;
 
 using Game.Scene;
 using Game.Scene.Common;
-using Game.Scene.Dialog;
-using Game.Net;
-using Game.Net.Result;
-using Game.Common;
 using Game.Util;
 using Game.Api;
 using Game.Language;
-using Game.Native.SDK;
 
 
 namespace Game.Scene.Friend

@@ -1,8 +1,5 @@
 using Game.Api;
 using Game.Api.Model;
-using Game.Net;
-using Game.Net.Communicator;
-using Game.Net.Result;
 using Game.Scene.Common;
 using Game.GlobalData;
 using UnityEngine;

@@ -2,11 +2,9 @@ using UnityEngine;
 using UniRx;
 using System.Collections.Generic;
 using Game.Network;
-using Game.ServerEnums;
 using Game.Scene;
 using Game.BusinessEntities;
 using Game.Scene.Common;
-using Game.Common;
 using Game.Language;
 
 namespace Game.Scene.Inventry

@@ -1,11 +1,9 @@
 using UnityEngine;
 using UniRx;
 using Game.Network;
-using Game.ServerEnums;
 using Game.Scene;
 using Game.BusinessEntities;
 using Game.Scene.Common;
-using Game.Common;
 using Game.Language;
 
 

@@ -68,7 +68,7 @@ namespace Game.Scene.Materials
 			ob.name = "sellConfirm";
 			ItemSellConfirm popUp = ob.GetComponent<ItemSellConfirm>();
 			popUp.txtTitle.text = Game.Language.LanguageJP.ItemSell_Tile;
-			popUp.txtSellPrice.text = Game.Scene.Quest.TextFormatter.CommaSeperatedNumberFromInt(sellPrice);
+			popUp.txtSellPrice.text = TextFormatter.CommaSeperatedNumberFromInt(sellPrice);
 			popUp.confirmMsg.text = string.Format( Game.Language.LanguageJP.ItemSellConfirm, txtName.text, number);
 			popUp.clickEvent = onSellCofirmCallback;
 			SceneController.GetInstance().PushInWindowPopup(ob, new Vector3(0, 0, 0), new Vector3(1f, 1f, 1f), null, false);

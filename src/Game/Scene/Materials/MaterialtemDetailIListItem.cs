@@ -1,11 +1,6 @@
 using System.Xml.Serialization;
 using UnityEngine;
-using Game.Encoder.PKCS;
-using Game.Network.HTTP.Request;
 using Game.Api.Model;
-using Game.Api.Error;
-using Game.Api.XmlConverter;
-using Game.Api.ServerAPI;
 using Game.BusinessEntities;
 using Game.Scene.Common;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Constants;
 using Game.BusinessEntities;
 using Game.Scene.Common;
 using Game.Language;

@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using Game.MasterEntities;
 using Game.Scene.Common;
-using EventAnalysis;
 
 namespace Game.Scene.Menu{
     /// <summary>

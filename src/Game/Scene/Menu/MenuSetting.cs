@@ -11,11 +11,9 @@ using UnityEngine; // for MonoBehavior
 using LibUniSWF;
 
 using Game.Api; // ApiLinks
-using Game.Data; // DataMng
 using Game.Scene.Common; // SceneController
 using Game.Util; // FileUtil
 using Game.Language; // LanguageManager
-using Game.Pdg; // Pdg Plugin
 
 namespace Game.Scene.Menu
 {

@@ -8,12 +8,9 @@ using System.Net; // WebRequest
 using UnityEngine; // for MonoBehavior
 using LibUniSWF;
 using Game.Api; // ApiLinks
-using Game.Data; // DataMng
 using Game.Scene.Common; // SceneController
 using Game.Util; // FileUtil
 using Game.Language; // LanguageManager
-using Game.Pdg; // Pdg Plugin
-using Game.DataCatch;
 
 namespace Game.Scene.Menu
 {

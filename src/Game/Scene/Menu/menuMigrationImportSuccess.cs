@@ -3,7 +3,6 @@ using Game.Scene.Common;
 using Game.Language;
 using Game.Api;
 using Game.BusinessEntities;
-using Game.UI; // PopupManager
 using Game.Util; // StringUtil
 namespace Game.Scene.Menu
 {

@@ -1,21 +1,14 @@
 using UnityEngine;
-using Game.Model.Guild;
 using Game.BusinessEntities;
-using Game.Scene.Gacha;
-using Game.Data;
 using Game.Scene.Common;
 using Game.Language;
 using Game.Api;
-using Game.Model;
 using System;
 using LibUniSWF;
 using System.Timers;
-using Game.Scene.Battle.Skill;
 using Game.Scene.Battle;
 using Game.Scene.Unit;
 using Game.Scene.Quest;
-using Game.Scene.Friends;
-using Game.Scene.Story;
 
 
 namespace Game.Scene.Menu

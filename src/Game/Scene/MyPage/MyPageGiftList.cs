@@ -5,7 +5,6 @@ using Game.GlobalData;
 using Game.Scene.Common;
 using UnityEngine;
 using Resources = UnityEngine.Resources;
-using scene;
 
 namespace Game.Scene.MyPage
 {

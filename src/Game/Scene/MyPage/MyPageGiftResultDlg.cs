@@ -2,7 +2,6 @@ using UnityEngine;
 using Game.GlobalData;
 using Game.Scene.Common;
 using System.Collections.Generic;
-using Game.Api.Model.SubScriptRecovery;
 using Game.Scene.MyPage;
 using Resources = UnityEngine.Resources;
 

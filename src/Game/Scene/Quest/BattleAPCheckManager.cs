@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataController;
 using Game.Scene.Common;
 using Game.Scene.Quest;
 using Game.BusinessEntities;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Game.GlobalData;
-using TextFormatter = Game.Api.TextFormatter;
+using TextFormatter = Game.Scene.Common.TextFormatter;
 using CriAtomSourceCreator = Game.Scene.Common.CriAtomSourceCreator;
 using System.Collections;
 using System.Collections.Generic;

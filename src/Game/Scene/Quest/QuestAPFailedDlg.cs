@@ -1,10 +1,8 @@
 using Game.BusinessEntities;
-using Game.GlobalData.DataModel;
 using Game.Scene;
 using Game.Scene.Common;
 using Game.Scene.Inventry;
 using Game.Scene.Shop;
-using Game.Scene.Util;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Game.MonoBehaviours;
 using Game.Scene.Common;
 
 namespace Game.Scene.Quest

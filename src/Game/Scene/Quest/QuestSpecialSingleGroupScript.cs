@@ -5,7 +5,6 @@ using Game.BusinessEntities;
 using Game.GlobalData;
 using Game.Scene.Common;
 using Game.Scenario;
-using Game.Scene.Scene;
 using Game.Api.Model.PlayerSignIn;
 using Game.Api;
 using Game.Language;

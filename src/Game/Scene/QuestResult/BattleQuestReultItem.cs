@@ -6,6 +6,7 @@ using Game.Api;
 using Game.Scenario;
 using Game.GlobalData;
 using Game.Api.Model;
+using BattleResponse = Game.Api.Model.BattleResponse;
 
 namespace Game.Scene.QuestResult
 {

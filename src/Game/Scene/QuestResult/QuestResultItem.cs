@@ -1,17 +1,6 @@
 using UnityEngine;
-using Game.Domain.Entity.UseCaseInteractor;
 using Game.Api.Model.BattleResponse;
-using Game.Api.Model.ArousalBattleResponse;
 using Game.Api.Model;
-using Game.Api.Model.CollectionBattleResponse;
-using Game.Api.Model.DungeonBattleResponse;
-using Game.Api.Model.ExpeditionBattleResponse;
-using Game.Api.Model.TowerBattleResponse;
-using Game.Api.Model.SpecialBattleResponse;
-using Game.Api.Model.StageBattleResponse;
-using Game.Api.Model.CoopBattleResponse;
-using Game.Api.Model.ColiseumBattleResponse;
-using Game.Api.Model.VsiTaBattleResponse;
 using Game.Scene.Common;
 using Game.BusinessEntities;
 using Holoville.HOTween;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using UI.Button;
 using Game.Scene.Common;
 
 namespace Game.Scene.QuestResult

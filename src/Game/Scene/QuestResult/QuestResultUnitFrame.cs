@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Game.Scene.Common;
-using Game.Api.Helper;
 using Game.BusinessEntities;
 using Holoville.HOTween;
 using Holoville.HOTween.Plugins;

@@ -2,10 +2,8 @@ using UnityEngine;
 using System.Collections;
 
 using System.Collections.Generic;
-using UI.Common;
 
 using Game;
-using Game.Api.Helper;
 using Game.Api.Model.PlayerSignIn;
 using Game.BusinessEntities;
 using Game.Scene.Common;

@@ -2,7 +2,6 @@ using UnityEngine;
 using Game.BusinessEntities;
 using System.Collections.Generic;
 using Game.Scene.Common;
-using Game.LocalData;
 
 namespace Game.Scene.Shop
 {

@@ -8,7 +8,6 @@ using Game.GlobalData;
 using Game.Language;
 using Holoville.HOTween;
 using Game.Api;
-using Game.Entity;
 
 namespace Game.Scene.Shop{
 public class GachaPage : MoveAble

@@ -6,14 +6,11 @@ using System.IO;
 using System.Linq;
 using Game.Scene.Common;
 using Game.MasterEntities;
-using Game.Scene.Mypage;
 using Game.Scene.Quest;
 using Game.BusinessEntities;
 using Holoville.HOTween;
 using Game.GlobalData;
 using Game.Language;
-using Game.Api.Model.Mypage;
-using Game.Api.Model.Shop;
 using Game.Api.Model.PlayerSignIn;
 using Game.Scene.Tutorial;
 

@@ -1,13 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Game.Level;
-using Game.Common;
 using Game.BusinessEntities;
-using Game.UIControls;
-using Game.Naming;
 using Game.Scene.Common;
-using Game.Scene.Questlogic;
 using Game.Api.Model.PlayerSignIn;
 using Game.Scene.Shop;
 using FiveRocks;

@@ -2,12 +2,6 @@ using UnityEngine;
 using Game.Scene;
 using Game.Scene.Common;
 using Game.GlobalData;
-using Game.Net.WelriVel.Scripts;
-using Game.Net.WelriVel;
-using Game.Scene.Dialog;
-using Game.Net.WelriVel.Scripts.Response;
-using Game.Scene.LoginBonus;
-using Game.Scene.GameCommon;
 
 
 namespace Game.Scene.Shop

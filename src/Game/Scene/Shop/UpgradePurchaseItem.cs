@@ -4,7 +4,6 @@ using Game.Scene.Common;
 using Game.Language;
 using Game.BusinessEntities;
 using Game.MasterEntities;
-using Game.Scene.MyPage.PresentBox;
 using Game.GlobalData;
 
 namespace Game.Scene.Shop

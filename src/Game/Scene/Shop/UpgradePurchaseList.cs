@@ -7,7 +7,7 @@ using Game.BusinessEntities;
 using Game.Language;
 using Game.Api;
 using Game.Scene.Quest;
-using Game.Scene.MyPage.Gift;
+using Game.GlobalData;
 
 namespace Game.Scene.Shop
 {

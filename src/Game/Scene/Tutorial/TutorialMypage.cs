@@ -2,11 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 using Game.Scene.Common;
 using Game.GlobalData;
-using Game.Scene.Home;
-using Game.Scene.Gacha;
 using Game.Scene.Quest;
 using Game.Scene.Unit;
-using Game.Scene.Unit.Join;
 using Game.Api.Model.PlayerSignIn;
 using Game.Api;
 

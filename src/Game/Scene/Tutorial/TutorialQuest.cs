@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Game.Scene.Quest;
 using Game.Scene.Common;
 using Game.BusinessEntities;
-using Game.Config;
 
 namespace Game.Scene.Tutorial
 {

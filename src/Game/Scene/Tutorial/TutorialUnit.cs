@@ -1,10 +1,7 @@
 using UnityEngine;
 using Game.Scene.Common;
 using Game.BusinessEntities;
-using Game.Scene.Explore;
 using LitJson;
-using Common.Enums;
-using Common.Constants;
 using Game.Scene.Battle;
 using Game.Scene.Unit;
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using Game.Scene.Common;
 using System.Collections.Generic;
-using Game.DataModel;
-using CMProject;
 using Game.BusinessEntities;
 using LitJson;
 

@@ -10,7 +10,6 @@ using Holoville.HOTween;
 using Game.BusinessEntities;
 using Game.Api.Model.Awake;
 using Game.GlobalData;
-using Game.Api.Model.MasterData;
 
 namespace Game.Scene.Unit
 {

@@ -3,14 +3,12 @@ using System.Collections;
 using System.Collections.Generic;
 using Game.BusinessEntities;
 using Game.Scene.Common;
-using Game.Scene.Material;
 using Game.Scene.Equipment;
 using Game.Scene.Tutorial;
 using Game.GlobalData;
 using Game.Api.Model.PlayerSignIn;
 using Game.Language;
 using Game.MasterEntities;
-using Game.Audio;
 
 namespace Game.Scene.Unit
 {

@@ -6,11 +6,7 @@ using Game.Scene.Common;
 using Game.Scene.Equipment;
 using Game.GlobalData;
 using Game.BusinessEntities;
-using Game.Scene.Character;
 using Game.Network;
-using Game.Network.Message;
-using Game.Scene.Home;
-using Game.Scene.Achievement;
 using Game.Language;
 
 namespace Game.Scene.Unit

@@ -12,7 +12,6 @@ using Game.GlobalData;
 using Game.Language;
 using Game.MasterEntities;
 using Game.Scene.Common;
-using Assets.scripts.Classes.Scene.GlobalData;
 using Game.Api.Model.Awake;
 
 namespace Game.Scene.Unit

@@ -4,10 +4,8 @@ using System.Collections;
 using System.Collections.Generic;
 using Game.BusinessEntities;
 using Game.Scene.Common;
-using Game.Scene.Popup;
 using Game.Scene.Tutorial;
 using Game.Language;
-using Game.Scene.Main;
 
 
 namespace Game.Scene.Unit

@@ -4,11 +4,9 @@ using System.Collections;
 using System.Collections.Generic;
 using Game.Scene;
 using Game.Scene.Common;
-using Game.View.Common;
 using Game.Language;
 using Game.BusinessEntities;
 using Game.GlobalData;
-using Game.Scene.Equipment.BaseList;
 
 namespace Game.Scene.Unit
 {

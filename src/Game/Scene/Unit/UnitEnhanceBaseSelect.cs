@@ -3,16 +3,12 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Game.Scene;
-using Game.NetWorkProtocol;
 using Game.Language;
 using Game.BusinessEntities;
 using Game.Scene.Common;
 using Game.Scene.Equipment;
-using Game.Scene.Equipment.BaseList;
 using Game.Scene.Tutorial;
-using Game.View.Common;
 using Game.GlobalData;
-using Game.NetWorkStatus;
 
 namespace Game.Scene.Unit
 {

@@ -6,9 +6,7 @@ using Game.Scene.Equipment;
 using Game.Language;
 using FiveRocks;
 using Game.Scene.Common;
-using Game.Networking.CAPI.Request;
 using UniSWF;
-using Game.Scene.Unit.Requests;
 using Game.Scene.Tutorial;
 
 namespace Game.Scene.Unit

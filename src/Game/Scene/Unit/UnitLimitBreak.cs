@@ -3,13 +3,9 @@ using System.Collections.Generic;
 using Game.BusinessEntities;
 using Game.Scene.Common;
 using Game.Language;
-using Game.Api.PlayerSignIn;
 using Game.MasterEntities;
 using Game.GlobalData;
-using Game.Scene.BattlePrepare;
 using Game.Api.Model.PlayerSignIn;
-using Game.Api.Awake;
-using Game.Api.PlayerNpcCharacter;
 using Game.Api.Model.Awake;
 using Game.Scene.Tutorial;
 

@@ -5,8 +5,6 @@ using Game.Scene.Common;
 using Game.GlobalData;
 using Game.Scene.Equipment;
 using Game.BusinessEntities;
-using Game.Scene.Map;
-using Game.Scene.Common.Help;
 using Game.Language;
 
 

@@ -3,19 +3,11 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Game.Support;
 using Game.Language;
 using Game.GlobalData;
-using Game.Extensions;
-using Game.Initialization;
-using Game.Delegate;
-using Game.Enums;
 using Game.Scene.Common;
-using Game.Action;
 using System.Security.Cryptography;
 using Game.BusinessEntities;
-using Game.Http;
-using Game.Http.RequestResponse;
 using Game.Scene.Equipment;
 
 namespace Game.Scene.Unit

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Common;
 using Game.BusinessEntities;
 using Game.GlobalData;
 using Game.Language;

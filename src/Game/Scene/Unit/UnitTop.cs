@@ -94,7 +94,7 @@ namespace Game.Scene.Unit
 			this.buttons.Add (enhanceBtn);
 
 			// 仲間の限界突破
-			if(Game.Scene.Common.SceneCommon.limitBreakShow)
+			if(SceneCommon.limitBreakShow)
 			{
 				// Built only when the limit-break flag is set. limitBreakBtn stays null otherwise,
 				// so every later use of it must check the same flag.

@@ -346,9 +346,7 @@ namespace Game.Util.CSVFileProcessors {
 		}
 		
 		public static Hashtable GetItemEffectHb(){
-			// This reads the same asset as GetSuccessRateUpItemHb, so rows are read from that
-			// table's layout.
-			UnityEngine.Object data = Resources.Load("masterCsv/item/m_success_rate_up_item");
+			UnityEngine.Object data = Resources.Load("masterCsv/item/m_item_effect");
 			string contents = data.ToString();
 			CachedCsvReader csv = new CachedCsvReader(new StringReader(contents),true);
 			Hashtable result = GetItemEffectHb(csv);

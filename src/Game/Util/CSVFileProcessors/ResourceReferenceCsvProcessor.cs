@@ -1,6 +1,5 @@
 using System.Collections;
 using Game.MasterEntities;
-using Game.Scene.BattleScene;
 
 namespace Game.Util.CSVFileProcessors
 {
@@ -242,9 +241,7 @@ namespace Game.Util.CSVFileProcessors
 		/// </summary>
 		public static Hashtable GetEffectInfoHb()
 		{
-			// Loads m_effect_combination_group but parses it with the effect info column layout,
-			// so each column is read under the field names of that layout.
-			object loaded = UnityEngine.Resources.Load("masterCsv/resourcereference/m_effect_combination_group");
+			object loaded = UnityEngine.Resources.Load("masterCsv/resourcereference/m_effect_info");
 			string str = loaded.ToString();
 			Csv.CachedCsvReader csv = new Csv.CachedCsvReader(new System.IO.StringReader(str), true);
 			Hashtable hashtable = GetEffectInfoHb(csv);

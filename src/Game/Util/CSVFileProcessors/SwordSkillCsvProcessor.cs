@@ -1,6 +1,5 @@
 using System.Collections;
 using Game.MasterEntities;
-using Game.Scene.BattleScene;
 
 namespace Game.Util.CSVFileProcessors
 {

@@ -1,4 +1,3 @@
-using Game.Api.APIs;
 using Game.Api.Model.PlayerSignIn;
 using Game.BusinessEntities;
 using Game.GlobalData;
@@ -6,6 +5,7 @@ using Game.Scene;
 using System.Collections;
 using System.Collections.Generic;
 using Game.Util;
+using Game.MasterEntities;
 
 namespace Game.Api.Model.PlayerSignIn
 {

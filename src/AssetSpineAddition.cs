@@ -1,0 +1,40 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Puts the weapon on a Spine character that already exists (one taken from a cache, or an enemy
+/// copy): loads the weapon atlas when needed and sets the weapon attachments.
+/// </summary>
+public class AssetSpineAddition : MonoBehaviour
+{
+	public IEnumerator Create(GameObject spineAnimation, SpineResourceName spineResourceName, int weaponCategoryID, bool isHero, bool isBattle, bool isLeader = false)
+	{
+		spineResourceName.isHero = isHero;
+		AtlasAsset atlasAsset = null;
+		SpineUnit weaponUnit = new SpineUnitListGetter().GetWeaponUnit(spineResourceName);
+		if (!string.IsNullOrEmpty(weaponUnit.resourceName))
+		{
+			AssetGetter assetGetter = gameObject.AddComponent<AssetGetter>();
+			yield return StartCoroutine(assetGetter.GetAsset(weaponUnit.resourceName, weaponUnit.assetResourceName, weaponUnit.resourceType));
+			if (assetGetter.assetBundle != null)
+			{
+				atlasAsset = assetGetter.assetBundle.Load(weaponUnit.assetResourceName, typeof(AtlasAsset)) as AtlasAsset;
+			}
+			Destroy(assetGetter);
+		}
+		SpineAsset spineAsset = spineAnimation.GetComponent<SpineAsset>();
+		if (spineAsset != null)
+		{
+			spineAsset.atlasAsset = atlasAsset;
+		}
+		new BattleWeaponAvatarSetter().SetWeaponAvatar(spineAnimation, atlasAsset, spineResourceName);
+	}
+
+	/// <summary>
+	/// An enemy copy already holds its weapon atlas, so the attachments are set at once.
+	/// </summary>
+	public void SetWeaponForEnemy(GameObject go, AtlasAsset atlasAsset, SpineResourceName spineResourceName)
+	{
+		new BattleWeaponAvatarSetter().SetWeaponAvatar(go, atlasAsset, spineResourceName);
+	}
+}

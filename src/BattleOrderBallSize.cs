@@ -1,0 +1,6 @@
+public enum BattleOrderBallSize
+{
+	Small,
+	Normal,
+	Big
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// How a character stands to the player in battle and on the friend screens.
+/// </summary>
+public enum FriendType
+{
+	MyPlayer,
+	Friend,
+	Hero,
+	NPC,
+	NotFriend
+}

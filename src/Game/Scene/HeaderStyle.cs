@@ -1,0 +1,10 @@
+namespace Game.Scene
+{
+	public enum HeaderStyle
+	{
+		NormalStyle,
+		ArcStyle,
+		OnlyReturnStyle,
+		QuestChapterStyle
+	}
+}

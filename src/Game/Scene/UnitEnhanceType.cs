@@ -1,0 +1,9 @@
+namespace Game.Scene
+{
+	public enum UnitEnhanceType
+	{
+		Enhance,
+		LimitBreak,
+		Compose
+	}
+}

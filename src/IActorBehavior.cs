@@ -1,0 +1,6 @@
+/// <summary>
+/// One move of a battle actor (see ActorBehavior).
+/// </summary>
+public interface IActorBehavior
+{
+}

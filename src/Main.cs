@@ -1,0 +1,208 @@
+using System.Collections;
+using UnityEngine;
+using Game.Api.Model.PlayerSignIn;
+using Game.BusinessEntities;
+using Game.Events;
+using Game.GlobalData;
+using Game.Manager;
+using Game.Scene;
+using Game.Scene.Common;
+using Game.Scene.Tutorial;
+using Game.Util;
+
+/// <summary>
+/// Driver of the main scene, on its main camera. It shows the title screen (LinkStart); its tap
+/// checks the version and loads the master data, then a new install goes into the tutorial, whose
+/// pages create the player, and a known player gets an access token and signs in. The sign-in
+/// reply is kept in PlayerData, and the header and footer then open the home page.
+/// </summary>
+public class Main : MonoBehaviour
+{
+	public static Main sharedMain;
+
+	private const string PlayerSigninEvent = "player signin";
+
+	private GameObject linkStartObj;
+	private GameObject loadingView;
+
+	void Awake()
+	{
+		sharedMain = this;
+	}
+
+	void Start()
+	{
+		EngineEventManager.GetInstance().AddEventListener(PlayerSigninEvent, OnPlayerSignin);
+		if (PlayerData.playerSignInResponseData != null)
+		{
+			// Back from a battle or from the tutorial's reload: the player is signed in already.
+			// After a battle the loading view stays until the returning page removes it.
+			if (PlayerSceneData.GetInstance().isBattleFinishing)
+			{
+				ShowLoadingView();
+			}
+			ShowGameScene();
+		}
+		else if (!string.IsNullOrEmpty(TutorialController.getInstance().currentPage) && string.IsNullOrEmpty(AppSystemInfo.GetPlayerDeviceId()))
+		{
+			// Back from the tutorial's opening battles: the player is created next, then signs in.
+			TutorialController.getInstance().InputUserInfo(OnUserInputComplete, null);
+		}
+		else
+		{
+			ShowLinkStart();
+		}
+	}
+
+	void OnDestroy()
+	{
+		EngineEventManager.GetInstance().RemoveEventListener(PlayerSigninEvent, OnPlayerSignin);
+		if (sharedMain == this)
+		{
+			sharedMain = null;
+		}
+	}
+
+	/// <summary>
+	/// The startup tap forwarded by StartupBumper does what the title screen's tap does.
+	/// </summary>
+	public void BgstartupObjClick()
+	{
+		OnLinkStartClick();
+	}
+
+	public void RemoveLoadingView()
+	{
+		if (loadingView != null)
+		{
+			Destroy(loadingView);
+			loadingView = null;
+		}
+	}
+
+	/// <summary>
+	/// The main camera draws the game's scene; a popup shown over it needs it on.
+	/// </summary>
+	public void SetGameSceneVisible(bool visible)
+	{
+		GetComponent<Camera>().enabled = visible;
+	}
+
+	private void ShowLinkStart()
+	{
+		linkStartObj = InstantiateUtil.InstantiateObject("LinkStart", "prefab/LinkStart", Vector3.zero, Vector3.one, GameObject.Find("UIContainer").transform);
+		LinkStart linkStart = linkStartObj.GetComponent<LinkStart>();
+		linkStart.OnClikCallBack = OnLinkStartClick;
+		StartCoroutine(LoadLinkStartBackground(linkStart));
+	}
+
+	/// <summary>
+	/// The title background comes from its asset bundle in the local data folder.
+	/// </summary>
+	private IEnumerator LoadLinkStartBackground(LinkStart linkStart)
+	{
+		WWW www = WWW.LoadFromCacheOrDownload(AppSystemInfo.GetDataPath(ResourceType.contents + "/Startup_Entrance.assetbundle"), 0);
+		yield return www;
+		if (string.IsNullOrEmpty(www.error) && linkStart != null)
+		{
+			linkStart.Init(www.assetBundle);
+		}
+		else
+		{
+			MyDebug.Log("title background: " + www.error);
+		}
+	}
+
+	private void ShowLoadingView()
+	{
+		loadingView = InstantiateUtil.InstantiateObject("loading", "prefab/Loading", Vector3.zero, Vector3.one, GameObject.Find("UIContainer").transform);
+	}
+
+	private void OnLinkStartClick()
+	{
+		if (linkStartObj != null)
+		{
+			linkStartObj.GetComponent<LinkStart>().OnClikCallBack = null;
+		}
+		PlayerData.playerUuid = AppSystemInfo.GetPlayerUuid();
+		BELResVesionCheckLogic versionCheck = gameObject.AddComponent<BELResVesionCheckLogic>();
+		versionCheck.functionDel = OnVersionChecked;
+		versionCheck.launch = true;
+	}
+
+	/// <summary>
+	/// A failed check keeps its component, whose error popup sends it again.
+	/// </summary>
+	private void OnVersionChecked(bool succeed, object obj)
+	{
+		if (!succeed)
+		{
+			return;
+		}
+		Destroy(GetComponent<BELResVesionCheckLogic>());
+		MaintenaceAndVerCheckResponse response = obj as MaintenaceAndVerCheckResponse;
+		TutorialController.getInstance()._isTutorialUser = response.is_tutorial_end;
+		LoadManager.LoadMasterCSVData();
+		if (string.IsNullOrEmpty(AppSystemInfo.GetPlayerDeviceId()) && !response.is_tutorial_end)
+		{
+			// A new install: the tutorial's own pages register the device and create the player.
+			TutorialController.getInstance().StartTutorial(linkStartObj);
+			return;
+		}
+		BELAuthLogic authLogic = gameObject.AddComponent<BELAuthLogic>();
+		authLogic.playerUuid = PlayerData.playerUuid;
+		authLogic.functionDel = OnAuthenticated;
+		authLogic.launch = true;
+	}
+
+	private void OnAuthenticated(bool succeed, object obj)
+	{
+		if (!succeed)
+		{
+			return;
+		}
+		Destroy(GetComponent<BELAuthLogic>());
+		SignIn();
+	}
+
+	/// <summary>
+	/// The tutorial's confirm page has signed up the player with a fresh access token.
+	/// </summary>
+	private void OnUserInputComplete(GameObject go)
+	{
+		SignIn();
+	}
+
+	/// <summary>
+	/// The sign-in logic sends itself; its reply comes back as the "player signin" event.
+	/// </summary>
+	private void SignIn()
+	{
+		gameObject.AddComponent<BELPlayerSigninLogic>();
+	}
+
+	/// <summary>
+	/// The event carries [reply, status].
+	/// </summary>
+	private void OnPlayerSignin(EngineEvent engineEvent)
+	{
+		object[] response = engineEvent.eventParams as object[];
+		PlayerData.GetPlayerData(response[0] as PlayerSignInResponse);
+		Destroy(GetComponent<BELPlayerSigninLogic>());
+		ShowGameScene();
+	}
+
+	/// <summary>
+	/// The header's and footer's Start read the signed-in player; the footer opens the home page.
+	/// </summary>
+	private void ShowGameScene()
+	{
+		if (linkStartObj != null)
+		{
+			Destroy(linkStartObj);
+			linkStartObj = null;
+		}
+		GameObject.Find("header").GetComponent<Header>().enabled = true;
+		GameObject.Find("footer").GetComponent<Footer>().enabled = true;
+	}
+}

@@ -1,0 +1,6 @@
+public enum PlayerAIAttackPriority
+{
+	RANDOM,
+	DAMAGE,
+	COMBO
+}

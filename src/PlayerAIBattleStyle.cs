@@ -1,0 +1,8 @@
+public enum PlayerAIBattleStyle
+{
+	NO_SKILL,
+	BALANCED,
+	OFFENSIVE,
+	CONTROL,
+	ANTI_BOSS
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// The action the tactics AI orders a character to take.
+/// </summary>
+public enum PlayerAICharacterFSM
+{
+	NONE,
+	NORMAL_ATTACK,
+	SWORD_SKILL,
+	UNIT_SKILL,
+	MISS
+}

@@ -1,0 +1,7 @@
+public enum PlayerAIHealPriority
+{
+	NONE,
+	FLAT,
+	LOW_POWER,
+	HIGH_POWER
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Side of a battle player.
+/// </summary>
+public enum PlayerType
+{
+	Friend,
+	Enemy
+}

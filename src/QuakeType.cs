@@ -1,0 +1,9 @@
+/// <summary>
+/// How a shake dies away.
+/// </summary>
+public enum QuakeType
+{
+	NORMAL,
+	CURVE_DOWN,
+	STRAIGHT_DOWN
+}

@@ -1,0 +1,438 @@
+// Stand-in for the game's server: sign-up and sign-in (/auth, /api/common, /api/player), mail, charge (always unpaid), ranking, medal and hunter paths.
+using System;
+using System.Collections.Generic;
+using Game.Api.Model;
+using Game.Api.Model.PlayerSignIn;
+using Game.BusinessEntities;
+using LitJson;
+
+namespace GameServer
+{
+	public static class PlayerApi
+	{
+		public static void Register()
+		{
+			Dictionary<string, Program.Handler> r = Program.routes;
+			r["/auth/register"] = AuthRegister;
+			r["/auth/accesstoken"] = AuthAccessToken;
+			r["/auth/zalvidor/login"] = AccountLink;
+			r["/auth/zalvidor/relate_account"] = AccountLink;
+			r["/auth/zalvidor/migrate"] = AccountLink;
+			r["/auth/migrate"] = AccountLink;
+			r["/api/common/version_check"] = VersionCheck;
+			r["/api/common/status_check"] = req => new Response();
+			r["/m/static/network_check.json"] = req => new Response();
+			r["/api/player/signin"] = SignIn;
+			r["/api/player/signup"] = SignUp;
+			r["/api/player/edit"] = Edit;
+			r["/api/player/recover_hp"] = RecoverHp;
+			r["/api/player/add_inventory"] = AddInventory;
+			r["/api/mail/update"] = MailUpdate;
+			r["/api/mail/receive"] = MailReceive;
+			r["/api/charge/balance"] = ChargeBalance;
+			r["/api/charge/limit"] = ChargeLimit;
+			r["/api/charge/info"] = req => { BELChargeInfoResponse res = new BELChargeInfoResponse(); res.limit_list = new List<ChargeInfoModel>(); return res; };
+			r["/api/charge/check"] = req => new BELChargeCheckResponse();
+			r["/api/charge/age"] = ChargeAge;
+			r["/api/charge/verify"] = req => { throw new HttpFail(402, "no payment is taken here: the purchase stays unpaid"); };
+			r["/api/ranking/list"] = RankingList;
+			r["/api/ranking/group_list"] = RankingGroupList;
+			r["/api/ranking/members"] = RankingMembers;
+			r["/api/medal/list"] = MedalList;
+			r["/api/medal/exchange"] = req => { throw new ApiError("MDL001", "No exchange is open."); };
+			r["/api/hunter/top"] = HunterTop;
+			r["/api/quest/special_list"] = req => { BELQuestSpecialResponse res = new BELQuestSpecialResponse(); res.special_quest_groups = new List<BELQuestSpecialGroup>(); return res; };
+			r["/api/quest/release"] = QuestRelease;
+		}
+
+		static object AuthRegister(Req req)
+		{
+			Device device = State.Register(req.Str("udid"), req.Str("secret_key"));
+			AuthRegisterResponse res = new AuthRegisterResponse();
+			res.device_id = device.device_id;
+			return res;
+		}
+
+		static object AuthAccessToken(Req req)
+		{
+			AuthAccesstokenResponse res = new AuthAccesstokenResponse();
+			res.access_token = State.Token(req.Str("device_id"), req.Str("secret_key"));
+			res.expires_in = 86400;
+			return res;
+		}
+
+		/// <summary>
+		/// Linking the account with an outside sign-in service: there is none here, so it never
+		/// succeeds.
+		/// </summary>
+		static object AccountLink(Req req)
+		{
+			BELZalladexResponse res = new BELZalladexResponse();
+			res.is_success = false;
+			res.location = string.Empty;
+			res.old_device_id = string.Empty;
+			return res;
+		}
+
+		static object VersionCheck(Req req)
+		{
+			MaintenaceAndVerCheckResponse res = new MaintenaceAndVerCheckResponse();
+			res.is_success = true;
+			res.is_tutorial_end = req.device != null && req.device.signed_up;
+			res.download_contents_url = string.Empty;
+			res.web_view_base_url = string.Empty;
+			return res;
+		}
+
+		/// <summary>
+		/// The whole state as the client keeps it; also the updated_player_signin_response of the
+		/// quest replies.
+		/// </summary>
+		public static PlayerSignInResponse SignInData()
+		{
+			PlayerSignInResponse p = State.player;
+			p.player.hp_info.current_time = State.Now();
+			p.player.hp_info.hp = p.player.hp;
+			p.player.hp_info.max_hp = p.player._max_hp;
+			int received = 0;
+			foreach (OtherPlayer other in State.others)
+			{
+				if (other.relation == "received")
+				{
+					received++;
+				}
+			}
+			p.friend_request_count = received;
+			int unread = 0;
+			foreach (PlayerMail mail in p.player_mail)
+			{
+				if (mail.is_new)
+				{
+					unread++;
+				}
+			}
+			p.mail_unread_count = unread;
+			p.guest_player_list = SocialApi.Guests();
+			return p;
+		}
+
+		static object SignIn(Req req)
+		{
+			if (!req.device.signed_up)
+			{
+				throw new ApiError("PLY002", "This device has no player yet: sign up first.");
+			}
+			if (string.IsNullOrEmpty(State.player.player.name))
+			{
+				throw new ApiError("PLY001", "The player has no name yet.");
+			}
+			State.player.player.last_login_at = State.Now();
+			return SignInData();
+		}
+
+		/// <summary>
+		/// Binds the device to the player and stores the tutorial's choices on it; the unit of the
+		/// tutorial gacha draw (Resources/Tutorial/LoginJson) joins the player.
+		/// </summary>
+		static object SignUp(Req req)
+		{
+			string name = req.Str("name");
+			if (string.IsNullOrEmpty(name))
+			{
+				throw new ApiError("PLY001", "A name is needed.");
+			}
+			BELPlayerSignupResponse res = new BELPlayerSignupResponse();
+			res.is_created = !req.device.signed_up;
+			req.device.signed_up = true;
+			Player player = State.player.player;
+			HeroCharacter hero = State.player.hero_character;
+			player.name = name;
+			player.device_id = req.device.device_id;
+			hero.m_avatar_type_id = req.Int("avatar_type", hero.m_avatar_type_id);
+			hero.sex = req.Int("sex", hero.sex);
+			hero.m_elemental_id = req.Int("m_elemental_id", hero.m_elemental_id);
+			hero.m_weapon_category_id = req.Int("m_weapon_category_id", hero.m_weapon_category_id);
+			string draw = Resource("Tutorial/LoginJson/tutorial_gacha_response" + req.Int("get_gacha_id") + ".json");
+			if (res.is_created && draw != null)
+			{
+				BELGaChaFreeRespon drawn = JsonMapper.ToObject<BELGaChaFreeRespon>(draw);
+				if (drawn.result_npc != null && drawn.result_npc.Count > 0)
+				{
+					UnitApi.NewUnit(drawn.result_npc[0].m_npc_character_id);
+				}
+			}
+			res.player_id = player.id;
+			return res;
+		}
+
+		static string Resource(string path)
+		{
+			string dir = AppContext.BaseDirectory;
+			while (dir != null)
+			{
+				foreach (string root in new string[] { "Resources", "src/Resources" })
+				{
+					string file = System.IO.Path.Combine(dir, root, path);
+					if (System.IO.File.Exists(file))
+					{
+						return System.IO.File.ReadAllText(file);
+					}
+				}
+				dir = System.IO.Path.GetDirectoryName(dir.TrimEnd(System.IO.Path.DirectorySeparatorChar));
+			}
+			return null;
+		}
+
+		static object Edit(Req req)
+		{
+			string name = req.Str("name");
+			if (!string.IsNullOrEmpty(name))
+			{
+				State.player.player.name = name;
+			}
+			if (req.Has("display_comment"))
+			{
+				State.player.player.display_comment = req.Str("display_comment");
+			}
+			BELPlayerEditResponse res = new BELPlayerEditResponse();
+			res.player = State.player.player;
+			return res;
+		}
+
+		static object RecoverHp(Req req)
+		{
+			Player player = State.player.player;
+			if (player.coin < ConstantData.CoinHPRecoveryConsumed)
+			{
+				throw new ApiError("PLY004", "Not enough coins.");
+			}
+			player.coin -= ConstantData.CoinHPRecoveryConsumed;
+			player.hp = player._max_hp;
+			BELRecoverHPResponse res = new BELRecoverHPResponse();
+			res.player_hp = player.hp;
+			res.player_coin = player.coin;
+			return res;
+		}
+
+		/// <summary>
+		/// One more step of the bag (m_inventory), paid with coins at the m_inventory_shop price
+		/// of its inventory type.
+		/// </summary>
+		static object AddInventory(Req req)
+		{
+			int limitId = req.Int("m_inventory_id");
+			PlayerInventory bag = null;
+			foreach (PlayerInventory inventory in State.player.player_inventory)
+			{
+				if (inventory.m_inventory_limit_id == limitId)
+				{
+					bag = inventory;
+				}
+			}
+			Dictionary<string, string> master = Master.Row("m_inventory", limitId);
+			if (bag == null || master == null)
+			{
+				throw new ApiError("INV001", "No such bag.");
+			}
+			int price = 500;
+			foreach (Dictionary<string, string> shop in Master.Table("m_inventory_shop").Values)
+			{
+				if (Master.Int(shop, "inventory_type") == Master.Int(master, "inventory_type"))
+				{
+					price = Master.Int(shop, "price");
+				}
+			}
+			Player player = State.player.player;
+			if (bag.amount >= Master.Int(master, "purchaseable_count_limit"))
+			{
+				throw new ApiError("INV002", "The bag cannot grow any more.");
+			}
+			if (player.coin < price)
+			{
+				throw new ApiError("INV003", "Not enough coins.");
+			}
+			player.coin -= price;
+			bag.amount++;
+			bag._total_amount += Master.Int(master, "added_size");
+			BELExpandPackageResponse res = new BELExpandPackageResponse();
+			res.player_inventory = bag;
+			res.player_coin = player.coin;
+			return res;
+		}
+
+		static object MailUpdate(Req req)
+		{
+			PlayerSignInResponse p = SignInData();
+			BELUpdateMailResponse res = new BELUpdateMailResponse();
+			res.player_mail = p.player_mail;
+			res.mail_unread_count = p.mail_unread_count;
+			return res;
+		}
+
+		/// <summary>
+		/// Each unread mail's gifts go into the inventory and the mail is marked read; the reply
+		/// carries the whole lists, which the client puts in place of its own.
+		/// </summary>
+		static object MailReceive(Req req)
+		{
+			BELMailReceiveResponse res = new BELMailReceiveResponse();
+			res.result_list = new List<ResultList>();
+			res.popup_list = new List<string>();
+			foreach (int mailId in req.Ints("player_mail_ids"))
+			{
+				PlayerMail mail = State.player.player_mail.Find(m => m.id == mailId);
+				ResultList result = new ResultList();
+				result.player_mail_id = mailId;
+				result.name = mail != null ? mail.title : string.Empty;
+				if (mail == null || !mail.is_new)
+				{
+					result.is_error = true;
+					result.error_message = mail == null ? "No such gift." : "This gift has already been received.";
+					res.ng_count++;
+				}
+				else
+				{
+					foreach (Gift gift in State.gifts)
+					{
+						if (gift.player_mail_id == mailId)
+						{
+							UnitApi.Grant(gift.list, gift.master_id, gift.amount);
+						}
+					}
+					mail.is_new = false;
+					res.ok_count++;
+					res.popup_list.Add(mail.title);
+				}
+				res.result_list.Add(result);
+			}
+			PlayerSignInResponse p = State.player;
+			res.player = p.player;
+			res.player_material = p.player_material;
+			res.player_ingredient = p.player_ingredient;
+			res.player_dish = p.player_dish;
+			res.player_weapon = p.player_weapon;
+			res.player_armor = p.player_armor;
+			res.player_accessory = p.player_accessory;
+			res.player_npc_character = p.player_npc_character;
+			res.player_npc_character_proficiency = p.player_npc_character_proficiency;
+			res.player_quest_key_item = p.player_quest_key_item;
+			res.player_success_rate_up_item = p.player_success_rate_up_item;
+			res.player_quality_up_item = p.player_quality_up_item;
+			return res;
+		}
+
+		static object ChargeBalance(Req req)
+		{
+			BELChargeBalanceResponse res = new BELChargeBalanceResponse();
+			res.paid_coin = 0;
+			res.free_coin = State.player.player.coin;
+			return res;
+		}
+
+		/// <summary>
+		/// GET with currency and price in the query: no limit is kept, so every asked price is
+		/// listed back.
+		/// </summary>
+		static object ChargeLimit(Req req)
+		{
+			BELChargeLimitResponse res = new BELChargeLimitResponse();
+			res.price = new List<int>();
+			string[] prices = req.query != null ? req.query.GetValues("price") : null;
+			if (prices != null)
+			{
+				foreach (string price in prices)
+				{
+					int value;
+					if (int.TryParse(price, out value))
+					{
+						res.price.Add(value);
+					}
+				}
+			}
+			return res;
+		}
+
+		static object ChargeAge(Req req)
+		{
+			BELChargeAgeResponse res = new BELChargeAgeResponse();
+			try
+			{
+				DateTime birth = new DateTime(req.Int("birth_year"), req.Int("birth_month"), req.Int("birth_day"));
+				DateTime today = DateTime.Today;
+				res.age = today.Year - birth.Year - (today.DayOfYear < birth.DayOfYear ? 1 : 0);
+			}
+			catch (ArgumentOutOfRangeException)
+			{
+				throw new ApiError("CHG001", "That is not a date.");
+			}
+			return res;
+		}
+
+		static object RankingList(Req req)
+		{
+			BELGeneralRankingListResponse res = new BELGeneralRankingListResponse();
+			res.m_general_ranking_group_id = req.Int("m_general_ranking_group_id");
+			res.m_general_ranking_group_type = req.Int("m_general_ranking_group_type");
+			res.banner_image_resource_name = string.Empty;
+			res.rankings = new List<BELGeneralRanking>();
+			return res;
+		}
+
+		static object RankingGroupList(Req req)
+		{
+			BELGeneralRankingGroupListResponse res = new BELGeneralRankingGroupListResponse();
+			res.m_general_ranking_group_type = req.Int("m_general_ranking_group_type");
+			res.groups = new List<BELGeneralRankingGroup>();
+			return res;
+		}
+
+		static object RankingMembers(Req req)
+		{
+			BELGeneralRankingMemberResponse res = new BELGeneralRankingMemberResponse();
+			res.owner_id = req.Str("owner_id");
+			res.name = string.Empty;
+			res.members = new List<BELGeneralRankingMembers>();
+			return res;
+		}
+
+		static object MedalList(Req req)
+		{
+			BELMedalListResponse res = new BELMedalListResponse();
+			res.player_medal_list = new List<PlayerMedal>();
+			res.exchange_tabs = new List<ExchangeTab>();
+			return res;
+		}
+
+		static object HunterTop(Req req)
+		{
+			BELHHTOPRespon res = new BELHHTOPRespon();
+			res.is_hunter_quest_open = false;
+			res.stages = new List<Stage>();
+			res.bonus_stages = new List<Stage>();
+			return res;
+		}
+
+		/// <summary>
+		/// Opens a quest with its key items: the quest's quest_key_item_num of them are used up.
+		/// </summary>
+		static object QuestRelease(Req req)
+		{
+			Dictionary<string, string> quest = Master.Row("m_quest", req.Int("m_quest_id"));
+			if (quest == null)
+			{
+				throw new ApiError("QUE001", "No such quest.");
+			}
+			int keyId = Master.Int(quest, "m_quest_key_item_id");
+			int need = Master.Int(quest, "quest_key_item_num");
+			PlayerQuestkeyItem key = State.player.player_quest_key_item.Find(k => k.m_quest_key_item_id == keyId);
+			if (key == null || key.amount < need)
+			{
+				throw new ApiError("QUE002", "Not enough keys.");
+			}
+			key.amount -= need;
+			BELUnlockQuestWithKeyResponse res = new BELUnlockQuestWithKeyResponse();
+			res.limited_time_quest = new List<BELQuestSpecialGroup>();
+			return res;
+		}
+	}
+}

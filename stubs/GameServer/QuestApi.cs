@@ -1,0 +1,545 @@
+// Stand-in for the game's server: quests (/api/quest): start builds the battle from the master quest, monsters and the party; end records the clear and grants the drops.
+using System;
+using System.Collections.Generic;
+using Game.Api.Model;
+using Game.Api.Model.BattleResponse;
+using Game.Api.Model.BattleResponse.Battle;
+using Game.Api.Model.BattleResponse.Player;
+using Game.Api.Model.PlayerSignIn;
+using Game.BusinessEntities;
+using LitJson;
+
+namespace GameServer
+{
+	public static class QuestApi
+	{
+		// quest_drop_item_type of the drops: 12 money, 9 a unit, 1 a material, 2 an ingredient.
+		const int DropMoney = 12;
+		const int DropUnit = 9;
+		const int DropMaterial = 1;
+		const int DropIngredient = 2;
+
+		/// <summary>
+		/// The battle under way: its quest, key and the drops its monsters carry, by drop id.
+		/// </summary>
+		class Running
+		{
+			public int questId;
+			public string uniqueKey;
+			public int partyIndex;
+			public Dictionary<int, BattleQuestBattleMonsterDrop> drops = new Dictionary<int, BattleQuestBattleMonsterDrop>();
+		}
+
+		static Running running;
+
+		static PlayerSignInResponse P
+		{
+			get { return State.player; }
+		}
+
+		public static void Register()
+		{
+			Dictionary<string, Program.Handler> r = Program.routes;
+			r["/api/quest/start"] = Start;
+			r["/api/quest/receive"] = req => new Response();
+			r["/api/quest/revival_check"] = RevivalCheck;
+			r["/api/quest/revival"] = Revival;
+			r["/api/quest/retire"] = Retire;
+			r["/api/quest/end"] = End;
+		}
+
+		static Running Current(Req req)
+		{
+			if (running == null || running.uniqueKey != req.Str("unique_key"))
+			{
+				throw new ApiError("QUE010", "No such battle is under way.");
+			}
+			return running;
+		}
+
+		/// <summary>
+		/// Starting costs the quest's stamina; the quest is open when it has no previous quest or
+		/// that one is cleared.
+		/// </summary>
+		static object Start(Req req)
+		{
+			int questId = req.Int("m_quest_id");
+			Dictionary<string, string> quest = Master.Row("m_quest", questId);
+			if (quest == null)
+			{
+				throw new ApiError("QUE001", "No such quest.");
+			}
+			int previous = Master.Int(quest, "previous_quest_id");
+			if (previous != 0 && !Cleared(previous))
+			{
+				throw new ApiError("QUE004", "This quest is not open yet.");
+			}
+			int stamina = Master.Int(quest, "required_stamina");
+			if (P.player.hp < stamina)
+			{
+				throw new ApiError("QUE005", "Not enough stamina.");
+			}
+			P.player.hp -= stamina;
+			running = new Running();
+			running.questId = questId;
+			running.uniqueKey = Guid.NewGuid().ToString("N");
+			running.partyIndex = req.Int("serial_number");
+
+			BattleResponse res = new BattleResponse();
+			res.unique_key = running.uniqueKey;
+			res.param = State.battleParam ?? new BattleParam();
+			res.param.m_ap_recovery_continue_shop = P.constant_data.m_ap_recovery_continue_shop;
+			res.battle = new BattleBattle();
+			res.battle.quest = Quest(questId, quest);
+			res.player = new BattlePlayer();
+			res.player.player = new BattlePlayerInfo();
+			res.player.player.id = P.player.id;
+			res.player.player.hp = P.player.hp;
+			res.player.player.coin = P.player.coin;
+			res.player.player.money = P.player.money;
+			res.player.player.hp_info = new BattleHpInfo();
+			res.player.player.hp_info.hp = P.player.hp;
+			res.player.player.hp_info.max_hp = P.player._max_hp;
+			res.player.player.hp_info.current_time = State.Now();
+			res.player.item = new List<BattleItem>();
+			foreach (PlayerBattleItem owned in P.player_battle_item)
+			{
+				BattleItem item = new BattleItem();
+				item.id = owned.id;
+				item.m_item_id = owned.m_item_id;
+				item.item_type = owned.item_type;
+				item.count = owned.amount;
+				item.position = owned.position;
+				item.name = Master.Str(Master.Row(owned.item_type == 2 ? "m_dish" : "m_item_effect", owned.m_item_id), "name");
+				res.player.item.Add(item);
+			}
+			res.player.characters = Party(running.partyIndex);
+			JsonData guest = req.Has("battle_info") ? req.body["battle_info"] : null;
+			if (guest != null && guest.IsObject)
+			{
+				BattlePlayerCharacter friend = JsonMapper.ToObject<BattlePlayerCharacter>(guest.ToJson());
+				friend.is_friend = true;
+				res.player.characters.Add(friend);
+			}
+			return res;
+		}
+
+		static bool Cleared(int questId)
+		{
+			int group = Master.Int("m_quest", questId, "m_quest_group_id");
+			PlayerCurrentClearedQuestGroup cleared = P.player_quest_clear.current_cleared_quest_groups.Find(g => g.m_quest_group_id == group);
+			return cleared != null && cleared.last_quest_is_clear && Master.Int("m_quest", cleared.last_m_quest_id, "quest_order") >= Master.Int("m_quest", questId, "quest_order");
+		}
+
+		/// <summary>
+		/// battle_num battles; each meets the next monster of m_monster in turn, and the last one
+		/// carries the quest's drops (m_drop_locate_material, m_drop_locate_ingredient).
+		/// </summary>
+		static BattleQuest Quest(int questId, Dictionary<string, string> m)
+		{
+			BattleQuest quest = new BattleQuest();
+			quest.ID = questId;
+			quest.name = Master.Str(m, "name");
+			quest.description = Master.Str(m, "description");
+			quest.required_stamina = Master.Int(m, "required_stamina");
+			quest.gained_player_exp = Master.Int(m, "gained_player_exp");
+			quest.gained_money = Master.Int(m, "gained_money");
+			quest.m_start_story_id = Master.Int(m, "m_start_story_id");
+			quest.m_end_story_id = Master.Int(m, "m_end_story_id");
+			quest.m_quest_battle_background_id = Master.Int(m, "m_quest_battle_background_id");
+			quest.quest_clear_rewards = new List<BattleQuestClearReward>();
+			quest.quest_battles = new List<BattleQuestBattle>();
+			List<int> monsters = new List<int>(Master.Table("m_monster").Keys);
+			monsters.Sort();
+			int battles = Math.Max(1, Master.Int(m, "battle_num", 1));
+			for (int i = 0; i < battles && monsters.Count > 0; i++)
+			{
+				BattleQuestBattle battle = new BattleQuestBattle();
+				battle.battle_order = i + 1;
+				battle.m_quest_battle_background = new BattleQuestBattleBackground();
+				battle.m_quest_battle_background.name = string.Empty;
+				battle.m_quest_battle_background.info = string.Empty;
+				battle.battle_monsters = new List<BattleMonster>();
+				battle.reinforce_monsters = new List<BattleMonster>();
+				BattleMonster monster = Monster(monsters[i % monsters.Count]);
+				if (i == battles - 1)
+				{
+					Drops(monster, questId, "m_drop_locate_material", "m_material_id", "m_material", DropMaterial);
+					Drops(monster, questId, "m_drop_locate_ingredient", "m_ingredient_id", "m_ingredient", DropIngredient);
+				}
+				battle.battle_monsters.Add(monster);
+				quest.quest_battles.Add(battle);
+			}
+			return quest;
+		}
+
+		static BattleMonster Monster(int masterId)
+		{
+			Dictionary<string, string> m = Master.Row("m_monster", masterId);
+			BattleMonster monster = new BattleMonster();
+			monster.id = State.NewId();
+			monster.master_id = masterId;
+			monster.name = Master.Str(m, "name");
+			monster.m_elemental_id = Master.Int(m, "m_elemental_id");
+			monster.hp = Master.Int(m, "hp");
+			monster._str = Master.Int(m, "str");
+			monster._vit = Master.Int(m, "vit");
+			monster._int = Master.Int(m, "intl");
+			monster._men = Master.Int(m, "men");
+			double rate;
+			double.TryParse(Master.Str(m, "critical_hit_incidence_rate"), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out rate);
+			monster.critical_hit_incidence_rate = rate;
+			monster.unit_skill = new List<BattleUnitSkill>();
+			monster.unitSkillChanges = new List<BattleMonsterUnitSkillChange>();
+			monster.monster_weak_weapon_category = new List<BattleMonsterWeakWeaponCategory>();
+			monster.monster_weak_weapon_category_info = new List<MonsterWeakWeaponCategoryInfo>();
+			monster.monster_attached_effect_corrections = new List<MonsterAttachedEffectCorrections>();
+			monster.quest_battle_monster_drops = new List<BattleQuestBattleMonsterDrop>();
+			return monster;
+		}
+
+		static void Drops(BattleMonster monster, int questId, string table, string column, string itemTable, int type)
+		{
+			foreach (Dictionary<string, string> row in Master.Table(table).Values)
+			{
+				if (Master.Int(row, "m_quest_id") == questId)
+				{
+					int masterId = Master.Int(row, column);
+					BattleQuestBattleMonsterDrop drop = new BattleQuestBattleMonsterDrop();
+					drop.m_quest_battle_monster_drop_id = State.NewId();
+					drop.quest_drop_item_type = type;
+					drop.master_id = masterId;
+					drop.amount = 1;
+					drop.name = Master.Str(Master.Row(itemTable, masterId), "name");
+					drop.image_resource_name = Master.Str(Master.Row(itemTable, masterId), "image_resource_name");
+					drop.description = Master.Str(Master.Row(itemTable, masterId), "description");
+					monster.quest_battle_monster_drops.Add(drop);
+					running.drops[drop.m_quest_battle_monster_drop_id] = drop;
+				}
+			}
+		}
+
+		/// <summary>
+		/// The members of the party with that serial number: the hero and units with their stats
+		/// and equipment; the hero alone when the party is not found.
+		/// </summary>
+		static List<BattlePlayerCharacter> Party(int serialNumber)
+		{
+			List<BattlePlayerCharacter> members = new List<BattlePlayerCharacter>();
+			PlayerParty party = P.player_party.Find(p => p.serial_number == serialNumber);
+			List<PlayerPartyDetail> details = party != null ? P.player_party_detail.FindAll(d => d.player_party_id == party.id) : new List<PlayerPartyDetail>();
+			if (!details.Exists(d => d.type != 2))
+			{
+				PlayerPartyDetail hero = new PlayerPartyDetail();
+				hero.position = P.constant_data.party_leader_character_position;
+				details.Add(hero);
+			}
+			foreach (PlayerPartyDetail detail in details)
+			{
+				BattlePlayerCharacter c;
+				if (detail.type == 2)
+				{
+					PlayerNpcCharacter unit = P.player_npc_character.Find(u => u.id == detail.character_id);
+					if (unit == null)
+					{
+						continue;
+					}
+					Dictionary<string, string> m = Master.Row("m_npc_character", unit.m_npc_character_id);
+					c = new BattlePlayerCharacter();
+					c.id = unit.id;
+					c.master_id = unit.m_npc_character_id;
+					c.lv = unit._lv;
+					c.hp = unit._hp;
+					c._str = unit._str;
+					c._vit = unit._vit;
+					c._int = unit._int;
+					c._men = unit._men;
+					c.m_elemental_id = Master.Int(m, "m_elemental_id");
+					c.m_weapon_category_id = Master.Int(m, "m_weapon_category_id");
+					c.name = Master.Str(Master.Row("m_character_kind", Master.Int(m, "m_character_kind_id")), "name");
+					c.weapon_category_level = unit._weapon_category_level;
+					c._max_weapon_category_level = unit._max_weapon_category_level;
+					c.character_max_level = unit._max_lv;
+					c.character_cost = unit._cost;
+					c.unlimited_num = unit.unlimited_num;
+					c.awaked_num = unit.awaked_num;
+					c.m_leader_skill_id = unit.m_leader_skill_id;
+					c.rarity_num = unit.base_rarity_num;
+					c.base_rarity = unit.base_rarity_num;
+					Gear(c, unit.player_weapon_id, unit.player_armor_id, unit.player_accessory_id);
+				}
+				else
+				{
+					HeroCharacter hero = P.hero_character;
+					BattleHeroCharacter h = new BattleHeroCharacter();
+					h.is_hero = true;
+					h.id = 0;
+					h.name = P.player.name;
+					h.lv = hero._lv;
+					h.hp = hero._hp;
+					h._str = hero._str;
+					h._vit = hero._vit;
+					h._int = hero._int;
+					h._men = hero._men;
+					h.sex = hero.sex;
+					h.avatar_type = hero.m_avatar_type_id;
+					h.m_elemental_id = hero.m_elemental_id;
+					h.m_weapon_category_id = hero.m_weapon_category_id;
+					h.weapon_category_id = hero.m_weapon_category_id;
+					h.weapon_category_level = hero._weapon_category_level;
+					h._max_weapon_category_level = hero._max_weapon_category_level;
+					h.character_max_level = hero._max_lv;
+					h.character_cost = hero._cost;
+					Gear(h, hero.player_weapon_id, hero.player_armor_id, hero.player_accessory_id);
+					c = h;
+				}
+				c.party_position = detail.position;
+				c.unit_skill = new List<BattleUnitSkill>();
+				c.rarity = new BattleRarity();
+				c.attached_effect = new List<BattleMAttachedEffectDetail>();
+				c.sword_skill = new BattleSwordSkill();
+				c.sword_skill.m_attatched_effect_detail_id = new List<int>();
+				members.Add(c);
+			}
+			return members;
+		}
+
+		static void Gear(BattlePlayerCharacter c, int weaponId, int armorId, int accessoryId)
+		{
+			PlayerWeapon w = P.player_weapon.Find(x => x.id == weaponId);
+			if (w != null)
+			{
+				c.weapon = new BattleWeapon();
+				c.weapon.id = w.m_weapon_id;
+				c.weapon.lv = w.level;
+				c.weapon._str = w._str;
+				c.weapon._vit = w._vit;
+				c.weapon._int = w._int;
+				c.weapon._men = w._men;
+				int group = Master.Int("m_weapon", w.m_weapon_id, "m_weapon_generate_group_id");
+				c.weapon.weapon_generate_group_id = group;
+				c.weapon.weapon_category_id = Master.Int("m_weapon_generate_group", group, "m_weapon_category_id");
+				c.weapon.name = Master.Str(Master.Row("m_weapon_generate_group", group), "name");
+				c.weapon.bonus = new List<BattleBonus>();
+				c.weapon.attachedEffect = w.attached_effect ?? new List<BattleAttachedEffect>();
+				c.weapon.m_attatched_effect_detail_id_self = new List<int>();
+				c.weapon.m_attatched_effect_detail_id_enemy = new List<int>();
+				c.weapon.m_hunter_quest_weapon_sp_attack_monster = new List<MHunterQuestWeaponSpAttackMonster>();
+			}
+			PlayeArmor a = P.player_armor.Find(x => x.id == armorId);
+			if (a != null)
+			{
+				c.armor = new BattleArmor();
+				c.armor.id = a.m_armor_id;
+				c.armor.lv = a.level;
+				c.armor._str = a._str;
+				c.armor._vit = a._vit;
+				c.armor._int = a._int;
+				c.armor._men = a._men;
+				c.armor.name = Master.Str(Master.Row("m_armor", a.m_armor_id), "name");
+				c.armor.m_attatched_effect_detail_id_self = new List<int>();
+				c.armor.m_attatched_effect_detail_id_enemy = new List<int>();
+			}
+			PlayerAccessory s = P.player_accessory.Find(x => x.id == accessoryId);
+			if (s != null)
+			{
+				c.accessory = new BattleAccessory();
+				c.accessory.id = s.m_accessory_id;
+				c.accessory._str = s._str;
+				c.accessory._vit = s._vit;
+				c.accessory._int = s._int;
+				c.accessory._men = s._men;
+				c.accessory.name = Master.Str(Master.Row("m_accessory", s.m_accessory_id), "name");
+				c.accessory.m_attatched_effect_detail_id_self = new List<int>();
+				c.accessory.m_attatched_effect_detail_id_enemy = new List<int>();
+			}
+		}
+
+		static object RevivalCheck(Req req)
+		{
+			Current(req);
+			BELBattleRevivalCheckResponse res = new BELBattleRevivalCheckResponse();
+			res.player_coin = P.player.coin;
+			return res;
+		}
+
+		/// <summary>
+		/// Continuing the battle costs the quest_continue_price in coins the player has.
+		/// </summary>
+		static object Revival(Req req)
+		{
+			Current(req);
+			int price = P.constant_data.m_ap_recovery_continue_shop != null ? P.constant_data.m_ap_recovery_continue_shop.quest_continue_price : 0;
+			if (P.player.coin < price)
+			{
+				throw new ApiError("QUE011", "Not enough coins.");
+			}
+			P.player.coin -= price;
+			BELBattleRevivalLogic.BELBattleRevivalResponse res = new BELBattleRevivalLogic.BELBattleRevivalResponse();
+			res.player_coin = P.player.coin;
+			return res;
+		}
+
+		static void UseItems(List<JsonData> used, string countKey)
+		{
+			foreach (JsonData entry in used)
+			{
+				int masterId = Req.IntOf(entry["m_item_id"]);
+				int type = Req.IntOf(entry["item_type"]);
+				PlayerBattleItem item = P.player_battle_item.Find(i => i.m_item_id == masterId && i.item_type == type);
+				if (item != null)
+				{
+					item.amount -= Req.IntOf(entry[countKey]);
+					if (item.amount <= 0)
+					{
+						P.player_battle_item.Remove(item);
+					}
+				}
+			}
+		}
+
+		static object Retire(Req req)
+		{
+			Current(req);
+			UseItems(req.List("used_item_list"), "amount");
+			running = null;
+			BELBattleRetireResponse res = new BELBattleRetireResponse();
+			res.updated_player_signin_response = PlayerApi.SignInData();
+			return res;
+		}
+
+		/// <summary>
+		/// The clear is recorded (quest group and chapter), the quest's experience and money are
+		/// given, and the drops the battle carried that the client reports are granted.
+		/// </summary>
+		static object End(Req req)
+		{
+			Running battle = Current(req);
+			running = null;
+			Dictionary<string, string> quest = Master.Row("m_quest", battle.questId);
+			UseItems(req.List("spent_battle_items"), "count");
+
+			BELBattleFinishedResponse res = new BELBattleFinishedResponse();
+			res.monster_drop_list = new List<BELBattleFinishDropEntity>();
+			foreach (JsonData gained in req.List("gained_monster_drops"))
+			{
+				BattleQuestBattleMonsterDrop drop;
+				if (!battle.drops.TryGetValue(Req.IntOf(gained["m_quest_battle_monster_drop_id"]), out drop))
+				{
+					continue;
+				}
+				battle.drops.Remove(drop.m_quest_battle_monster_drop_id);
+				string list = drop.quest_drop_item_type == DropMaterial ? "player_material" : drop.quest_drop_item_type == DropIngredient ? "player_ingredient" : drop.quest_drop_item_type == DropUnit ? "player_npc_character" : "money";
+				UnitApi.Grant(list, drop.master_id, drop.amount);
+				BELBattleFinishDropEntity entity = new BELBattleFinishDropEntity();
+				entity.id = drop.m_quest_battle_monster_drop_id;
+				entity.master_id = drop.master_id;
+				entity.quest_drop_item_type = drop.quest_drop_item_type;
+				entity.amount = drop.amount;
+				entity.name = drop.name;
+				entity.image_resource_name = drop.image_resource_name;
+				entity.description = drop.description;
+				res.monster_drop_list.Add(entity);
+			}
+
+			int playerExp = Master.Int(quest, "gained_player_exp");
+			int characterExp = Master.Int(quest, "gained_character_exp");
+			P.player.exp += playerExp;
+			P.player.money += Master.Int(quest, "gained_money");
+			res.leveled_up_player = new BELBattleFinishedLevelUpPlayer();
+			res.leveled_up_player.gained_exp = playerExp;
+			res.leveled_up_player.lv_before = P.player._lv;
+			res.leveled_up_player.lv_after = P.player._lv;
+			res.leveled_up_player.exp_before = P.player.exp - playerExp;
+			res.leveled_up_player.exp_after = P.player.exp;
+			res.leveled_up_npc_characters = new List<BELBattleFinishedLevelUpNpcCharacter>();
+			foreach (BattlePlayerCharacter member in Party(battle.partyIndex))
+			{
+				if (member.is_hero)
+				{
+					HeroCharacter hero = P.hero_character;
+					res.leveled_up_hero_character = new BELBattleFinishedLevelUpHeroCharacter();
+					res.leveled_up_hero_character.party_position = member.party_position;
+					res.leveled_up_hero_character.lv_before = hero._lv;
+					res.leveled_up_hero_character.exp_before = hero.exp;
+					UnitApi.GainHeroExp(characterExp);
+					res.leveled_up_hero_character.lv_after = hero._lv;
+					res.leveled_up_hero_character.exp_after = hero.exp;
+					res.leveled_up_hero_character.gained_exp = characterExp;
+					continue;
+				}
+				PlayerNpcCharacter unit = P.player_npc_character.Find(u => u.id == member.id);
+				BELBattleFinishedLevelUpNpcCharacter up = new BELBattleFinishedLevelUpNpcCharacter();
+				up.npc_character_id = unit.id;
+				up.isNpc = true;
+				up.characterId = unit.id;
+				up.party_position = member.party_position;
+				up.lv_before = unit._lv;
+				up.exp_before = unit.exp;
+				UnitApi.GainUnitExp(unit, characterExp);
+				up.lv_after = unit._lv;
+				up.exp_after = unit.exp;
+				up.gained_exp = characterExp;
+				up.max_level = unit._max_lv;
+				res.leveled_up_npc_characters.Add(up);
+			}
+
+			RecordClear(battle.questId, quest);
+			res.quest_info = new BELBattleFinishQuestEntity();
+			res.quest_info.ID = battle.questId;
+			res.quest_info.name = Master.Str(quest, "name");
+			res.quest_info.description = Master.Str(quest, "description");
+			res.quest_info.m_quest_group_id = Master.Int(quest, "m_quest_group_id");
+			res.quest_info.gained_money = Master.Int(quest, "gained_money");
+			res.quest_info.gained_player_exp = playerExp;
+			res.quest_info.gained_character_exp = characterExp;
+			res.quest_info.required_stamina = Master.Int(quest, "required_stamina");
+			res.quest_info.m_start_story_id = Master.Int(quest, "m_start_story_id");
+			res.quest_info.m_end_story_id = Master.Int(quest, "m_end_story_id");
+			res.quest_info.previous_quest_id = Master.Int(quest, "previous_quest_id");
+			res.quest_info.quest_order = Master.Int(quest, "quest_order");
+			res.quest_info.battle_num = Master.Int(quest, "battle_num");
+			res.clear_reward_list = new List<LoginBonusEntity>();
+			res.quest_clear_rewards_info = new List<string>();
+			res.hunter_quest_hunt_info = new List<HunterQuestHuntInfo>();
+			res.updated_player_info = P.player;
+			res.updated_player_signin_response = PlayerApi.SignInData();
+			return res;
+		}
+
+		static void RecordClear(int questId, Dictionary<string, string> quest)
+		{
+			PlayerQuestClearObj clear = P.player_quest_clear;
+			int groupId = Master.Int(quest, "m_quest_group_id");
+			int chapterId = Master.Int("m_quest_group", groupId, "m_quest_chapter_id");
+			PlayerCurrentClearedQuestGroup group = clear.current_cleared_quest_groups.Find(g => g.m_quest_group_id == groupId);
+			if (group == null)
+			{
+				group = new PlayerCurrentClearedQuestGroup();
+				group.m_quest_group_id = groupId;
+				clear.current_cleared_quest_groups.Add(group);
+			}
+			if (!group.last_quest_is_clear || Master.Int("m_quest", group.last_m_quest_id, "quest_order") <= Master.Int(quest, "quest_order"))
+			{
+				group.last_m_quest_id = questId;
+			}
+			group.last_quest_is_clear = true;
+			group.last_quest_is_new = false;
+			clear.last_m_quest_group_id = groupId;
+			if (chapterId != 0)
+			{
+				PlayerCurrentClearedChapter chapter = clear.current_cleared_chapters.Find(c => c.m_quest_chapter_id == chapterId);
+				if (chapter == null)
+				{
+					chapter = new PlayerCurrentClearedChapter();
+					chapter.m_quest_chapter_id = chapterId;
+					clear.current_cleared_chapters.Add(chapter);
+				}
+				chapter.last_m_quest_group_id = groupId;
+				chapter.last_quest_group_is_new = false;
+				clear.last_m_chapter_id = chapterId;
+			}
+			P.play_tutorials.quest_clear = true;
+		}
+	}
+}

@@ -1,0 +1,758 @@
+// Part of the Unity engine stand-in: the scene, the frame loop, coroutines and messages.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	// Entry point of the host (stubs/Player): register scenes, load one, run frames.
+	public static class Engine
+	{
+		// Scene name -> builds that scene's root objects.
+		public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
+		// Game time that one frame advances (unscaled).
+		public static float FrameStep = 1f / 30f;
+
+		static readonly List<GameObject> roots = new List<GameObject>();
+		static readonly List<Coroutine> coroutines = new List<Coroutine>();
+		static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
+		static readonly List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
+		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+		static bool building;
+		static string pendingLevel;
+		static bool pendingAdditive;
+		const int MaxFillDepth = 3;
+
+		class InvokeEntry
+		{
+			public MonoBehaviour owner;
+			public string method;
+			public float time;
+			public float repeat;
+		}
+
+		// The root objects of the loaded scene(s), in creation order.
+		public static IList<GameObject> Roots
+		{
+			get { return roots.AsReadOnly(); }
+		}
+
+		// Number of WWW requests still running.
+		public static int PendingRequests
+		{
+			get { return WWW.s_open; }
+		}
+
+		// Destroys the scene (except DontDestroyOnLoad roots) and builds the named one now.
+		public static void LoadScene(string name)
+		{
+			LoadScene(name, false);
+		}
+
+		static void LoadScene(string name, bool additive)
+		{
+			Action build;
+			if (!Scenes.TryGetValue(name, out build))
+			{
+				Debug.LogError("Level '" + name + "' couldn't be loaded because it is not in the scene list");
+				return;
+			}
+			if (!additive)
+			{
+				foreach (GameObject go in roots.ToArray())
+				{
+					if (!go.m_dontDestroy)
+					{
+						DestroyNow(go);
+					}
+				}
+				Application.s_loadedLevelName = name;
+			}
+			// as on a scene load, Awake and OnEnable run once all the scene's objects exist
+			building = true;
+			try
+			{
+				build();
+			}
+			finally
+			{
+				building = false;
+			}
+			foreach (GameObject go in roots.ToArray())
+			{
+				Activate(go);
+			}
+		}
+
+		internal static bool Building
+		{
+			get { return building; }
+		}
+
+		internal static void RequestLoad(string name, bool additive)
+		{
+			pendingLevel = name;
+			pendingAdditive = additive;
+		}
+
+		// Runs one frame: Start, Update, Invoke, coroutines, LateUpdate, end of frame, destroys, level load.
+		public static void RunFrame()
+		{
+			Time.Advance(FrameStep);
+			List<MonoBehaviour> scripts = ActiveScripts();
+			foreach (MonoBehaviour mb in scripts)
+			{
+				if (!mb.m_started && mb.isActiveAndEnabled && !mb.m_destroyed)
+				{
+					mb.m_started = true;
+					object r = CallMethod(mb, "Start", null, false);
+					if (r is IEnumerator)
+					{
+						StartCoroutine(mb, (IEnumerator)r, "Start");
+					}
+				}
+			}
+			foreach (MonoBehaviour mb in scripts)
+			{
+				if (mb.m_started && mb.isActiveAndEnabled && !mb.m_destroyed)
+				{
+					CallMethod(mb, "Update", null, false);
+				}
+			}
+			RunInvokes();
+			ResumeCoroutines(false);
+			foreach (MonoBehaviour mb in scripts)
+			{
+				if (mb.m_started && mb.isActiveAndEnabled && !mb.m_destroyed)
+				{
+					CallMethod(mb, "LateUpdate", null, false);
+				}
+			}
+			ResumeCoroutines(true);
+			foreach (KeyValuePair<Object, float> d in destroys.ToArray())
+			{
+				if (d.Value <= Time.time)
+				{
+					destroys.Remove(d);
+					DestroyNow(d.Key);
+				}
+			}
+			if (pendingLevel != null)
+			{
+				string level = pendingLevel;
+				pendingLevel = null;
+				LoadScene(level, pendingAdditive);
+			}
+		}
+
+		static List<MonoBehaviour> ActiveScripts()
+		{
+			List<MonoBehaviour> list = new List<MonoBehaviour>();
+			foreach (GameObject go in AllObjects(false))
+			{
+				foreach (Component c in go.m_components)
+				{
+					MonoBehaviour mb = c as MonoBehaviour;
+					if (mb != null && mb.m_enabled && mb.m_awoken)
+					{
+						list.Add(mb);
+					}
+				}
+			}
+			return list;
+		}
+
+		// Every scene object, depth first; only the active ones unless includeInactive.
+		public static IEnumerable<GameObject> AllObjects(bool includeInactive)
+		{
+			List<GameObject> list = new List<GameObject>();
+			foreach (GameObject go in roots)
+			{
+				AddTree(list, go, includeInactive);
+			}
+			return list;
+		}
+
+		static void AddTree(List<GameObject> list, GameObject go, bool includeInactive)
+		{
+			if (go.m_destroyed || (!includeInactive && !go.m_activeSelf))
+			{
+				return;
+			}
+			list.Add(go);
+			foreach (Transform t in go.transform.m_children)
+			{
+				AddTree(list, t.gameObject, includeInactive);
+			}
+		}
+
+		internal static IEnumerable<Object> FindObjects(Type type)
+		{
+			foreach (GameObject go in AllObjects(false))
+			{
+				if (type.IsInstanceOfType(go))
+				{
+					yield return go;
+				}
+				foreach (Component c in go.m_components.ToArray())
+				{
+					if (type.IsInstanceOfType(c) && !c.m_destroyed && (!(c is Behaviour) || ((Behaviour)c).m_enabled))
+					{
+						yield return c;
+					}
+				}
+			}
+		}
+
+		internal static void AddRoot(GameObject go)
+		{
+			if (!roots.Contains(go))
+			{
+				roots.Add(go);
+			}
+		}
+
+		internal static void RemoveRoot(GameObject go)
+		{
+			roots.Remove(go);
+		}
+
+		// --- life cycle ---
+
+		// The object became active in the hierarchy: Awake what never woke, OnEnable what is enabled.
+		internal static void Activate(GameObject go)
+		{
+			if (building || !go.activeInHierarchy)
+			{
+				return;
+			}
+			foreach (Component c in go.m_components.ToArray())
+			{
+				if (!c.m_destroyed && go.activeInHierarchy)
+				{
+					Awaken(c);
+				}
+			}
+			foreach (Transform t in go.transform.m_children.ToArray())
+			{
+				if (go.activeInHierarchy && t.gameObject.m_activeSelf)
+				{
+					Activate(t.gameObject);
+				}
+			}
+		}
+
+		internal static void Awaken(Component c)
+		{
+			MonoBehaviour mb = c as MonoBehaviour;
+			if (!c.m_awoken)
+			{
+				c.m_awoken = true;
+				if (mb != null)
+				{
+					if (c.gameObject.IsPlaceholder)
+					{
+						FillPlaceholderFields(mb);
+					}
+					CallMethod(mb, "Awake", null, false);
+				}
+			}
+			Behaviour b = c as Behaviour;
+			if (b != null && b.m_enabled && !b.m_destroyed && b.gameObject.activeInHierarchy)
+			{
+				CallEnable(b);
+			}
+		}
+
+		internal static void CallEnable(Behaviour b)
+		{
+			if (b.m_enableCalled)
+			{
+				return;
+			}
+			b.m_enableCalled = true;
+			if (b is MonoBehaviour)
+			{
+				CallMethod(b, "OnEnable", null, false);
+			}
+		}
+
+		internal static void CallDisable(Behaviour b)
+		{
+			if (!b.m_enableCalled)
+			{
+				return;
+			}
+			b.m_enableCalled = false;
+			if (b is MonoBehaviour)
+			{
+				CallMethod(b, "OnDisable", null, false);
+			}
+		}
+
+		// The object left the active hierarchy: OnDisable, and its coroutines stop.
+		internal static void Deactivate(GameObject go)
+		{
+			foreach (Component c in go.m_components.ToArray())
+			{
+				Behaviour b = c as Behaviour;
+				if (b != null)
+				{
+					CallDisable(b);
+				}
+				if (c is MonoBehaviour)
+				{
+					StopCoroutines((MonoBehaviour)c, x => true);
+				}
+			}
+			foreach (Transform t in go.transform.m_children.ToArray())
+			{
+				Deactivate(t.gameObject);
+			}
+		}
+
+		internal static void ScheduleDestroy(Object obj, float delay)
+		{
+			if (obj == null)
+			{
+				return;
+			}
+			destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+		}
+
+		internal static void DestroyNow(Object obj)
+		{
+			if (obj == null)
+			{
+				return;
+			}
+			GameObject go = obj as GameObject;
+			if (go != null)
+			{
+				if (go.activeInHierarchy)
+				{
+					Deactivate(go);
+				}
+				DestroyTree(go);
+				Transform p = go.transform.m_parent;
+				if (p != null)
+				{
+					p.m_children.Remove(go.transform);
+				}
+				roots.Remove(go);
+				return;
+			}
+			Component c = obj as Component;
+			if (c != null)
+			{
+				if (c is Transform)
+				{
+					DestroyNow(c.gameObject);
+					return;
+				}
+				if (c is Behaviour)
+				{
+					CallDisable((Behaviour)c);
+				}
+				KillComponent(c);
+				c.gameObject.m_components.Remove(c);
+				return;
+			}
+			obj.m_destroyed = true;
+		}
+
+		static void DestroyTree(GameObject go)
+		{
+			foreach (Transform t in go.transform.m_children.ToArray())
+			{
+				DestroyTree(t.gameObject);
+			}
+			foreach (Component c in go.m_components.ToArray())
+			{
+				KillComponent(c);
+			}
+			go.m_destroyed = true;
+		}
+
+		static void KillComponent(Component c)
+		{
+			if (c.m_destroyed)
+			{
+				return;
+			}
+			MonoBehaviour mb = c as MonoBehaviour;
+			if (mb != null)
+			{
+				StopCoroutines(mb, x => true);
+				CancelInvoke(mb, null);
+				if (mb.m_awoken)
+				{
+					CallMethod(mb, "OnDestroy", null, false);
+				}
+			}
+			c.m_destroyed = true;
+		}
+
+		// --- placeholder prefabs ---
+
+		internal static Transform CreateChild(Transform parent, string name)
+		{
+			GameObject go = new GameObject(name);
+			go.layer = parent.gameObject.layer;
+			go.m_fillDepth = parent.gameObject.m_fillDepth;
+			go.transform.SetParent(parent, false);
+			return go.transform;
+		}
+
+		// Before Awake on a placeholder object: null serialized fields get what a prefab would give them.
+		static void FillPlaceholderFields(MonoBehaviour mb)
+		{
+			GameObject owner = mb.gameObject;
+			if (owner.m_fillDepth >= MaxFillDepth)
+			{
+				return;
+			}
+			foreach (FieldInfo f in Cloner.SerializedFields(mb.GetType()))
+			{
+				if (f.GetValue(mb) != null && !(f.GetValue(mb) is Object && (Object)f.GetValue(mb) == null))
+				{
+					continue;
+				}
+				Type t = f.FieldType;
+				object value = null;
+				if (t == typeof(string))
+				{
+					value = "";
+				}
+				else if (t.IsArray)
+				{
+					value = Array.CreateInstance(t.GetElementType(), 0);
+				}
+				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+				{
+					value = Activator.CreateInstance(t);
+				}
+				else if (t == typeof(GameObject) || GameObject.CanAdd(t))
+				{
+					Transform child = null;
+					foreach (Transform c in owner.transform.m_children)
+					{
+						if (c.name == f.Name)
+						{
+							child = c;
+						}
+					}
+					if (child == null)
+					{
+						child = CreateChild(owner.transform, f.Name);
+						child.gameObject.m_fillDepth = owner.m_fillDepth + 1;
+					}
+					value = t == typeof(GameObject) ? (object)child.gameObject : child.gameObject.GetComponent(t);
+				}
+				if (value != null)
+				{
+					f.SetValue(mb, value);
+				}
+			}
+		}
+
+		// --- reflection calls ---
+
+		static MethodInfo FindMethod(Type type, string name, int args)
+		{
+			string key = type.AssemblyQualifiedName + ":" + name + ":" + args;
+			MethodInfo found;
+			if (methods.TryGetValue(key, out found))
+			{
+				return found;
+			}
+			for (Type t = type; t != null && t != typeof(MonoBehaviour) && found == null; t = t.BaseType)
+			{
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (m.Name == name && !m.ContainsGenericParameters)
+					{
+						int n = m.GetParameters().Length;
+						if (n == args || (args == 1 && n == 0 && found == null))
+						{
+							found = m;
+							if (n == args)
+							{
+								break;
+							}
+						}
+						else if (args == 0 && n == 1 && found == null && m.GetParameters()[0].IsOptional)
+						{
+							found = m;
+						}
+					}
+				}
+			}
+			methods[key] = found;
+			return found;
+		}
+
+		// Calls a script method by name (as the engine's messages do); logs what it throws.
+		internal static object CallMethod(Component target, string name, object arg, bool withArg)
+		{
+			MethodInfo m = FindMethod(target.GetType(), name, withArg ? 1 : 0);
+			if (m == null)
+			{
+				return null;
+			}
+			object[] args;
+			int n = m.GetParameters().Length;
+			if (n == 0)
+			{
+				args = null;
+			}
+			else if (withArg)
+			{
+				args = new object[] { arg };
+			}
+			else
+			{
+				args = new object[] { Type.Missing };
+			}
+			try
+			{
+				return m.Invoke(m.IsStatic ? null : target, args);
+			}
+			catch (TargetInvocationException e)
+			{
+				Debug.LogException(e.InnerException ?? e);
+			}
+			catch (ArgumentException e)
+			{
+				Debug.LogException(e);
+			}
+			return null;
+		}
+
+		internal static bool CallMessage(Component target, string name, object arg)
+		{
+			MethodInfo m = FindMethod(target.GetType(), name, arg == null ? 0 : 1) ?? FindMethod(target.GetType(), name, 1);
+			if (m == null)
+			{
+				return false;
+			}
+			object r = CallMethod(target, name, arg, m.GetParameters().Length == 1);
+			if (r is IEnumerator && target is MonoBehaviour)
+			{
+				StartCoroutine((MonoBehaviour)target, (IEnumerator)r, name);
+			}
+			return true;
+		}
+
+		// Finds a loaded class by name (namespace optional) that derives from baseType.
+		public static Type FindType(string name, Type baseType)
+		{
+			string key = name + ":" + baseType.FullName;
+			Type found;
+			if (types.TryGetValue(key, out found))
+			{
+				return found;
+			}
+			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type[] all;
+				try
+				{
+					all = a.GetTypes();
+				}
+				catch (ReflectionTypeLoadException e)
+				{
+					all = e.Types;
+				}
+				foreach (Type t in all)
+				{
+					if (t != null && (t.FullName == name || t.Name == name) && baseType.IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters)
+					{
+						if (found == null || t.FullName == name)
+						{
+							found = t;
+						}
+					}
+				}
+			}
+			types[key] = found;
+			return found;
+		}
+
+		// --- coroutines ---
+
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		{
+			if (routine == null)
+			{
+				return null;
+			}
+			if (!owner.gameObject.activeInHierarchy)
+			{
+				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+				return null;
+			}
+			Coroutine c = new Coroutine();
+			c.m_owner = owner;
+			c.m_routine = routine;
+			c.m_methodName = methodName;
+			c.m_stack.Push(routine);
+			coroutines.Add(c);
+			Step(c);
+			return c;
+		}
+
+		internal static void StopCoroutines(MonoBehaviour owner, Predicate<Coroutine> match)
+		{
+			foreach (Coroutine c in coroutines.ToArray())
+			{
+				if (c.m_owner == (object)owner && match(c))
+				{
+					c.m_done = true;
+					coroutines.Remove(c);
+				}
+			}
+		}
+
+		static void ResumeCoroutines(bool endOfFrame)
+		{
+			foreach (Coroutine c in coroutines.ToArray())
+			{
+				if (!c.m_done && Ready(c, endOfFrame))
+				{
+					Step(c);
+				}
+			}
+		}
+
+		static bool Ready(Coroutine c, bool endOfFrame)
+		{
+			object w = c.m_wait;
+			if (w is WaitForEndOfFrame)
+			{
+				return endOfFrame;
+			}
+			if (endOfFrame)
+			{
+				return false;
+			}
+			if (w is WaitForSeconds)
+			{
+				return Time.time >= c.m_waitUntil;
+			}
+			if (w is Coroutine)
+			{
+				return ((Coroutine)w).m_done;
+			}
+			if (w is WWW)
+			{
+				return ((WWW)w).isDone;
+			}
+			if (w is AsyncOperation)
+			{
+				return ((AsyncOperation)w).isDone;
+			}
+			return Time.frameCount > c.m_waitFrame;
+		}
+
+		// Runs the coroutine to its next yield and records what it waits for.
+		static void Step(Coroutine c)
+		{
+			while (!c.m_done && c.m_stack.Count > 0)
+			{
+				IEnumerator top = c.m_stack.Peek();
+				bool moved;
+				try
+				{
+					moved = top.MoveNext();
+				}
+				catch (Exception e)
+				{
+					Debug.LogException(e);
+					moved = false;
+					c.m_stack.Clear();
+				}
+				if (c.m_done)
+				{
+					return;
+				}
+				if (!moved)
+				{
+					if (c.m_stack.Count > 0)
+					{
+						c.m_stack.Pop();
+					}
+					continue;
+				}
+				object y = top.Current;
+				if (y is IEnumerator)
+				{
+					c.m_stack.Push((IEnumerator)y);
+					continue;
+				}
+				if (y is Coroutine && ((Coroutine)y).m_done)
+				{
+					continue;
+				}
+				c.m_wait = y;
+				c.m_waitFrame = Time.frameCount;
+				if (y is WaitForSeconds)
+				{
+					c.m_waitUntil = Time.time + ((WaitForSeconds)y).m_seconds;
+				}
+				return;
+			}
+			c.m_done = true;
+			coroutines.Remove(c);
+		}
+
+		// --- Invoke ---
+
+		internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)
+		{
+			InvokeEntry e = new InvokeEntry();
+			e.owner = owner;
+			e.method = method;
+			e.time = Time.time + delay;
+			e.repeat = repeat;
+			invokes.Add(e);
+		}
+
+		internal static void CancelInvoke(MonoBehaviour owner, string method)
+		{
+			invokes.RemoveAll(e => e.owner == (object)owner && (method == null || e.method == method));
+		}
+
+		internal static bool IsInvoking(MonoBehaviour owner, string method)
+		{
+			return invokes.Exists(e => e.owner == (object)owner && (method == null || e.method == method));
+		}
+
+		static void RunInvokes()
+		{
+			foreach (InvokeEntry e in invokes.ToArray())
+			{
+				if (!invokes.Contains(e) || e.time > Time.time)
+				{
+					continue;
+				}
+				if (e.owner.m_destroyed)
+				{
+					invokes.Remove(e);
+					continue;
+				}
+				if (e.repeat > 0f)
+				{
+					e.time += e.repeat;
+				}
+				else
+				{
+					invokes.Remove(e);
+				}
+				CallMethod(e.owner, e.method, null, false);
+			}
+		}
+	}
+}

@@ -1,0 +1,498 @@
+// Part of the Unity engine stand-in: the scene object and its components.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> m_components = new List<Component>();
+		internal bool m_activeSelf = true;
+		internal bool m_asset;
+		internal bool m_dontDestroy;
+		// set on placeholder prefabs (Resources.Load of a path with no file); covers the descendants too
+		internal bool m_placeholder;
+		internal int m_fillDepth;
+		Transform m_transform;
+
+		public GameObject() : this("New Game Object")
+		{
+		}
+
+		public GameObject(string name) : this(name, false)
+		{
+		}
+
+		public GameObject(string name, params Type[] components) : this(name, false)
+		{
+			foreach (Type t in components)
+			{
+				AddComponent(t);
+			}
+		}
+
+		internal GameObject(string name, bool asset)
+		{
+			this.name = name;
+			m_asset = asset;
+			m_transform = new Transform();
+			m_transform.m_gameObject = this;
+			m_components.Add(m_transform);
+			if (!asset)
+			{
+				Engine.AddRoot(this);
+			}
+		}
+
+		public Transform transform
+		{
+			get { return m_transform; }
+		}
+
+		public GameObject gameObject
+		{
+			get { return this; }
+		}
+
+		public string tag { get; set; } = "Untagged";
+
+		public int layer { get; set; }
+
+		public bool isStatic { get; set; }
+
+		public bool activeSelf
+		{
+			get { return m_activeSelf; }
+		}
+
+		public bool active
+		{
+			get { return activeInHierarchy; }
+			set { SetActive(value); }
+		}
+
+		public bool activeInHierarchy
+		{
+			get
+			{
+				if (m_destroyed || !m_activeSelf)
+				{
+					return false;
+				}
+				Transform p = m_transform.m_parent;
+				return p == null ? !m_asset : p.gameObject.activeInHierarchy;
+			}
+		}
+
+		internal bool IsPlaceholder
+		{
+			get
+			{
+				for (Transform t = m_transform; t != null; t = t.m_parent)
+				{
+					if (t.gameObject.m_placeholder)
+					{
+						return true;
+					}
+				}
+				return false;
+			}
+		}
+
+		public void SetActive(bool value)
+		{
+			if (m_activeSelf == value || m_destroyed)
+			{
+				return;
+			}
+			bool was = activeInHierarchy;
+			m_activeSelf = value;
+			bool now = activeInHierarchy;
+			if (!was && now)
+			{
+				Engine.Activate(this);
+			}
+			else if (was && !now)
+			{
+				Engine.Deactivate(this);
+			}
+		}
+
+		public void SetActiveRecursively(bool value)
+		{
+			foreach (Transform t in m_transform.m_children.ToArray())
+			{
+				t.gameObject.SetActiveRecursively(value);
+			}
+			SetActive(value);
+		}
+
+		public bool CompareTag(string t)
+		{
+			return tag == t;
+		}
+
+		public Component AddComponent(Type type)
+		{
+			if (type == typeof(Transform))
+			{
+				return m_transform;
+			}
+			Component c = (Component)Activator.CreateInstance(type, true);
+			c.m_gameObject = this;
+			m_components.Add(c);
+			if (activeInHierarchy && !Engine.Building)
+			{
+				Engine.Awaken(c);
+			}
+			return c;
+		}
+
+		public T AddComponent<T>() where T : Component
+		{
+			return (T)AddComponent(typeof(T));
+		}
+
+		public Component AddComponent(string className)
+		{
+			Type t = Engine.FindType(className, typeof(Component));
+			return t == null ? null : AddComponent(t);
+		}
+
+		internal Component FindComponent(Type type)
+		{
+			foreach (Component c in m_components)
+			{
+				if (type.IsInstanceOfType(c) && !c.m_destroyed)
+				{
+					return c;
+				}
+			}
+			return null;
+		}
+
+		internal static bool CanAdd(Type type)
+		{
+			return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters;
+		}
+
+		public Component GetComponent(Type type)
+		{
+			Component c = FindComponent(type);
+			if (c == null && IsPlaceholder && !m_destroyed && CanAdd(type))
+			{
+				c = AddComponent(type);
+			}
+			return c;
+		}
+
+		public T GetComponent<T>()
+		{
+			return (T)(object)GetComponent(typeof(T));
+		}
+
+		public Component GetComponent(string type)
+		{
+			foreach (Component c in m_components)
+			{
+				if (c.GetType().Name == type || c.GetType().FullName == type)
+				{
+					return c;
+				}
+			}
+			return null;
+		}
+
+		public Component[] GetComponents(Type type)
+		{
+			return Collect(type, false, false).ToArray();
+		}
+
+		public T[] GetComponents<T>()
+		{
+			return Cast<T>(Collect(typeof(T), false, false));
+		}
+
+		public Component GetComponentInChildren(Type type)
+		{
+			return GetComponentInChildren(type, false);
+		}
+
+		public Component GetComponentInChildren(Type type, bool includeInactive)
+		{
+			Component c = FindInChildren(type, includeInactive);
+			if (c == null && IsPlaceholder && !m_destroyed && CanAdd(type))
+			{
+				c = AddComponent(type);
+			}
+			return c;
+		}
+
+		Component FindInChildren(Type type, bool includeInactive)
+		{
+			if (!includeInactive && !activeInHierarchy && !m_asset)
+			{
+				return null;
+			}
+			Component c = FindComponent(type);
+			if (c != null)
+			{
+				return c;
+			}
+			foreach (Transform t in m_transform.m_children)
+			{
+				c = t.gameObject.FindInChildren(type, includeInactive);
+				if (c != null)
+				{
+					return c;
+				}
+			}
+			return null;
+		}
+
+		public T GetComponentInChildren<T>()
+		{
+			return (T)(object)GetComponentInChildren(typeof(T), false);
+		}
+
+		public T GetComponentInChildren<T>(bool includeInactive)
+		{
+			return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
+		}
+
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+		{
+			return Collect(type, true, includeInactive).ToArray();
+		}
+
+		public T[] GetComponentsInChildren<T>()
+		{
+			return Cast<T>(Collect(typeof(T), true, false));
+		}
+
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		{
+			return Cast<T>(Collect(typeof(T), true, includeInactive));
+		}
+
+		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
+		{
+			result.Clear();
+			result.AddRange(GetComponentsInChildren<T>(includeInactive));
+		}
+
+		public Component GetComponentInParent(Type type)
+		{
+			for (Transform t = m_transform; t != null; t = t.m_parent)
+			{
+				if (t.gameObject.activeInHierarchy || t.gameObject.m_asset)
+				{
+					Component c = t.gameObject.FindComponent(type);
+					if (c != null)
+					{
+						return c;
+					}
+				}
+			}
+			return null;
+		}
+
+		public T GetComponentInParent<T>()
+		{
+			return (T)(object)GetComponentInParent(typeof(T));
+		}
+
+		public T[] GetComponentsInParent<T>(bool includeInactive = false)
+		{
+			List<Component> list = new List<Component>();
+			for (Transform t = m_transform; t != null; t = t.m_parent)
+			{
+				if (includeInactive || t.gameObject.activeInHierarchy)
+				{
+					list.AddRange(t.gameObject.Collect(typeof(T), false, true));
+				}
+			}
+			return Cast<T>(list);
+		}
+
+		internal List<Component> Collect(Type type, bool children, bool includeInactive)
+		{
+			List<Component> list = new List<Component>();
+			CollectInto(list, type, children, includeInactive, true);
+			return list;
+		}
+
+		void CollectInto(List<Component> list, Type type, bool children, bool includeInactive, bool first)
+		{
+			if (children && !includeInactive && !activeInHierarchy && !m_asset)
+			{
+				return;
+			}
+			foreach (Component c in m_components)
+			{
+				if (type.IsInstanceOfType(c) && !c.m_destroyed)
+				{
+					list.Add(c);
+				}
+			}
+			if (children)
+			{
+				foreach (Transform t in m_transform.m_children)
+				{
+					t.gameObject.CollectInto(list, type, true, includeInactive, false);
+				}
+			}
+		}
+
+		static T[] Cast<T>(List<Component> list)
+		{
+			T[] a = new T[list.Count];
+			for (int i = 0; i < a.Length; i++)
+			{
+				a[i] = (T)(object)list[i];
+			}
+			return a;
+		}
+
+		public void SendMessage(string methodName)
+		{
+			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
+		}
+
+		public void SendMessage(string methodName, object value)
+		{
+			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+		}
+
+		public void SendMessage(string methodName, SendMessageOptions options)
+		{
+			SendMessage(methodName, null, options);
+		}
+
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			bool received = false;
+			foreach (Component c in m_components.ToArray())
+			{
+				if (c is MonoBehaviour && !c.m_destroyed)
+				{
+					received |= Engine.CallMessage(c, methodName, value);
+				}
+			}
+			if (!received && options == SendMessageOptions.RequireReceiver)
+			{
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+			}
+		}
+
+		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			for (Transform t = m_transform; t != null; t = t.m_parent)
+			{
+				t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
+			}
+		}
+
+		public void BroadcastMessage(string methodName)
+		{
+			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
+		}
+
+		public void BroadcastMessage(string methodName, object parameter)
+		{
+			BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
+		}
+
+		public void BroadcastMessage(string methodName, SendMessageOptions options)
+		{
+			BroadcastMessage(methodName, null, options);
+		}
+
+		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+		{
+			if (!activeInHierarchy)
+			{
+				return;
+			}
+			SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
+			foreach (Transform t in m_transform.m_children.ToArray())
+			{
+				t.gameObject.BroadcastMessage(methodName, parameter, options);
+			}
+		}
+
+		// Finds an active object by name, or by path "a/b" (a leading "/" anchors at a root).
+		public static GameObject Find(string name)
+		{
+			if (string.IsNullOrEmpty(name))
+			{
+				return null;
+			}
+			bool rooted = name.StartsWith("/");
+			string[] parts = name.Trim('/').Split('/');
+			foreach (GameObject go in Engine.AllObjects(false))
+			{
+				if (MatchesPath(go.m_transform, parts, rooted))
+				{
+					return go;
+				}
+			}
+			return null;
+		}
+
+		static bool MatchesPath(Transform t, string[] parts, bool rooted)
+		{
+			for (int i = parts.Length - 1; i >= 0; i--)
+			{
+				if (t == null || t.name != parts[i])
+				{
+					return false;
+				}
+				t = t.m_parent;
+			}
+			return !rooted || t == null;
+		}
+
+		public static GameObject FindWithTag(string tag)
+		{
+			return FindGameObjectWithTag(tag);
+		}
+
+		public static GameObject FindGameObjectWithTag(string tag)
+		{
+			GameObject[] all = FindGameObjectsWithTag(tag);
+			return all.Length > 0 ? all[0] : null;
+		}
+
+		public static GameObject[] FindGameObjectsWithTag(string tag)
+		{
+			List<GameObject> list = new List<GameObject>();
+			foreach (GameObject go in Engine.AllObjects(false))
+			{
+				if (go.tag == tag)
+				{
+					list.Add(go);
+				}
+			}
+			return list.ToArray();
+		}
+
+		// Legacy shortcuts that scripts still call
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public Collider collider { get { return GetComponent<Collider>(); } }
+		public Camera camera { get { return GetComponent<Camera>(); } }
+		public Animation animation { get { return GetComponent<Animation>(); } }
+		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
+		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+
+		public static GameObject CreatePrimitive(PrimitiveType type)
+		{
+			GameObject go = new GameObject(type.ToString());
+			go.AddComponent<MeshRenderer>();
+			go.AddComponent<BoxCollider>();
+			return go;
+		}
+	}
+}

@@ -1,0 +1,292 @@
+// Part of the Unity engine stand-in: assets read from src/Resources copied beside the build output.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		static readonly string[] textExtensions = { ".txt", ".csv", ".json", ".bytes", ".xml", ".html", ".htm", ".yaml" };
+		static readonly string[] imageExtensions = { ".png", ".jpg", ".jpeg", ".tga", ".psd" };
+		static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+
+		public static string RootPath
+		{
+			get { return Path.Combine(AppContext.BaseDirectory, "Resources"); }
+		}
+
+		public static Object Load(string path)
+		{
+			return Load(path, typeof(Object));
+		}
+
+		public static T Load<T>(string path) where T : Object
+		{
+			return Load(path, typeof(T)) as T;
+		}
+
+		// A file at the path gives a TextAsset or Texture2D/Sprite; with no file, art types give a blank
+		// placeholder, a text asset gives null, and a GameObject (or untyped) load gives a placeholder prefab.
+		public static Object Load(string path, Type type)
+		{
+			if (path == null)
+			{
+				return null;
+			}
+			path = path.Replace('\\', '/').Trim('/');
+			string key = path + "|" + type.FullName;
+			Object found;
+			if (cache.TryGetValue(key, out found) && found != null)
+			{
+				return found;
+			}
+			found = LoadFile(path, type) ?? Placeholder(path, type);
+			if (found != null)
+			{
+				cache[key] = found;
+			}
+			return found;
+		}
+
+		static string FindFile(string path, string[] extensions)
+		{
+			string basePath = Path.Combine(RootPath, path);
+			foreach (string ext in extensions)
+			{
+				if (File.Exists(basePath + ext))
+				{
+					return basePath + ext;
+				}
+			}
+			return null;
+		}
+
+		static Object LoadFile(string path, Type type)
+		{
+			string name = Path.GetFileName(path);
+			if (type.IsAssignableFrom(typeof(TextAsset)))
+			{
+				string file = FindFile(path, textExtensions);
+				if (file != null)
+				{
+					TextAsset t = new TextAsset(File.ReadAllBytes(file));
+					t.name = name;
+					return t;
+				}
+			}
+			if (type.IsAssignableFrom(typeof(Texture2D)) || type == typeof(Sprite))
+			{
+				string file = FindFile(path, imageExtensions);
+				if (file != null)
+				{
+					Texture2D tex = Texture2D.FromFile(file);
+					tex.name = name;
+					return type == typeof(Sprite) ? (Object)Sprite.Create(tex, new Rect(0f, 0f, tex.width, tex.height), new Vector2(0.5f, 0.5f)) : tex;
+				}
+			}
+			return null;
+		}
+
+		static Object Placeholder(string path, Type type)
+		{
+			string name = Path.GetFileName(path);
+			if (type == typeof(TextAsset))
+			{
+				return null;
+			}
+			if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+			{
+				GameObject go = PlaceholderPrefab(path);
+				return type == typeof(Object) || type == typeof(GameObject) ? (Object)go : go.GetComponent(type);
+			}
+			if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null)
+			{
+				return null;
+			}
+			Object blank = (Object)Activator.CreateInstance(type);
+			blank.name = name;
+			return blank;
+		}
+
+		// A prefab asset named after the last path part, carrying the script of that class name if one exists.
+		internal static GameObject PlaceholderPrefab(string path)
+		{
+			string key = path + "|prefab";
+			Object found;
+			if (cache.TryGetValue(key, out found) && found != null)
+			{
+				return (GameObject)found;
+			}
+			string name = Path.GetFileName(path);
+			GameObject go = new GameObject(name, true);
+			go.m_placeholder = true;
+			Type script = Engine.FindType(name, typeof(MonoBehaviour));
+			if (script != null)
+			{
+				go.AddComponent(script);
+			}
+			cache[key] = go;
+			return go;
+		}
+
+		public static Object[] LoadAll(string path)
+		{
+			return LoadAll(path, typeof(Object));
+		}
+
+		public static T[] LoadAll<T>(string path) where T : Object
+		{
+			List<T> list = new List<T>();
+			foreach (Object o in LoadAll(path, typeof(T)))
+			{
+				list.Add((T)o);
+			}
+			return list.ToArray();
+		}
+
+		public static Object[] LoadAll(string path, Type type)
+		{
+			List<Object> list = new List<Object>();
+			string dir = Path.Combine(RootPath, path.Trim('/'));
+			if (Directory.Exists(dir))
+			{
+				List<string> files = new List<string>(Directory.GetFiles(dir));
+				files.Sort(StringComparer.Ordinal);
+				foreach (string file in files)
+				{
+					string rel = Path.GetRelativePath(RootPath, file).Replace('\\', '/');
+					rel = rel.Substring(0, rel.Length - Path.GetExtension(rel).Length);
+					Object o = LoadFile(rel, type);
+					if (o != null)
+					{
+						list.Add(o);
+					}
+				}
+			}
+			return list.ToArray();
+		}
+
+		public static void UnloadAsset(Object asset)
+		{
+		}
+
+		public static AsyncOperation UnloadUnusedAssets()
+		{
+			return new AsyncOperation();
+		}
+
+		public static ResourceRequest LoadAsync(string path, Type type)
+		{
+			ResourceRequest r = new ResourceRequest();
+			r.asset = Load(path, type);
+			return r;
+		}
+
+		public static ResourceRequest LoadAsync(string path)
+		{
+			return LoadAsync(path, typeof(Object));
+		}
+	}
+
+	public class ResourceRequest : AsyncOperation
+	{
+		public Object asset { get; internal set; }
+	}
+
+	public class TextAsset : Object
+	{
+		readonly byte[] m_bytes;
+
+		public TextAsset() : this(new byte[0])
+		{
+		}
+
+		internal TextAsset(byte[] data)
+		{
+			m_bytes = data;
+		}
+
+		public byte[] bytes
+		{
+			get { return m_bytes; }
+		}
+
+		public string text
+		{
+			get
+			{
+				int skip = m_bytes.Length >= 3 && m_bytes[0] == 0xEF && m_bytes[1] == 0xBB && m_bytes[2] == 0xBF ? 3 : 0;
+				return Encoding.UTF8.GetString(m_bytes, skip, m_bytes.Length - skip);
+			}
+		}
+
+		public override string ToString()
+		{
+			return text;
+		}
+	}
+
+	// Asset bundles can't be read here: each asset asked for comes from the Resources rule
+	// (a file of that name at the Resources root, else a placeholder).
+	public class AssetBundle : Object
+	{
+		public Object mainAsset
+		{
+			get { return null; }
+		}
+
+		public bool Contains(string name)
+		{
+			return true;
+		}
+
+		public Object Load(string name)
+		{
+			return Resources.Load(name);
+		}
+
+		public Object Load(string name, Type type)
+		{
+			return Resources.Load(name, type);
+		}
+
+		public T LoadAsset<T>(string name) where T : Object
+		{
+			return Resources.Load<T>(name);
+		}
+
+		public Object LoadAsset(string name, Type type)
+		{
+			return Resources.Load(name, type);
+		}
+
+		public AssetBundleRequest LoadAsync(string name, Type type)
+		{
+			AssetBundleRequest r = new AssetBundleRequest();
+			r.asset = Resources.Load(name, type);
+			return r;
+		}
+
+		public Object[] LoadAll()
+		{
+			return new Object[0];
+		}
+
+		public Object[] LoadAll(Type type)
+		{
+			return new Object[0];
+		}
+
+		public void Unload(bool unloadAllLoadedObjects)
+		{
+			m_destroyed = true;
+		}
+	}
+
+	public class AssetBundleRequest : AsyncOperation
+	{
+		public Object asset { get; internal set; }
+	}
+}
