@@ -1,5 +1,4 @@
 using UnityEngine;
-using FiveRocks.Efyui;
 using Game;
 using Game.MasterEntities;
 using Game.Api.Model.BattleResponse.Param;

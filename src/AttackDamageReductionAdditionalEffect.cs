@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using Game.Api.Model.BattleResponse.Param;
-using FiveRocks.Efyui;
 using Game.MasterEntities;
 
 /// <summary>

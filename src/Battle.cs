@@ -1,7 +1,6 @@
 using UnityEngine;
 using Game.GlobalData;
 using System.Collections;
-using UniExtensions;
 using Game.Scene.Common;
 using Game.Scene.Tutorial;
 using Game.Api;

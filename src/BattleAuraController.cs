@@ -115,9 +115,9 @@ public class BattleAuraController{
             return;
         }
 
-        // NORMAL shows the aura with its offset part. ATTACK hides only that part and leaves the
+        // IDLE shows the aura with its offset part. ATTACK hides only that part and leaves the
         // root as it is. HIDE hides the whole aura.
-        if (mode == UnlimitedAuraMode.NORMAL){
+        if (mode == UnlimitedAuraMode.IDLE){
         
             unlimitedAura.gameObject.SetActive(true);
         
@@ -145,7 +145,7 @@ public class BattleAuraController{
         }
 
         // Boss auras have no ATTACK state, so that mode leaves them unchanged.
-        if (mode == UnlimitedAuraMode.NORMAL){
+        if (mode == UnlimitedAuraMode.IDLE){
             bossAura.gameObject.SetActive(true);
             
         }else if(mode == UnlimitedAuraMode.HIDE){

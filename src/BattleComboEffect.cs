@@ -3,7 +3,6 @@ using Game;
 using Game.Scene.Common;
 using Game.MasterEntities;
 using UnityEngine;
-using LibUniSWF;
 using GlobalData = Game.GlobalData;
 
 /// <summary>

@@ -46,6 +46,14 @@ public class BattleEnemyDropManager {
 	public static int gainedCoinForDisplay = 0;
 	
 	public static int battleFailedStatus = 0;
+
+	/// <summary>
+	/// Values of battleFailedStatus besides the give-up ones (0 paused, 1 lost) that the quest menu sets.
+	/// </summary>
+	public enum BattleFailedStatus
+	{
+		TURNOVER = 2
+	}
 	
 	public static List<BELBattleFinishedLevelUpNpcCharacter> levelupNpcCharacters;
 	

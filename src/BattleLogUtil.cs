@@ -59,7 +59,7 @@ public class BattleLogUtil {
         return 0;
     }
 
-    public static void AddLog(int id, bool isSuccess, string[] formatParams)
+    public static void AddLog(int id, bool isSuccess, params string[] formatParams)
     {
         if (logPanel == null)
         {

@@ -2,10 +2,7 @@ using UnityEngine;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using Holoville.HOTween.Plugins;
-using FiveRocks.UniSWF;
 using Game.Scene.Common;
-using LibUniSWF;
-using UniSWF;
 
 /// <summary>
 /// Drives a marker's scale, position, alpha and intro spin; quick-battle mode sets end values

@@ -784,7 +784,7 @@ public class BattleOrderBallManager : MonoBehaviour
 	      double comboRate = 0;
 				// Combo count and damage rate come from this fighter's element and the current
 				// round.
-				comboTime = BattlePlayerAttributeCalculator.Calculate(battleOrderBall.battlePlayer.battlePropertyObject.elementalID, BattleFighting.currentRound,out comboRate);
+				comboTime = BattlePlayerAttributeCalculator.Calculate(battleOrderBall.battlePlayer.battlePropertyObject.elementalID, BattleFighting.currentRound,ref comboRate);
 				CreateComboTime(battleOrderBall.battlePlayer, comboTime);
 				CreateDamageRate(battleOrderBall.battlePlayer, comboRate);
 

@@ -31,7 +31,7 @@ public class BattleOrderBallOptimization
         registeredList = new List<BallColor>();
         foreach(BattleOrderBall battleOrderBall in battleOrderBallList)
         {
-            if(battleOrderBall.battleOrderBallStatus != BattleOrderBall.BattleOrderBallStatus.NONE)
+            if(battleOrderBall.battleOrderBallStatus != BattleOrderBallStatus.NONE)
             {
                 registeredList.Add((BallColor)battleOrderBall.elementalID);
             }

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using FiveRocks.Event;
 using Game.Scene.Common;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using Boomlagoon.JSON;
 using Game.Api.Model.BattleResponse.Battle;
 using Holoville.HOTween;
 using pumpkin.display;
@@ -729,7 +728,7 @@ public class BattlePlayer : Actor
 	/// Returns a value only after the effect's isSend flag is set. Passing isRemove consumes the
 	/// effect, so a preview call should pass false.
 	/// </summary>
-	public double GetCritValue (bool isRemove)
+	public double GetCritValue (bool isRemove = false)
 	{
 		double result = 0;
 		StorageCapacityCritUnitSkillConjureAdditionalEffect effect = CheckHasStorageCapacity();
@@ -1222,11 +1221,11 @@ public class BattlePlayer : Actor
         }
         if (isFadeIn)
         {
-            SetAllAuraMode(UnlimitedAuraMode.NORMAL);
+            SetAllAuraMode(UnlimitedAuraMode.IDLE);
         }
         else
         {
-            SetAllAuraMode(UnlimitedAuraMode.NONE);
+            SetAllAuraMode(UnlimitedAuraMode.HIDE);
         }
     }
 

@@ -4,7 +4,6 @@ using UnityEngine;
 using Holoville.HOTween;
 
 using Spine;
-using Spine.Unity;
 
 #endregion
 

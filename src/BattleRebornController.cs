@@ -25,7 +25,7 @@ public class BattleRebornController : MonoBehaviour
             BattlePlayer battlePlayer = battleDataManager.FriendsDeadList [i];
             battlePlayer.SetReadyAnimation (false);
             battlePlayer.isDead = false;
-            battlePlayer.AddToList ();
+            battlePlayer.AddToList (true);
             battlePlayer.sendRebornComplete += new BattlePlayer.VoidDelegate (RebornCompleteHandler);
         }
 

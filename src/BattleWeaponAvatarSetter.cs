@@ -2,7 +2,6 @@
 
 using UnityEngine;
 using Spine;
-using UniExtensions;
 
 #endregion
 

@@ -57,7 +57,7 @@ public class BossBattleBonusStage : MonoBehaviour {
         this.stage = stage;
 
         // The stage's x and y rates are used directly as local coordinates within the parent map.
-        this.transform.localPosition = new Vector3(stage.place_image_disp_address_x_rate, stage.place_image_disp_address_y_rate, 0f);
+        this.transform.localPosition = new Vector3((float)stage.place_image_disp_address_x_rate, (float)stage.place_image_disp_address_y_rate, 0f);
 
         gameObject.SetActive(true);
 

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UniExtensions;
 
 public static class EffectEditTool
 {

@@ -1,11 +1,9 @@
 using System;
 using UnityEngine;
-using MiniJSON;
 using Game.Scene.Materials;
 using Game.BusinessEntities;
 using Game.Scene.Common;
 using Game.Scene;
-using FiveRocksCommand;
 
 
 

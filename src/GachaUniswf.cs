@@ -2,8 +2,6 @@ using UnityEngine;
 using pumpkin;
 using pumpkin.display;
 using pumpkin.events;
-using pumpkin.geom;
-using pumpkin.filters;
 
 public class GachaUniswf : MonoBehaviour {
 

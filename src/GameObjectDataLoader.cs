@@ -8,7 +8,6 @@ using Game;
 using Game.Scene;
 
 using Game.Scene.Common;
-using FiveRocks.UnitySDK2;
 
 using Game.Api;
 using Game.BusinessEntities;

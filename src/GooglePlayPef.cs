@@ -1,6 +1,4 @@
 using UnityEngine;
-using GooglePlayGames;
-using GooglePlayGames.BasicApi;
 using Game.Events;
 
 public class GooglePlayPef : MonoBehaviour

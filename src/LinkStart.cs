@@ -78,10 +78,10 @@ public class LinkStart : MonoBehaviour {
         // Random.Range with ints excludes the upper bound, so creatNumber is 0 to 6 and this loop
         // creates 1 to 7 sources, followed by one more created with true.
         for (int i = 0; i <= creatNumber; i++) {
-            var linkStartVO = new Game.Scene.Common.CriAtomSourceCreator().CreateLinkStartVO("SE_000001", false);
+            new Game.Scene.Common.CriAtomSourceCreator().CreateLinkStartVO("SE_000001", false);
         }
 
-        var linkStartVOLast = new Game.Scene.Common.CriAtomSourceCreator().CreateLinkStartVO("SE_000001", true);
+        new Game.Scene.Common.CriAtomSourceCreator().CreateLinkStartVO("SE_000001", true);
 
 
 		var platformLogo = Instantiate(Resources.Load("prefab/googlePlay")) as GameObject;

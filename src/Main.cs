@@ -24,6 +24,7 @@ public class Main : MonoBehaviour
 
 	private GameObject linkStartObj;
 	private GameObject loadingView;
+	private bool versionChecked;
 
 	void Awake()
 	{
@@ -118,6 +119,10 @@ public class Main : MonoBehaviour
 		loadingView = InstantiateUtil.InstantiateObject("loading", "prefab/Loading", Vector3.zero, Vector3.one, GameObject.Find("UIContainer").transform);
 	}
 
+	/// <summary>
+	/// A device the server knows gets its access token first, so that the version check tells
+	/// whether its player has finished the tutorial.
+	/// </summary>
 	private void OnLinkStartClick()
 	{
 		if (linkStartObj != null)
@@ -125,6 +130,18 @@ public class Main : MonoBehaviour
 			linkStartObj.GetComponent<LinkStart>().OnClikCallBack = null;
 		}
 		PlayerData.playerUuid = AppSystemInfo.GetPlayerUuid();
+		if (string.IsNullOrEmpty(AppSystemInfo.GetPlayerDeviceId()))
+		{
+			CheckVersion();
+		}
+		else
+		{
+			Authenticate();
+		}
+	}
+
+	private void CheckVersion()
+	{
 		BELResVesionCheckLogic versionCheck = gameObject.AddComponent<BELResVesionCheckLogic>();
 		versionCheck.functionDel = OnVersionChecked;
 		versionCheck.launch = true;
@@ -140,15 +157,30 @@ public class Main : MonoBehaviour
 			return;
 		}
 		Destroy(GetComponent<BELResVesionCheckLogic>());
+		versionChecked = true;
 		MaintenaceAndVerCheckResponse response = obj as MaintenaceAndVerCheckResponse;
 		TutorialController.getInstance()._isTutorialUser = response.is_tutorial_end;
 		LoadManager.LoadMasterCSVData();
-		if (string.IsNullOrEmpty(AppSystemInfo.GetPlayerDeviceId()) && !response.is_tutorial_end)
+		if (!string.IsNullOrEmpty(AppSystemInfo.GetPlayerDeviceId()))
+		{
+			SignIn();
+		}
+		else if (response.is_tutorial_end)
+		{
+			Authenticate();
+		}
+		else
 		{
 			// A new install: the tutorial's own pages register the device and create the player.
 			TutorialController.getInstance().StartTutorial(linkStartObj);
-			return;
 		}
+	}
+
+	/// <summary>
+	/// Registers the device when no device id is stored, then gets an access token.
+	/// </summary>
+	private void Authenticate()
+	{
 		BELAuthLogic authLogic = gameObject.AddComponent<BELAuthLogic>();
 		authLogic.playerUuid = PlayerData.playerUuid;
 		authLogic.functionDel = OnAuthenticated;
@@ -162,7 +194,14 @@ public class Main : MonoBehaviour
 			return;
 		}
 		Destroy(GetComponent<BELAuthLogic>());
-		SignIn();
+		if (versionChecked)
+		{
+			SignIn();
+		}
+		else
+		{
+			CheckVersion();
+		}
 	}
 
 	/// <summary>

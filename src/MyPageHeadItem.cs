@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Game.BusinessEntities;
-using LibUniSWF;
 
 public class MyPageHeadItem : MonoBehaviour
 {

@@ -4,7 +4,6 @@ using Game.BusinessEntities;
 using Game.Scene;
 using Game.Scene.Common;
 using Game;
-using FiveRocks;
 
 /// <summary>
 /// Debug panel listing every server host option; the connect button is enabled only when the picked

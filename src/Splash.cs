@@ -1,4 +1,3 @@
-using FiveRocks;
 using UnityEngine;
 
 public class Splash : MonoBehaviour

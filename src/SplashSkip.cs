@@ -1,4 +1,3 @@
-using UniSwf;
 using UnityEngine;
 using Game.Events;
 using Game.Manager;

@@ -1,6 +1,7 @@
 using Game.Api.Model.BattleResponse.Battle;
 using Game.MasterEntities;
 using UnityEngine;
+using static UnityEngine.Object;
 using System.Collections.Generic;
 using Holoville.HOTween;
 using Game.Manager;

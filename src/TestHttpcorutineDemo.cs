@@ -97,23 +97,23 @@ public class TestHttpcorutineDemo : MonoBehaviour
 		MyDebug.Log (playerSignInResponseData.player_armor_hb.Count);
 		foreach (System.Collections.DictionaryEntry kvp in playerSignInResponseData.player_armor_hb) {
 			MyDebug.Log (kvp.Key);
-			PlayeArmor playeArmor = ((PlayeArmor)kvp.Value);
-			MyDebug.Log (playeArmor.id);
+			PlayeArmor playeArmorItem = ((PlayeArmor)kvp.Value);
+			MyDebug.Log (playeArmorItem.id);
 		}
 
 		MyDebug.Log (playerSignInResponseData.player_accessory_hb.Count);
 		foreach (System.Collections.DictionaryEntry kvp in playerSignInResponseData.player_accessory_hb) {
 			MyDebug.Log (kvp.Key);
-			PlayerAccessory playerAccessory = ((PlayerAccessory)kvp.Value);
-			MyDebug.Log ("key:" + kvp.Key + ":playerAccessory.m_accessory_id: " + playerAccessory.m_accessory_id);
-			MyDebug.Log ("key:" + kvp.Key + ":playerAccessory.id: " + playerAccessory.id);
+			PlayerAccessory playerAccessoryItem = ((PlayerAccessory)kvp.Value);
+			MyDebug.Log ("key:" + kvp.Key + ":playerAccessory.m_accessory_id: " + playerAccessoryItem.m_accessory_id);
+			MyDebug.Log ("key:" + kvp.Key + ":playerAccessory.id: " + playerAccessoryItem.id);
 		}
 
 		MyDebug.Log (playerSignInResponseData.player_weapon_hb.Count);
 		foreach (System.Collections.DictionaryEntry kvp in playerSignInResponseData.player_weapon_hb) {
 			MyDebug.Log (kvp.Key);
-			PlayerWeapon playerWeapon = ((PlayerWeapon)kvp.Value);
-			MyDebug.Log (playerWeapon.id);
+			PlayerWeapon playerWeaponItem = ((PlayerWeapon)kvp.Value);
+			MyDebug.Log (playerWeaponItem.id);
 		}
 		#endregion
 

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using pumpkin.display;
-using pumpkin.text;
 using pumpkin.swf;
 
 /// <summary>

@@ -139,7 +139,7 @@ namespace GameServer
 			string name = req.Str("name");
 			if (string.IsNullOrEmpty(name))
 			{
-				throw new ApiError("PLY001", "A name is needed.");
+				throw new ApiError("PLY003", "A name is needed.");
 			}
 			BELPlayerSignupResponse res = new BELPlayerSignupResponse();
 			res.is_created = !req.device.signed_up;
@@ -167,20 +167,8 @@ namespace GameServer
 
 		static string Resource(string path)
 		{
-			string dir = AppContext.BaseDirectory;
-			while (dir != null)
-			{
-				foreach (string root in new string[] { "Resources", "src/Resources" })
-				{
-					string file = System.IO.Path.Combine(dir, root, path);
-					if (System.IO.File.Exists(file))
-					{
-						return System.IO.File.ReadAllText(file);
-					}
-				}
-				dir = System.IO.Path.GetDirectoryName(dir.TrimEnd(System.IO.Path.DirectorySeparatorChar));
-			}
-			return null;
+			string file = Master.Resources(path);
+			return file != null ? System.IO.File.ReadAllText(file) : null;
 		}
 
 		static object Edit(Req req)

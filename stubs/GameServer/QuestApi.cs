@@ -5,8 +5,10 @@ using Game.Api.Model;
 using Game.Api.Model.BattleResponse;
 using Game.Api.Model.BattleResponse.Battle;
 using Game.Api.Model.BattleResponse.Player;
+using Game.Api.Model.BattleResponse.Param;
 using Game.Api.Model.PlayerSignIn;
 using Game.BusinessEntities;
+using Game.GlobalData;
 using LitJson;
 
 namespace GameServer
@@ -91,7 +93,7 @@ namespace GameServer
 			res.param.m_ap_recovery_continue_shop = P.constant_data.m_ap_recovery_continue_shop;
 			res.battle = new BattleBattle();
 			res.battle.quest = Quest(questId, quest);
-			res.player = new BattlePlayer();
+			res.player = new Game.Api.Model.BattleResponse.Player.BattlePlayer();
 			res.player.player = new BattlePlayerInfo();
 			res.player.player.id = P.player.id;
 			res.player.player.hp = P.player.hp;

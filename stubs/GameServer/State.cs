@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using Game.Api.Model.BattleResponse;
+using Game.Api.Model.BattleResponse.Param;
 using Game.Api.Model.PlayerSignIn;
 using Game.BusinessEntities;
 using LitJson;
@@ -71,9 +71,13 @@ namespace GameServer
 		static int nextId = 100000;
 		public static Random random = new Random();
 
-		public static void Load(string seedPath)
+		public static void Load(string seedPath, [System.Runtime.CompilerServices.CallerFilePath] string source = "")
 		{
 			seedPath = seedPath ?? Path.Combine(AppContext.BaseDirectory, "seed.json");
+			if (!File.Exists(seedPath))
+			{
+				seedPath = Path.Combine(Path.GetDirectoryName(source), "seed.json");
+			}
 			Seed seed = JsonMapper.ToObject<Seed>(File.ReadAllText(seedPath));
 			seedDeviceId = seed.device_id;
 			player = seed.signin;
@@ -247,22 +251,31 @@ namespace GameServer
 
 		static string FindFile(string name)
 		{
+			root = root ?? Resources("masterCsv");
 			if (root == null)
-			{
-				string dir = AppContext.BaseDirectory;
-				root = Path.Combine(dir, "Resources", "masterCsv");
-				while (!Directory.Exists(root) && dir != null)
-				{
-					root = Path.Combine(dir, "src", "Resources", "masterCsv");
-					dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
-				}
-			}
-			if (!Directory.Exists(root))
 			{
 				return null;
 			}
 			string[] found = Directory.GetFiles(root, name + ".csv", SearchOption.AllDirectories);
 			return found.Length > 0 ? found[0] : null;
+		}
+
+		/// <summary>
+		/// A path under the game's Resources: beside the build output, else in src/Resources of
+		/// the checkout this file was built from.
+		/// </summary>
+		public static string Resources(string path, [System.Runtime.CompilerServices.CallerFilePath] string source = "")
+		{
+			string beside = Path.Combine(AppContext.BaseDirectory, "Resources", path);
+			string checkout = Path.Combine(Path.GetDirectoryName(source), "..", "..", "src", "Resources", path);
+			foreach (string candidate in new string[] { beside, checkout })
+			{
+				if (Directory.Exists(candidate) || File.Exists(candidate))
+				{
+					return Path.GetFullPath(candidate);
+				}
+			}
+			return null;
 		}
 
 		/// <summary>

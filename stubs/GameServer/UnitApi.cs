@@ -36,6 +36,7 @@ namespace GameServer
 			r["/api/character/unlimit_training"] = LimitBreak;
 			r["/api/character/weapon_training"] = WeaponTraining;
 			r["/api/character/change_weapon_category"] = ChangeWeaponCategory;
+			r["/api/character/awake"] = Awake;
 			r["/api/party/edit"] = PartyEdit;
 			r["/api/equipment/generate"] = Generate;
 			r["/api/equipment/evolve"] = Evolve;
@@ -610,6 +611,10 @@ namespace GameServer
 				}
 				weapons.Add(weapon);
 			}
+			if (weapons.Count == 0)
+			{
+				throw new ApiError("CHR003", "No weapon was chosen.");
+			}
 			int gained = 0;
 			int cost = 0;
 			foreach (PlayerWeapon weapon in weapons)
@@ -664,6 +669,94 @@ namespace GameServer
 			npcRes.player_money = P.player.money;
 			npcRes.success_type = 1;
 			return npcRes;
+		}
+
+		/// <summary>
+		/// Awakening: the receipt of the unit's character kind (m_character_awake_receipt) names
+		/// the units it uses up (its break down); the price is m_character_awake_cost's for the
+		/// unit's rarity and next awakening, and the unit's awaked_num rises by one.
+		/// </summary>
+		static object Awake(Req req)
+		{
+			PlayerNpcCharacter unit = Unit(req.Int("id"));
+			int kind = Master.Int("m_npc_character", unit.m_npc_character_id, "m_character_kind_id");
+			int receiptId = 0;
+			foreach (KeyValuePair<int, Dictionary<string, string>> row in Master.Table("m_character_awake_receipt"))
+			{
+				if (Master.Int(row.Value, "m_character_kind_id") == kind)
+				{
+					receiptId = row.Key;
+				}
+			}
+			int maxAwaked = 0;
+			foreach (Dictionary<string, string> row in Master.Table("m_character_awake_common").Values)
+			{
+				maxAwaked = Master.Int(row, "max_awaked_num");
+			}
+			if (receiptId == 0 || unit.awaked_num >= maxAwaked)
+			{
+				throw new ApiError("CHR004", "This unit cannot awaken.");
+			}
+			List<PlayerNpcCharacter> used = new List<PlayerNpcCharacter>();
+			foreach (Dictionary<string, string> row in Master.Table("m_character_awake_receipt_break_down").Values)
+			{
+				if (Master.Int(row, "m_character_awake_receipt_id") != receiptId)
+				{
+					continue;
+				}
+				int need = Master.Int(row, "required_amout");
+				foreach (PlayerNpcCharacter candidate in P.player_npc_character)
+				{
+					if (need > 0 && candidate.m_npc_character_id == Master.Int(row, "m_npc_character_id") && candidate.id != unit.id && !InParty(candidate.id) && !used.Contains(candidate))
+					{
+						used.Add(candidate);
+						need--;
+					}
+				}
+				if (need > 0)
+				{
+					throw new ApiError("CHR005", "Not enough units to awaken.");
+				}
+			}
+			int rarity = Master.Int(UnitRarity(unit.m_npc_character_id), "rarity_num");
+			int price = 0;
+			foreach (Dictionary<string, string> row in Master.Table("m_character_awake_cost").Values)
+			{
+				if (Master.Int(row, "rarity_num") == rarity && Master.Int(row, "awaked_num") == unit.awaked_num + 1)
+				{
+					price = Master.Int(row, "price");
+				}
+			}
+			Pay(price);
+			BELCharacterAwakeResponse res = new BELCharacterAwakeResponse();
+			res.before_player_npc_character = new PlayerNpcCharacter();
+			foreach (System.Reflection.FieldInfo field in typeof(PlayerNpcCharacter).GetFields())
+			{
+				field.SetValue(res.before_player_npc_character, field.GetValue(unit));
+			}
+			res.awake_use_npc_character_ids = new List<BELAwakeUseNpcCharacterIds>();
+			foreach (PlayerNpcCharacter material in used)
+			{
+				BELAwakeUseNpcCharacterIds usedId = new BELAwakeUseNpcCharacterIds();
+				usedId.id = material.id;
+				usedId.m_npc_character_id = material.m_npc_character_id;
+				res.awake_use_npc_character_ids.Add(usedId);
+				RemoveUnit(material);
+			}
+			unit.awaked_num++;
+			unit.max_awaked_num = maxAwaked;
+			res.m_character_awake_receipt_id = receiptId;
+			res.after_player_npc_character = unit;
+			res.player_npc_character_proficiency = P.player_npc_character_proficiency.Find(m => m.player_npc_character_id == unit.id);
+			res.before_rarity_num = rarity;
+			res.after_rarity_num = rarity;
+			res.player_money = P.player.money;
+			res.after_money = P.player.money;
+			if (!P.m_awake_already_npc_character_ids.Contains(unit.m_npc_character_id))
+			{
+				P.m_awake_already_npc_character_ids.Add(unit.m_npc_character_id);
+			}
+			return res;
 		}
 
 		static object ChangeWeaponCategory(Req req)

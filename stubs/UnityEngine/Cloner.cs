@@ -146,7 +146,7 @@ namespace UnityEngine
 			{
 				return Serializable(t.GetGenericArguments()[0]);
 			}
-			return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(IDictionary).IsAssignableFrom(t);
+			return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly;
 		}
 
 		static object CopyValue(object v, Dictionary<Object, Object> map, int depth)

@@ -139,6 +139,7 @@ namespace UnityEngine
 					DestroyNow(d.Key);
 				}
 			}
+			Input.KeysDown.Clear();
 			if (pendingLevel != null)
 			{
 				string level = pendingLevel;

@@ -59,8 +59,6 @@ namespace UnityEngine
 
 		public int layer { get; set; }
 
-		public bool isStatic { get; set; }
-
 		public bool activeSelf
 		{
 			get { return m_activeSelf; }
@@ -119,25 +117,18 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetActiveRecursively(bool value)
-		{
-			foreach (Transform t in m_transform.m_children.ToArray())
-			{
-				t.gameObject.SetActiveRecursively(value);
-			}
-			SetActive(value);
-		}
-
-		public bool CompareTag(string t)
-		{
-			return tag == t;
-		}
-
 		public Component AddComponent(Type type)
 		{
 			if (type == typeof(Transform))
 			{
 				return m_transform;
+			}
+			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+			{
+				if (FindComponent(r.m_Type0) == null)
+				{
+					AddComponent(r.m_Type0);
+				}
 			}
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_gameObject = this;
@@ -303,19 +294,6 @@ namespace UnityEngine
 			return (T)(object)GetComponentInParent(typeof(T));
 		}
 
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			List<Component> list = new List<Component>();
-			for (Transform t = m_transform; t != null; t = t.m_parent)
-			{
-				if (includeInactive || t.gameObject.activeInHierarchy)
-				{
-					list.AddRange(t.gameObject.Collect(typeof(T), false, true));
-				}
-			}
-			return Cast<T>(list);
-		}
-
 		internal List<Component> Collect(Type type, bool children, bool includeInactive)
 		{
 			List<Component> list = new List<Component>();
@@ -386,30 +364,7 @@ namespace UnityEngine
 			}
 		}
 
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			for (Transform t = m_transform; t != null; t = t.m_parent)
-			{
-				t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-			}
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			BroadcastMessage(methodName, null, options);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			if (!activeInHierarchy)
 			{
@@ -454,17 +409,6 @@ namespace UnityEngine
 			return !rooted || t == null;
 		}
 
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectWithTag(tag);
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
-
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			List<GameObject> list = new List<GameObject>();
@@ -483,16 +427,5 @@ namespace UnityEngine
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-
-		public static GameObject CreatePrimitive(PrimitiveType type)
-		{
-			GameObject go = new GameObject(type.ToString());
-			go.AddComponent<MeshRenderer>();
-			go.AddComponent<BoxCollider>();
-			return go;
-		}
 	}
 }

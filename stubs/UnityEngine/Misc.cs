@@ -18,10 +18,8 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get; private set; }
 		// Game time too, unscaled: frames run as fast as the host asks.
 		public static float realtimeSinceStartup { get { return (float)s_unscaled; } }
-		public static float timeSinceLevelLoad { get { return time; } }
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static int frameCount { get; private set; }
 
 		internal static void Advance(float step)
@@ -45,64 +43,29 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
-
-		static void Write(LogType type, object message, string stackTrace)
+		static void Write(LogType type, object message)
 		{
 			string text = message == null ? "Null" : message.ToString();
 			Console.Error.WriteLine((type == LogType.Log ? "" : type + ": ") + text);
-			Application.Report(text, stackTrace ?? "", type);
+			Application.Report(text, "", type);
 		}
 
-		public static void Log(object message) { Write(LogType.Log, message, null); }
-		public static void Log(object message, Object context) { Write(LogType.Log, message, null); }
-		public static void LogWarning(object message) { Write(LogType.Warning, message, null); }
-		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message, null); }
-		public static void LogError(object message) { Write(LogType.Error, message, null); }
-		public static void LogError(object message, Object context) { Write(LogType.Error, message, null); }
-		public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args), null); }
-		public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args), null); }
-		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args), null); }
+		public static void Log(object message) { Write(LogType.Log, message); }
+		public static void LogWarning(object message) { Write(LogType.Warning, message); }
+		public static void LogError(object message) { Write(LogType.Error, message); }
 		public static void LogException(Exception e)
 		{
 			string message = e.GetType().Name + ": " + e.Message;
 			Console.Error.WriteLine("Exception: " + message + "\n" + e.StackTrace);
 			Application.Report(message, e.StackTrace ?? "", LogType.Exception);
 		}
-		public static void LogException(Exception e, Object context) { LogException(e); }
-		public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed", null); }
-		public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message, null); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void Break() { }
 	}
 
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
 		IPhonePlayer = 8,
 		Android = 11,
 		LinuxPlayer = 13
-	}
-
-	public enum SystemLanguage
-	{
-		Chinese = 6,
-		English = 10,
-		Japanese = 22,
-		Korean = 23,
-		Unknown = 42
-	}
-
-	public enum NetworkReachability
-	{
-		NotReachable,
-		ReachableViaCarrierDataNetwork,
-		ReachableViaLocalAreaNetwork
 	}
 
 	public static class Application
@@ -113,14 +76,7 @@ namespace UnityEngine
 		static LogCallback s_callback;
 		static bool s_reporting;
 
-		public static event LogCallback logMessageReceived;
-
 		public static void RegisterLogCallback(LogCallback handler)
-		{
-			s_callback = handler;
-		}
-
-		public static void RegisterLogCallbackThreaded(LogCallback handler)
 		{
 			s_callback = handler;
 		}
@@ -137,10 +93,6 @@ namespace UnityEngine
 				if (s_callback != null)
 				{
 					s_callback(condition, stackTrace, type);
-				}
-				if (logMessageReceived != null)
-				{
-					logMessageReceived(condition, stackTrace, type);
 				}
 			}
 			finally
@@ -159,16 +111,6 @@ namespace UnityEngine
 				{
 					p = Path.Combine(Directory.GetCurrentDirectory(), "persistent");
 				}
-				Directory.CreateDirectory(p);
-				return p;
-			}
-		}
-
-		public static string temporaryCachePath
-		{
-			get
-			{
-				string p = Path.Combine(persistentDataPath, "cache");
 				Directory.CreateDirectory(p);
 				return p;
 			}
@@ -194,47 +136,9 @@ namespace UnityEngine
 			get { return true; }
 		}
 
-		public static bool isEditor
-		{
-			get { return false; }
-		}
-
-		public static bool isMobilePlatform
-		{
-			get { return false; }
-		}
-
-		public static string version
-		{
-			get { return "1.0"; }
-		}
-
-		public static string unityVersion
-		{
-			get { return "4.6.0"; }
-		}
-
-		public static SystemLanguage systemLanguage
-		{
-			get { return SystemLanguage.Japanese; }
-		}
-
-		public static NetworkReachability internetReachability
-		{
-			get { return NetworkReachability.ReachableViaLocalAreaNetwork; }
-		}
-
-		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
-
 		public static string loadedLevelName
 		{
 			get { return s_loadedLevelName; }
-		}
-
-		public static bool isLoadingLevel
-		{
-			get { return false; }
 		}
 
 		// The level loads at the end of the frame, through the host's scene list (Engine.Scenes).
@@ -251,12 +155,6 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAsync(string name)
 		{
 			Engine.RequestLoad(name, false);
-			return new AsyncOperation();
-		}
-
-		public static AsyncOperation LoadLevelAdditiveAsync(string name)
-		{
-			Engine.RequestLoad(name, true);
 			return new AsyncOperation();
 		}
 
@@ -360,19 +258,12 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 
 		public static int GetInt(string key, int defaultValue = 0)
 		{
 			object v;
 			return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
-		}
-
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			object v;
-			return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
 		}
 
 		public static string GetString(string key, string defaultValue = "")
@@ -392,12 +283,6 @@ namespace UnityEngine
 			{
 				Save();
 			}
-		}
-
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Save();
 		}
 	}
 
@@ -429,89 +314,48 @@ namespace UnityEngine
 		public static string deviceModel { get { return "PC"; } }
 		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
 		public static string processorType { get { return System.Runtime.InteropServices.RuntimeInformation.ProcessArchitecture.ToString(); } }
-		public static int processorCount { get { return Environment.ProcessorCount; } }
 		public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024)); } }
 		public static int graphicsMemorySize { get { return 0; } }
 		public static string graphicsDeviceVendor { get { return "none"; } }
-		public static string graphicsDeviceName { get { return "none"; } }
-	}
-
-	public enum ScreenOrientation
-	{
-		Unknown,
-		Portrait,
-		PortraitUpsideDown,
-		LandscapeLeft,
-		LandscapeRight,
-		AutoRotation
 	}
 
 	public static class Screen
 	{
 		public static int width { get; set; } = 640;
 		public static int height { get; set; } = 1136;
-		public static float dpi { get { return 326f; } }
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-		public static int sleepTimeout { get; set; }
-		public static bool fullScreen { get; set; }
-
-		public static void SetResolution(int w, int h, bool full)
-		{
-			width = w;
-			height = h;
-		}
 	}
 
 	public enum TouchPhase
 	{
 		Began,
-		Moved,
-		Stationary,
-		Ended,
+		Ended = 3,
 		Canceled
 	}
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
 	public enum KeyCode
 	{
-		None = 0,
-		Backspace = 8,
-		Tab = 9,
 		Return = 13,
-		Escape = 27,
-		Space = 32,
-		Mouse0 = 323,
-		Mouse1 = 324
+		Escape = 27
 	}
 
-	// No device: the host may set what is pressed for the next frame.
+	// No device: the host may set the touches, and the keys pressed during the next frame.
 	public static class Input
 	{
 		public static readonly List<Touch> Touches = new List<Touch>();
 		public static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
 		public static Vector3 mousePosition { get; set; }
-		public static bool multiTouchEnabled { get; set; }
-		public static bool touchSupported { get { return false; } }
-		public static bool anyKeyDown { get { return KeysDown.Count > 0; } }
 		public static int touchCount { get { return Touches.Count; } }
-		public static Touch[] touches { get { return Touches.ToArray(); } }
 		public static Touch GetTouch(int i) { return Touches[i]; }
 		public static bool GetKeyDown(KeyCode key) { return KeysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return false; }
-		public static bool GetKey(KeyCode key) { return KeysDown.Contains(key); }
 		public static bool GetMouseButtonDown(int button) { return false; }
 		public static bool GetMouseButtonUp(int button) { return false; }
 		public static bool GetMouseButton(int button) { return false; }
-		public static float GetAxis(string name) { return 0f; }
 	}
 
 	public enum SendMessageOptions
@@ -526,27 +370,6 @@ namespace UnityEngine
 		Self
 	}
 
-	[Flags]
-	public enum HideFlags
-	{
-		None = 0,
-		HideInHierarchy = 1,
-		HideInInspector = 2,
-		DontSave = 4,
-		NotEditable = 8,
-		HideAndDontSave = 13
-	}
-
-	public enum PrimitiveType
-	{
-		Sphere,
-		Capsule,
-		Cylinder,
-		Cube,
-		Plane,
-		Quad
-	}
-
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute
 	{
@@ -559,89 +382,12 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
+		public readonly Type m_Type0;
+
 		public RequireComponent(Type type)
 		{
+			m_Type0 = type;
 		}
-
-		public RequireComponent(Type type, Type type2)
-		{
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class ExecuteInEditMode : Attribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class DisallowMultipleComponent : Attribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class AddComponentMenu : Attribute
-	{
-		public AddComponentMenu(string menuName)
-		{
-		}
-
-		public AddComponentMenu(string menuName, int order)
-		{
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Method)]
-	public sealed class ContextMenu : Attribute
-	{
-		public ContextMenu(string name)
-		{
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class RangeAttribute : Attribute
-	{
-		public RangeAttribute(float min, float max)
-		{
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public sealed class HeaderAttribute : Attribute
-	{
-		public HeaderAttribute(string header)
-		{
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public sealed class SpaceAttribute : Attribute
-	{
-		public SpaceAttribute()
-		{
-		}
-
-		public SpaceAttribute(float height)
-		{
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class TooltipAttribute : Attribute
-	{
-		public TooltipAttribute(string tooltip)
-		{
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class MultilineAttribute : Attribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class TextAreaAttribute : Attribute
-	{
 	}
 }
 
@@ -663,10 +409,8 @@ namespace UnityEngine
 	{
 		public AndroidJavaObject(string className, params object[] args)
 		{
-			ClassName = className;
 		}
 
-		public string ClassName { get; private set; }
 		public void Call(string methodName, params object[] args) { }
 		public T Call<T>(string methodName, params object[] args) { return default(T); }
 		public void CallStatic(string methodName, params object[] args) { }
@@ -674,7 +418,6 @@ namespace UnityEngine
 		public T Get<T>(string fieldName) { return default(T); }
 		public T GetStatic<T>(string fieldName) { return default(T); }
 		public void Set<T>(string fieldName, T value) { }
-		public void SetStatic<T>(string fieldName, T value) { }
 		public void Dispose() { }
 	}
 

@@ -12,7 +12,7 @@ namespace UnityEngine
 		static readonly string[] imageExtensions = { ".png", ".jpg", ".jpeg", ".tga", ".psd" };
 		static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 
-		public static string RootPath
+		static string RootPath
 		{
 			get { return Path.Combine(AppContext.BaseDirectory, "Resources"); }
 		}
@@ -27,8 +27,9 @@ namespace UnityEngine
 			return Load(path, typeof(T)) as T;
 		}
 
-		// A file at the path gives a TextAsset or Texture2D/Sprite; with no file, art types give a blank
-		// placeholder, a text asset gives null, and a GameObject (or untyped) load gives a placeholder prefab.
+		// A file at the path gives a TextAsset or Texture2D/Sprite. With no file: art types give a blank
+		// placeholder, a text asset gives null, a GameObject or component load gives a placeholder prefab,
+		// and an untyped load gives a placeholder prefab unless the folder holds data files (then null).
 		public static Object Load(string path, Type type)
 		{
 			if (path == null)
@@ -96,6 +97,10 @@ namespace UnityEngine
 			{
 				return null;
 			}
+			if (type == typeof(Object) && Directory.Exists(Path.GetDirectoryName(Path.Combine(RootPath, path))))
+			{
+				return null;
+			}
 			if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 			{
 				GameObject go = PlaceholderPrefab(path);
@@ -131,43 +136,6 @@ namespace UnityEngine
 			return go;
 		}
 
-		public static Object[] LoadAll(string path)
-		{
-			return LoadAll(path, typeof(Object));
-		}
-
-		public static T[] LoadAll<T>(string path) where T : Object
-		{
-			List<T> list = new List<T>();
-			foreach (Object o in LoadAll(path, typeof(T)))
-			{
-				list.Add((T)o);
-			}
-			return list.ToArray();
-		}
-
-		public static Object[] LoadAll(string path, Type type)
-		{
-			List<Object> list = new List<Object>();
-			string dir = Path.Combine(RootPath, path.Trim('/'));
-			if (Directory.Exists(dir))
-			{
-				List<string> files = new List<string>(Directory.GetFiles(dir));
-				files.Sort(StringComparer.Ordinal);
-				foreach (string file in files)
-				{
-					string rel = Path.GetRelativePath(RootPath, file).Replace('\\', '/');
-					rel = rel.Substring(0, rel.Length - Path.GetExtension(rel).Length);
-					Object o = LoadFile(rel, type);
-					if (o != null)
-					{
-						list.Add(o);
-					}
-				}
-			}
-			return list.ToArray();
-		}
-
 		public static void UnloadAsset(Object asset)
 		{
 		}
@@ -176,23 +144,6 @@ namespace UnityEngine
 		{
 			return new AsyncOperation();
 		}
-
-		public static ResourceRequest LoadAsync(string path, Type type)
-		{
-			ResourceRequest r = new ResourceRequest();
-			r.asset = Load(path, type);
-			return r;
-		}
-
-		public static ResourceRequest LoadAsync(string path)
-		{
-			return LoadAsync(path, typeof(Object));
-		}
-	}
-
-	public class ResourceRequest : AsyncOperation
-	{
-		public Object asset { get; internal set; }
 	}
 
 	public class TextAsset : Object
@@ -237,27 +188,17 @@ namespace UnityEngine
 			get { return null; }
 		}
 
-		public bool Contains(string name)
-		{
-			return true;
-		}
-
 		public Object Load(string name)
 		{
 			return Resources.Load(name);
 		}
 
+		public Object this[string name]
+		{
+			get { return Load(name); }
+		}
+
 		public Object Load(string name, Type type)
-		{
-			return Resources.Load(name, type);
-		}
-
-		public T LoadAsset<T>(string name) where T : Object
-		{
-			return Resources.Load<T>(name);
-		}
-
-		public Object LoadAsset(string name, Type type)
 		{
 			return Resources.Load(name, type);
 		}

@@ -27,19 +27,7 @@ namespace UnityEngine
 		{
 		}
 
-		public WWW(string url, WWWForm form) : this(url, form.data, form.headers)
-		{
-		}
-
-		public WWW(string url, byte[] postData) : this(url, postData, (IDictionary)null)
-		{
-		}
-
 		public WWW(string url, byte[] postData, Hashtable headers) : this(url, postData, (IDictionary)headers)
-		{
-		}
-
-		public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url, postData, (IDictionary)headers)
 		{
 		}
 
@@ -53,21 +41,6 @@ namespace UnityEngine
 		public static WWW LoadFromCacheOrDownload(string url, int version)
 		{
 			return new WWW(url);
-		}
-
-		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
-		{
-			return new WWW(url);
-		}
-
-		public static string EscapeURL(string s)
-		{
-			return Uri.EscapeDataString(s);
-		}
-
-		public static string UnEscapeURL(string s)
-		{
-			return Uri.UnescapeDataString(s);
 		}
 
 		async Task Run(byte[] postData, IDictionary headers)
@@ -144,22 +117,12 @@ namespace UnityEngine
 			}
 		}
 
-		public string url
-		{
-			get { return m_url; }
-		}
-
 		public bool isDone
 		{
 			get { return m_done; }
 		}
 
 		public float progress
-		{
-			get { return m_done ? 1f : 0f; }
-		}
-
-		public float uploadProgress
 		{
 			get { return m_done ? 1f : 0f; }
 		}
@@ -174,11 +137,6 @@ namespace UnityEngine
 			get { return m_done ? m_bytes : new byte[0]; }
 		}
 
-		public int bytesDownloaded
-		{
-			get { return bytes.Length; }
-		}
-
 		public string text
 		{
 			get { return m_done ? Encoding.UTF8.GetString(m_bytes) : ""; }
@@ -187,16 +145,6 @@ namespace UnityEngine
 		public Dictionary<string, string> responseHeaders
 		{
 			get { return m_done ? m_headers : new Dictionary<string, string>(); }
-		}
-
-		public Texture2D texture
-		{
-			get
-			{
-				Texture2D t = new Texture2D(2, 2);
-				t.LoadImage(bytes);
-				return t;
-			}
 		}
 
 		public AssetBundle assetBundle
@@ -217,48 +165,6 @@ namespace UnityEngine
 			if (!m_done)
 			{
 				m_cancel.Cancel();
-			}
-		}
-	}
-
-	public class WWWForm
-	{
-		readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
-
-		public void AddField(string name, string value)
-		{
-			fields.Add(new KeyValuePair<string, string>(name, value));
-		}
-
-		public void AddField(string name, int value)
-		{
-			AddField(name, value.ToString());
-		}
-
-		public Dictionary<string, string> headers
-		{
-			get
-			{
-				Dictionary<string, string> h = new Dictionary<string, string>();
-				h["Content-Type"] = "application/x-www-form-urlencoded";
-				return h;
-			}
-		}
-
-		public byte[] data
-		{
-			get
-			{
-				StringBuilder sb = new StringBuilder();
-				foreach (KeyValuePair<string, string> f in fields)
-				{
-					if (sb.Length > 0)
-					{
-						sb.Append('&');
-					}
-					sb.Append(Uri.EscapeDataString(f.Key)).Append('=').Append(Uri.EscapeDataString(f.Value ?? ""));
-				}
-				return Encoding.UTF8.GetBytes(sb.ToString());
 			}
 		}
 	}

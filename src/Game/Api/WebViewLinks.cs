@@ -48,7 +48,7 @@ namespace Game.Api
 		/// Returns the access token wrapped as "/token/" for insertion into a page path, or an
 		/// empty string when it is not needed or not yet known.
 		/// </summary>
-		public static string getAccessToken(bool isNeedAccessToken)
+		public static string getAccessToken(bool isNeedAccessToken = true)
 		{
 			if (isNeedAccessToken) {
 				string galnovoToken = string.Empty;

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Game.Scene.Equipment;
 using Game.MasterEntities;
-using LibUniSWF;
 using Game.Scene;
-using FiveRocks;
 using Game.Api.Model.PlayerSignIn;
 using System.Collections;
 

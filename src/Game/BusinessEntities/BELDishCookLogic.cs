@@ -56,7 +56,7 @@ public class BELDishCookLogic : BELGeneralAPILogic
                     GlobalData.PlayerData.playerSignInResponseData.player_ingredient_hb.Remove(ingredient.id);
                 }
             }
-            else if (ingredient.ingredientType == IngredientType.Dish)
+            else if (ingredient.ingredientType == IngredientType.MDish)
             {
                 (GlobalData.PlayerData.playerSignInResponseData.player_dish_hb[ingredient.id] as PlayerDish).amount -= ingredient.requiredNumber * amount;
                 if ((GlobalData.PlayerData.playerSignInResponseData.player_dish_hb[ingredient.id] as PlayerDish).amount <= 0)

@@ -868,7 +868,7 @@ namespace Game.BusinessEntities
             info.exp = player._now_lv_exp;
             info.money = player.money;
             info.friend_point = player.friend_point;
-            info.garrirex_id = player.garrirex_id;
+            info.bng_id = player.bng_id;
             info.coin = player.coin;
             // The server sends this id as a string; long.Parse throws on null or non-numeric text.
             info.complicateID = long.Parse(player._complicate_id);

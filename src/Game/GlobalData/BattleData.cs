@@ -84,7 +84,7 @@ namespace Game.GlobalData
     public class BattleResponseData
     {
         public BattleQuest battleQuest;
-        public BattlePlayer player;
+        public Game.Api.Model.BattleResponse.Player.BattlePlayer player;
         public BattleParamData param;
         public int player_total_point;
         public int player_total_ranking;

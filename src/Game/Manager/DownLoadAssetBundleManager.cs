@@ -183,7 +183,7 @@ namespace Game.Manager
             MyDebug.Log("case Constants.Csv_Iphone:+++++++++++++++++");
             if (objs == null || objs.Length == 0)
             {
-                SceneController.GetInstance().ShowMessagePopup(PopupButtonType.OK, "assetbundle parse error", "retry to rebuild assetbundle", null, null, false);
+                SceneController.GetInstance().ShowMessagePopup(PopupType.PopupOK, "assetbundle parse error", "retry to rebuild assetbundle", null, null, false);
             }
             else
             {

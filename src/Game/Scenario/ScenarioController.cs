@@ -3,7 +3,6 @@ using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using Game.Scene.Common;
 using Game.Scene;
-using MiniJSON;
 using Game.Scene.Quest;
 using Game.Scene.Tutorial;
 using Game.Scenario;

@@ -473,6 +473,10 @@ namespace Game.Scene
 					MyDebug.LogException(e);
 				}
 			}
+			public void PushInWindowPopup (GameObject popup)
+			{
+				PushInWindowPopup (popup, Vector3.zero, Vector3.one);
+			}
 			public void PushInWindowPopup (GameObject popup, Vector3 position, Vector3 scale, string title = null, bool bgIsblack = false)
 			{
 				try {
@@ -541,7 +545,7 @@ namespace Game.Scene
 		                                         .Prop ("alpha",0.85f));
 					}
 
-					CriAtomSource soundCri = new CriAtomSourceCreator ().CreateSE ("SE_010004");
+					new CriAtomSourceCreator ().CreateSE ("SE_010004");
 					if (presentingPopupStack == null) {
 						presentingPopupStack = new List<GameObject>();
 					}
@@ -1199,7 +1203,7 @@ namespace Game.Scene
 			/// メッセージボックスポップアップを表示する
 			/// </summary>
 			public MessagePopup ShowMessagePopup (int buttonCount, string title, string message,
-				MessagePopup.ButtonClickedCallback clickedEvent,string errorCode,bool atLayer = false)
+				MessagePopup.ButtonClickedCallback clickedEvent = null,string errorCode = null,bool atLayer = false)
 			{
 
 				MyDebug.Log(title);
@@ -1253,7 +1257,7 @@ namespace Game.Scene
 		 * MessagePopup表示
 		 */
 			public MessagePopup ShowMessagePopup (string title, string message, string okbuttonLblText,
-			                                     MessagePopup.ButtonClickedCallback clickedEvent,bool atLayer = false, int Size = 0, Color tagColor = new Color())
+			                                     MessagePopup.ButtonClickedCallback clickedEvent = null,bool atLayer = false, int Size = 0, Color tagColor = new Color())
 			{
 				GameObject popup = (GameObject)Object.Instantiate (Resources.Load ("prefab/MessagePopup"));
 				popup.name = "popup";

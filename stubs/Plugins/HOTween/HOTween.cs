@@ -54,6 +54,11 @@ namespace Holoville.HOTween
 			return Add(new Tweener(p_target, p_duration, p_parms, false));
 		}
 
+		public static Tweener To(object p_target, float p_duration, string p_propName, object p_endVal)
+		{
+			return To(p_target, p_duration, new TweenParms().Prop(p_propName, p_endVal));
+		}
+
 		public static Tweener From(object p_target, float p_duration, TweenParms p_parms)
 		{
 			return Add(new Tweener(p_target, p_duration, p_parms, true));

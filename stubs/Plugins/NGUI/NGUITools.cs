@@ -134,3 +134,9 @@ public static class NGUIText
 		Justified
 	}
 }
+
+/// <summary>Time that the time scale doesn't slow down or stop.</summary>
+public class RealTime : MonoBehaviour
+{
+	public static float time { get { return Time.realtimeSinceStartup; } }
+}

@@ -7,7 +7,6 @@ using Game.Scenario;
 using Game.GlobalData;
 using Game.Language;
 using Game.Scene.Shop;
-using UniExtensions;
 
 namespace Game.Scene.Common
 {

@@ -180,7 +180,7 @@ namespace Game.Scene.Common
             }
         }
 
-        public void MoveOutAnimationToLeft(GameObject go, OnMoveOutComplete moveOutComplete, OnMoveOutStart moveOutStart, OnNeedDestroyPrefab needDestroyPrefab)
+        public void MoveOutAnimationToLeft(GameObject go, OnMoveOutComplete moveOutComplete, OnMoveOutStart moveOutStart, OnNeedDestroyPrefab needDestroyPrefab = null)
         {
             if (go != gameObject) return;
             onMoveOutComplete = moveOutComplete;

@@ -336,7 +336,7 @@ namespace Game.Scene.Equipment
 				/// stars and statusIcons are recreated on every call, while activeSideButtons is
 				/// kept and cleared by the Set methods.
 				/// </summary>
-				public void SetEquipment (BEEquipment equipment, List<BEEquipment> equipMentList)
+				public void SetEquipment (BEEquipment equipment, List<BEEquipment> equipMentList = null)
 				{
 						if (activeSideButtons == null) {
 								activeSideButtons = new List<GameObject> ();

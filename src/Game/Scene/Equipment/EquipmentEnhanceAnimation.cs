@@ -105,7 +105,7 @@ namespace Game.Scene.Equipment
 						EquipmentEnhanceContinue ();
 				}
 
-				public void SetResultEquipment (BEEquipment oe, BEEquipment re, bool isEnhance, bool isSuccess, float successRate)
+				public void SetResultEquipment (BEEquipment oe, BEEquipment re, bool isEnhance, bool isSuccess, float successRate = 0f)
 				{
 						originalEquipment = oe;
 						resultEquipment = re;

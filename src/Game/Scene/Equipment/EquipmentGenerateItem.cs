@@ -90,7 +90,7 @@ namespace Game.Scene.Equipment
 		/// fields must not be read earlier. Each call instantiates another ListItem child, so
 		/// calling it twice on one row leaves two icons.
 		/// </summary>
-		public void SetProduceValue(BEEquipment equipmentProduce, bool itemAllowClick) {
+		public void SetProduceValue(BEEquipment equipmentProduce, bool itemAllowClick = false) {
 			this.equipmentProduce = equipmentProduce;
 			equipmentProduce.LoadProduceData();
 			

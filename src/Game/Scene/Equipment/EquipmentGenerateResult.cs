@@ -63,8 +63,8 @@ namespace Game.Scene.Equipment
         /// </summary>
         private void PlayLeaderVoice()
         {
-            BEPlayerInfo playerInfo = BEPlayerInfoManager.GetPlayerInfo(bShowProgress: true);
-            List<List<BEPlayerCharacterInfo>> partyInfo = BEPlayerInfoManager.GetAllPartyInfoForPlayer(playerInfo, IsIncludeSuggestNPC: false);
+            BEPlayerInfo playerInfo = BEPlayerInfoManager.GetPlayerInfo(true);
+            List<List<BEPlayerCharacterInfo>> partyInfo = BEPlayerInfoManager.GetAllPartyInfoForPlayer(playerInfo, false);
             // partyIndex must be a valid index into the party list returned for this player.
             List<BEPlayerCharacterInfo> charaList = partyInfo[playerInfo.partyIndex];
 

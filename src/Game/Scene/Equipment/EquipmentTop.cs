@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Game.Scene.Common;
-using LibUniSWF;
 using UnityEngine;
 using Game.Api.Model;
 using Game.GlobalData;

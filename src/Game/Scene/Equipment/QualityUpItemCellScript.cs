@@ -2,8 +2,6 @@ using Game.BusinessEntities;
 using Game.Language;
 using Game.Scene.Common;
 using UnityEngine;
-using TouchScript.Gestures;
-using SocialConnector;
 
 
 namespace Game.Scene.Equipment

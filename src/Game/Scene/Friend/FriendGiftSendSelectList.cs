@@ -47,7 +47,7 @@ namespace Game.Scene.Friend
 
         void Start()
         {
-            SceneController.GetInstance ().SetHeaderStyle (Game.Scene.Common.HeaderStyle.NormalStyle);
+            SceneController.GetInstance ().SetHeaderStyle (Game.Scene.HeaderStyle.NormalStyle);
 
             RequestFriendList ();
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SwfClipLoaders;
 
 using Game.Scene;
 using Game.Scene.Common;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UniRx;
 using System.Collections.Generic;
 using Game.Network;
 using Game.Scene;

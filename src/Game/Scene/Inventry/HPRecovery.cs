@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using Game.BusinessEntities;
 using Game.Language;
 using Game.Scene.Common;
-using AndroidInApp;
 using Game.Scene.Shop;
-using AndroidInApp.JP;
 
 namespace Game.Scene.Inventry
 {

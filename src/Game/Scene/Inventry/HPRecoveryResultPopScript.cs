@@ -1,5 +1,4 @@
 using UnityEngine;
-using UniRx;
 using Game.Network;
 using Game.Scene;
 using Game.BusinessEntities;

@@ -302,7 +302,8 @@ namespace Game.Scene.Materials
         public enum Enum_ListType
         {
             List,// 素材管理。
-            SellList // 素材売却。
+            SellList, // 素材売却。
+            ForReadOnly // a list that only shows the materials; a tap opens no sell page.
         }
     }
 }

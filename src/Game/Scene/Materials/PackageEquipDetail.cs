@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Game.BusinessEntities;
 using Game.Scene.Common;
 using Game.Language;
-using ExitGames.Client.Photon;
 using LitJson;
 using Game.GlobalData;
 

@@ -8,7 +8,6 @@ using System.Xml; // XmlDocument
 using System.Net; // WebRequest
 
 using UnityEngine; // for MonoBehavior
-using LibUniSWF;
 
 using Game.Api; // ApiLinks
 using Game.Scene.Common; // SceneController

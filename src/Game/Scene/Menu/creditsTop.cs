@@ -6,7 +6,6 @@ using System.IO; // Stream
 using System.Xml; // XmlDocument
 using System.Net; // WebRequest
 using UnityEngine; // for MonoBehavior
-using LibUniSWF;
 using Game.Api; // ApiLinks
 using Game.Scene.Common; // SceneController
 using Game.Util; // FileUtil

@@ -4,7 +4,6 @@ using Game.Scene.Common;
 using Game.Language;
 using Game.Api;
 using System;
-using LibUniSWF;
 using System.Timers;
 using Game.Scene.Battle;
 using Game.Scene.Unit;

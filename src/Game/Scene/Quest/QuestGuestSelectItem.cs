@@ -90,7 +90,7 @@ namespace Game.Scene.Quest
 						itemPrefab.transform.localPosition = Vector3.zero;
 						ListItem item = itemPrefab.GetComponent<ListItem> ();
 						item.displayFavor = false;
-						item.SetItemData (info.mainCharacter, ItemType.Character, SortType.Level, null);
+						item.SetItemData (info.mainCharacter, ItemType.Character, SortType.Level);
 						item.isSelected = false;
 						// The icon itself must not take clicks, so the tap reaches the Face
 						// listener set in Start.

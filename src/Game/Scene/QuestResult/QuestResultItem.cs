@@ -4,7 +4,6 @@ using Game.Api.Model;
 using Game.Scene.Common;
 using Game.BusinessEntities;
 using Holoville.HOTween;
-using FlickLib;
 
 namespace Game.Scene.QuestResult
 {

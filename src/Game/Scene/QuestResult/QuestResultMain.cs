@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Game.BusinessEntities;
 using Game.Scene.Common;
-using MiniJSON;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using Game.Scene.Quest;

@@ -4,7 +4,6 @@ using Game.BusinessEntities;
 using Game.Scene.Common;
 using Game.Api.Model.PlayerSignIn;
 using Game.Scene.Shop;
-using FiveRocks;
 using LitJson;
 using Game.Api;
 using Game.Language;

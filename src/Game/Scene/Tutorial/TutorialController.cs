@@ -12,7 +12,6 @@ using Game.Scenario;
 using Game.BusinessEntities;
 using Game.GlobalData;
 using LitJson;
-using SpineTrickForUnity;
 using Object = UnityEngine.Object;
 
 namespace Game.Scene.Tutorial

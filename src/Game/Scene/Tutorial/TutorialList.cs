@@ -15,6 +15,7 @@ public class TutorialList : TutorialUnitBase
 	public GameObject prevBtn;
 
 	private SpringPanel scrollPanel;
+	private List<JsonData> sy;
 	public List<GameObject> gObjectList;
 	// Use this for initialization
 	void Awake()

@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
-using FiveRocks;
 using Game.Api.Model.BattleResponse.Player;
 using Game.Api.Model.PlayerSignIn;
 using Game.BusinessEntities;
@@ -608,7 +607,7 @@ namespace Game.Scene.Unit
 		/// selectIndex is found in the list and falls back to the first unit if the character is
 		/// missing.
 		/// </summary>
-		public void SetCharacter(BEPlayerCharacterInfo character, bool showBtn)
+		public void SetCharacter(BEPlayerCharacterInfo character, bool showBtn = false)
 		{
             if (isFriend)
             {

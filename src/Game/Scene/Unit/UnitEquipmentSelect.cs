@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using Game.BusinessEntities;
 using Game.Scene.Equipment;
 using Game.Language;
-using FiveRocks;
 using Game.Scene.Common;
-using UniSWF;
 using Game.Scene.Tutorial;
 
 namespace Game.Scene.Unit

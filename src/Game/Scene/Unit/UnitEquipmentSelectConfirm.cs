@@ -3,7 +3,6 @@ using Game.BusinessEntities;
 using Game.Scene;
 using Game.Scene.Equipment;
 using Game.Language;
-using FiveRocks;
 using Game.Scene.Common;
 using Game.Scene.Tutorial;
 

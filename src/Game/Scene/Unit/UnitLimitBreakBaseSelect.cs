@@ -89,7 +89,7 @@ namespace Game.Scene.Unit {
                     item.transform.localScale = new Vector3(1f, 1f, 1f);
                     item.transform.localPosition = new Vector3(640f, 0f, 0f);
                     ListItem itemScript = item.GetComponent<ListItem>();
-                    itemScript.SetCurrentPartyCharacters(currentUnits);
+                    itemScript.SetCurrentPartyCharacters(sz);
                     itemScript.SetItemData(playerNpcCharacter, ItemType.Character, this.sortType);
                     itemScript.allowClick = true;
 
@@ -202,7 +202,7 @@ namespace Game.Scene.Unit {
 
                         BEPlayerCharacterInfo playerNpcCharacter = playerNpcCharacters[i];
 
-                        itemScript.SetCurrentPartyCharacters(currentUnits);
+                        itemScript.SetCurrentPartyCharacters(sz);
                         itemScript.SetItemData(playerNpcCharacter, ItemType.Character, this.sortType);
                         itemScript.allowClick = true;
 

@@ -108,7 +108,7 @@ namespace Game.Scene.Unit
                 item.transform.localPosition = new Vector3(0f, 0f, 0f);
 
                 ListItem itemScript = item.GetComponent<ListItem>();
-                itemScript.SetItemData(playerCharacter, Equipment.ItemType.Character, sortType);
+                itemScript.SetItemData(playerCharacter, ItemType.Character, sortType);
                 // The player's own character is looked up in the party with id -1. A result of -1
                 // means it is not in the party.
                 if (BEPlayerInfoManager.CharaterPartyPostionInPartyList(currentPartyCharacters, -1) != -1) {

@@ -90,7 +90,7 @@ namespace Game.Scene.Unit
                 obj.transform.localPosition = new Vector3(640.0f, 0, 0);
 
                 ListItem itemScript = obj.GetComponent<ListItem>();
-                itemScript.SetCurrentPartyCharacters(CurrentPartyCharacters);
+                itemScript.SetCurrentPartyCharacters(sz);
                 itemScript.SetItemData(playerCharacter, ItemType.Character, sortType);
                 itemScript.isSelected = true;
                 itemScript.selectedIcon.gameObject.SetActive(false);
@@ -119,7 +119,7 @@ namespace Game.Scene.Unit
 
                     ListItem itemScript = obj.GetComponent<ListItem>();
 
-                    itemScript.SetCurrentPartyCharacters(CurrentPartyCharacters);
+                    itemScript.SetCurrentPartyCharacters(sz);
                     itemScript.SetItemData(playerNpcCharacter, ItemType.Character, sortType);
                     itemScript.isSelected = ItemHasBeenSelected(itemScript);
                     itemScript.allowClick = true;

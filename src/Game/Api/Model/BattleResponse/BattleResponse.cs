@@ -12,7 +12,7 @@ namespace Game.Api.Model.BattleResponse
 	{
 		public BattleBattle battle;
 
-		public BattlePlayer player;
+		public Player.BattlePlayer player;
 
 		public BattleParam param;
 

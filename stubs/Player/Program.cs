@@ -1,0 +1,272 @@
+// Stand-in for the Unity player: builds each scene's root objects with their scripts, runs frames, and feeds taps and typing read from standard input.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace Player
+{
+	public static class Program
+	{
+		// Each scene: the objects the scripts look up by name, as "path:Script,Script:field,field"; a
+		// path is '/'-separated from its root, "-Script" starts disabled, and the fields named last
+		// are ones the scene leaves empty for the script to fill.
+		static readonly Dictionary<string, string[]> scenes = new Dictionary<string, string[]>
+		{
+			{ "Splash", new string[] { "UICamera:Camera,UICamera", "UIContainer", "Splash:Splash" } },
+			{ "Main", new string[] {
+				"UICamera:Camera,UICamera", "UIContainer", "UIContainer/MainBackground:BgScript", "UIContainer/coreContainer",
+				"UIContainer/header:-Header", "UIContainer/footer:-Footer:mypageView,gachaView,mypageScript", "UIContainer/communicationAnimation:CommunicationAnimation",
+				"CRIWARE:CriAtom", "SoundContainer", "SoundContainer/BGM_Sound:CriAtomSource", "SoundContainer/SE_Sound:CriAtomSource",
+				"SoundContainer/SE_Loop_Sound:CriAtomSource", "SoundContainer/SE_Pitched_Sound:CriAtomSource", "SoundContainer/VO_Sound:CriAtomSource",
+				"SoundContainer/JINGLE_Sound:CriAtomSource", "SoundContainer/SS_Sound:CriAtomSource", "Uniswf Camera:Camera", "Main Camera:Camera,Main" } },
+			{ "Galdetra", new string[] {
+				"UICamera:Camera,UICamera", "UIContainer", "UIContainer/coreContainer:BattleUIContainer", "UIContainer/battlePanel:BattlePanel",
+				"UIContainer/battleHeader:BattleHeader", "UIContainer/LogPanel:LogPanel", "UIContainer/battleOrderBallPanel:BattleOrderBallPanel",
+				"UI Root", "UI Root/Battle:Battle", "UI Root/Battle/Effect", "BattleSpinePartyContainer", "Main Camera Container",
+				"Main Camera Container/Main Camera:Camera", "Uniswf Camera:Camera", "Layer Camera:Camera",
+				"CRIWARE:CriAtom", "SoundContainer", "SoundContainer/BGM_Sound:CriAtomSource", "SoundContainer/SE_Sound:CriAtomSource",
+				"SoundContainer/SE_Loop_Sound:CriAtomSource", "SoundContainer/SE_Pitched_Sound:CriAtomSource", "SoundContainer/VO_Sound:CriAtomSource",
+				"SoundContainer/JINGLE_Sound:CriAtomSource", "SoundContainer/SS_Sound:CriAtomSource" } },
+		};
+
+		public static int Main(string[] args)
+		{
+			Start("Splash");
+			string line;
+			while (!Application.Quitting && (line = Console.ReadLine()) != null)
+			{
+				if (!Run(line.Trim()))
+				{
+					break;
+				}
+			}
+			return 0;
+		}
+
+		/// <summary>
+		/// Registers the scenes, loads the first one and runs its first frame.
+		/// </summary>
+		public static void Start(string firstScene)
+		{
+			// The game's assembly is loaded before its scripts are looked up by name.
+			AppDomain.CurrentDomain.Load("Game");
+			foreach (KeyValuePair<string, string[]> scene in scenes)
+			{
+				string[] objects = scene.Value;
+				Engine.Scenes[scene.Key] = () => Build(objects);
+			}
+			Engine.LoadScene(firstScene);
+			Engine.RunFrame();
+		}
+
+		static void Build(string[] objects)
+		{
+			foreach (string spec in objects)
+			{
+				string[] parts = spec.Split(':');
+				string[] names = parts[0].Split('/');
+				Transform parent = null;
+				GameObject go = null;
+				for (int i = 0; i < names.Length; i++)
+				{
+					go = Child(parent, names[i], false);
+					if (go == null)
+					{
+						// An object with scripts stands for a scene object whose fields the scene
+						// would set: it is built as a placeholder, as a missing prefab is.
+						go = parts.Length > 1 && i == names.Length - 1 ? (GameObject)Object.Instantiate(Resources.Load("scene/" + names[i])) : new GameObject();
+						go.name = names[i];
+						if (parent != null)
+						{
+							go.transform.SetParent(parent, false);
+						}
+					}
+					parent = go.transform;
+				}
+				if (go.name == "Main Camera")
+				{
+					go.tag = "MainCamera";
+				}
+				foreach (string script in parts.Length > 1 ? parts[1].Split(',') : new string[0])
+				{
+					Type type = Engine.FindType(script.TrimStart('-'), typeof(Component));
+					if (type == null)
+					{
+						Debug.LogWarning("player: no class " + script + " for " + parts[0]);
+						continue;
+					}
+					Component c = go.GetComponent(type) ?? go.AddComponent(type);
+					if (script.StartsWith("-"))
+					{
+						((Behaviour)c).enabled = false;
+					}
+					foreach (string field in parts.Length > 2 ? parts[2].Split(',') : new string[0])
+					{
+						type.GetField(field).SetValue(c, null);
+						Object.DestroyImmediate(Child(go.transform, field, false));
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// One command; false to stop.
+		/// </summary>
+		public static bool Run(string line)
+		{
+			string[] words = line.Split(new char[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+			string rest = words.Length > 1 ? words[1].Trim() : "";
+			switch (words.Length > 0 ? words[0] : "")
+			{
+				case "":
+					break;
+				case "quit":
+					return false;
+				case "wait":
+					Wait(float.Parse(rest, CultureInfo.InvariantCulture));
+					break;
+				case "show":
+					Console.Write(Show(rest));
+					break;
+				case "tap":
+					Report(rest, UICamera.SimulateClick(Find(rest)));
+					break;
+				case "type":
+					int space = rest.IndexOf(' ');
+					string path = space < 0 ? rest : rest.Substring(0, space);
+					Report(path, UICamera.SimulateType(Find(path), space < 0 ? "" : rest.Substring(space + 1)));
+					break;
+				default:
+					Console.WriteLine("unknown command: " + line + " (tap PATH, type PATH TEXT, wait SECONDS, show [PATH], quit)");
+					break;
+			}
+			return true;
+		}
+
+		static void Report(string path, bool done)
+		{
+			if (!done)
+			{
+				Console.WriteLine((Find(path) == null ? "no active object at " : "not taken: ") + path);
+			}
+			Engine.RunFrame();
+		}
+
+		/// <summary>
+		/// Runs frames for that much game time, and on while HTTP requests are open (up to a
+		/// minute of real time).
+		/// </summary>
+		public static void Wait(float seconds)
+		{
+			DateTime limit = DateTime.Now.AddMinutes(1);
+			for (int i = 0; (i < seconds / Engine.FrameStep || Engine.PendingRequests > 0) && DateTime.Now < limit && !Application.Quitting; i++)
+			{
+				if (Engine.PendingRequests > 0)
+				{
+					Thread.Sleep(2);
+				}
+				Engine.RunFrame();
+			}
+		}
+
+		/// <summary>
+		/// The active object at a '/'-separated path from a root object's name.
+		/// </summary>
+		public static GameObject Find(string path)
+		{
+			GameObject go = null;
+			foreach (string name in path.Split('/'))
+			{
+				go = Child(go == null ? null : go.transform, name, true);
+				if (go == null)
+				{
+					return null;
+				}
+			}
+			return go;
+		}
+
+		static GameObject Child(Transform parent, string name, bool active)
+		{
+			IEnumerable<GameObject> list = parent == null ? Engine.Roots : Children(parent);
+			foreach (GameObject go in list)
+			{
+				if (go != null && go.name == name && (!active || go.activeInHierarchy))
+				{
+					return go;
+				}
+			}
+			return null;
+		}
+
+		static IEnumerable<GameObject> Children(Transform parent)
+		{
+			for (int i = 0; i < parent.childCount; i++)
+			{
+				yield return parent.GetChild(i).gameObject;
+			}
+		}
+
+		/// <summary>
+		/// The active objects under the path (all roots when empty), indented, with what their
+		/// labels, sprites, toggles and sliders show.
+		/// </summary>
+		public static string Show(string path)
+		{
+			StringBuilder text = new StringBuilder();
+			if (path == "")
+			{
+				foreach (GameObject go in Engine.Roots)
+				{
+					Show(text, go, 0);
+				}
+			}
+			else if (Find(path) != null)
+			{
+				Show(text, Find(path), 0);
+			}
+			else
+			{
+				text.AppendLine("no active object at " + path);
+			}
+			return text.ToString();
+		}
+
+		static void Show(StringBuilder text, GameObject go, int depth)
+		{
+			if (go == null || !go.activeInHierarchy)
+			{
+				return;
+			}
+			text.Append(' ', depth * 2).Append(go.name);
+			foreach (Component c in go.GetComponents<Component>())
+			{
+				if (c is UILabel)
+				{
+					text.Append(" \"").Append(((UILabel)c).text).Append('"');
+				}
+				else if (c is UISprite)
+				{
+					text.Append(" sprite=").Append(((UISprite)c).spriteName);
+				}
+				else if (c is UISlider)
+				{
+					text.Append(" value=").Append(((UISlider)c).value.ToString(CultureInfo.InvariantCulture));
+				}
+				else if (c.GetType().Name == "UIToggle")
+				{
+					text.Append(" value=").Append(c.GetType().GetProperty("value").GetValue(c, null));
+				}
+			}
+			text.AppendLine();
+			foreach (GameObject child in Children(go.transform))
+			{
+				Show(text, child, depth + 1);
+			}
+		}
+	}
+}
