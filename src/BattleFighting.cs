@@ -798,12 +798,7 @@ public class BattleFighting : MonoBehaviour
 				battlePlayerList[i].actorBehavior = null;
 
 				AdditionalEffectManager.GetInstance().DestroyAllAdditionalEffect(battlePlayerList[i], false);
-				// Colors are applied to FriendsList by the same index, and the bounds check avoids
-				// reading past it when a longer list, such as the dead list, is cleared.
-				if(i < battleDataManager.FriendsList.Count)
-				{
-					battleDataManager.FriendsList[i].SetNormalColor(battlePlayerList[i].normalColor);
-				}
+				battlePlayerList[i].SetNormalColor(battlePlayerList[i].normalColor);
 			}
 		}
 		

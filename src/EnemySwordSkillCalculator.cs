@@ -60,9 +60,8 @@ public class EnemySwordSkillCalculator: NomarlAttackCalculator
 			// = 45, so 0 to 45 is added.
 			damage += getRandomDamage((armorLevel + playerLevel) / (1 + playerLevel / 100) / 2);
 		}
-		// The defence total is multiplied by the monster sword-skill attack rate.
-		addDebugLog(string.Format("Sword Skill Defence Rate:{0}" , getSwordSkillDamageUpDestiny()));
-		damage *= getSwordSkillDamageUpDestiny();
+		addDebugLog(string.Format("Sword Skill Defence Rate:{0}" , getSwordSkillDamageDownDestiny()));
+		damage *= getSwordSkillDamageDownDestiny();
 		addDebugLog(string.Format("Final  Defence Value:{0}" , damage));
 		return damage;
 	}

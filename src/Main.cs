@@ -34,7 +34,7 @@ public class Main : MonoBehaviour
 	void Start()
 	{
 		EngineEventManager.GetInstance().AddEventListener(PlayerSigninEvent, OnPlayerSignin);
-		if (PlayerData.playerSignInResponseData != null)
+		if (PlayerData.playerSignInResponseData != null && (PlayerSceneData.GetInstance().isBattleFinishing || PlayerSceneData.GetInstance().isTutorialLogin))
 		{
 			// Back from a battle or from the tutorial's reload: the player is signed in already.
 			// After a battle the loading view stays until the returning page removes it.

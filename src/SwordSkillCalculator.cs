@@ -72,9 +72,8 @@ public class SwordSkillCalculator: NomarlAttackCalculator
 			// 5.
 			damage += getRandomDamage((int)(armorLevel / attckerRate));
 		}
-		addDebugLog(string.Format("Sword Skill Defence Rate:{0}" , getSwordSkillDamageUpDestiny()));
-		// Like the enemy calculator, defence uses the sword-skill attack rate.
-		damage *= getSwordSkillDamageUpDestiny();
+		addDebugLog(string.Format("Sword Skill Defence Rate:{0}" , getSwordSkillDamageDownDestiny()));
+		damage *= getSwordSkillDamageDownDestiny();
 		addDebugLog(string.Format("Final  Defence Value:{0}" , damage));
 		return damage;
 	}

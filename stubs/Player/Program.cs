@@ -13,7 +13,7 @@ namespace Player
 	{
 		// Each scene: the objects the scripts look up by name, as "path:Script,Script:field,field"; a
 		// path is '/'-separated from its root, "-Script" starts disabled, and the fields named last
-		// are ones the scene leaves empty for the script to fill.
+		// are ones the scene leaves empty for the script itself to fill.
 		static readonly Dictionary<string, string[]> scenes = new Dictionary<string, string[]>
 		{
 			{ "Splash", new string[] { "UICamera:Camera,UICamera", "UIContainer", "Splash:Splash" } },
@@ -31,6 +31,7 @@ namespace Player
 				"CRIWARE:CriAtom", "SoundContainer", "SoundContainer/BGM_Sound:CriAtomSource", "SoundContainer/SE_Sound:CriAtomSource",
 				"SoundContainer/SE_Loop_Sound:CriAtomSource", "SoundContainer/SE_Pitched_Sound:CriAtomSource", "SoundContainer/VO_Sound:CriAtomSource",
 				"SoundContainer/JINGLE_Sound:CriAtomSource", "SoundContainer/SS_Sound:CriAtomSource" } },
+			{ "ScenarioPanel", new string[] { "AdvEngine:AdvEngine", "AdvEngine Starter", "Manageres" } },
 		};
 
 		public static int Main(string[] args)
@@ -104,11 +105,14 @@ namespace Player
 					{
 						((Behaviour)c).enabled = false;
 					}
-					foreach (string field in parts.Length > 2 ? parts[2].Split(',') : new string[0])
-					{
-						type.GetField(field).SetValue(c, null);
-						Object.DestroyImmediate(Child(go.transform, field, false));
-					}
+				}
+				// Fields the scene leaves empty for the script to fill: an inactive child of that
+				// name keeps the placeholder from giving them a live object.
+				foreach (string field in parts.Length > 2 ? parts[2].Split(',') : new string[0])
+				{
+					GameObject empty = new GameObject(field);
+					empty.transform.SetParent(go.transform, false);
+					empty.SetActive(false);
 				}
 			}
 		}

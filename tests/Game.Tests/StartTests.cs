@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.CompilerServices;
 using Game.GlobalData;
 using Game.Scene.Page;
 using LitJson;
@@ -17,18 +18,20 @@ namespace Game.Tests
 	/// </summary>
 	public class StartTests
 	{
+		static string Repo([CallerFilePath] string file = "")
+		{
+			return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", ".."));
+		}
+
 		[Fact]
 		public void KnownPlayerSignsInToTheHomePage()
 		{
-			string repo = AppContext.BaseDirectory;
-			while (!Directory.Exists(Path.Combine(repo, "stubs", "GameServer")))
-			{
-				repo = Path.GetDirectoryName(repo);
-			}
+			string repo = Repo();
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
 			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop();
+			string data = Path.Combine(Path.GetTempPath(), "start_test_" + port);
 			Process server = Process.Start(new ProcessStartInfo("dotnet", "run --project \"" + Path.Combine(repo, "stubs", "GameServer") + "\" -- " + port) { RedirectStandardOutput = true });
 			try
 			{
@@ -42,17 +45,18 @@ namespace Game.Tests
 				string deviceId = line.Substring(line.LastIndexOf(' ') + 1).TrimEnd(')');
 				Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + port);
 				Game.Api.APIs.SERVER_HOST = "http://127.0.0.1:" + port;
-				string data = Path.Combine(Path.GetTempPath(), "start_test_" + port);
 				Directory.CreateDirectory(data);
 				Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
 				File.WriteAllText(Path.Combine(data, "Galdetra_Player_Device_Id.txt"), deviceId);
 
-				global::Player.Program.Start("Splash");
-				global::Player.Program.Wait(3f);
-				Assert.True(UICamera.SimulateClick(global::Player.Program.Find("UIContainer/LinkStart/linkStart")));
+				// The player stand-in (stubs/Player) builds the scenes and runs the frames.
+				Type player = Type.GetType("Player.Program, Player", true);
+				player.GetMethod("Start").Invoke(null, new object[] { "Splash" });
+				player.GetMethod("Wait").Invoke(null, new object[] { 3f });
+				Assert.True(UICamera.SimulateClick((GameObject)player.GetMethod("Find").Invoke(null, new object[] { "UIContainer/LinkStart/linkStart" })));
 				for (int i = 0; i < 60 && GameObject.Find("mypageView") == null; i++)
 				{
-					global::Player.Program.Wait(0.5f);
+					player.GetMethod("Wait").Invoke(null, new object[] { 0.5f });
 				}
 
 				JsonData seed = JsonMapper.ToObject(File.ReadAllText(Path.Combine(repo, "stubs", "GameServer", "seed.json")))["signin"]["player"];
@@ -63,6 +67,10 @@ namespace Game.Tests
 			finally
 			{
 				server.Kill(true);
+				if (Directory.Exists(data))
+				{
+					Directory.Delete(data, true);
+				}
 			}
 		}
 	}

@@ -197,9 +197,7 @@ namespace Game.Api
         {
             Hashtable postHeader = new Hashtable();
 			postHeader.Add("Content-Type", "application/json; charset=UTF-8");
-			// Content-Length is the character count of the string, while the body below is encoded
-			// bytes, so the two match only when every character encodes to one byte.
-			postHeader.Add("Content-Length", postJsonStr.Length);
+			postHeader.Add("Content-Length", System.Text.Encoding.UTF8.GetByteCount(postJsonStr));
 			postHeader.Add("uuid", PlayerData.playerUuid);
 			postHeader.Add("X-GALNOVO-DEVICE-PLATFORM", "android");
 			postHeader.Add("X-CLIENT-VERSION", Constants.appVersion);
@@ -216,9 +214,7 @@ namespace Game.Api
 			postHeader.Add("User-Agent", UserAgentStrTmp);
 			postHeader.Add("gzip", Game.Util.AppSystemInfo.GZIP);
 
-			// The body is encoded with the platform default encoding, not necessarily the UTF-8
-			// named in the Content-Type header.
-			byte[] postBytes = System.Text.Encoding.Default.GetBytes(postJsonStr);
+			byte[] postBytes = System.Text.Encoding.UTF8.GetBytes(postJsonStr);
 			WWW www = new WWW(url, postBytes, postHeader);
 			// The timeout watcher is started before yielding so a stalled request can still reach
 			// the handler after the timeout seconds pass.

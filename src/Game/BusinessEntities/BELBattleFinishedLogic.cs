@@ -396,13 +396,13 @@ namespace Game.BusinessEntities
                     hunter_quest_hunt_info = response.hunter_quest_hunt_info,
                     ranking_name = response.ranking_name
                 };
-                // Dictionary.Add throws if the reply lists the same equipment id twice.
+                // Dictionary.Add throws if the reply lists the same receipt id twice.
                 Dictionary<int,BELimitedEquipment> limitedEquipmentData=new Dictionary<int, BELimitedEquipment>();
                 if(response.limited_m_equipment_receipt!=null)
                 {
                     for(int i=0; i<response.limited_m_equipment_receipt.Count; i++)
                     {
-                        limitedEquipmentData.Add(response.limited_m_equipment_receipt[i].m_equipment_id,response.limited_m_equipment_receipt[i]);
+                        limitedEquipmentData.Add(response.limited_m_equipment_receipt[i].id,response.limited_m_equipment_receipt[i]);
                     }
                 }
                 // Called for every hunter quest, with an empty map when the reply has no receipt

@@ -37,7 +37,7 @@ namespace Game.BusinessEntities
 			json["count"] = count;
 			string assetJson = json.ToJson();
 			MyDebug.Log(assetJson);
-			StartCoroutine(APIs.Post<BELGaChaPaymentRespon>(APIs.SERVER_HOST + APIs.GACHA_FREE, assetJson, HttpResponse));
+			StartCoroutine(APIs.Post<BELGaChaPaymentRespon>(APIs.SERVER_HOST + APIs.GACHA_PAYMENT, assetJson, HttpResponse));
 
 	    }
         

@@ -141,9 +141,7 @@ namespace Game.BusinessEntities
             }
             else if(mailReceiveRequestPara.player_mail_ids.Count>1)
             {
-                // With several ids, an ok_count of exactly 1 falls into the else branch below and
-                // only logs.
-                if (response.ok_count>1)
+                if (response.ok_count>0)
                 {
                     int receiveMailAmount = playerMailList.Count;
                     int mailsAmountInServerData=PlayerData.playerSignInResponseData.player_mail.Count;

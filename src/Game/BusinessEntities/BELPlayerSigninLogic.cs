@@ -50,6 +50,14 @@ namespace Game.BusinessEntities
             Game.Events.EngineEventManager.GetInstance().DispatchEvent(new Game.Events.EngineEvent("player signin", response));
 		}
 
+		/// <summary>
+		/// PLY001 on sign-in is a name failure, handled by SignFunctionDel.
+		/// </summary>
+		protected override void FriendSearchApiErrorCode001(Response response)
+		{
+			functionDel(false, response);
+		}
+
 		void SignFunctionDel(bool isSuccess , object obj){
 			if (!isSuccess) {
 				var error = obj as Response;

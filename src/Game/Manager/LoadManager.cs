@@ -221,9 +221,7 @@ namespace Game.Manager {
 			MasterData.accessoryRarityHb = CommonCsvProcessor.GetRarityHb(cachedCsvReader);
 			break;
 			case "m_equipment_receipt":
-            // This table goes into filterEquipmentReceiptHb. The local load path fills
-            // equipmentReceiptHb instead, so the field that gets filled depends on which load path
-            // ran.
+            // The base receipts; each sign-in rebuilds equipmentReceiptHb from them.
             MasterData.filterEquipmentReceiptHb = EquipmentCsvProcessor.GetEquipmentReceiptHb(cachedCsvReader);
 			break;
 			case "m_equipment_receipt_break_down":
@@ -462,9 +460,7 @@ namespace Game.Manager {
 		MasterData.weaponCategoryHb = EquipmentCsvProcessor.GetWeaponCategoryHb();
 		MasterData.weaponEvolveHb = EquipmentCsvProcessor.GetWeaponEvolveHb();
 		MasterData.equipmentLevelUpSuccessRateHb = EquipmentCsvProcessor.GetEquipmentLevelUpSuccessRateHb();
-		// This path writes equipmentReceiptHb, whereas the bundle switch writes
-		// filterEquipmentReceiptHb for the same file.
-		MasterData.equipmentReceiptHb = EquipmentCsvProcessor.GetEquipmentReceiptHb();
+		MasterData.filterEquipmentReceiptHb = EquipmentCsvProcessor.GetEquipmentReceiptHb();
 		MasterData.equipmentReceiptBreakdownHb = EquipmentCsvProcessor.GetEquipmentReceiptBreakdownHb();				
 		
 		MasterData.equipmentDroplocatematerialHb = EquipmentCsvProcessor.GetEquipmentDroplocatematerialHb();	

@@ -21,17 +21,16 @@ public class MAccessoryAttachedEffect {
 
 	
 		/// <summary>
-		/// Only one object is reused for every match, so every list entry is the same instance
-		/// holding the last match. It returns null rather than an empty list when nothing matches.
+		/// It returns null rather than an empty list when nothing matches.
 		/// </summary>
 		public static List<BattleAttachedEffect> GetAttachedEffect(int accessoryId)
 	{
 		List<BattleAttachedEffect> list = new List<BattleAttachedEffect> ();
-		BattleAttachedEffect hb = new BattleAttachedEffect ();
 		foreach (System.Collections.DictionaryEntry dictionaryEntry in MasterData.weaponAccessoryAttachedEffectHb) {
 			
 			MWeaponAttachedEffect  dic = (MWeaponAttachedEffect)dictionaryEntry.Value;
 			if (accessoryId == dic.m_weapon_generate_group_id) {
+				BattleAttachedEffect hb = new BattleAttachedEffect ();
 				hb.ID = dic.ID;
 				hb.description = dic.description;
 				hb.m_attached_effect_detail_id = dic.m_attatched_effect_detail_id;

@@ -22,17 +22,17 @@ public class MArmorAttachedEffect {
 
 	
 		/// <summary>
-		/// Matches m_weapon_generate_group_id against the armor id. The shared single instance
-		/// means all entries hold the last match, and it returns null when nothing matches.
+		/// Matches m_weapon_generate_group_id against the armor id. It returns null when nothing
+		/// matches.
 		/// </summary>
 		public static List<BattleAttachedEffect> GetAttachedEffect(int armorId)
 	{
 		List<BattleAttachedEffect> list = new List<BattleAttachedEffect> ();
-		BattleAttachedEffect hb = new BattleAttachedEffect ();
 		foreach (System.Collections.DictionaryEntry dictionaryEntry in MasterData.weaponArmorAttachedEffectHb) {
 			
 			MWeaponAttachedEffect  dic = (MWeaponAttachedEffect)dictionaryEntry.Value;
 			if (armorId == dic.m_weapon_generate_group_id) {
+				BattleAttachedEffect hb = new BattleAttachedEffect ();
 				hb.ID = dic.ID;
 				hb.description = dic.description;
 				hb.m_attached_effect_detail_id = dic.m_attatched_effect_detail_id;

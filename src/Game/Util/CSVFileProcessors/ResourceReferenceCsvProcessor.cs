@@ -237,7 +237,7 @@ namespace Game.Util.CSVFileProcessors
 		} // End: GetEffectInfoHb
 
 		/// <summary>
-		///  m_effect_combination_group.csv を読み込み、GetEffectInfoHb で処理して、にハッシュを作る
+		///  m_effect_info.csv を処理して、にハッシュを作る
 		/// </summary>
 		public static Hashtable GetEffectInfoHb()
 		{

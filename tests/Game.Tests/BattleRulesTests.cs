@@ -1,0 +1,125 @@
+using System.Collections.Generic;
+using System.Reflection;
+using Game.Api.Model.BattleResponse.Param;
+using UnityEngine;
+using Xunit;
+
+// The battle classes share static state (BattleDataManager.BATTLEDATAMANAGER, the effect manager,
+// the referee's round) and the engine stand-in's object roots, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// Battle rules run through the battle's own classes, on units built the way the battle scene
+	/// builds them (a GameObject carrying the unit script and its Spine skeleton).
+	/// </summary>
+	public class BattleRulesTests
+	{
+		static T Unit<T>(string name) where T : BattlePlayer
+		{
+			if (GameObject.Find("battlePanel") == null)
+			{
+				// BattlePlayer.Awake looks the panel up by name.
+				new GameObject("battlePanel").AddComponent<BattlePanel>();
+			}
+			GameObject go = new GameObject(name);
+			T unit = go.AddComponent<T>();
+			unit.skeletonAnimation = go.AddComponent<SkeletonAnimation>();
+			unit.battlePropertyObject = new BattlePropertyObject();
+			unit.battlePropertyObject.name = name;
+			unit.battlePropertyObject.elementalID = 1;
+			return unit;
+		}
+
+		static BattleMAttachedEffectDetail Detail(int category, double value, int turns)
+		{
+			BattleMAttachedEffectDetail detail = new BattleMAttachedEffectDetail();
+			detail.m_attached_effect_category_id = category;
+			detail.attached_effect_value = value;
+			detail.attached_effect_incidence_rate = 1;
+			detail.attached_effect_turn = turns;
+			return detail;
+		}
+
+		[Fact]
+		public void ClosingTheFightResetsTheColourOfEveryCleanedUnitDeadOnesIncluded()
+		{
+			BattleDataManager manager = new GameObject("BattleDataManager").AddComponent<BattleDataManager>();
+			BattleDataManager.BATTLEDATAMANAGER = manager;
+			BattleFriend alive = Unit<BattleFriend>("alive");
+			BattleFriend poisoned = Unit<BattleFriend>("poisoned");
+			BattleFriend paralysed = Unit<BattleFriend>("paralysed");
+			poisoned.SetNormalColor(new Color(0f, 1f, 0f, 1f));
+			paralysed.SetNormalColor(new Color(0.25f, 0.25f, 0.25f, 1f));
+			manager.FriendsList = new List<BattlePlayer> { alive };
+			manager.FriendsDeadList = new List<BattlePlayer> { poisoned, paralysed };
+
+			// CloseBattleFighting clears the living friends, then the dead ones, through ClearList.
+			BattleFighting fighting = (BattleFighting)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(BattleFighting));
+			typeof(BattleFighting).GetField("battleDataManager", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(fighting, manager);
+			MethodInfo clearList = typeof(BattleFighting).GetMethod("ClearList", BindingFlags.NonPublic | BindingFlags.Instance);
+			clearList.Invoke(fighting, new object[] { manager.FriendsList });
+			clearList.Invoke(fighting, new object[] { manager.FriendsDeadList });
+
+			foreach (BattlePlayer unit in new BattlePlayer[] { alive, poisoned, paralysed })
+			{
+				Assert.Equal(1f, unit.skeletonAnimation.skeleton.R);
+				Assert.Equal(1f, unit.skeletonAnimation.skeleton.G);
+				Assert.Equal(1f, unit.skeletonAnimation.skeleton.B);
+				Assert.Null(unit.actorBehavior);
+			}
+		}
+
+		[Fact]
+		public void AStrongerBuffOfTheSameCategoryReplacesTheWeakerAndKeepsItsTurns()
+		{
+			BattleFriend friend = Unit<BattleFriend>("buffed");
+			DamageUpAdditionalEffect weak = new DamageUpAdditionalEffect();
+			weak.CreateEffect(friend, friend, Detail(106, 0.1, 3), 0);
+			Assert.Same(weak, Assert.Single(friend.additionalHelpfulEffectList));
+			// The master count of 3 gets one extra turn, which the tick made on adding consumes.
+			Assert.Equal(3, weak.remainCount());
+			// Each round BattlePlayer.RunRoundAdditional ticks every effect of the unit once.
+			weak.ExecuteForTurn();
+			Assert.Equal(2, weak.remainCount());
+
+			DamageUpAdditionalEffect strong = new DamageUpAdditionalEffect();
+			strong.CreateEffect(friend, friend, Detail(106, 0.3, 5), 0);
+			Assert.Same(strong, Assert.Single(friend.additionalHelpfulEffectList));
+			Assert.Equal(2, strong.remainCount());
+			Assert.Equal(30, strong.CaculateDamageFromRate(100), 6);
+
+			// The survivor runs out after the two turns it took over.
+			strong.ExecuteForTurn();
+			Assert.Equal(1, strong.remainCount());
+			strong.ExecuteForTurn();
+			Assert.Empty(friend.additionalHelpfulEffectList);
+		}
+
+		[Fact]
+		public void TheTurnLimitEndsTheFightAsALoss()
+		{
+			if (GameObject.Find("LogPanel") == null)
+			{
+				new GameObject("LogPanel").AddComponent<LogPanel>();
+			}
+			BattleFightingReferee referee = new GameObject("referee").AddComponent<BattleFightingReferee>();
+			List<int> results = new List<int>();
+			referee.sendBattleFightingEnd += results.Add;
+			BattleFightingReferee.totalOfRound = 10;
+			BattleFightingReferee.currentOfRound = 9;
+			BattleEnemyDropManager.battleFailedStatus = 0;
+
+			Assert.True(referee.CheckCurrentOfRoundForContinueFighting());
+			Assert.Equal(10, BattleFightingReferee.currentOfRound);
+			Assert.Empty(results);
+
+			Assert.False(referee.CheckCurrentOfRoundForContinueFighting());
+			Assert.Equal(10, BattleFightingReferee.currentOfRound);
+			Assert.Equal(new[] { 0 }, results);
+			Assert.Equal((int)BattleEnemyDropManager.BattleFailedStatus.TURNOVER, BattleEnemyDropManager.battleFailedStatus);
+			BattleFightingReferee.currentOfRound = 1;
+		}
+	}
+}

@@ -1,0 +1,248 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Game.Api;
+using Game.Api.Model.PlayerSignIn;
+using Game.BusinessEntities;
+using Game.GlobalData;
+using Game.Manager;
+using Game.MasterEntities;
+using Game.Scene;
+using LitJson;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// How the request logics map a server reply onto the signed-in player's data.
+	/// </summary>
+	public class BusinessEntitiesTests
+	{
+		static BusinessEntitiesTests()
+		{
+			LoadManager.LoadMasterCSVData();
+		}
+
+		/// <summary>
+		/// A sign-in reply as the server sends it: a hero holding weapon 11, a spare weapon 12, NPC
+		/// 21 wearing armor 31, material stack 41, three new mails and one weapon proficiency.
+		/// </summary>
+		static PlayerSignInResponse SignInReply()
+		{
+			return JsonMapper.ToObject<PlayerSignInResponse>(@"{
+				""player"": { ""id"": ""p1"", ""name"": ""Kirito"", ""_lv"": 5, ""money"": 1000, ""coin"": 50,
+					""_complicate_id"": ""123"", ""hp_info"": { ""hp"": 10, ""max_hp"": 10, ""need_recover_seconds"": 300 } },
+				""hero_character"": { ""m_avatar_type_id"": 1, ""m_elemental_id"": 1, ""_lv"": 1, ""m_weapon_category_id"": 1, ""player_weapon_id"": 11 },
+				""player_weapon"": [
+					{ ""id"": 11, ""m_weapon_id"": 1, ""level"": 1, ""status"": 1, ""_character_type"": 1 },
+					{ ""id"": 12, ""m_weapon_id"": 2, ""level"": 3 } ],
+				""player_armor"": [ { ""id"": 31, ""m_armor_id"": 1, ""level"": 1, ""status"": 1, ""_character_type"": 2, ""_character_id"": 21 } ],
+				""player_npc_character"": [ { ""id"": 21, ""m_npc_character_id"": 1, ""_lv"": 1, ""player_armor_id"": 31 } ],
+				""player_material"": [ { ""id"": 41, ""m_material_id"": 1, ""amount"": 3 } ],
+				""player_mail"": [ { ""id"": 51, ""is_new"": true }, { ""id"": 52, ""is_new"": true }, { ""id"": 53, ""is_new"": true } ],
+				""mail_unread_count"": 3,
+				""player_character_proficiency"": [ { ""id"": 61, ""m_weapon_category_id"": 1, ""_lv"": 1 } ],
+				""player_npc_character_proficiency"": [], ""player_party"": [], ""player_party_detail"": [],
+				""player_quest_clear"": {}, ""m_awake_already_npc_character_ids"": []
+			}");
+		}
+
+		static void SignIn()
+		{
+			PlayerData.playerUuid = "test-uuid";
+			PlayerData.GetPlayerData(SignInReply());
+		}
+
+		static T Logic<T>() where T : BELGeneralAPILogic
+		{
+			return new GameObject(typeof(T).Name).AddComponent<T>();
+		}
+
+		/// <summary>
+		/// Sends the logic's request to a listener on this machine standing in for the server,
+		/// answers it with the reply JSON and runs frames until the logic calls back. The scene holds
+		/// the game's UI root, as on the phone. Gives the request's path and body.
+		/// </summary>
+		static string[] Exchange(BELGeneralAPILogic logic, string replyJson, out object result)
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			HttpListener listener = new HttpListener();
+			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			listener.Start();
+			if (GameObject.Find("UIContainer") == null)
+			{
+				new GameObject("UIContainer");
+			}
+			string host = APIs.SERVER_HOST;
+			APIs.SERVER_HOST = "http://127.0.0.1:" + port;
+			bool done = false;
+			object got = null;
+			logic.functionDel = (ok, obj) => { done = true; got = obj; };
+			try
+			{
+				Task<HttpListenerContext> pending = listener.GetContextAsync();
+				logic.SendAPIRequest();
+				Assert.True(pending.Wait(10000));
+				HttpListenerContext ctx = pending.Result;
+				string body = new System.IO.StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
+				byte[] reply = Encoding.UTF8.GetBytes(replyJson);
+				ctx.Response.ContentType = "application/json";
+				ctx.Response.OutputStream.Write(reply, 0, reply.Length);
+				ctx.Response.Close();
+				for (int i = 0; i < 500 && !done; i++)
+				{
+					Engine.RunFrame();
+					Thread.Sleep(10);
+				}
+				Assert.True(done);
+				result = got;
+				return new string[] { ctx.Request.Url.AbsolutePath, body };
+			}
+			finally
+			{
+				APIs.SERVER_HOST = host;
+				listener.Stop();
+			}
+		}
+
+		[Fact]
+		public void SellingRemovesWhatWasSoldFreesItsGearAndReportsTheGain()
+		{
+			SignIn();
+			PlayerSignInResponseData data = PlayerData.playerSignInResponseData;
+
+			BELEquipmentSellingLogic sellWeapon = Logic<BELEquipmentSellingLogic>();
+			sellWeapon._type = EquipmentType.EquipmentWeapon;
+			sellWeapon._equipmentToBeSold = new List<int> { 11 };
+			object gain = null;
+			sellWeapon.functionDel = (ok, obj) => gain = obj;
+			sellWeapon.UpdateLocalDataAndCallDelegateFunction(new BELEquipmentEvolutionLogicResponse { player_money = 1300 });
+			Assert.Equal(300, gain);
+			Assert.Equal(1300, data.player.money);
+			Assert.False(data.player_weapon_hb.ContainsKey(11));
+			Assert.Equal(0, data.hero_character.player_weapon_id);
+
+			BELUnitSellingLogic sellUnit = Logic<BELUnitSellingLogic>();
+			sellUnit.unitsToBeSold = new List<PlayerNpcCharacter> { data.player_npc_character_hb[21] as PlayerNpcCharacter };
+			BELPlayerNPCUnitEnhanceResponse unitReply = null;
+			sellUnit.functionDel = (ok, obj) => unitReply = obj as BELPlayerNPCUnitEnhanceResponse;
+			sellUnit.UpdateLocalDataAndCallDelegateFunction(new BELPlayerNPCUnitEnhanceResponse { player_money = 1500, player_medal_num = 2 });
+			Assert.Equal(200, unitReply.player_money);
+			Assert.Equal(2, data.player.stone_num);
+			Assert.False(data.player_npc_character_hb.ContainsKey(21));
+			Assert.Equal(0, (data.player_armor_hb[31] as PlayeArmor).status);
+
+			BELSellMaterialLogic sellMaterial = Logic<BELSellMaterialLogic>();
+			sellMaterial.player_material_id = 41;
+			sellMaterial.sell_count = 2;
+			sellMaterial.functionDel = (ok, obj) => gain = obj;
+			sellMaterial.UpdateLocalDataAndCallDelegateFunction(new BELSellMaterialResponse { player_money = 1520 });
+			Assert.Equal(20, gain);
+			Assert.Equal(1, (data.player_material_hb[41] as PlayerMaterial).amount);
+			sellMaterial.UpdateLocalDataAndCallDelegateFunction(new BELSellMaterialResponse { player_money = 1530 });
+			Assert.False(data.player_material_hb.ContainsKey(41));
+		}
+
+		[Fact]
+		public void AReplyWithAnErrorCodeLeavesThePlayerAsItWas()
+		{
+			SignIn();
+			if (GameObject.Find("UIContainer") == null)
+			{
+				new GameObject("UIContainer");
+			}
+			BELEquipmentSellingLogic sell = Logic<BELEquipmentSellingLogic>();
+			sell._type = EquipmentType.EquipmentWeapon;
+			sell._equipmentToBeSold = new List<int> { 12 };
+			bool called = false;
+			sell.functionDel = (ok, obj) => called = true;
+			sell.HttpResponse(new BELEquipmentEvolutionLogicResponse { code = "MNT999", reason = "busy", player_money = 9999 }, APIs.OK);
+			Assert.True(sell.needResent);
+			sell.HttpResponse(new BELEquipmentEvolutionLogicResponse { code = "EQP001", reason = "no", player_money = 9999 }, APIs.OK);
+			Assert.False(sell.needResent);
+
+			Assert.False(called);
+			Assert.Equal(1000, PlayerData.playerSignInResponseData.player.money);
+			Assert.True(PlayerData.playerSignInResponseData.player_weapon_hb.ContainsKey(12));
+		}
+
+		[Fact]
+		public void ReceivingSeveralGiftsWhereOnlyOneArrivesStillAppliesIt()
+		{
+			SignIn();
+			PlayerSignInResponseData data = PlayerData.playerSignInResponseData;
+			BELMailReceiveLogic receive = Logic<BELMailReceiveLogic>();
+			receive.isMultReceiveRequest = true;
+			receive.playerMailList = new List<PlayerMail> { data.player_mail[0], data.player_mail[2] };
+			object popups;
+			string[] request = Exchange(receive, @"{ ""ok_count"": 1, ""ng_count"": 1, ""popup_list"": [ ""got it"" ],
+				""player_material"": [ { ""id"": 42, ""m_material_id"": 2, ""amount"": 5 } ] }", out popups);
+
+			Assert.Equal(APIs.MAIL_RECEIVE, request[0]);
+			Assert.Equal(new int[] { 51, 53 }, JsonMapper.ToObject<BELMailReceiveRequestPara>(request[1]).player_mail_ids);
+			Assert.Equal(new List<string> { "got it" }, (List<string>)popups);
+			Assert.False(data.player_mail[0].is_new);
+			Assert.True(data.player_mail[1].is_new);
+			Assert.Equal(1, data.mail_unread_count);
+			Assert.Equal(5, (data.player_material_hb[42] as PlayerMaterial).amount);
+			Assert.False(data.player_material_hb.ContainsKey(41));
+		}
+
+		[Fact]
+		public void PaidGachaPostsToThePaymentPathAndKeepsTheDrawnUnits()
+		{
+			SignIn();
+			BELGaChaPaymentLogic draw = Logic<BELGaChaPaymentLogic>();
+			draw.gacha_id = 7;
+			draw.count = 1;
+			object drawn;
+			string[] request = Exchange(draw, @"{ ""player_coin"": 45,
+				""result_list"": [ { ""id"": 22, ""m_npc_character_id"": 1, ""_lv"": 1 } ] }", out drawn);
+
+			Assert.Equal(APIs.GACHA_PAYMENT, request[0]);
+			Assert.Equal(7, (int)JsonMapper.ToObject(request[1])["gacha_id"]);
+			Assert.Equal(45, PlayerData.playerSignInResponseData.player.coin);
+			BEPlayerCharacterInfo unit = Assert.Single((List<BEPlayerCharacterInfo>)drawn);
+			Assert.Equal(22, unit.id);
+			Assert.True(PlayerData.playerSignInResponseData.player_npc_character_hb.ContainsKey(22));
+			Assert.Contains(1, PlayerData.playerSignInResponseData.m_awake_already_npc_character_id);
+		}
+
+		[Fact]
+		public void FinishingAHunterQuestTakesItsLimitedRecipesAndNewWeaponCategories()
+		{
+			SignIn();
+			PlayerSignInResponse after = SignInReply();
+			after.player_character_proficiency.Add(new PlayerCharacterProficiency { id = 62, m_weapon_category_id = 2, _lv = 1 });
+			BELBattleFinishedLogic finish = Logic<BELBattleFinishedLogic>();
+			object reply = null;
+			finish.functionDel = (ok, obj) => reply = obj;
+			BELBattleFinishedResponse response = new BELBattleFinishedResponse
+			{
+				updated_player_signin_response = after,
+				leveled_up_npc_characters = new List<BELBattleFinishedLevelUpNpcCharacter>(),
+				is_hunter_quest = true,
+				limited_m_equipment_receipt = new List<BELimitedEquipment>
+				{
+					new BELimitedEquipment { id = 900, equipment_type = 1, m_equipment_id = 2, price = 800 }
+				}
+			};
+			finish.UpdateLocalDataAndCallDelegateFunction(response);
+
+			Assert.Same(response, reply);
+			MEquipmentReceipt limited = MasterData.equipmentReceiptHb[900] as MEquipmentReceipt;
+			Assert.NotNull(limited);
+			Assert.Equal(800, limited.price);
+			Assert.Equal(62, Assert.Single(BattleEnemyDropManager.unlockedWeaponCategory).id);
+			Assert.True(BattleEnemyDropManager.hunter_quest_info.is_hunter_quest);
+		}
+	}
+}
