@@ -168,10 +168,24 @@ namespace UnityEngine
 			return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.ContainsGenericParameters;
 		}
 
+		// A script that works through a list of objects set in its prefab (GameObject[] or
+		// List<GameObject>) is not made up by GetComponent: without the prefab it would hold none.
+		static bool SetUpByPrefab(Type type)
+		{
+			foreach (FieldInfo f in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
+			{
+				if (f.FieldType == typeof(GameObject[]) || f.FieldType == typeof(List<GameObject>))
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
 		public Component GetComponent(Type type)
 		{
 			Component c = FindComponent(type);
-			if (c == null && IsPlaceholder && !m_destroyed && CanAdd(type))
+			if (c == null && IsPlaceholder && !m_destroyed && CanAdd(type) && !SetUpByPrefab(type))
 			{
 				c = AddComponent(type);
 			}
