@@ -40,7 +40,7 @@ public class AndroidTopBackCheck : MonoBehaviour {
         else
         {
             _hasClosePopUp = true;
-            SceneController.GetInstance().ShowMessagePopup(LoadingUIType.TypeTwoButton, LanguageJP.Application_Quit_Title, LanguageJP.Application_Quit_Text, onEscapeCallBack, null, false);
+            SceneController.GetInstance().ShowMessagePopup(PopupType.PopupTypeConfirm, LanguageJP.Application_Quit_Title, LanguageJP.Application_Quit_Text, onEscapeCallBack, null, false);
         }
     }
 

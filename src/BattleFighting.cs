@@ -262,7 +262,7 @@ public class BattleFighting : MonoBehaviour
 		/// <param name="battlePlayer">Battle player.</param>
 		private void StartBattlePlayerActorBehavior(BattleOrderBallManager battleOrderBallManager,BattlePlayer battlePlayer)
 		{
-			if(battlePlayer.actorBehavior != null && battlePlayer.playerStatus == PlayerState.ALIVE)
+			if(battlePlayer.actorBehavior != null && battlePlayer.playerStatus == PlayerStatus.Alive)
 			{
 				StorageCapacityCritUnitSkillConjureAdditionalEffect _storageCapacityCritUnitSkillConjureAdditionalEffect = battlePlayer.CheckHasStorageCapacity();
 				if(_storageCapacityCritUnitSkillConjureAdditionalEffect!=null)
@@ -871,7 +871,7 @@ public class BattleFighting : MonoBehaviour
 		{
 			// advanceBattlePlayer is only read while isAdvance is set, and both are cleared
 			// afterwards, so a special attack affects one restart only.
-			if(isAdvance == true && advanceBattlePlayer.playerStatus == PlayerState.ALIVE)
+			if(isAdvance == true && advanceBattlePlayer.playerStatus == PlayerStatus.Alive)
 			{
 				for(int i = 0 ; i < battleFriendsAndEnemiesList.Count ; i ++)
 				{

@@ -61,7 +61,7 @@ public class BattleGunsightManager : MonoBehaviour {
 					battleGunsightGameObject.transform.parent = GameObject.Find("Battle").transform;
 					battleGunsightGameObject.transform.localPosition = new Vector3(target.transform.localPosition.x,target.transform.localPosition.y + 60f, 1001f);
 					battleOrderBallPanel.SetTarget(target, true);
-					if (oldTarget != null && oldTarget.playerStatus==BattlePlayerStatus.InAlive) {
+					if (oldTarget != null && oldTarget.playerStatus==PlayerStatus.Alive) {
 						HideOldTargetBloodBar();
 					}
 					ShowBloodBar(true);
@@ -91,7 +91,7 @@ public class BattleGunsightManager : MonoBehaviour {
 		battleGunsightGameObject.transform.localPosition = new Vector3(target.transform.localPosition.x,target.transform.localPosition.y + 60f, 1001f);
 		battleOrderBallPanel.SetTarget(target, true);
 		// The old bar fades only if that enemy is still alive.
-		if (oldTarget != null && oldTarget.playerStatus==BattlePlayerStatus.InAlive) {
+		if (oldTarget != null && oldTarget.playerStatus==PlayerStatus.Alive) {
 			HideOldTargetBloodBar();
 		}
 		ShowBloodBar(true);

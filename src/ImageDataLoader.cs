@@ -89,7 +89,7 @@ public class ImageDataLoader : MonoBehaviour {
                     break;
                 }
                 defaultImageDataList.Add(imageData.codeName, addDefaultCodeName);
-                msgPop = Game.Scene.Common.SceneController.GetInstance().ShowMessagePopup(Game.Scene.MessagePopupType.OK, Game.Language.LanguageJP.UnitApiErrorTitle, string.Format(Game.Language.LanguageJP.CodeImageNamgeNotFound, imageData.codeName), ButtonClickedCallback, null, true);
+                msgPop = Game.Scene.Common.SceneController.GetInstance().ShowMessagePopup(Game.Scene.PopupType.PopupOK, Game.Language.LanguageJP.UnitApiErrorTitle, string.Format(Game.Language.LanguageJP.CodeImageNamgeNotFound, imageData.codeName), ButtonClickedCallback, null, true);
             }
             imageTexture = this.assetBundle.LoadAsync(defaultImageDataList[imageData.codeName], typeof(Texture)).asset as Texture;
             if (imageTexture == null) {

@@ -96,7 +96,7 @@ public class StartupNameFailedDlg : MonoBehaviour {
 
 		nameInput.isSelected = false;
 		if (isCheck == false) {
-			SceneController.GetInstance().ShowMessagePopup (MessagePopupType.Ok,
+			SceneController.GetInstance().ShowMessagePopup (PopupType.PopupOK,
 			                                               LanguageJP.TutorialNameCheckError_Title, 
 			                                               LanguageJP.TutorialNameCheckError_Text,popUpCallBack);
 		} else {				

@@ -315,7 +315,7 @@ namespace Game.Scene.Shop
             else
             {
                 cutUsBtn.SetActive(true);
-                if (gachaEntity.type == TreasureTypes.TICKET.ToString())
+                if (gachaEntity.type == GaChaType.TICKET.ToString())
                 {
                     cutUsBtn.transform.FindChild("title").GetComponent<UILabel>().text = LanguageJP.Gacha_CusBtn;
                 }
@@ -656,7 +656,7 @@ namespace Game.Scene.Shop
             {
                 switch (gachaEntity.type)
                 {
-                    case TreasureTypes.FRIEND_POINT:
+                    case GaChaType.FRIEDN_POINT:
                         // A first-free option skips the balance check, so the confirm popup opens
                         // even with zero points.
                         if (gachaEntity.gacha_info[choseGachaIndex].price <= PlayerData.playerSignInResponseData.player.friend_point
@@ -683,7 +683,7 @@ namespace Game.Scene.Shop
                             SceneController.GetInstance().PushInWindowPopup(gpopup, new Vector3(0f, 0f, 0f), new Vector3(1f, 1f, 1f), null, false);
                         }
                         break;
-                    case TreasureTypes.COIN:
+                    case GaChaType.COIN:
                         {
                             // The coin balance is compared with the price of the option chosen by
                             // the button handlers. A first-free option passes whatever the
@@ -715,7 +715,7 @@ namespace Game.Scene.Shop
                             }
                         }
                         break;
-                    case TreasureTypes.TICKET:
+                    case GaChaType.TICKET:
                         // Tickets are counted per consume_id, so only the balance of the ticket
                         // this draw uses is checked.
                         if (gachaEntity.gacha_info[choseGachaIndex].price <= PlayerData.playerSignInResponseData.player.GetTicket(gachaEntity.consume_id)
@@ -762,7 +762,7 @@ namespace Game.Scene.Shop
 
                 // Ticket draws use the title that matches the odds button label set in
                 // SetGachaImages.
-                if (gach.type == TreasureTypes.TICKET.ToString())
+                if (gach.type == GaChaType.TICKET.ToString())
                 {
                     gachaRatePopup.GetComponent<Game.Scene.Common.WebViewPresenterScript>().setTitleActive(LanguageJP.Gacha_CusBtn);
                 }

@@ -42,7 +42,7 @@ namespace Game.Scene.Shop
 			}
             // Reads value.type even when value is null, so SetGacha must only be called with a
             // non-null entity; the null check above guards the label setup only.
-            if (value.type == GachaType.ticket.ToString())
+            if (value.type == GaChaType.TICKET.ToString())
             {
                 this.transform.FindChild("gachaConfirmContent/title").GetComponent<UILabel>().text = LanguageJP.Gacha_ticketPopupTitle;
                 this.transform.FindChild("gachaConfirmContent/singleGacha/bottom/left").GetComponent<UILabel>().text = LanguageJP.HasAmount + gachaData.consume_name;

@@ -51,7 +51,7 @@ namespace Game.Scene.Tutorial
 			MyDebug.Log ("case Constants.Csv_Iphone:+++++++++++++++++");
 
 			if (logoSetObj == null || logoSetObj.Length == 0) {
-				SceneController.GetInstance().ShowMessagePopup (MessagePopupType.Ok , "assetbundle parse error" , "retry to rebuild assetbundle" );
+				SceneController.GetInstance().ShowMessagePopup (PopupType.PopupOK , "assetbundle parse error" , "retry to rebuild assetbundle" );
 			} else {
 			
 				MyDebug.Log ("count : " + logoSetObj.Length);

@@ -123,7 +123,7 @@ namespace Game.Scene.Unit
 
             if (canUse == false)
             {
-                SceneController.GetInstance().ShowMessagePopup(MessagePopupType.SINGLE_CHOICE, LanguageJP.ERROR_COMMENT_TITLE, LanguageJP.ERROR_COMMENT_CONTENT, null);
+                SceneController.GetInstance().ShowMessagePopup(PopupType.PopupOK, LanguageJP.ERROR_COMMENT_TITLE, LanguageJP.ERROR_COMMENT_CONTENT, null);
             }
         }
 

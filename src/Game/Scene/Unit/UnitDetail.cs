@@ -1274,7 +1274,7 @@ namespace Game.Scene.Unit
 			SceneController.GetInstance().ClosePopup();
 
             SelectedProficiency = proficiencyObject;
-            SceneController.GetInstance().ShowMessagePopup(MessagePopupType.MessagePopupTypeDecide, LanguageJP.PackageFull_WeaponCategorChange_Title, LanguageJP.PackageFull_WeaponCategorChange_Text, OnWeaponCategorChangePopUpConfirm, null);
+            SceneController.GetInstance().ShowMessagePopup(PopupType.PopupTypeConfirm, LanguageJP.PackageFull_WeaponCategorChange_Title, LanguageJP.PackageFull_WeaponCategorChange_Text, OnWeaponCategorChangePopUpConfirm, null);
 		}
 		
 		/// <summary>

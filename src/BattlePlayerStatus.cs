@@ -1,7 +1,0 @@
-/// <summary>
-/// Battle player state under the name the gunsight uses; the values of PlayerStatus.
-/// </summary>
-public class BattlePlayerStatus
-{
-	public const PlayerStatus InAlive = PlayerStatus.Alive;
-}
