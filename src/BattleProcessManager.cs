@@ -161,7 +161,25 @@ public class BattleProcessManager : MonoBehaviour
 	private void BackToQuestHandler ()
 	{
 		battleUIManager.sendBackToQuest -= BackToQuestHandler;
-		sendBackToQuest ();
+		// A quest left without a win is retired on the server before going back.
+		if (BattleEnemyDropManager.isWin) {
+			sendBackToQuest ();
+			return;
+		}
+		BELBattleRetireLogic bel = gameObject.AddComponent<BELBattleRetireLogic> ();
+		bel.functionDel = OnBattleEndCallback;
+		bel.launch = true;
+	}
+
+	private void OnBattleEndCallback (bool succeed, object obj)
+	{
+		if (succeed) {
+			if (BattleEnemyDropManager.isWin) {
+				battleUIManager.ShowBattleWin ();
+			} else {
+				sendBackToQuest ();
+			}
+		}
 	}
 
 	private void CreateBattleController ()
@@ -235,7 +253,11 @@ public class BattleProcessManager : MonoBehaviour
 			}
 		}
 
-		battleUIManager.ShowBattleWin ();
+		// The win is shown once the server has recorded the quest's end.
+		BELBattleFinishedLogic bel = gameObject.AddComponent<BELBattleFinishedLogic> ();
+		bel.gained_monster_drops = BattleEnemyDropManager.battleQuestBattleMonsterDropList;
+		bel.functionDel = OnBattleEndCallback;
+		bel.launch = true;
 	}
 
 	private void ShowBattleLose ()

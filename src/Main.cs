@@ -9,6 +9,7 @@ using Game.Scene;
 using Game.Scene.Common;
 using Game.Scene.Tutorial;
 using Game.Util;
+using Game.Util.CSVFileProcessors;
 
 /// <summary>
 /// Driver of the main scene, on its main camera. It shows the title screen (LinkStart); its tap
@@ -160,6 +161,8 @@ public class Main : MonoBehaviour
 		versionChecked = true;
 		MaintenaceAndVerCheckResponse response = obj as MaintenaceAndVerCheckResponse;
 		TutorialController.getInstance()._isTutorialUser = response.is_tutorial_end;
+		// The asset versions stored on the device, which each asset bundle load reads.
+		MasterData.resFileVersionInfoOldHb = ResFileVersionInfoCsvProcessor.GetResFileVersionInfoHb();
 		LoadManager.LoadMasterCSVData();
 		if (!string.IsNullOrEmpty(AppSystemInfo.GetPlayerDeviceId()))
 		{

@@ -246,69 +246,85 @@ namespace GameServer
 					{
 						continue;
 					}
-					Dictionary<string, string> m = Master.Row("m_npc_character", unit.m_npc_character_id);
-					c = new BattlePlayerCharacter();
-					c.id = unit.id;
-					c.master_id = unit.m_npc_character_id;
-					c.lv = unit._lv;
-					c.hp = unit._hp;
-					c._str = unit._str;
-					c._vit = unit._vit;
-					c._int = unit._int;
-					c._men = unit._men;
-					c.m_elemental_id = Master.Int(m, "m_elemental_id");
-					c.m_weapon_category_id = Master.Int(m, "m_weapon_category_id");
-					c.name = Master.Str(Master.Row("m_character_kind", Master.Int(m, "m_character_kind_id")), "name");
-					c.weapon_category_level = unit._weapon_category_level;
-					c._max_weapon_category_level = unit._max_weapon_category_level;
-					c.character_max_level = unit._max_lv;
-					c.character_cost = unit._cost;
-					c.unlimited_num = unit.unlimited_num;
-					c.awaked_num = unit.awaked_num;
-					c.m_leader_skill_id = unit.m_leader_skill_id;
-					c.rarity_num = unit.base_rarity_num;
-					c.base_rarity = unit.base_rarity_num;
-					Gear(c, unit.player_weapon_id, unit.player_armor_id, unit.player_accessory_id);
+					c = UnitMember(unit, P.player_weapon.Find(x => x.id == unit.player_weapon_id), P.player_armor.Find(x => x.id == unit.player_armor_id), P.player_accessory.Find(x => x.id == unit.player_accessory_id));
 				}
 				else
 				{
 					HeroCharacter hero = P.hero_character;
-					BattleHeroCharacter h = new BattleHeroCharacter();
-					h.is_hero = true;
-					h.id = 0;
-					h.name = P.player.name;
-					h.lv = hero._lv;
-					h.hp = hero._hp;
-					h._str = hero._str;
-					h._vit = hero._vit;
-					h._int = hero._int;
-					h._men = hero._men;
-					h.sex = hero.sex;
-					h.avatar_type = hero.m_avatar_type_id;
-					h.m_elemental_id = hero.m_elemental_id;
-					h.m_weapon_category_id = hero.m_weapon_category_id;
-					h.weapon_category_id = hero.m_weapon_category_id;
-					h.weapon_category_level = hero._weapon_category_level;
-					h._max_weapon_category_level = hero._max_weapon_category_level;
-					h.character_max_level = hero._max_lv;
-					h.character_cost = hero._cost;
-					Gear(h, hero.player_weapon_id, hero.player_armor_id, hero.player_accessory_id);
-					c = h;
+					c = HeroMember(hero, P.player.name, P.player_weapon.Find(x => x.id == hero.player_weapon_id), P.player_armor.Find(x => x.id == hero.player_armor_id), P.player_accessory.Find(x => x.id == hero.player_accessory_id));
 				}
 				c.party_position = detail.position;
-				c.unit_skill = new List<BattleUnitSkill>();
-				c.rarity = new BattleRarity();
-				c.attached_effect = new List<BattleMAttachedEffectDetail>();
-				c.sword_skill = new BattleSwordSkill();
-				c.sword_skill.m_attatched_effect_detail_id = new List<int>();
 				members.Add(c);
 			}
 			return members;
 		}
 
-		static void Gear(BattlePlayerCharacter c, int weaponId, int armorId, int accessoryId)
+		/// <summary>
+		/// A unit as the battle sees it, with the equipment it wears.
+		/// </summary>
+		public static BattlePlayerCharacter UnitMember(PlayerNpcCharacter unit, PlayerWeapon w, PlayeArmor a, PlayerAccessory s)
 		{
-			PlayerWeapon w = P.player_weapon.Find(x => x.id == weaponId);
+			Dictionary<string, string> m = Master.Row("m_npc_character", unit.m_npc_character_id);
+			BattlePlayerCharacter c = new BattlePlayerCharacter();
+			c.id = unit.id;
+			c.master_id = unit.m_npc_character_id;
+			c.lv = unit._lv;
+			c.hp = unit._hp;
+			c._str = unit._str;
+			c._vit = unit._vit;
+			c._int = unit._int;
+			c._men = unit._men;
+			c.m_elemental_id = Master.Int(m, "m_elemental_id");
+			c.m_weapon_category_id = Master.Int(m, "m_weapon_category_id");
+			c.name = Master.Str(Master.Row("m_character_kind", Master.Int(m, "m_character_kind_id")), "name");
+			c.weapon_category_level = unit._weapon_category_level;
+			c._max_weapon_category_level = unit._max_weapon_category_level;
+			c.character_max_level = unit._max_lv;
+			c.character_cost = unit._cost;
+			c.unlimited_num = unit.unlimited_num;
+			c.awaked_num = unit.awaked_num;
+			c.m_leader_skill_id = unit.m_leader_skill_id;
+			c.rarity_num = unit.base_rarity_num;
+			c.base_rarity = unit.base_rarity_num;
+			Gear(c, w, a, s);
+			return c;
+		}
+
+		/// <summary>
+		/// A player's hero as the battle sees it, with the equipment it wears.
+		/// </summary>
+		public static BattlePlayerCharacter HeroMember(HeroCharacter hero, string name, PlayerWeapon w, PlayeArmor a, PlayerAccessory s)
+		{
+			BattleHeroCharacter h = new BattleHeroCharacter();
+			h.is_hero = true;
+			h.id = 0;
+			h.name = name;
+			h.lv = hero._lv;
+			h.hp = hero._hp;
+			h._str = hero._str;
+			h._vit = hero._vit;
+			h._int = hero._int;
+			h._men = hero._men;
+			h.sex = hero.sex;
+			h.avatar_type = hero.m_avatar_type_id;
+			h.m_elemental_id = hero.m_elemental_id;
+			h.m_weapon_category_id = hero.m_weapon_category_id;
+			h.weapon_category_id = hero.m_weapon_category_id;
+			h.weapon_category_level = hero._weapon_category_level;
+			h._max_weapon_category_level = hero._max_weapon_category_level;
+			h.character_max_level = hero._max_lv;
+			h.character_cost = hero._cost;
+			Gear(h, w, a, s);
+			return h;
+		}
+
+		static void Gear(BattlePlayerCharacter c, PlayerWeapon w, PlayeArmor a, PlayerAccessory s)
+		{
+			c.unit_skill = new List<BattleUnitSkill>();
+			c.rarity = new BattleRarity();
+			c.attached_effect = new List<BattleMAttachedEffectDetail>();
+			c.sword_skill = new BattleSwordSkill();
+			c.sword_skill.m_attatched_effect_detail_id = new List<int>();
 			if (w != null)
 			{
 				c.weapon = new BattleWeapon();
@@ -328,7 +344,6 @@ namespace GameServer
 				c.weapon.m_attatched_effect_detail_id_enemy = new List<int>();
 				c.weapon.m_hunter_quest_weapon_sp_attack_monster = new List<MHunterQuestWeaponSpAttackMonster>();
 			}
-			PlayeArmor a = P.player_armor.Find(x => x.id == armorId);
 			if (a != null)
 			{
 				c.armor = new BattleArmor();
@@ -342,7 +357,6 @@ namespace GameServer
 				c.armor.m_attatched_effect_detail_id_self = new List<int>();
 				c.armor.m_attatched_effect_detail_id_enemy = new List<int>();
 			}
-			PlayerAccessory s = P.player_accessory.Find(x => x.id == accessoryId);
 			if (s != null)
 			{
 				c.accessory = new BattleAccessory();

@@ -96,7 +96,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Friends offered as quest guests, in the sign-in reply.
+		/// Friends offered as quest guests, in the sign-in reply, each with the character it
+		/// brings to the battle.
 		/// </summary>
 		public static List<GuestPlayerList> Guests()
 		{
@@ -110,6 +111,11 @@ namespace GameServer
 					{
 						field.SetValue(guest, field.GetValue(Shown(other)));
 					}
+					// What the quest start sends back for the guest: its lead character as the battle sees it.
+					BELFriendListFriend f = other.friend;
+					guest.battle_info = f.player_npc_character != null
+						? QuestApi.UnitMember(f.player_npc_character, f.player_weapon, f.player_armor, f.player_accessory)
+						: QuestApi.HeroMember(f.hero_character, f.player_name, f.player_weapon, f.player_armor, f.player_accessory);
 					guests.Add(guest);
 				}
 			}

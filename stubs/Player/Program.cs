@@ -4,7 +4,9 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 using System.Threading;
+using Game.Scenario;
 using UnityEngine;
+using Utage;
 using Object = UnityEngine.Object;
 
 namespace Player
@@ -34,6 +36,19 @@ namespace Player
 			{ "ScenarioPanel", new string[] { "AdvEngine:AdvEngine", "AdvEngine Starter", "Manageres" } },
 		};
 
+		// What a scene wires between its objects and the game once they are built.
+		static readonly Dictionary<string, Action> wiring = new Dictionary<string, Action>
+		{
+			// The scenario scene plays the scenario the game asked for, and its end closes it.
+			{ "ScenarioPanel", () =>
+				{
+					AdvEngine engine = Find("AdvEngine").GetComponent<AdvEngine>();
+					engine.OnEndScenario += ended => ScenarioController.GetInstance().Close();
+					engine.Play(ScenarioController.GetInstance().loadingSceneName);
+				}
+			},
+		};
+
 		public static int Main(string[] args)
 		{
 			Start("Splash");
@@ -58,7 +73,16 @@ namespace Player
 			foreach (KeyValuePair<string, string[]> scene in scenes)
 			{
 				string[] objects = scene.Value;
-				Engine.Scenes[scene.Key] = () => Build(objects);
+				Action wire;
+				wiring.TryGetValue(scene.Key, out wire);
+				Engine.Scenes[scene.Key] = () =>
+				{
+					Build(objects);
+					if (wire != null)
+					{
+						wire();
+					}
+				};
 			}
 			Engine.LoadScene(firstScene);
 			Engine.RunFrame();

@@ -110,7 +110,8 @@ namespace UnityEngine
 			{
 				return null;
 			}
-			Object blank = (Object)Activator.CreateInstance(type);
+			// a texture asset is a Texture2D
+			Object blank = (Object)Activator.CreateInstance(type == typeof(Texture) ? typeof(Texture2D) : type);
 			blank.name = name;
 			return blank;
 		}
@@ -188,9 +189,10 @@ namespace UnityEngine
 			get { return null; }
 		}
 
+		// An untyped load: a text file of that name, else the asset is missing art and a blank texture.
 		public Object Load(string name)
 		{
-			return Resources.Load(name);
+			return Resources.Load(name, typeof(TextAsset)) ?? Resources.Load(name, typeof(Texture2D));
 		}
 
 		public Object this[string name]

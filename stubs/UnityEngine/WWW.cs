@@ -58,10 +58,11 @@ namespace UnityEngine
 					{
 						m_bytes = File.ReadAllBytes(path);
 					}
-					else
+					else if (!path.EndsWith(".assetbundle", StringComparison.OrdinalIgnoreCase))
 					{
 						m_error = "Couldn't open file " + path;
 					}
+					// a missing local asset bundle is missing art: it loads as a blank bundle (see AssetBundle)
 					return;
 				}
 				HttpRequestMessage req = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, m_url);

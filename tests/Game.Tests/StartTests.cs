@@ -5,9 +5,12 @@ using System.Net;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using Game.GlobalData;
+using Game.Scenario;
 using Game.Scene.Page;
+using Game.Scene.Tutorial;
 using LitJson;
 using UnityEngine;
+using Utage;
 using Xunit;
 
 namespace Game.Tests
@@ -23,30 +26,41 @@ namespace Game.Tests
 			return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", ".."));
 		}
 
-		[Fact]
-		public void KnownPlayerSignsInToTheHomePage()
+		/// <summary>
+		/// Starts the game server stand-in on a free port and points the game and its persistent
+		/// folder (empty) at it; gives the seed player's device id.
+		/// </summary>
+		static Process StartServer(string repo, string data, out string deviceId)
 		{
-			string repo = Repo();
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
 			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop();
-			string data = Path.Combine(Path.GetTempPath(), "start_test_" + port);
 			Process server = Process.Start(new ProcessStartInfo("dotnet", "run --project \"" + Path.Combine(repo, "stubs", "GameServer") + "\" -- " + port) { RedirectStandardOutput = true });
+			// The server's first line names the seed player's device id: "... (seed device id X)".
+			string line = server.StandardOutput.ReadLine();
+			while (line != null && !line.Contains("seed device id"))
+			{
+				line = server.StandardOutput.ReadLine();
+			}
+			Assert.NotNull(line);
+			deviceId = line.Substring(line.LastIndexOf(' ') + 1).TrimEnd(')');
+			Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + port);
+			Game.Api.APIs.SERVER_HOST = "http://127.0.0.1:" + port;
+			Directory.CreateDirectory(data);
+			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
+			return server;
+		}
+
+		[Fact]
+		public void KnownPlayerSignsInToTheHomePage()
+		{
+			string repo = Repo();
+			string data = Path.Combine(Path.GetTempPath(), "start_test_known_" + Process.GetCurrentProcess().Id);
+			string deviceId;
+			Process server = StartServer(repo, data, out deviceId);
 			try
 			{
-				// The server's first line names the seed player's device id: "... (seed device id X)".
-				string line = server.StandardOutput.ReadLine();
-				while (line != null && !line.Contains("seed device id"))
-				{
-					line = server.StandardOutput.ReadLine();
-				}
-				Assert.NotNull(line);
-				string deviceId = line.Substring(line.LastIndexOf(' ') + 1).TrimEnd(')');
-				Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + port);
-				Game.Api.APIs.SERVER_HOST = "http://127.0.0.1:" + port;
-				Directory.CreateDirectory(data);
-				Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", data);
 				File.WriteAllText(Path.Combine(data, "Galdetra_Player_Device_Id.txt"), deviceId);
 
 				// The player stand-in (stubs/Player) builds the scenes and runs the frames.
@@ -63,6 +77,41 @@ namespace Game.Tests
 				Assert.Equal((string)seed["name"], PlayerData.playerSignInResponseData.player.name);
 				Assert.Equal((int)seed["_lv"], PlayerData.playerSignInResponseData.player._lv);
 				Assert.NotNull(GameObject.Find("mypageView").GetComponent<PageScript>());
+			}
+			finally
+			{
+				server.Kill(true);
+				if (Directory.Exists(data))
+				{
+					Directory.Delete(data, true);
+				}
+			}
+		}
+
+		[Fact]
+		public void NewInstallGoesFromTheTitleIntoTheTutorialScenario()
+		{
+			string data = Path.Combine(Path.GetTempPath(), "start_test_new_" + Process.GetCurrentProcess().Id);
+			string deviceId;
+			Process server = StartServer(Repo(), data, out deviceId);
+			try
+			{
+				Type player = Type.GetType("Player.Program, Player", true);
+				player.GetMethod("Start").Invoke(null, new object[] { "Splash" });
+				player.GetMethod("Wait").Invoke(null, new object[] { 3f });
+				Assert.True(UICamera.SimulateClick((GameObject)player.GetMethod("Find").Invoke(null, new object[] { "UIContainer/LinkStart/linkStart" })));
+				// The tutorial's first step is its opening scenario, played by the scenario scene's
+				// "AdvEngine" object; its end closes the scenario again.
+				for (int i = 0; i < 3000 && GameObject.Find("AdvEngine") == null; i++)
+				{
+					System.Threading.Thread.Sleep(Engine.PendingRequests > 0 ? 2 : 0);
+					Engine.RunFrame();
+				}
+				Assert.Equal("0110", TutorialController.getInstance().currentPage);
+				Assert.Equal("Tutorial_1", GameObject.Find("AdvEngine").GetComponent<AdvEngine>().ScenarioName);
+				player.GetMethod("Wait").Invoke(null, new object[] { 1f });
+				Assert.False(ScenarioController.GetInstance().isInScenario);
+				Assert.Null(GameObject.Find("AdvEngine"));
 			}
 			finally
 			{
