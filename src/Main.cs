@@ -19,6 +19,16 @@ using Game.Util.CSVFileProcessors;
 /// </summary>
 public class Main : MonoBehaviour
 {
+	static readonly string[] DownloadedTables = {
+		"character/m_character_awake_common", "character/m_character_awake_cost", "character/m_character_awake_leader_skill",
+		"character/m_character_awake_receipt", "character/m_character_awake_receipt_break_down", "character/m_character_awake_aura",
+		"character/m_npc_character_awake_sword_skill", "character/m_leader_skill", "character/m_leader_skill_target",
+		"character/m_sword_skill_ngui", "equipment/m_weapon_attached_effect", "equipment/m_armor_attached_effect",
+		"equipment/m_accessory_attached_effect", "equipment/m_weapon_generate_bonus_rank",
+		"equipment/m_equipment_level_up_success_campaign_rate", "swordskill/m_sword_skill_effect", "product/m_product_bonus",
+		"m_ng_word_client",
+	};
+
 	public static Main sharedMain;
 
 	private const string PlayerSigninEvent = "player signin";
@@ -164,6 +174,13 @@ public class Main : MonoBehaviour
 		// The asset versions stored on the device, which each asset bundle load reads.
 		MasterData.resFileVersionInfoOldHb = ResFileVersionInfoCsvProcessor.GetResFileVersionInfoHb();
 		LoadManager.LoadMasterCSVData();
+		// The tables that only the download path reads go through its switch from their local copies.
+		foreach (string path in DownloadedTables)
+		{
+			Csv.CachedCsvReader reader = new Csv.CachedCsvReader(new System.IO.StringReader(Resources.Load("masterCsv/" + path).ToString()), true);
+			LoadManager.GetCsvDataHbs(System.IO.Path.GetFileName(path), reader);
+			reader.Dispose();
+		}
 		if (!string.IsNullOrEmpty(AppSystemInfo.GetPlayerDeviceId()))
 		{
 			SignIn();
@@ -235,10 +252,19 @@ public class Main : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The header's and footer's Start read the signed-in player; the footer opens the home page.
+	/// The home page's images, atlases and leader are loaded first; then the header's and footer's
+	/// Start read the signed-in player and the footer opens the home page.
 	/// </summary>
 	private void ShowGameScene()
 	{
+		GameObjectDataLoader.partyCharacterList = BEPlayerInfoManager.GetPlayerInfo(true).partyCharacters;
+		gameObject.AddComponent<GameObjectDataLoader>().loadComplete += OnGameObjectDataLoaded;
+	}
+
+	private void OnGameObjectDataLoaded(GameObjectDataLoader loader)
+	{
+		loader.loadComplete -= OnGameObjectDataLoaded;
+		Destroy(loader);
 		if (linkStartObj != null)
 		{
 			Destroy(linkStartObj);

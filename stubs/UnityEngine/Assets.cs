@@ -162,9 +162,17 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 		public Material sharedMaterial { get; set; }
 
+		// As in Unity, reading material gives the renderer its own (here a blank one when none is set).
 		public Material material
 		{
-			get { return sharedMaterial; }
+			get
+			{
+				if (sharedMaterial == null)
+				{
+					sharedMaterial = new Material((Shader)null);
+				}
+				return sharedMaterial;
+			}
 			set { sharedMaterial = value; }
 		}
 	}
