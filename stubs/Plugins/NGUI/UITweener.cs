@@ -127,17 +127,6 @@ public abstract class UITweener : MonoBehaviour
 		Sample(mFactor, false);
 	}
 
-	public static T Begin<T>(GameObject go, float duration) where T : UITweener
-	{
-		T comp = NGUITools.AddMissingComponent<T>(go);
-		comp.mStarted = false;
-		comp.mFactor = 0f;
-		comp.mSign = 1f;
-		comp.duration = duration;
-		comp.style = Style.Once;
-		comp.enabled = true;
-		return comp;
-	}
 }
 
 /// <summary>Fades the widget or panel on its object.</summary>
