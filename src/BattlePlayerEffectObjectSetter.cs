@@ -187,7 +187,7 @@ public class BattlePlayerEffectObjectSetter
     /// <returns></returns>
     private MCharacterKind GetNPCWeaponAvatar(int masterID)
     {
-        if (GlobalData.MasterData.npcCharacterHb == null)
+        if (GlobalData.MasterData.npcCharcterArrayHb == null)
         {
             return null;
         }

@@ -31,7 +31,7 @@ public class BattleWeaponAvatarGetter{
 
 		// An unknown masterID still throws, because GetMNpcCharacter's result is used without a
 		// check.
-		if (Game.GlobalData.MasterData.npcCharacterHb == null){
+		if (Game.GlobalData.MasterData.npcCharcterArrayHb == null){
 			return null;
 		}
 		var characterKindID = Game.GlobalData.MasterData.GetMNpcCharacter (masterID).m_character_kind_id;

@@ -103,6 +103,8 @@ namespace GameServer
 			res.player.player.hp_info.hp = P.player.hp;
 			res.player.player.hp_info.max_hp = P.player._max_hp;
 			res.player.player.hp_info.current_time = State.Now();
+			res.player.player.hp_info.need_recover_seconds = P.player.hp_info.need_recover_seconds;
+			res.player.player.hp_info.next_recover_hp_time = P.player.hp_info.next_recover_hp_time;
 			res.player.item = new List<BattleItem>();
 			foreach (PlayerBattleItem owned in P.player_battle_item)
 			{

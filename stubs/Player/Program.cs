@@ -26,7 +26,7 @@ namespace Player
 				"SoundContainer/SE_Loop_Sound:CriAtomSource", "SoundContainer/SE_Pitched_Sound:CriAtomSource", "SoundContainer/VO_Sound:CriAtomSource",
 				"SoundContainer/JINGLE_Sound:CriAtomSource", "SoundContainer/SS_Sound:CriAtomSource", "Uniswf Camera:Camera", "Main Camera:Camera,Main" } },
 			{ "Galdetra", new string[] {
-				"UICamera:Camera,UICamera", "UIContainer", "UIContainer/coreContainer:BattleUIContainer", "UIContainer/battlePanel:BattlePanel",
+				"UICamera:Camera,UICamera", "UIContainer:UIPanel", "UIContainer/coreContainer:BattleUIContainer", "UIContainer/battlePanel:BattlePanel",
 				"UIContainer/battleHeader:BattleHeader", "UIContainer/LogPanel:LogPanel", "UIContainer/battleOrderBallPanel:BattleOrderBallPanel",
 				"UI Root", "UI Root/Battle:Battle", "UI Root/Battle/Effect", "BattleSpinePartyContainer", "Main Camera Container",
 				"Main Camera Container/Main Camera:Camera", "Uniswf Camera:Camera", "Layer Camera:Camera",

@@ -517,6 +517,8 @@ namespace UnityEngine
 			{
 				args = new object[] { Type.Missing };
 			}
+			Component caller = Running;
+			Running = target;
 			try
 			{
 				return m.Invoke(m.IsStatic ? null : target, args);
@@ -529,8 +531,15 @@ namespace UnityEngine
 			{
 				Debug.LogException(e);
 			}
+			finally
+			{
+				Running = caller;
+			}
 			return null;
 		}
+
+		// The script whose message (Awake, Start, Update, OnClick...) is running.
+		internal static Component Running;
 
 		internal static bool CallMessage(Component target, string name, object arg)
 		{

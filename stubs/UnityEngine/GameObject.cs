@@ -407,6 +407,13 @@ namespace UnityEngine
 					return go;
 				}
 			}
+			// A script of a placeholder prefab looks up the prefab's own objects by name: a missing one
+			// is made under the script's object, as transform.Find does there.
+			Component caller = Engine.Running;
+			if (!rooted && parts.Length == 1 && caller != null && caller.gameObject.IsPlaceholder && !(caller.gameObject.m_transform.parent == null && caller.gameObject.name == name))
+			{
+				return caller.transform.Find(name).gameObject;
+			}
 			return null;
 		}
 

@@ -116,7 +116,8 @@ namespace UnityEngine
 			return blank;
 		}
 
-		// A prefab asset named after the last path part, carrying the script of that class name if one exists.
+		// A prefab asset named after the last path part, carrying the script of that class name if one exists
+		// (the class name may start with a capital, or end in "Script", as the project names its prefabs' scripts).
 		internal static GameObject PlaceholderPrefab(string path)
 		{
 			string key = path + "|prefab";
@@ -128,7 +129,7 @@ namespace UnityEngine
 			string name = Path.GetFileName(path);
 			GameObject go = new GameObject(name, true);
 			go.m_placeholder = true;
-			Type script = Engine.FindType(name, typeof(MonoBehaviour));
+			Type script = Engine.FindType(name, typeof(MonoBehaviour)) ?? Engine.FindType(name.Length > 0 ? char.ToUpperInvariant(name[0]) + name.Substring(1) : name, typeof(MonoBehaviour)) ?? Engine.FindType(name + "Script", typeof(MonoBehaviour));
 			if (script != null)
 			{
 				go.AddComponent(script);

@@ -88,6 +88,7 @@ namespace Game.Tests
 		{
 			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", server.data);
 			APIs.SERVER_HOST = server.host;
+			BattleEnemyDropManager.isUsingLocalBattleData = false;
 			LoadScene();
 			// Each test starts from the server's state, signed in as Main does it.
 			PlayerSignInResponse reply = null;

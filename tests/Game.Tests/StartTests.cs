@@ -89,7 +89,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void NewInstallGoesFromTheTitleIntoTheTutorialScenario()
+		public void NewInstallGoesFromTheTitleThroughTheTutorialScenarioIntoItsFirstBattle()
 		{
 			string data = Path.Combine(Path.GetTempPath(), "start_test_new_" + Process.GetCurrentProcess().Id);
 			string deviceId;
@@ -97,6 +97,9 @@ namespace Game.Tests
 			try
 			{
 				Type player = Type.GetType("Player.Program, Player", true);
+				// A new install has no signed-in player (and so no guest) from an earlier test.
+				PlayerData.playerSignInResponseData = null;
+				Game.Scene.PlayerSceneData.GetInstance().guestBattleInfo = null;
 				player.GetMethod("Start").Invoke(null, new object[] { "Splash" });
 				player.GetMethod("Wait").Invoke(null, new object[] { 3f });
 				Assert.True(UICamera.SimulateClick((GameObject)player.GetMethod("Find").Invoke(null, new object[] { "UIContainer/LinkStart/linkStart" })));
@@ -109,9 +112,13 @@ namespace Game.Tests
 				}
 				Assert.Equal("0110", TutorialController.getInstance().currentPage);
 				Assert.Equal("Tutorial_1", GameObject.Find("AdvEngine").GetComponent<AdvEngine>().ScenarioName);
-				player.GetMethod("Wait").Invoke(null, new object[] { 1f });
+				// The scenario's end takes the new player, with no sign-in yet, into the battle
+				// scene with the tutorial's own battle data; its first page waits for the first round.
+				player.GetMethod("Wait").Invoke(null, new object[] { 3f });
 				Assert.False(ScenarioController.GetInstance().isInScenario);
-				Assert.Null(GameObject.Find("AdvEngine"));
+				Assert.Equal("Galdetra", Application.loadedLevelName);
+				Assert.Equal(new[] { "ルーク", "エリナ" }, BattleData.battleResponsData.player.characters.ConvertAll(c => c.name).ToArray());
+				Assert.Equal("0110", TutorialController.getInstance().currentPage);
 			}
 			finally
 			{
