@@ -27,8 +27,11 @@ namespace Player
 				"SoundContainer/JINGLE_Sound:CriAtomSource", "SoundContainer/SS_Sound:CriAtomSource", "Uniswf Camera:Camera", "Main Camera:Camera,Main" } },
 			{ "Galdetra", new string[] {
 				"UICamera:Camera,UICamera", "UIContainer:UIPanel", "UIContainer/coreContainer:BattleUIContainer", "UIContainer/battlePanel:BattlePanel",
+				"UIContainer/battlePanel/playerPanel", "UIContainer/battlePanel/playerPanel/player0:BattlePanelPlayer", "UIContainer/battlePanel/playerPanel/player1:BattlePanelPlayer",
+				"UIContainer/battlePanel/playerPanel/player2:BattlePanelPlayer", "UIContainer/battlePanel/playerPanel/player3:BattlePanelPlayer",
+				"UIContainer/battlePanel/playerPanel/player4:BattlePanelPlayer", "UIContainer/battlePanel/playerPanel/player5:BattlePanelPlayer",
 				"UIContainer/battleHeader:BattleHeader", "UIContainer/LogPanel:LogPanel", "UIContainer/battleOrderBallPanel:BattleOrderBallPanel",
-				"UI Root", "UI Root/Battle:Battle", "UI Root/Battle/Effect", "BattleSpinePartyContainer", "Main Camera Container",
+				"UI Root:UIRoot", "UI Root/Battle:Battle", "UI Root/Battle/Effect", "BattleSpinePartyContainer", "Main Camera Container",
 				"Main Camera Container/Main Camera:Camera", "Uniswf Camera:Camera", "Layer Camera:Camera",
 				"CRIWARE:CriAtom", "SoundContainer", "SoundContainer/BGM_Sound:CriAtomSource", "SoundContainer/SE_Sound:CriAtomSource",
 				"SoundContainer/SE_Loop_Sound:CriAtomSource", "SoundContainer/SE_Pitched_Sound:CriAtomSource", "SoundContainer/VO_Sound:CriAtomSource",
@@ -39,6 +42,13 @@ namespace Player
 		// What a scene wires between its objects and the game once they are built.
 		static readonly Dictionary<string, Action> wiring = new Dictionary<string, Action>
 		{
+			// The battle panel holds its six party slots, player0 to player5, in party position order.
+			{ "Galdetra", () =>
+				{
+					List<GameObject> slots = new List<GameObject>(Children(Find("UIContainer/battlePanel/playerPanel").transform));
+					Find("UIContainer/battlePanel").GetComponent<BattlePanel>().playersArray = slots.ToArray();
+				}
+			},
 			// The scenario scene plays the scenario the game asked for, and its end closes it.
 			{ "ScenarioPanel", () =>
 				{

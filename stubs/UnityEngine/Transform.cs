@@ -231,7 +231,8 @@ namespace UnityEngine
 				}
 				if (next == null)
 				{
-					if (!t.gameObject.IsPlaceholder || t.m_destroyed)
+					// A prefab does not hold a copy of itself, so a placeholder makes no child of its own name.
+					if (!t.gameObject.IsPlaceholder || t.m_destroyed || t.name == part)
 					{
 						return null;
 					}

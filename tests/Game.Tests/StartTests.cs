@@ -89,7 +89,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void NewInstallGoesFromTheTitleThroughTheTutorialScenarioIntoItsFirstBattle()
+		public void NewInstallGoesFromTheTitleThroughTheTutorialScenarioToItsFirstPage()
 		{
 			string data = Path.Combine(Path.GetTempPath(), "start_test_new_" + Process.GetCurrentProcess().Id);
 			string deviceId;
@@ -113,12 +113,16 @@ namespace Game.Tests
 				Assert.Equal("0110", TutorialController.getInstance().currentPage);
 				Assert.Equal("Tutorial_1", GameObject.Find("AdvEngine").GetComponent<AdvEngine>().ScenarioName);
 				// The scenario's end takes the new player, with no sign-in yet, into the battle
-				// scene with the tutorial's own battle data; its first page waits for the first round.
-				player.GetMethod("Wait").Invoke(null, new object[] { 3f });
+				// scene with the tutorial's own battle data, where the tutorial's first page opens.
+				for (int i = 0; i < 40 && GameObject.Find("tutorialBattlePrefb") == null; i++)
+				{
+					player.GetMethod("Wait").Invoke(null, new object[] { 0.5f });
+				}
 				Assert.False(ScenarioController.GetInstance().isInScenario);
 				Assert.Equal("Galdetra", Application.loadedLevelName);
 				Assert.Equal(new[] { "ルーク", "エリナ" }, BattleData.battleResponsData.player.characters.ConvertAll(c => c.name).ToArray());
-				Assert.Equal("0110", TutorialController.getInstance().currentPage);
+				Assert.Equal("0115", TutorialController.getInstance().currentPage);
+				Assert.NotNull(GameObject.Find("tutorialBattlePrefb"));
 			}
 			finally
 			{
