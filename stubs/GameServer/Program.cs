@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Reflection;
 using System.Text;
@@ -123,18 +124,32 @@ namespace GameServer
 
 		public static int Main(string[] args)
 		{
-			int port = args.Length > 0 ? int.Parse(args[0]) : 8080;
-			State.Load(args.Length > 1 ? args[1] : null);
+			HttpListener listener = Start(args.Length > 0 ? int.Parse(args[0]) : 8080, args.Length > 1 ? args[1] : null);
+			Console.WriteLine("game server stand-in listening on " + listener.Prefixes.First() + " (seed device id " + State.seedDeviceId + ")");
+			Serve(listener);
+			return 0;
+		}
+
+		/// <summary>
+		/// Loads the seed state and listens on the port of 127.0.0.1 (tests start it beside the
+		/// player this way, and call it again to begin from the seed).
+		/// </summary>
+		public static HttpListener Start(int port, string seedPath)
+		{
+			State.Load(seedPath);
 			PlayerApi.Register();
 			UnitApi.Register();
 			SocialApi.Register();
 			QuestApi.Register();
-
 			HttpListener listener = new HttpListener();
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			listener.Start();
-			Console.WriteLine("game server stand-in listening on http://127.0.0.1:" + port + "/ (seed device id " + State.seedDeviceId + ")");
-			while (true)
+			return listener;
+		}
+
+		public static void Serve(HttpListener listener)
+		{
+			while (listener.IsListening)
 			{
 				HttpListenerContext context = listener.GetContext();
 				try

@@ -86,6 +86,8 @@ namespace GameServer
 			gifts = seed.gifts ?? new List<Gift>();
 			gachaList = seed.gacha_list ?? new List<BELGachaEntity>();
 			battleParam = seed.battle_param;
+			devices.Clear();
+			tokens.Clear();
 			Fill(player);
 			Fill(player.player_quest_clear);
 			if (player.player.hp_info == null)

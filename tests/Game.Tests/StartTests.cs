@@ -19,6 +19,7 @@ namespace Game.Tests
 	/// The start, as the player runs it: splash, title, and for a device the server knows, sign-in
 	/// and the home page.
 	/// </summary>
+	[Collection("player")]
 	public class StartTests
 	{
 		static string Repo([CallerFilePath] string file = "")
@@ -55,37 +56,10 @@ namespace Game.Tests
 		[Fact]
 		public void KnownPlayerSignsInToTheHomePage()
 		{
-			string repo = Repo();
-			string data = Path.Combine(Path.GetTempPath(), "start_test_known_" + Process.GetCurrentProcess().Id);
-			string deviceId;
-			Process server = StartServer(repo, data, out deviceId);
-			try
-			{
-				File.WriteAllText(Path.Combine(data, "Galdetra_Player_Device_Id.txt"), deviceId);
-
-				// The player stand-in (stubs/Player) builds the scenes and runs the frames.
-				Type player = Type.GetType("Player.Program, Player", true);
-				player.GetMethod("Start").Invoke(null, new object[] { "Splash" });
-				player.GetMethod("Wait").Invoke(null, new object[] { 3f });
-				Assert.True(UICamera.SimulateClick((GameObject)player.GetMethod("Find").Invoke(null, new object[] { "UIContainer/LinkStart/linkStart" })));
-				for (int i = 0; i < 60 && GameObject.Find("mypageView") == null; i++)
-				{
-					player.GetMethod("Wait").Invoke(null, new object[] { 0.5f });
-				}
-
-				JsonData seed = JsonMapper.ToObject(File.ReadAllText(Path.Combine(repo, "stubs", "GameServer", "seed.json")))["signin"]["player"];
-				Assert.Equal((string)seed["name"], PlayerData.playerSignInResponseData.player.name);
-				Assert.Equal((int)seed["_lv"], PlayerData.playerSignInResponseData.player._lv);
-				Assert.NotNull(GameObject.Find("mypageView").GetComponent<PageScript>());
-			}
-			finally
-			{
-				server.Kill(true);
-				if (Directory.Exists(data))
-				{
-					Directory.Delete(data, true);
-				}
-			}
+			string shown = Session.Play(Session.Home + "show UIContainer/coreContainer/mypageView\nshow UIContainer/header");
+			Assert.Contains("txt_name \"" + Session.Server.player.name + "\"", shown);
+			Assert.Contains("txt_level \"3\"", shown);
+			Assert.Contains("lblLevel \"005\"", shown);
 		}
 
 		[Fact]
