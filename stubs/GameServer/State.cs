@@ -90,6 +90,7 @@ namespace GameServer
 			tokens.Clear();
 			Fill(player);
 			Fill(player.player_quest_clear);
+			UnitApi.Prepare();
 			if (player.player.hp_info == null)
 			{
 				player.player.hp_info = new HpInfo();

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Game.Api.Model;
 using Game.Api.Model.PlayerSignIn;
+using Game.Api.Model.BattleResponse.Player;
 using Game.BusinessEntities;
 using LitJson;
 
@@ -127,6 +128,8 @@ namespace GameServer
 			mastery._lv = 1;
 			mastery._max_lv = DefaultMaxLevel;
 			P.player_npc_character_proficiency.Add(mastery);
+			Progress(unit);
+			Progress(mastery);
 			return unit;
 		}
 
@@ -149,8 +152,7 @@ namespace GameServer
 				weapon._int = Master.Int(group, "int_min");
 				weapon._men = Master.Int(group, "men_min");
 				weapon.bonus = new List<PlayerWeaponBonus>();
-				weapon.attached_effect = new List<Game.Api.Model.BattleResponse.Player.BattleAttachedEffect>();
-				weapon.attached_effect_detail_description_list = new List<string>();
+				Effects(weapon, Master.Int(m, "m_weapon_generate_group_id"));
 				weapon.created_at = State.Now();
 				weapon.createtime = State.Now();
 				P.player_weapon.Add(weapon);
@@ -168,8 +170,7 @@ namespace GameServer
 				armor._vit = Master.Int(m, "vit_min");
 				armor._int = Master.Int(m, "int_min");
 				armor._men = Master.Int(m, "men_min");
-				armor.attached_effect = new List<Game.Api.Model.BattleResponse.Player.BattleAttachedEffect>();
-				armor.attached_effect_detail_description_list = new List<string>();
+				Effects(armor, masterId);
 				armor.created_at = State.Now();
 				armor.createtime = State.Now();
 				P.player_armor.Add(armor);
@@ -183,8 +184,7 @@ namespace GameServer
 			accessory._vit = Master.Int(a, "vit");
 			accessory._int = Master.Int(a, "intl");
 			accessory._men = Master.Int(a, "men");
-			accessory.attached_effect = new List<Game.Api.Model.BattleResponse.Player.BattleAttachedEffect>();
-			accessory.attached_effect_detail_description_list = new List<string>();
+			Effects(accessory, masterId);
 			accessory.created_at = State.Now();
 			accessory.createtime = State.Now();
 			P.player_accessory.Add(accessory);
@@ -442,9 +442,10 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Enhancing: the materials go, their rarity's training_acquired_exp is added to the base
-		/// and its level follows the experience table; the base's rarity sets the cost per
-		/// material.
+		/// Enhancing, priced and gained as the client's BLLCharacterPrdicate shows it: each
+		/// material costs its rarity's base_training_cost × its level, plus 500 × the base's level;
+		/// it gives its rarity's training_acquired_exp × (1 + 0.3 × (level − 1)), × 1.5 to a unit
+		/// of its own kind, and its rarity's medals.
 		/// </summary>
 		static object Upgrade(Req req)
 		{
@@ -456,16 +457,30 @@ namespace GameServer
 				throw new ApiError("CHR003", "No material was chosen.");
 			}
 			int gained = 0;
+			int cost = 500 * (isHero ? P.hero_character._lv : unit._lv);
+			int medals = 0;
 			foreach (PlayerNpcCharacter material in materials)
 			{
-				gained += Master.Int(UnitRarity(material.m_npc_character_id), "training_acquired_exp", 100);
+				Dictionary<string, string> rarity = UnitRarity(material.m_npc_character_id);
+				double exp = Master.Int(rarity, "training_acquired_exp");
+				if (!isHero && Kind(unit) == Kind(material))
+				{
+					exp = exp * (1 + (float)(material._lv - 1) * 0.3f) * 1.5f;
+				}
+				else
+				{
+					exp = exp * (1 + (float)(material._lv - 1) * 0.3f);
+				}
+				gained += (int)exp;
+				cost += Master.Int(rarity, "base_training_cost") * material._lv;
+				medals += Master.Int(rarity, "medal_num");
 			}
-			int costPerMaterial = isHero ? 100 : Master.Int(UnitRarity(unit.m_npc_character_id), "base_training_cost", 100);
-			Pay(costPerMaterial * materials.Count);
+			Pay(cost);
 			foreach (PlayerNpcCharacter material in materials)
 			{
 				RemoveUnit(material);
 			}
+			P.player.stone_num += medals;
 			if (isHero)
 			{
 				HeroCharacter hero = P.hero_character;
@@ -474,6 +489,7 @@ namespace GameServer
 				res.character = hero;
 				res.player_money = P.player.money;
 				res.player_medal_num = P.player.stone_num;
+				res.medal_num = medals;
 				res.success_type = 1;
 				return res;
 			}
@@ -482,8 +498,14 @@ namespace GameServer
 			npcRes.character = unit;
 			npcRes.player_money = P.player.money;
 			npcRes.player_medal_num = P.player.stone_num;
+			npcRes.medal_num = medals;
 			npcRes.success_type = 1;
 			return npcRes;
+		}
+
+		static int Kind(PlayerNpcCharacter unit)
+		{
+			return Master.Int("m_npc_character", unit.m_npc_character_id, "m_character_kind_id");
 		}
 
 		/// <summary>
@@ -507,6 +529,7 @@ namespace GameServer
 					hero._cost = Master.Int(row, "cost");
 				}
 			}
+			Progress(hero);
 		}
 
 		/// <summary>
@@ -527,6 +550,7 @@ namespace GameServer
 				unit._int = Stat(m, "int", t);
 				unit._men = Stat(m, "men", t);
 			}
+			Progress(unit);
 		}
 
 		static int Stat(Dictionary<string, string> m, string name, double t)
@@ -540,7 +564,7 @@ namespace GameServer
 		/// below the current level nor above the maximum; one level per call when the table has
 		/// no rows for the pattern.
 		/// </summary>
-		public static int Level(string table, string patternColumn, int pattern, string levelColumn, int exp, int level, int maxLevel)
+		public static int Level(string table, string patternColumn, int pattern, string levelColumn, double exp, int level, int maxLevel, string expColumn = "required_exp")
 		{
 			bool found = false;
 			int reached = level;
@@ -549,7 +573,7 @@ namespace GameServer
 				if (Master.Int(row, patternColumn) == pattern)
 				{
 					found = true;
-					if (Master.Int(row, "required_exp") <= exp)
+					if (Master.Int(row, expColumn) <= exp)
 					{
 						reached = Math.Max(reached, Master.Int(row, levelColumn));
 					}
@@ -560,6 +584,111 @@ namespace GameServer
 				reached = level + 1;
 			}
 			return maxLevel > 0 ? Math.Min(reached, maxLevel) : reached;
+		}
+
+		/// <summary>
+		/// The experience gained within the level and the level's whole span to the next, from the
+		/// table the level follows; both 0 at the highest level.
+		/// </summary>
+		static int[] Span(string table, string patternColumn, int pattern, string levelColumn, string expColumn, int level, int maxLevel, double exp)
+		{
+			int from = 0;
+			int to = -1;
+			foreach (Dictionary<string, string> row in Master.Table(table).Values)
+			{
+				if (Master.Int(row, patternColumn) == pattern && Master.Int(row, levelColumn) == level)
+				{
+					from = Master.Int(row, expColumn);
+				}
+				else if (Master.Int(row, patternColumn) == pattern && Master.Int(row, levelColumn) == level + 1)
+				{
+					to = Master.Int(row, expColumn);
+				}
+			}
+			return to < 0 || (maxLevel > 0 && level >= maxLevel) ? new int[] { 0, 0 } : new int[] { (int)exp - from, to - from };
+		}
+
+		static void Progress(HeroCharacter hero)
+		{
+			int[] span = Span("m_hero_growth_pattern_experience", "m_hero_growth_pattern_id", hero.m_hero_grow_pattern_id, "hero_level", "required_exp", hero._lv, hero._max_lv, hero.exp);
+			hero._now_lv_exp = span[0];
+			hero._to_next_lv_exp = span[1];
+		}
+
+		static void Progress(PlayerNpcCharacter unit)
+		{
+			int[] span = Span("m_npc_character_required_experience", "m_exp_pattern_id", Master.Int("m_npc_character", unit.m_npc_character_id, "m_exp_pattern_id"), "character_level", "required_exp", unit._lv, unit._max_lv, unit.exp);
+			unit._now_lv_exp = span[0];
+			unit._to_next_lv_exp = span[1];
+		}
+
+		/// <summary>
+		/// A weapon mastery's level and progress follow the proficiency of its weapon category's
+		/// rows (m_hero_sword_skill_proficiency, or m_npc_sword_skill_proficiency for the unit's
+		/// category).
+		/// </summary>
+		static void Progress(PlayerCharacterProficiency mastery)
+		{
+			mastery._lv = Level("m_hero_sword_skill_proficiency", "m_weapon_category_id", mastery.m_weapon_category_id, "weapon_category_level", mastery.proficiency, mastery._lv, mastery._max_lv, "proficiency");
+			int[] span = Span("m_hero_sword_skill_proficiency", "m_weapon_category_id", mastery.m_weapon_category_id, "weapon_category_level", "proficiency", mastery._lv, mastery._max_lv, mastery.proficiency);
+			mastery._now_lv_exp = span[0];
+			mastery._to_next_lv_exp = span[1];
+		}
+
+		static void Progress(PlayerNpcCharacterProficiency mastery)
+		{
+			PlayerNpcCharacter unit = P.player_npc_character.Find(u => u.id == mastery.player_npc_character_id);
+			int category = unit == null ? 0 : Master.Int("m_npc_character", unit.m_npc_character_id, "m_weapon_category_id");
+			mastery._lv = Level("m_npc_sword_skill_proficiency", "m_weapon_category_id", category, "weapon_category_level", mastery.proficiency, mastery._lv, mastery._max_lv, "proficiency");
+			int[] span = Span("m_npc_sword_skill_proficiency", "m_weapon_category_id", category, "weapon_category_level", "proficiency", mastery._lv, mastery._max_lv, mastery.proficiency);
+			mastery._now_lv_exp = span[0];
+			mastery._to_next_lv_exp = span[1];
+		}
+
+		/// <summary>
+		/// What the server derives for the seed's records: the progress of the hero, each unit and
+		/// each weapon mastery in its level, and the attached effects of each piece of equipment.
+		/// </summary>
+		public static void Prepare()
+		{
+			Progress(P.hero_character);
+			P.player_npc_character.ForEach(Progress);
+			P.player_character_proficiency.ForEach(Progress);
+			P.player_npc_character_proficiency.ForEach(Progress);
+			P.player_weapon.ForEach(w => Effects(w, Master.Int("m_weapon", w.m_weapon_id, "m_weapon_generate_group_id")));
+			P.player_armor.ForEach(a => Effects(a, a.m_armor_id));
+			P.player_accessory.ForEach(c => Effects(c, c.m_accessory_id));
+		}
+
+		/// <summary>
+		/// A piece's attached effects are the rows of its m_weapon_attached_effect (by generate
+		/// group), m_armor_attached_effect or m_accessory_attached_effect.
+		/// </summary>
+		static void Effects(object piece, int id)
+		{
+			string table = piece is PlayerWeapon ? "m_weapon_attached_effect" : piece is PlayeArmor ? "m_armor_attached_effect" : "m_accessory_attached_effect";
+			string column = piece is PlayerWeapon ? "m_weapon_generate_group_id" : piece is PlayeArmor ? "m_armor_id" : "m_accessory_id";
+			List<BattleAttachedEffect> effects = new List<BattleAttachedEffect>();
+			List<string> descriptions = new List<string>();
+			foreach (KeyValuePair<int, Dictionary<string, string>> row in Master.Table(table))
+			{
+				if (Master.Int(row.Value, column) == id)
+				{
+					BattleAttachedEffect effect = new BattleAttachedEffect();
+					effect.ID = row.Key;
+					effect.name = Master.Str(row.Value, "name");
+					effect.description = Master.Str(row.Value, "description");
+					effect.m_attached_effect_detail_id = Master.Int(row.Value, "m_attatched_effect_detail_id");
+					effects.Add(effect);
+					descriptions.Add(effect.description);
+				}
+			}
+			PlayerWeapon w = piece as PlayerWeapon;
+			PlayeArmor a = piece as PlayeArmor;
+			PlayerAccessory c = piece as PlayerAccessory;
+			if (w != null) { w.attached_effect = effects; w.attached_effect_detail_description_list = descriptions; }
+			if (a != null) { a.attached_effect = effects; a.attached_effect_detail_description_list = descriptions; }
+			if (c != null) { c.attached_effect = effects; c.attached_effect_detail_description_list = descriptions; }
 		}
 
 		/// <summary>
@@ -590,8 +719,10 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Weapon training: the given weapons go and their rarity's proficiency is added to the
-		/// mastery of the hero's weapon category or of the unit, at the rarity's training cost.
+		/// Weapon training, priced and gained as the client's BLLCharacterPrdicate shows it: 3000 ×
+		/// the mastery's level, plus each weapon's rarity weapon_category_training_cost × its level;
+		/// each weapon gives its rarity's proficiency × (1 + 0.3 × (level − 1)) to the mastery of
+		/// the hero's weapon category or of the unit.
 		/// </summary>
 		static object WeaponTraining(Req req)
 		{
@@ -615,24 +746,12 @@ namespace GameServer
 			{
 				throw new ApiError("CHR003", "No weapon was chosen.");
 			}
-			int gained = 0;
-			int cost = 0;
-			foreach (PlayerWeapon weapon in weapons)
-			{
-				int group = Master.Int("m_weapon", weapon.m_weapon_id, "m_weapon_generate_group_id");
-				Dictionary<string, string> rarity = Master.Row("m_weapon_rarity", Master.Int("m_weapon_generate_group", group, "m_weapon_rarity_id"));
-				gained += Master.Int(rarity, "proficiency", 1);
-				cost += Master.Int(rarity, "weapon_category_training_cost");
-			}
-			Pay(cost);
-			foreach (PlayerWeapon weapon in weapons)
-			{
-				P.player_weapon.Remove(weapon);
-			}
+			PlayerCharacterProficiency mastery = null;
+			PlayerNpcCharacterProficiency unitMastery = null;
 			if (isHero)
 			{
 				int category = req.Int("weapon_category_id", P.hero_character.m_weapon_category_id);
-				PlayerCharacterProficiency mastery = P.player_character_proficiency.Find(m => m.m_weapon_category_id == category);
+				mastery = P.player_character_proficiency.Find(m => m.m_weapon_category_id == category);
 				if (mastery == null)
 				{
 					mastery = new PlayerCharacterProficiency();
@@ -642,28 +761,48 @@ namespace GameServer
 					mastery._max_lv = DefaultMaxLevel;
 					P.player_character_proficiency.Add(mastery);
 				}
+			}
+			else
+			{
+				unitMastery = P.player_npc_character_proficiency.Find(m => m.player_npc_character_id == characterId);
+				if (unitMastery == null)
+				{
+					unitMastery = new PlayerNpcCharacterProficiency();
+					unitMastery.id = State.NewId();
+					unitMastery.player_npc_character_id = characterId;
+					unitMastery._lv = 1;
+					unitMastery._max_lv = DefaultMaxLevel;
+					P.player_npc_character_proficiency.Add(unitMastery);
+				}
+			}
+			int gained = 0;
+			int cost = 3000 * (isHero ? mastery._lv : unitMastery._lv);
+			foreach (PlayerWeapon weapon in weapons)
+			{
+				int group = Master.Int("m_weapon", weapon.m_weapon_id, "m_weapon_generate_group_id");
+				Dictionary<string, string> rarity = Master.Row("m_weapon_rarity", Master.Int("m_weapon_generate_group", group, "m_weapon_rarity_id"));
+				gained += (int)((1 + (double)(weapon.level - 1) * 0.3) * Master.Int(rarity, "proficiency"));
+				cost += Master.Int(rarity, "weapon_category_training_cost") * weapon.level;
+			}
+			Pay(cost);
+			foreach (PlayerWeapon weapon in weapons)
+			{
+				P.player_weapon.Remove(weapon);
+			}
+			if (isHero)
+			{
 				mastery.proficiency += gained;
 				mastery.use_num += weapons.Count;
-				mastery._lv = Math.Min(mastery._lv + 1, Math.Max(mastery._max_lv, mastery._lv));
+				Progress(mastery);
 				BELHeroWeaponCategoryEnhanceResponse res = new BELHeroWeaponCategoryEnhanceResponse();
 				res.weapon_mastery = mastery;
 				res.player_money = P.player.money;
 				res.success_type = 1;
 				return res;
 			}
-			PlayerNpcCharacterProficiency unitMastery = P.player_npc_character_proficiency.Find(m => m.player_npc_character_id == characterId);
-			if (unitMastery == null)
-			{
-				unitMastery = new PlayerNpcCharacterProficiency();
-				unitMastery.id = State.NewId();
-				unitMastery.player_npc_character_id = characterId;
-				unitMastery._lv = 1;
-				unitMastery._max_lv = DefaultMaxLevel;
-				P.player_npc_character_proficiency.Add(unitMastery);
-			}
 			unitMastery.proficiency += gained;
 			unitMastery.use_num += weapons.Count;
-			unitMastery._lv = Math.Min(unitMastery._lv + 1, Math.Max(unitMastery._max_lv, unitMastery._lv));
+			Progress(unitMastery);
 			BELNPCWeaponCategoryEnhanceResponse npcRes = new BELNPCWeaponCategoryEnhanceResponse();
 			npcRes.weapon_mastery = unitMastery;
 			npcRes.player_money = P.player.money;
@@ -681,19 +820,24 @@ namespace GameServer
 			PlayerNpcCharacter unit = Unit(req.Int("id"));
 			int kind = Master.Int("m_npc_character", unit.m_npc_character_id, "m_character_kind_id");
 			int receiptId = 0;
+			int afterKind = 0;
 			foreach (KeyValuePair<int, Dictionary<string, string>> row in Master.Table("m_character_awake_receipt"))
 			{
 				if (Master.Int(row.Value, "m_character_kind_id") == kind)
 				{
 					receiptId = row.Key;
+					afterKind = Master.Int(row.Value, "m_after_character_kind_id");
 				}
 			}
+			// The awakened character is the after kind's id followed by the last digit of the
+			// unit's character id, as the client's UnitLimitBreak names it.
+			int awakened = int.Parse(afterKind + unit.m_npc_character_id.ToString().Substring(unit.m_npc_character_id.ToString().Length - 1));
 			int maxAwaked = 0;
 			foreach (Dictionary<string, string> row in Master.Table("m_character_awake_common").Values)
 			{
 				maxAwaked = Master.Int(row, "max_awaked_num");
 			}
-			if (receiptId == 0 || unit.awaked_num >= maxAwaked)
+			if (receiptId == 0 || unit.awaked_num >= maxAwaked || !Master.Has("m_npc_character", awakened))
 			{
 				throw new ApiError("CHR004", "This unit cannot awaken.");
 			}
@@ -707,7 +851,7 @@ namespace GameServer
 				int need = Master.Int(row, "required_amout");
 				foreach (PlayerNpcCharacter candidate in P.player_npc_character)
 				{
-					if (need > 0 && candidate.m_npc_character_id == Master.Int(row, "m_npc_character_id") && candidate.id != unit.id && !InParty(candidate.id) && !used.Contains(candidate))
+					if (need > 0 && candidate.m_npc_character_id == Master.Int(row, "m_npc_character_id") && candidate.id != unit.id && !candidate.is_favorite && !InParty(candidate.id) && !used.Contains(candidate))
 					{
 						used.Add(candidate);
 						need--;
@@ -743,13 +887,22 @@ namespace GameServer
 				res.awake_use_npc_character_ids.Add(usedId);
 				RemoveUnit(material);
 			}
+			// The unit becomes the awakened character at its first level.
+			Dictionary<string, string> m = Master.Row("m_npc_character", awakened);
+			unit.m_npc_character_id = awakened;
+			unit._lv = 1;
+			unit.exp = 0;
+			unit._max_lv = Master.Int(UnitRarity(awakened), "max_level", DefaultMaxLevel);
+			unit._cost = Master.Int(m, "cost");
+			unit.m_unit_skill_1_id = Master.Int(m, "m_unit_skill_1_id");
+			GainUnitExp(unit, 0);
 			unit.awaked_num++;
 			unit.max_awaked_num = maxAwaked;
 			res.m_character_awake_receipt_id = receiptId;
 			res.after_player_npc_character = unit;
-			res.player_npc_character_proficiency = P.player_npc_character_proficiency.Find(m => m.player_npc_character_id == unit.id);
+			res.player_npc_character_proficiency = P.player_npc_character_proficiency.Find(mastery => mastery.player_npc_character_id == unit.id);
 			res.before_rarity_num = rarity;
-			res.after_rarity_num = rarity;
+			res.after_rarity_num = Master.Int(UnitRarity(awakened), "rarity_num");
 			res.player_money = P.player.money;
 			res.after_money = P.player.money;
 			if (!P.m_awake_already_npc_character_ids.Contains(unit.m_npc_character_id))
@@ -947,13 +1100,16 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Forging: the receipt's materials (and a success rate up item, if sent) are used and the
-		/// level rises by one.
+		/// Forging, as the client's forge screen shows it: the m_equipment_level_up_success_rate row
+		/// of the piece's type and level gives the price (reinforce_price) and the materials over
+		/// the receipt's (material_required_amount_plus_num); a success rate up item, if sent, is
+		/// used; the level rises by one and the stats reach the new level's share of the way from
+		/// their minimum to their maximum.
 		/// </summary>
 		static object Forge(Req req)
 		{
-			Dictionary<string, string> receipt = Master.Row("m_equipment_receipt", req.Int("m_equipment_receipt_id"));
-			int type = Master.Int(receipt, "equipment_type", Weapon);
+			int receiptId = req.Int("m_equipment_receipt_id");
+			int type = Master.Int("m_equipment_receipt", receiptId, "equipment_type", Weapon);
 			object piece = FindEquipment(type, req.Int("base_player_equipment_id"));
 			if (piece == null)
 			{
@@ -961,9 +1117,19 @@ namespace GameServer
 			}
 			PlayerWeapon w = piece as PlayerWeapon;
 			PlayeArmor a = piece as PlayeArmor;
-			if ((w != null && w._max_lv > 0 && w.level >= w._max_lv) || (a != null && a._max_lv > 0 && a.level >= a._max_lv))
+			int level = w != null ? w.level : a != null ? a.level : 1;
+			int maxLevel = w != null ? w._max_lv : a != null ? a._max_lv : 0;
+			if (maxLevel > 0 && level >= maxLevel)
 			{
 				throw new ApiError("EQP008", "The equipment is at its highest level.");
+			}
+			Dictionary<string, string> step = null;
+			foreach (Dictionary<string, string> row in Master.Table("m_equipment_level_up_success_rate").Values)
+			{
+				if (Master.Int(row, "equip_type") == type && Master.Int(row, "level") == level)
+				{
+					step = row;
+				}
 			}
 			int itemId = req.Int("m_success_rate_up_item_id");
 			PlayerSuccessRateUpItem item = itemId != 0 ? P.player_success_rate_up_item.Find(i => i.m_success_rate_up_item_id == itemId) : null;
@@ -971,14 +1137,61 @@ namespace GameServer
 			{
 				throw new ApiError("EQP005", "No such item.");
 			}
-			UseReceipt(req.Int("m_equipment_receipt_id"));
+			int plus = Master.Int(step, "material_required_amount_plus_num");
+			List<Dictionary<string, string>> needs = new List<Dictionary<string, string>>();
+			foreach (Dictionary<string, string> row in Master.Table("m_equipment_receipt_break_down").Values)
+			{
+				if (Master.Int(row, "m_equipment_receipt_id") == receiptId)
+				{
+					PlayerMaterial have = P.player_material.Find(x => x.m_material_id == Master.Int(row, "m_material_id"));
+					if (have == null || have.amount < Master.Int(row, "required_amount") + plus)
+					{
+						throw new ApiError("EQP004", "Not enough materials.");
+					}
+					needs.Add(row);
+				}
+			}
+			Pay(Master.Int(step, "reinforce_price"));
+			foreach (Dictionary<string, string> row in needs)
+			{
+				PlayerMaterial have = P.player_material.Find(x => x.m_material_id == Master.Int(row, "m_material_id"));
+				have.amount -= Master.Int(row, "required_amount") + plus;
+				if (have.amount <= 0)
+				{
+					P.player_material.Remove(have);
+				}
+			}
 			if (item != null && --item.amount <= 0)
 			{
 				P.player_success_rate_up_item.Remove(item);
 			}
-			if (w != null) w.level++;
-			if (a != null) a.level++;
+			double share = maxLevel > 1 ? (double)level / (maxLevel - 1) : 1;
+			if (w != null)
+			{
+				Dictionary<string, string> m = Master.Row("m_weapon", w.m_weapon_id);
+				Dictionary<string, string> group = Master.Row("m_weapon_generate_group", Master.Int(m, "m_weapon_generate_group_id"));
+				w.level++;
+				w._str = Toward(group, m, "str", share);
+				w._vit = Toward(group, m, "vit", share);
+				w._int = Toward(group, m, "int", share);
+				w._men = Toward(group, m, "men", share);
+			}
+			if (a != null)
+			{
+				Dictionary<string, string> m = Master.Row("m_armor", a.m_armor_id);
+				a.level++;
+				a._str = Toward(m, m, "str", share);
+				a._vit = Toward(m, m, "vit", share);
+				a._int = Toward(m, m, "int", share);
+				a._men = Toward(m, m, "men", share);
+			}
 			return EquipmentReply(piece);
+		}
+
+		static int Toward(Dictionary<string, string> minimum, Dictionary<string, string> maximum, string stat, double share)
+		{
+			int min = Master.Int(minimum, stat + "_min");
+			return min + (int)((Master.Int(maximum, stat + "_max") - min) * share);
 		}
 
 		static object SellEquipment(Req req)

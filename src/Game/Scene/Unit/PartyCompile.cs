@@ -47,6 +47,8 @@ namespace Game.Scene.Unit
 		private List<List<BEPlayerCharacterInfo>> partyList;
 		private List<PartyMemberContainer> containers = new List<PartyMemberContainer>();
 		private int selectedUnitIndex;
+		private int pickedUnitId;
+		private bool unitPicked;
 		private CommonReturnType returnType;
 
 		void Start()
@@ -155,9 +157,22 @@ namespace Game.Scene.Unit
 		/// </summary>
 		public void SetSelectedUnit(int unitId)
 		{
-			if (currentPartyIndexPublic < containers.Count)
+			// The unit list is on screen and this page is hidden by now, so the unit goes in when the
+			// page shows again.
+			pickedUnitId = unitId;
+			unitPicked = true;
+			if (gameObject.activeInHierarchy)
 			{
-				containers[currentPartyIndexPublic].StartCoroutine(containers[currentPartyIndexPublic].SetSelectedUnit(unitId, selectedUnitIndex));
+				OnEnable();
+			}
+		}
+
+		void OnEnable()
+		{
+			if (unitPicked && currentPartyIndexPublic < containers.Count)
+			{
+				unitPicked = false;
+				containers[currentPartyIndexPublic].StartCoroutine(containers[currentPartyIndexPublic].SetSelectedUnit(pickedUnitId, selectedUnitIndex));
 			}
 		}
 
