@@ -1,0 +1,206 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The unit and inventory jobs, run by the player's commands from the title on the seed player.
+	/// </summary>
+	[Collection("player")]
+	public class UnitJobTests
+	{
+		const string Units = Session.Home + "wait 2\ntap UIContainer/footer#OnUnitClicked\nwait 2\n";
+		const string Inventory = Session.Home + "wait 2\ntap UIContainer/footer#OnInventryClicked\nwait 2\n";
+		const string Core = "UIContainer/coreContainer/";
+
+		[Fact]
+		public void UnitListSortsByIntelligence()
+		{
+			string shown = Session.Play(Units + "tap " + Core + "unitView/grid/listBtn\nwait 2\nshow " + Core + "unitList/scrollView/grid/playerNpcCharacter_2\n"
+				+ "tap " + Core + "unitList/sortPanel/sortBtn\nwait 1\ntap " + Core + "equipmentSort#EquipmentSort_OnBtnIntClicked\nwait 1\nshow " + Core + "unitList");
+			// By rarity the third row is a level 1 Luke; by INT (the party's unit first) it is an Elina.
+			Assert.Contains("playerNpcCharacter_2\n  lblSortField \"Lv.1\" sprite=\n", shown);
+			Assert.Contains("sortTitle \"INT\"", shown);
+			Assert.Contains("playerNpcCharacter_2\n        lblSortField \"INT 50\"", shown);
+			Assert.Contains("playerNpcCharacter_4\n        lblSortField \"INT 30\"", shown);
+		}
+
+		[Fact]
+		public void UnitDetailShowsTheUnitsNameAndExperience()
+		{
+			string shown = Session.Play(Units + "tap " + Core + "unitView/grid/listBtn\nwait 2\n"
+				+ "tap " + Core + "unitList/scrollView/grid/playerNpcCharacter_0#ItemOnClicked\nwait 2\nshow " + Core + "UnitDetail");
+			Assert.Contains("nameLabel \"剣士ルーク\"", shown);
+			Assert.Contains("expBar value=0\n", shown);
+			Assert.Contains("needExpLabel \"200\"", shown);
+		}
+
+		[Fact]
+		public void FavouriteUnitIsMarkedAndCannotBeSold()
+		{
+			string shown = Session.Play(Units + "tap " + Core + "unitView/grid/listBtn\nwait 2\n"
+				+ "tap " + Core + "unitList/scrollView/grid/playerNpcCharacter_2#ItemOnClicked\nwait 2\ntap " + Core + "UnitDetail/favoriteBtn#OnCharacterFavoriteClicked\nwait 2\n"
+				+ "show " + Core + "UnitDetail/favoriteBtn\ntap UIContainer/header#OnReturnButtonClicked\nwait 2\ntap UIContainer/header#OnReturnButtonClicked\nwait 2\n"
+				+ "tap " + Core + "unitView/grid/leaveBtn\nwait 2\ntap " + Core + "unitSellList/scrollView/grid/playerNpcCharacter_2#ItemOnClicked\nwait 1\nshow " + Core + "unitSellList/footPanel");
+			Assert.Contains("favoriteBtn sprite=addFavoriteBtn_Detail_active", shown);
+			Assert.Contains("SelectedValue \"0/10\"", shown);
+			Assert.Single(Session.Server.player_npc_character, u => u.is_favorite);
+		}
+
+		[Fact]
+		public void HeroChangesWeaponType()
+		{
+			string detail = Core + "UnitDetail/";
+			string shown = Session.Play(Units + "tap " + Core + "unitView/grid/listBtn\nwait 2\ntap " + Core + "unitList/scrollView/grid/playerCharacter#ItemOnClicked\nwait 2\n"
+				+ "tap " + detail + "weaponCategorChange\nwait 1\ntap " + Core + "UnitCategoryList/grid/UnitCategoryListItem(Clone)#OnClick\nwait 1\nshow " + Core + "UnitCategoryList/grid\n"
+				+ "tap " + Core + "UnitCategoryList/grid/UnitCategoryListItem(Clone)@1#OnClick\nwait 1\ntap " + Core + "popup#OnBtnConfirmClicked\nwait 2\nshow " + detail + "weaponCategoryName\nshow " + detail + "equipmentPanel/weaponPanel");
+			// The category in use is no change: the list stays.
+			Assert.Contains("Name \"細剣\"", shown);
+			Assert.Contains("weaponCategoryName \"細剣\"", shown);
+			Assert.Contains("weaponPanel\n  name \"---\"", shown);
+			Assert.Equal(2, Session.Server.hero_character.m_weapon_category_id);
+			Assert.Equal(0, Session.Server.hero_character.player_weapon_id);
+		}
+
+		[Fact]
+		public void UnitTrainingCostsWhatTheScreenShows()
+		{
+			string materials = Core + "materialSelect/";
+			string shown = Session.Play(Units + "tap " + Core + "unitView/grid/enhanceBtn\nwait 2\ntap " + Core + "unitEnhanceBaseSelect/scrollView/grid/playerNpcCharacter_0#ItemOnClicked\nwait 2\n"
+				+ "show " + Core + "unitEnhance/enhanceBtn\ntap " + Core + "unitEnhance/unitFrame1#FrameOnClicked\nwait 2\n"
+				+ "tap " + materials + "scrollView/grid/playerNpcCharacter_2#ItemOnClicked\ntap " + materials + "scrollView/grid/playerNpcCharacter_3#ItemOnClicked\nwait 1\n"
+				+ "tap " + materials + "footPanel/decideBtn\nwait 2\nshow " + Core + "unitEnhance\ntap " + Core + "unitEnhance/enhanceBtn#ClickedEnhanceBtn\nwait 1\n"
+				+ "tap " + Core + "composeConfirm#OnBtnConfirmClicked\nwait 3\nshow " + Core + "unitEnhanceResult");
+			// With no material chosen the button is off; two materials cost 200 each and 500 per base level.
+			Assert.Contains("enhanceBtn sprite=commonBtnsmall_left_disabled", shown);
+			Assert.Contains("getExp \"500\"", shown);
+			Assert.Contains("needCoin \"1,900\"", shown);
+			Assert.Contains("unitLvAfter \"[00ffe4]5[-]\"", shown);
+			Assert.Equal(3100, Session.Server.player.money);
+			Assert.Equal(5, Session.Server.player_npc_character.Single(u => u.id == 11)._lv);
+			Assert.Equal(4, Session.Server.player.stone_num);
+		}
+
+		[Fact]
+		public void EquipmentChangePutsAWeaponWithItsEffectOnAUnit()
+		{
+			string row = Core + "unitEquipmentChangeList/mGrid/playerNpcCharacter_1/";
+			string shown = Session.Play(Units + "tap " + Core + "unitView/grid/equChangeBtn\nwait 2\ntap " + row + "weapon#OnWeaponClick\nwait 2\n"
+				+ "tap " + Core + "weaponSelect/scrollView/grid/equipment_1#ItemOnClicked\nwait 2\ntap " + Core + "equipmentSelectConfirm/changeButton\nwait 3\nshow " + Core + "resultPopUp");
+			Assert.Contains("effectDepict \"攻撃時にまれに毒を与える\"", shown);
+			Assert.Contains("afterValue \"[00ff00]+20[-]\"", shown);
+			Assert.Equal(23, Session.Server.player_npc_character.Single(u => u.id == 57).player_weapon_id);
+		}
+
+		[Fact]
+		public void SellingUnitsPaysTheirPriceAndLeavesThePartysUnit()
+		{
+			string list = Core + "unitSellList/";
+			string shown = Session.Play(Units + "tap " + Core + "unitView/grid/leaveBtn\nwait 2\n"
+				+ "tap " + list + "scrollView/grid/playerNpcCharacter_0#ItemOnClicked\ntap " + list + "scrollView/grid/playerNpcCharacter_2#ItemOnClicked\n"
+				+ "tap " + list + "scrollView/grid/playerNpcCharacter_3#ItemOnClicked\nwait 1\nshow " + list + "footPanel\ntap " + list + "footPanel/decideBtn\nwait 1\n"
+				+ "tap " + Core + "sellConfirm#OnBtnConfirmClicked\nwait 2\nshow " + Core + "popup");
+			// The party's unit (row 0) is not taken.
+			Assert.Contains("SelectedValue \"2/10\"", shown);
+			Assert.Contains("CoinValue \"120\"", shown);
+			Assert.Contains("popupMessage \"120コルとメダル4枚を獲得しました\"", shown);
+			Assert.Equal(5120, Session.Server.player.money);
+			Assert.Equal(new[] { 11, 18, 57 }, Session.Server.player_npc_character.Select(u => u.id).OrderBy(i => i));
+		}
+		[Fact]
+		public void ProfileCommentRefusesAForbiddenWordAndKeepsAnother()
+		{
+			string profile = Core + "UnitCategoryChange/comment ";
+			string shown = Session.Play(Session.Home + "wait 2\ntap " + Core + "mypageView#OnSettingBtnClick\nwait 2\ntap " + Core + "menuTop/Scroll View/Grid/profileBtn\nwait 2\n"
+				+ "type " + profile + "ばかもの\nwait 1\ntap UIContainer/header#OnReturnButtonClicked\nwait 2\nshow " + Core + "popup\ntap " + Core + "popup#OnBtnOKClicked\nwait 1\n"
+				+ "type " + profile + "今日も冒険\nwait 1\ntap UIContainer/header#OnReturnButtonClicked\nwait 2");
+			Assert.Contains("popupTitle \"エラー\"", shown);
+			Assert.Equal("今日も冒険", Session.Server.player.display_comment);
+		}
+
+		[Fact]
+		public void EquipmentListFiltersArmourAndItsDetailShowsItsEffectAndWearer()
+		{
+			string list = Core + "equipmentList/";
+			string shown = Session.Play(Inventory + "tap " + Core + "inventryView/srGrid/equipmentBtn\nwait 2\ntap " + Core + "equipmentTop/mGrid/equipmentListBtn\nwait 2\n"
+				+ "show " + list + "scrollView\ntap " + list + "btnArmorFilter\nwait 2\nshow " + list + "scrollView\ntap " + list + "scrollView/grid/equipment_0#ItemOnClicked\nwait 2\nshow " + Core + "equipmentDetail");
+			Assert.Contains("itemImage sprite=weapon_rapier01", shown);
+			Assert.Contains("itemImage sprite=armor_chain01", shown);
+			Assert.Contains("lblEquipmentName \"チェインメイル\"", shown);
+			Assert.Contains("effectDepict \"力がわずかに上がる\"", shown);
+			Assert.Contains("itemImage sprite=luke_thum", shown.Substring(shown.IndexOf("equipmentHoder")));
+		}
+
+		[Fact]
+		public void FavouriteWeaponIsMarked()
+		{
+			string shown = Session.Play(Inventory + "tap " + Core + "inventryView/srGrid/equipmentBtn\nwait 2\ntap " + Core + "equipmentTop/mGrid/equipmentListBtn\nwait 2\n"
+				+ "tap " + Core + "equipmentList/scrollView/grid/equipment_1#ItemOnClicked\nwait 2\ntap " + Core + "equipmentDetail#FavoriteBtnClicked\nwait 2\nshow " + Core + "equipmentDetail/favoriteBtn");
+			Assert.Contains("favoriteBtn sprite=addFavoriteBtn_Detail_active", shown);
+			Assert.True(Session.Server.player_weapon.Single(w => w.id == 22).is_favorite);
+		}
+
+		[Fact]
+		public void SellingWeaponsPaysTheirPriceAndLeavesTheWornOne()
+		{
+			string list = Core + "equipmentSellList/";
+			string shown = Session.Play(Inventory + "tap " + Core + "inventryView/srGrid/equipmentBtn\nwait 2\ntap " + Core + "equipmentTop/mGrid/equipmentSellBtn\nwait 2\n"
+				+ "tap " + list + "scrollView/grid/equipment_0#ItemOnClicked\ntap " + list + "scrollView/grid/equipment_1#ItemOnClicked\ntap " + list + "scrollView/grid/equipment_2#ItemOnClicked\nwait 1\n"
+				+ "show " + list + "footPanel\ntap " + list + "footPanel/decideBtn\nwait 1\ntap " + Core + "sellConfirm#OnBtnConfirmClicked\nwait 2\nshow " + Core + "popup");
+			// The hero's weapon (row 0) is not taken.
+			Assert.Contains("SelectedValue \"2/10\"", shown);
+			Assert.Contains("popupMessage \"400コルを獲得しました\"", shown);
+			Assert.Equal(5400, Session.Server.player.money);
+			Assert.Equal(new[] { 21 }, Session.Server.player_weapon.Select(w => w.id));
+		}
+
+		[Fact]
+		public void ForgingRaisesLevelAndStatsUntilTheMaterialsRunShort()
+		{
+			string enhance = Core + "equipmentEnhance";
+			string forge = "tap " + enhance + "/btnEnhance#OnBtnEnhanceClicked\nwait 3\ntap " + Core + "EquipmentImprovedResult#ClickedNext\nwait 2\n";
+			string shown = Session.Play(Inventory + "tap " + Core + "inventryView/srGrid/equipmentEnhanceBtn\nwait 2\ntap " + Core + "equipmentList/scrollView/grid/equipment_0#ItemOnClicked\nwait 2\n"
+				+ "show " + enhance + "\n" + forge + forge + "show " + enhance + "\n" + forge);
+			// Level 2 to 3 costs 200 and 4 ore, 3 to 4 costs 300 and 5; 4 to 5 wants 6 of the 1 left.
+			Assert.Contains("txtNeedCoin \"200\"", shown);
+			Assert.Contains("txtSTR \"[00ffe4]40[-]\"", shown);
+			Assert.Contains("txtNeedCoin \"400\"", shown);
+			Assert.Contains("no active object at " + enhance + "/btnEnhance", shown);
+			Assert.Equal(4, Session.Server.player_weapon.Single(w => w.id == 21).level);
+			Assert.Equal(50, Session.Server.player_weapon.Single(w => w.id == 21)._str);
+			Assert.Equal(4500, Session.Server.player.money);
+			Assert.Equal(1, Session.Server.player_material.Single(m => m.m_material_id == 1).amount);
+		}
+
+		[Fact]
+		public void CookingMakesDishesAsFarAsTheIngredientsGo()
+		{
+			string produce = Core + "cuisineProduce/";
+			string shown = Session.Play(Inventory + "tap " + Core + "inventryView/srGrid/cookingBtn\nwait 2\ntap " + Core + "cookingList/mGrid/listItem1#ClickedCuisineCell\nwait 2\n"
+				+ "tap " + produce + "dishBtn\ntap " + produce + "dishBtn\nwait 1\nshow " + produce + "canPrduceCount\ntap UIContainer/header#OnReturnButtonClicked\nwait 3\nshow " + Core + "cookingList");
+			Assert.Contains("canPrduceCount \"作成可能数：3\"", shown);
+			Assert.Contains("itemName \"焼きたてパン\"\n      itemDescription \"HPを少し回復する。\"\n      itemCount \"5\"", shown);
+			Assert.Equal(5, Session.Server.player_dish.Single(d => d.m_dish_id == 1).amount);
+			Assert.Equal(6, Session.Server.player_ingredient.Single(i => i.m_ingredient_id == 1).amount);
+			Assert.Equal(4900, Session.Server.player.money);
+		}
+
+		[Fact]
+		public void ExpandingBagsCostsCoinsUntilTheyRunOut()
+		{
+			string top = Core + "inventryExtensionTop/";
+			string detail = Core + "extensionlDetail(Clone)/";
+			string expand = "wait 2\ntap " + detail + "btnOK\nwait 2\ntap " + Core + "extensionResultPop(Clone)/btnOK\nwait 1\n";
+			string shown = Session.Play(Session.Home + "wait 2\ntap UIContainer/footer#OnShopClicked\nwait 2\ntap " + Core + "shopView/extensionBtn\nwait 2\n"
+				+ "tap " + top + "itemExtensionBtn\nwait 2\nshow " + detail + "bgSelectdItem\n" + expand + "tap " + top + "materialExtensionBtn\n" + expand
+				+ "tap " + top + "unitExtensionBtn\nwait 2\nshow " + Core + "extensionlDetail(Clone)");
+			Assert.Contains("txtAfterCount \"55\"", shown);
+			Assert.Contains("txtlNeedCount \"5\"", shown);
+			// With no coins left the unit bag offers the coin shop instead.
+			Assert.Contains("btnPurchase", shown);
+			Assert.Contains("txtOwnCount \"0\"", shown);
+			Assert.Equal(0, Session.Server.player.coin);
+			Assert.Equal(new[] { 50, 50, 55, 55 }, Session.Server.player_inventory.Select(b => b._total_amount));
+		}
+	}
+}
