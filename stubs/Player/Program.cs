@@ -171,7 +171,10 @@ namespace Player
 					Console.Write(Show(rest));
 					break;
 				case "tap":
-					Report(rest, UICamera.SimulateClick(Find(rest)));
+					Tap(rest);
+					break;
+				case "slide":
+					Slide(rest);
 					break;
 				case "type":
 					int space = rest.IndexOf(' ');
@@ -179,10 +182,69 @@ namespace Player
 					Report(path, UICamera.SimulateType(Find(path), space < 0 ? "" : rest.Substring(space + 1)));
 					break;
 				default:
-					Console.WriteLine("unknown command: " + line + " (tap PATH, type PATH TEXT, wait SECONDS, show [PATH], quit)");
+					Console.WriteLine("unknown command: " + line + " (tap PATH[#Method], type PATH TEXT, slide PATH[#Method] VALUE, wait SECONDS, show [PATH], quit)");
 					break;
 			}
 			return true;
+		}
+
+		/// <summary>
+		/// "PATH#Method": a tap on the object, then what a prefab's button wires to it: Method is
+		/// called on the first script that has it, on the object or up its parents (a method that
+		/// takes the tapped object gets it).
+		/// </summary>
+		static void Tap(string rest)
+		{
+			string[] parts = rest.Split('#');
+			GameObject go = Find(parts[0]);
+			bool done = UICamera.SimulateClick(go);
+			if (done && parts.Length > 1 && !CallTarget(go, parts[1]))
+			{
+				Console.WriteLine("no script with " + parts[1] + " at " + parts[0]);
+			}
+			Report(parts[0], done);
+		}
+
+		/// <summary>
+		/// "PATH[#Method] VALUE" (or "PATH VALUE #Method"): the UISlider at or under PATH takes the
+		/// value as a drag gives it, firing its change; Method is then called as its change's target.
+		/// </summary>
+		static void Slide(string rest)
+		{
+			int hash = rest.IndexOf('#');
+			string method = hash < 0 ? null : rest.Substring(hash + 1).Split(' ')[0];
+			string[] words = (hash < 0 ? rest : rest.Remove(hash, method.Length + 1)).Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			GameObject go = Find(words[0]);
+			UISlider slider = go == null ? null : go.GetComponentInChildren<UISlider>();
+			if (slider != null && words.Length > 1)
+			{
+				slider.value = float.Parse(words[1], CultureInfo.InvariantCulture);
+				if (method != null)
+				{
+					UIProgressBar.current = slider;
+					if (!CallTarget(slider.gameObject, method))
+					{
+						Console.WriteLine("no script with " + method + " at " + words[0]);
+					}
+					UIProgressBar.current = null;
+				}
+			}
+			Report(words[0], slider != null && words.Length > 1);
+		}
+
+		static bool CallTarget(GameObject go, string method)
+		{
+			for (Transform t = go.transform; t != null; t = t.parent)
+			{
+				foreach (MonoBehaviour script in t.GetComponents<MonoBehaviour>())
+				{
+					if (Engine.CallMessage(script, method, go))
+					{
+						return true;
+					}
+				}
+			}
+			return false;
 		}
 
 		static void Report(string path, bool done)
@@ -228,12 +290,19 @@ namespace Player
 			return go;
 		}
 
+		// "NAME@N" is the Nth (from 0) of the siblings of that name.
 		static GameObject Child(Transform parent, string name, bool active)
 		{
+			int at = name.LastIndexOf('@');
+			int n = 0;
+			if (at > 0 && int.TryParse(name.Substring(at + 1), out n))
+			{
+				name = name.Substring(0, at);
+			}
 			IEnumerable<GameObject> list = parent == null ? Engine.Roots : Children(parent);
 			foreach (GameObject go in list)
 			{
-				if (go != null && go.name == name && (!active || go.activeInHierarchy))
+				if (go != null && go.name == name && (!active || go.activeInHierarchy) && n-- == 0)
 				{
 					return go;
 				}
@@ -281,6 +350,20 @@ namespace Player
 				return;
 			}
 			text.Append(' ', depth * 2).Append(go.name);
+			// after the first of active siblings sharing a name, the "@N" that picks it
+			int n = 0;
+			foreach (GameObject sibling in go.transform.parent == null ? Engine.Roots : Children(go.transform.parent))
+			{
+				if (sibling == go)
+				{
+					break;
+				}
+				n += sibling.name == go.name && sibling.activeInHierarchy ? 1 : 0;
+			}
+			if (n > 0)
+			{
+				text.Append('@').Append(n);
+			}
 			foreach (Component c in go.GetComponents<Component>())
 			{
 				if (c is UILabel)

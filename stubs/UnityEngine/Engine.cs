@@ -541,7 +541,9 @@ namespace UnityEngine
 		// The script whose message (Awake, Start, Update, OnClick...) is running.
 		internal static Component Running;
 
-		internal static bool CallMessage(Component target, string name, object arg)
+		// Calls the script's method of that name, with the argument if it takes one (as SendMessage and a
+		// prefab's event wiring do); false when the script has none.
+		public static bool CallMessage(Component target, string name, object arg)
 		{
 			MethodInfo m = FindMethod(target.GetType(), name, arg == null ? 0 : 1) ?? FindMethod(target.GetType(), name, 1);
 			if (m == null)
