@@ -13,8 +13,8 @@ namespace Game.Tests
 		{
 			string shown = Session.Play(Session.Home + "tap UIContainer/footer#OnUnitClicked\nwait 2\ntap UIContainer/coreContainer/unitView/grid/listBtn\nwait 2\n"
 				+ "show UIContainer/coreContainer\ntap UIContainer/coreContainer/unitList/scrollView/grid/playerNpcCharacter_0#ItemOnClicked\nwait 2\nshow UIContainer/coreContainer/UnitDetail");
-			Assert.Contains("lblOwnNum \"5/50\"", shown);
-			Assert.Contains("nameLabel \"ルークルーク\"", shown);
+			Assert.Contains("lblOwnNum \"6/50\"", shown);
+			Assert.Contains("nameLabel \"剣士ルーク\"", shown);
 		}
 	}
 }
