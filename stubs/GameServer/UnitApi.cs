@@ -134,7 +134,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// New equipment at level 1; for a weapon, masterId is the m_weapon id.
+		/// New equipment at level 1; for a weapon, masterId is the m_weapon id, and its quality sets
+		/// its highest level.
 		/// </summary>
 		public static object NewEquipment(int type, int masterId)
 		{
@@ -146,7 +147,7 @@ namespace GameServer
 				weapon.id = State.NewId();
 				weapon.m_weapon_id = masterId;
 				weapon.level = 1;
-				weapon._max_lv = Master.Int("m_weapon_rarity", Master.Int(group, "m_weapon_rarity_id"), "optional_level_max", DefaultMaxLevel);
+				weapon._max_lv = Master.Int("m_weapon_quality", Master.Int(m, "m_weapon_quality"), "level_max", Master.Int("m_weapon_rarity", Master.Int(group, "m_weapon_rarity_id"), "optional_level_max", DefaultMaxLevel));
 				weapon._str = Master.Int(group, "str_min");
 				weapon._vit = Master.Int(group, "vit_min");
 				weapon._int = Master.Int(group, "int_min");
@@ -1052,7 +1053,7 @@ namespace GameServer
 
 		/// <summary>
 		/// Evolution (m_weapon_evolve turns the weapon into its after weapon), or quality up (a
-		/// quality up item turns it into the next quality of its generate group).
+		/// quality up item does the same, keeping the level).
 		/// </summary>
 		static object Evolve(Req req)
 		{
@@ -1065,14 +1066,13 @@ namespace GameServer
 				{
 					throw new ApiError("EQP005", "No quality up item.");
 				}
-				Dictionary<string, string> m = Master.Row("m_weapon", weapon.m_weapon_id);
-				int next = 0;
-				foreach (KeyValuePair<int, Dictionary<string, string>> row in Master.Table("m_weapon"))
+				// As the client's BEEquipment.GetQualityUpWeapon shows it: the weapon becomes its
+				// m_weapon_evolve after weapon (to the last one for an item of quality_up_type 2),
+				// keeps its level, and its stats and highest level are the new weapon's there.
+				int next = AfterWeapon(weapon.m_weapon_id);
+				while (Master.Int("m_quality_up_material", itemId, "quality_up_type") == 2 && AfterWeapon(next) != 0)
 				{
-					if (Master.Int(row.Value, "m_weapon_generate_group_id") == Master.Int(m, "m_weapon_generate_group_id") && Master.Int(row.Value, "m_weapon_quality") == Master.Int(m, "m_weapon_quality") + 1)
-					{
-						next = row.Key;
-					}
+					next = AfterWeapon(next);
 				}
 				if (next == 0)
 				{
@@ -1083,7 +1083,15 @@ namespace GameServer
 				{
 					P.player_quality_up_item.Remove(item);
 				}
+				Dictionary<string, string> m = Master.Row("m_weapon", next);
+				Dictionary<string, string> group = Master.Row("m_weapon_generate_group", Master.Int(m, "m_weapon_generate_group_id"));
+				double share = weapon._max_lv > 1 ? (double)(weapon.level - 1) / (weapon._max_lv - 1) : 0;
 				weapon.m_weapon_id = next;
+				weapon._str = Toward(group, m, "str", share);
+				weapon._vit = Toward(group, m, "vit", share);
+				weapon._int = Toward(group, m, "int", share);
+				weapon._men = Toward(group, m, "men", share);
+				weapon._max_lv = Master.Int("m_weapon_quality", Master.Int(m, "m_weapon_quality"), "level_max", weapon._max_lv);
 				return EquipmentReply(weapon);
 			}
 			int type = req.Int("equipment_type");
@@ -1097,6 +1105,18 @@ namespace GameServer
 			w.m_weapon_id = Master.Int(evolve, "m_after_weapon_id");
 			w.level = 1;
 			return EquipmentReply(w);
+		}
+
+		static int AfterWeapon(int weaponId)
+		{
+			foreach (Dictionary<string, string> row in Master.Table("m_weapon_evolve").Values)
+			{
+				if (Master.Int(row, "m_before_weapon_id") == weaponId)
+				{
+					return Master.Int(row, "m_after_weapon_id");
+				}
+			}
+			return 0;
 		}
 
 		/// <summary>

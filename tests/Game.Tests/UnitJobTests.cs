@@ -200,7 +200,7 @@ namespace Game.Tests
 			Assert.Contains("btnPurchase", shown);
 			Assert.Contains("txtOwnCount \"0\"", shown);
 			Assert.Equal(0, Session.Server.player.coin);
-			Assert.Equal(new[] { 50, 50, 55, 55 }, Session.Server.player_inventory.Select(b => b._total_amount));
+			Assert.Equal(new[] { 50, 9, 55, 55 }, Session.Server.player_inventory.Select(b => b._total_amount));
 		}
 	}
 }
