@@ -113,7 +113,7 @@ namespace Player
 					{
 						// An object with scripts stands for a scene object whose fields the scene
 						// would set: it is built as a placeholder, as a missing prefab is.
-						go = parts.Length > 1 && i == names.Length - 1 ? (GameObject)Object.Instantiate(Resources.Load("scene/" + names[i])) : new GameObject();
+						go = parts.Length > 1 && i == names.Length - 1 ? (GameObject)Object.Instantiate(Resources.Load("scene/" + names[i], typeof(GameObject))) : new GameObject();
 						go.name = names[i];
 						if (parent != null)
 						{
@@ -195,14 +195,27 @@ namespace Player
 		/// </summary>
 		static void Tap(string rest)
 		{
-			string[] parts = rest.Split('#');
-			GameObject go = Find(parts[0]);
+			string method = Method(ref rest);
+			GameObject go = Find(rest);
 			bool done = UICamera.SimulateClick(go);
-			if (done && parts.Length > 1 && !CallTarget(go, parts[1]))
+			if (done && method != null && !CallTarget(go, method))
 			{
-				Console.WriteLine("no script with " + parts[1] + " at " + parts[0]);
+				Console.WriteLine("no script with " + method + " at " + rest);
 			}
-			Report(parts[0], done);
+			Report(rest, done);
+		}
+
+		// Takes "#Method" off the command (a '#' before a digit is part of an object's name).
+		static string Method(ref string rest)
+		{
+			int hash = rest.LastIndexOf('#');
+			if (hash < 0 || hash + 1 >= rest.Length || !(char.IsLetter(rest[hash + 1]) || rest[hash + 1] == '_'))
+			{
+				return null;
+			}
+			string method = rest.Substring(hash + 1).Split(' ')[0];
+			rest = rest.Remove(hash, method.Length + 1);
+			return method;
 		}
 
 		/// <summary>
@@ -211,9 +224,8 @@ namespace Player
 		/// </summary>
 		static void Slide(string rest)
 		{
-			int hash = rest.IndexOf('#');
-			string method = hash < 0 ? null : rest.Substring(hash + 1).Split(' ')[0];
-			string[] words = (hash < 0 ? rest : rest.Remove(hash, method.Length + 1)).Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			string method = Method(ref rest);
+			string[] words = rest.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 			GameObject go = Find(words[0]);
 			UISlider slider = go == null ? null : go.GetComponentInChildren<UISlider>();
 			if (slider != null && words.Length > 1)

@@ -28,11 +28,19 @@ namespace UnityEngine
 			GameObject copy = CopyTree(source, map);
 			copy.name = source.name + "(Clone)";
 			copy.m_placeholder = source.IsPlaceholder;
+			copy.m_inScene = Engine.Building;
 			foreach (KeyValuePair<Object, Object> pair in new List<KeyValuePair<Object, Object>>(map))
 			{
 				if (pair.Key is Component && !(pair.Key is Transform))
 				{
 					CopyFields(pair.Key, pair.Value, map);
+				}
+			}
+			foreach (Object o in map.Values)
+			{
+				if (o is MonoBehaviour && !Engine.Building)
+				{
+					Engine.Fill((Component)o);
 				}
 			}
 			Transform t = copy.transform;
@@ -70,6 +78,8 @@ namespace UnityEngine
 				}
 				Component n = (Component)Activator.CreateInstance(c.GetType(), true);
 				n.m_gameObject = copy;
+				n.m_madeUp = c.m_madeUp;
+				n.m_filled = c.m_filled;
 				if (c is Behaviour)
 				{
 					((Behaviour)n).m_enabled = ((Behaviour)c).m_enabled;
@@ -132,7 +142,7 @@ namespace UnityEngine
 			}
 		}
 
-		static bool Serializable(Type t)
+		internal static bool Serializable(Type t)
 		{
 			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsValueType || typeof(Object).IsAssignableFrom(t))
 			{

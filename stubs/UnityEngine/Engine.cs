@@ -253,10 +253,7 @@ namespace UnityEngine
 				c.m_awoken = true;
 				if (mb != null)
 				{
-					if (c.gameObject.IsPlaceholder)
-					{
-						FillPlaceholderFields(mb);
-					}
+					Fill(mb);
 					CallMethod(mb, "Awake", null, false);
 				}
 			}
@@ -407,9 +404,16 @@ namespace UnityEngine
 			return go.transform;
 		}
 
-		// Before Awake on a placeholder object: null serialized fields get what a prefab would give them.
-		static void FillPlaceholderFields(MonoBehaviour mb)
+		// Once, as a placeholder's script is made (inactive or not) or wakes: its null fields that the
+		// prefab would set in the inspector get what the prefab would give them.
+		internal static void Fill(Component component)
 		{
+			MonoBehaviour mb = component as MonoBehaviour;
+			if (mb == null || mb.m_filled || !mb.gameObject.IsPlaceholder)
+			{
+				return;
+			}
+			mb.m_filled = true;
 			GameObject owner = mb.gameObject;
 			if (owner.m_fillDepth >= MaxFillDepth)
 			{
@@ -417,11 +421,11 @@ namespace UnityEngine
 			}
 			foreach (FieldInfo f in Cloner.SerializedFields(mb.GetType()))
 			{
-				if (f.GetValue(mb) != null && !(f.GetValue(mb) is Object && (Object)f.GetValue(mb) == null))
+				Type t = f.FieldType;
+				if ((f.GetValue(mb) != null && !(f.GetValue(mb) is Object && (Object)f.GetValue(mb) == null)) || f.IsDefined(typeof(HideInInspector), false) || !Cloner.Serializable(t))
 				{
 					continue;
 				}
-				Type t = f.FieldType;
 				object value = null;
 				if (t == typeof(string))
 				{
@@ -676,6 +680,8 @@ namespace UnityEngine
 			{
 				IEnumerator top = c.m_stack.Peek();
 				bool moved;
+				Component caller = Running;
+				Running = c.m_owner;
 				try
 				{
 					moved = top.MoveNext();
@@ -685,6 +691,10 @@ namespace UnityEngine
 					Debug.LogException(e);
 					moved = false;
 					c.m_stack.Clear();
+				}
+				finally
+				{
+					Running = caller;
 				}
 				if (c.m_done)
 				{

@@ -13,6 +13,8 @@ namespace UnityEngine
 		internal bool m_dontDestroy;
 		// set on placeholder prefabs (Resources.Load of a path with no file); covers the descendants too
 		internal bool m_placeholder;
+		// a placeholder built by the player as an object of the scene, not as a prefab's copy
+		internal bool m_inScene;
 		internal int m_fillDepth;
 		Transform m_transform;
 
@@ -117,7 +119,33 @@ namespace UnityEngine
 			}
 		}
 
+		// A script the code adds gets none of a prefab's fields. What the stand-in made up for a
+		// placeholder gives way to it: the same script is the one the code adds, not a second, and one
+		// of its kind (a common base below MonoBehaviour) that has not started is replaced.
 		public Component AddComponent(Type type)
+		{
+			foreach (Component c in m_components.ToArray())
+			{
+				if (c.m_madeUp && c.GetType() == type && !c.m_destroyed)
+				{
+					c.m_madeUp = false;
+					return c;
+				}
+				for (Type t = c.GetType().BaseType; c.m_madeUp && c is MonoBehaviour && !((MonoBehaviour)c).m_started && t != typeof(MonoBehaviour); t = t.BaseType)
+				{
+					if (t.IsAssignableFrom(type))
+					{
+						Engine.DestroyNow(c);
+						break;
+					}
+				}
+			}
+			return Add(type, false);
+		}
+
+		// Scene objects (while the player builds the scene), prefab assets and what is made up for a
+		// placeholder get their prefab fields filled: as they are made, or for the scene's, at Awake.
+		internal Component Add(Type type, bool madeUp)
 		{
 			if (type == typeof(Transform))
 			{
@@ -127,15 +155,21 @@ namespace UnityEngine
 			{
 				if (FindComponent(r.m_Type0) == null)
 				{
-					AddComponent(r.m_Type0);
+					Add(r.m_Type0, madeUp);
 				}
 			}
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_gameObject = this;
+			c.m_madeUp = madeUp || m_asset;
+			c.m_filled = !madeUp && !m_asset && !Engine.Building;
 			m_components.Add(c);
 			if (activeInHierarchy && !Engine.Building)
 			{
 				Engine.Awaken(c);
+			}
+			else if (!m_asset && !Engine.Building)
+			{
+				Engine.Fill(c);
 			}
 			return c;
 		}
@@ -187,7 +221,7 @@ namespace UnityEngine
 			Component c = FindComponent(type);
 			if (c == null && IsPlaceholder && !m_destroyed && CanAdd(type) && !SetUpByPrefab(type))
 			{
-				c = AddComponent(type);
+				c = Add(type, true);
 			}
 			return c;
 		}
@@ -229,7 +263,7 @@ namespace UnityEngine
 			Component c = FindInChildren(type, includeInactive);
 			if (c == null && IsPlaceholder && !m_destroyed && CanAdd(type))
 			{
-				c = AddComponent(type);
+				c = Add(type, true);
 			}
 			return c;
 		}
@@ -407,10 +441,11 @@ namespace UnityEngine
 					return go;
 				}
 			}
-			// A script of a placeholder prefab looks up the prefab's own objects by name: a missing one
-			// is made under the script's object, as transform.Find does there.
+			// The script on a placeholder prefab's own object looks up the prefab's objects by name: a
+			// missing one is made under it, as transform.Find does there. A script deeper in the prefab,
+			// or on an object of the scene, looks for objects outside it.
 			Component caller = Engine.Running;
-			if (!rooted && parts.Length == 1 && caller != null && caller.gameObject.IsPlaceholder && !(caller.gameObject.m_transform.parent == null && caller.gameObject.name == name))
+			if (!rooted && parts.Length == 1 && caller != null && caller.gameObject.m_placeholder && !caller.gameObject.m_inScene && !(caller.gameObject.m_transform.parent == null && caller.gameObject.name == name))
 			{
 				return caller.transform.Find(name).gameObject;
 			}

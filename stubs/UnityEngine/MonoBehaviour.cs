@@ -9,6 +9,10 @@ namespace UnityEngine
 	{
 		internal GameObject m_gameObject;
 		internal bool m_awoken;
+		// m_madeUp: the stand-in gave it to a placeholder (the prefab's script by name, or one that
+		// GetComponent asked for); m_filled: its prefab fields are filled, or none are (added by code).
+		internal bool m_madeUp;
+		internal bool m_filled;
 
 		public GameObject gameObject
 		{

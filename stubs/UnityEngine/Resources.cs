@@ -29,7 +29,8 @@ namespace UnityEngine
 
 		// A file at the path gives a TextAsset or Texture2D/Sprite. With no file: art types give a blank
 		// placeholder, a text asset gives null, a GameObject or component load gives a placeholder prefab,
-		// and an untyped load gives a placeholder prefab unless the folder holds data files (then null).
+		// and an untyped load gives a placeholder prefab for a path in a prefab folder, a blank texture
+		// for one in the images folder, and null for any other.
 		public static Object Load(string path, Type type)
 		{
 			if (path == null)
@@ -97,9 +98,14 @@ namespace UnityEngine
 			{
 				return null;
 			}
-			if (type == typeof(Object) && Directory.Exists(Path.GetDirectoryName(Path.Combine(RootPath, path))))
+			if (type == typeof(Object))
 			{
-				return null;
+				string folder = path.Split('/')[0].ToLowerInvariant();
+				type = folder == "prefab" ? type : folder == "images" ? typeof(Texture2D) : null;
+				if (type == null)
+				{
+					return null;
+				}
 			}
 			if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 			{
@@ -116,6 +122,12 @@ namespace UnityEngine
 			return blank;
 		}
 
+		// The prefabs whose script is named otherwise: what their loaders rely on them to carry.
+		static readonly Dictionary<string, string> prefabScripts = new Dictionary<string, string>
+		{
+			{ "googlePlay", "GooglePlayPef" }, { "InventryOtherItemList", "OtherItemList" }, { "Critical", "CriticalAnimation" }, { "medalExchangePanel", "MedalExchange" },
+		};
+
 		// A prefab asset named after the last path part, carrying the script of that class name if one exists
 		// (the class name may start with a capital, or end in "Script", as the project names its prefabs' scripts).
 		internal static GameObject PlaceholderPrefab(string path)
@@ -129,7 +141,8 @@ namespace UnityEngine
 			string name = Path.GetFileName(path);
 			GameObject go = new GameObject(name, true);
 			go.m_placeholder = true;
-			Type script = Engine.FindType(name, typeof(MonoBehaviour)) ?? Engine.FindType(name.Length > 0 ? char.ToUpperInvariant(name[0]) + name.Substring(1) : name, typeof(MonoBehaviour)) ?? Engine.FindType(name + "Script", typeof(MonoBehaviour));
+			string named;
+			Type script = (prefabScripts.TryGetValue(name, out named) ? Engine.FindType(named, typeof(MonoBehaviour)) : null) ?? Engine.FindType(name, typeof(MonoBehaviour)) ?? Engine.FindType(name.Length > 0 ? char.ToUpperInvariant(name[0]) + name.Substring(1) : name, typeof(MonoBehaviour)) ?? Engine.FindType(name + "Script", typeof(MonoBehaviour));
 			if (script != null)
 			{
 				go.AddComponent(script);

@@ -120,7 +120,7 @@ namespace Game.Tests
 			{
 				GameObject container = new GameObject("UIContainer");
 				new GameObject("coreContainer").transform.SetParent(container.transform, false);
-				GameObject footer = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("scene/footer"));
+				GameObject footer = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("scene/footer", typeof(GameObject)));
 				footer.name = "footer";
 				footer.transform.SetParent(container.transform, false);
 				footer.AddComponent<Footer>().enabled = false;

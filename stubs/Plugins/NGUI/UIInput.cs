@@ -15,22 +15,23 @@ public class UIInput : MonoBehaviour
 	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
-	[SerializeField] string mValue = "";
-	UILabel mLabel;
+	/// <summary>The label that shows the text, as the prefab sets it; else the first label under the input.</summary>
+	public UILabel label;
 
-	public UILabel label
+	[SerializeField] string mValue = "";
+
+	UILabel Label
 	{
 		get
 		{
-			if (mLabel == null)
+			if (label == null)
 			{
 				UILabel[] labels = GetComponentsInChildren<UILabel>(true);
 				if (labels.Length > 0)
-					mLabel = labels[0];
+					label = labels[0];
 			}
-			return mLabel;
+			return label;
 		}
-		set { mLabel = value; }
 	}
 
 	public string value
@@ -44,8 +45,8 @@ public class UIInput : MonoBehaviour
 			if (mValue == value)
 				return;
 			mValue = value;
-			if (label != null)
-				label.text = value;
+			if (Label != null)
+				Label.text = value;
 			UIInput prev = current;
 			current = this;
 			EventDelegate.Execute(onChange);
@@ -97,27 +98,19 @@ public class UIInput : MonoBehaviour
 /// <summary>Keeps the last paragraphHistory lines added and shows them on its label.</summary>
 public class UITextList : MonoBehaviour
 {
+	/// <summary>The label that shows the lines, as the prefab sets it; else a label on the list's object.</summary>
+	public UILabel textLabel;
 	public int paragraphHistory = 100;
 
-	UILabel mLabel;
 	List<string> mParagraphs = new List<string>();
-
-	public UILabel textLabel
-	{
-		get
-		{
-			if (mLabel == null)
-				mLabel = NGUITools.FindComponent<UILabel>(gameObject);
-			return mLabel;
-		}
-		set { mLabel = value; }
-	}
 
 	public void Add(string text)
 	{
 		mParagraphs.Add(text);
 		while (mParagraphs.Count > paragraphHistory)
 			mParagraphs.RemoveAt(0);
+		if (textLabel == null)
+			textLabel = NGUITools.FindComponent<UILabel>(gameObject);
 		if (textLabel != null)
 			textLabel.text = string.Join("\n", mParagraphs);
 	}
