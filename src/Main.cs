@@ -40,6 +40,8 @@ public class Main : MonoBehaviour
 	void Awake()
 	{
 		sharedMain = this;
+		// Each load of the main scene starts the scene controller afresh: it held the last scene's objects.
+		SceneController.Reset();
 	}
 
 	void Start()
@@ -270,7 +272,11 @@ public class Main : MonoBehaviour
 			Destroy(linkStartObj);
 			linkStartObj = null;
 		}
-		GameObject.Find("header").GetComponent<Header>().enabled = true;
-		GameObject.Find("footer").GetComponent<Footer>().enabled = true;
+		// The scene holds the header and footer hidden until now; the scene controller, set up on the
+		// title without them, starts afresh to find them.
+		Transform container = GameObject.Find("UIContainer").transform;
+		container.Find("header").gameObject.SetActive(true);
+		container.Find("footer").gameObject.SetActive(true);
+		SceneController.Reset();
 	}
 }

@@ -14,14 +14,15 @@ namespace Player
 	public static class Program
 	{
 		// Each scene: the objects the scripts look up by name, as "path:Script,Script:field,field"; a
-		// path is '/'-separated from its root, "-Script" starts disabled, and the fields named last
-		// are ones the scene leaves empty for the script itself to fill.
+		// path is '/'-separated from its root, "!name" starts inactive (until a script shows it),
+		// "-Script" starts disabled, and the fields named last are ones the scene leaves empty for the
+		// script itself to fill.
 		static readonly Dictionary<string, string[]> scenes = new Dictionary<string, string[]>
 		{
 			{ "Splash", new string[] { "UICamera:Camera,UICamera", "UIContainer", "Splash:Splash" } },
 			{ "Main", new string[] {
-				"UICamera:Camera,UICamera", "UIContainer", "UIContainer/MainBackground:BgScript", "UIContainer/coreContainer",
-				"UIContainer/header:-Header", "UIContainer/footer:-Footer:mypageView,gachaView,mypageScript", "UIContainer/communicationAnimation:CommunicationAnimation",
+				"UICamera:Camera,UICamera", "UIContainer:UIPanel", "UIContainer/MainBackground:BgScript", "UIContainer/coreContainer",
+				"UIContainer/!header:Header", "UIContainer/!footer:Footer:mypageView,gachaView,mypageScript", "UIContainer/communicationAnimation:CommunicationAnimation",
 				"CRIWARE:CriAtom", "SoundContainer", "SoundContainer/BGM_Sound:CriAtomSource", "SoundContainer/SE_Sound:CriAtomSource",
 				"SoundContainer/SE_Loop_Sound:CriAtomSource", "SoundContainer/SE_Pitched_Sound:CriAtomSource", "SoundContainer/VO_Sound:CriAtomSource",
 				"SoundContainer/JINGLE_Sound:CriAtomSource", "SoundContainer/SS_Sound:CriAtomSource", "Uniswf Camera:Camera", "Main Camera:Camera,Main" } },
@@ -108,6 +109,8 @@ namespace Player
 				GameObject go = null;
 				for (int i = 0; i < names.Length; i++)
 				{
+					bool inactive = names[i].StartsWith("!");
+					names[i] = names[i].TrimStart('!');
 					go = Child(parent, names[i], false);
 					if (go == null)
 					{
@@ -119,6 +122,7 @@ namespace Player
 						{
 							go.transform.SetParent(parent, false);
 						}
+						go.SetActive(!inactive);
 					}
 					parent = go.transform;
 				}
@@ -269,19 +273,24 @@ namespace Player
 		}
 
 		/// <summary>
-		/// Runs frames for that much game time, and on while HTTP requests are open (up to a
-		/// minute of real time).
+		/// Runs frames for that much game time, and waits for the HTTP requests that are open (up to
+		/// a minute of real time): a request takes no game time, and a frame follows its reply.
 		/// </summary>
 		public static void Wait(float seconds)
 		{
 			DateTime limit = DateTime.Now.AddMinutes(1);
-			for (int i = 0; (i < seconds / Engine.FrameStep || Engine.PendingRequests > 0) && DateTime.Now < limit && !Application.Quitting; i++)
+			bool replied = false;
+			for (int i = 0; (i < seconds / Engine.FrameStep || Engine.PendingRequests > 0 || replied) && DateTime.Now < limit && !Application.Quitting; )
 			{
 				if (Engine.PendingRequests > 0)
 				{
 					Thread.Sleep(2);
+					replied = true;
+					continue;
 				}
 				Engine.RunFrame();
+				replied = false;
+				i++;
 			}
 		}
 
