@@ -29,19 +29,31 @@ public class Constants
 		NPCCharacter = 9
 	}
 
-	public static readonly string SERVER_STRING = Environment.GetEnvironmentVariable("GAME_SERVER") ?? "http://127.0.0.1:8080";
+	public static string SERVER_STRING
+	{
+		get { return Environment.GetEnvironmentVariable("GAME_SERVER") ?? "http://127.0.0.1:8080"; }
+	}
 
 	/// <summary>
 	/// Where the asset bundles are fetched from; there is one platform here.
 	/// </summary>
-	public static readonly string SERVER_PATH_URL = SERVER_STRING + "/assetbundle/";
+	public static string SERVER_PATH_URL
+	{
+		get { return SERVER_STRING + "/assetbundle/"; }
+	}
 
-	public static readonly string PlatformPath = SERVER_PATH_URL;
+	public static string PlatformPath
+	{
+		get { return SERVER_PATH_URL; }
+	}
 
 	/// <summary>
 	/// Page opened when the server asks for a newer client.
 	/// </summary>
-	public static readonly string AppUpdateURL = SERVER_STRING + "/update";
+	public static string AppUpdateURL
+	{
+		get { return SERVER_STRING + "/update"; }
+	}
 
 	/// <summary>
 	/// Base of the web view pages; the version check replaces it with the server's value.

@@ -1,10 +1,12 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using Game.Api.Model.PlayerSignIn;
 using Game.BusinessEntities;
 using Game.Events;
 using Game.GlobalData;
 using Game.Manager;
+using Game.MasterEntities;
 using Game.Scene;
 using Game.Scene.Common;
 using Game.Scene.Tutorial;
@@ -19,16 +21,6 @@ using Game.Util.CSVFileProcessors;
 /// </summary>
 public class Main : MonoBehaviour
 {
-	static readonly string[] DownloadedTables = {
-		"character/m_character_awake_common", "character/m_character_awake_cost", "character/m_character_awake_leader_skill",
-		"character/m_character_awake_receipt", "character/m_character_awake_receipt_break_down", "character/m_character_awake_aura",
-		"character/m_npc_character_awake_sword_skill", "character/m_leader_skill", "character/m_leader_skill_target",
-		"character/m_sword_skill_ngui", "equipment/m_weapon_attached_effect", "equipment/m_armor_attached_effect",
-		"equipment/m_accessory_attached_effect", "equipment/m_weapon_generate_bonus_rank",
-		"equipment/m_equipment_level_up_success_campaign_rate", "swordskill/m_sword_skill_effect", "product/m_product_bonus",
-		"m_ng_word_client",
-	};
-
 	public static Main sharedMain;
 
 	private const string PlayerSigninEvent = "player signin";
@@ -36,6 +28,7 @@ public class Main : MonoBehaviour
 	private GameObject linkStartObj;
 	private GameObject loadingView;
 	private bool versionChecked;
+	private MaintenaceAndVerCheckResponse versionCheckResponse;
 
 	void Awake()
 	{
@@ -169,23 +162,74 @@ public class Main : MonoBehaviour
 		}
 		Destroy(GetComponent<BELResVesionCheckLogic>());
 		versionChecked = true;
-		MaintenaceAndVerCheckResponse response = obj as MaintenaceAndVerCheckResponse;
-		TutorialController.getInstance()._isTutorialUser = response.is_tutorial_end;
-		// The asset versions stored on the device, which each asset bundle load reads.
-		MasterData.resFileVersionInfoOldHb = ResFileVersionInfoCsvProcessor.GetResFileVersionInfoHb();
+		versionCheckResponse = obj as MaintenaceAndVerCheckResponse;
+		TutorialController.getInstance()._isTutorialUser = versionCheckResponse.is_tutorial_end;
 		LoadManager.LoadMasterCSVData();
-		// The tables that only the download path reads go through its switch from their local copies.
-		foreach (string path in DownloadedTables)
+		StartCoroutine(DownloadContents(OnContentsDownloaded));
+	}
+
+	/// <summary>
+	/// The server's asset version list gives the download list: each bundle loaded at start, fetched
+	/// when its version differs from the device's stored one, else read from the local copy. The
+	/// download manager on the UI camera loads them (the csv bundle's tables go into the master
+	/// data), with the DLC loading screen showing its progress while anything is fetched; then the
+	/// server's list becomes the device's.
+	/// </summary>
+	public static IEnumerator DownloadContents(DownLoadAssetBundleManager.onDownLoadComplete done)
+	{
+		MasterData.resFileVersionInfoOldHb = ResFileVersionInfoCsvProcessor.GetResFileVersionInfoHb();
+		WWW www = new WWW(Constants.PlatformPath + AppSystemInfo.ResFileVersionInfo);
+		yield return www;
+		ResFileVersionInfoCsvProcessor.WriteResFileVersion(www.bytes, AppSystemInfo.ResFileVersionInfoNew);
+		MasterData.resFileVersionInfoNewHb = ResFileVersionInfoCsvProcessor.GetResFileVersionInfoNewHb();
+		MasterData.downLoadList = new List<DownLoadAssetBundleInfo>();
+		MasterData.totalDownLoadSize = 0;
+		foreach (ResFileVersionInfo info in MasterData.resFileVersionInfoNewHb.Values)
 		{
-			Csv.CachedCsvReader reader = new Csv.CachedCsvReader(new System.IO.StringReader(Resources.Load("masterCsv/" + path).ToString()), true);
-			LoadManager.GetCsvDataHbs(System.IO.Path.GetFileName(path), reader);
-			reader.Dispose();
+			ResFileVersionInfo old = MasterData.resFileVersionInfoOldHb[info.FileName] as ResFileVersionInfo;
+			if (info.InitLoad)
+			{
+				DownLoadAssetBundleInfo download = new DownLoadAssetBundleInfo();
+				download.FileName = info.FileName;
+				download.Size = info.Size;
+				download.Version = info.Version;
+				download.needDownLoad = old == null || old.Version != info.Version;
+				MasterData.totalDownLoadSize += download.needDownLoad ? download.Size : 0;
+				MasterData.downLoadList.Add(download);
+			}
 		}
+		DownLoadAssetBundleManager manager = GameObject.Find("UICamera").AddComponent<DownLoadAssetBundleManager>();
+		manager.totalSize = MasterData.totalDownLoadSize;
+		GameObject dlcLoading = null;
+		if (MasterData.totalDownLoadSize > 0)
+		{
+			dlcLoading = InstantiateUtil.InstantiateObject("dlcLoading", "prefab/dlcLoading", Vector3.zero, Vector3.one, GameObject.Find("UIContainer").transform);
+			manager.UpdateProgress = dlcLoading.GetComponent<dlcLoadingScript>().upDateProgress;
+		}
+		manager.onCompleteCallBack = status =>
+		{
+			Destroy(manager);
+			Destroy(dlcLoading);
+			ResFileVersionInfoCsvProcessor.WriteResFileVersion(www.bytes, AppSystemInfo.ResFileVersionInfo);
+			MasterData.resFileVersionInfoOldHb = MasterData.resFileVersionInfoNewHb;
+			AppSystemInfo.HashCodeForVesionFile = string.Empty;
+			if (done != null)
+			{
+				done(status);
+			}
+		};
+	}
+
+	/// <summary>
+	/// With the contents loaded, the start goes on.
+	/// </summary>
+	private void OnContentsDownloaded(string status)
+	{
 		if (!string.IsNullOrEmpty(AppSystemInfo.GetPlayerDeviceId()))
 		{
 			SignIn();
 		}
-		else if (response.is_tutorial_end)
+		else if (versionCheckResponse.is_tutorial_end)
 		{
 			Authenticate();
 		}

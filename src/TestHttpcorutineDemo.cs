@@ -11,6 +11,7 @@ using Game.Api.Model.PlayerSignIn;
 using Game.Api.Model.BattleResponse;
 using Game.MasterEntities;
 using Game.Network;
+using Game.BusinessEntities;
 using System;
 using GlobalData = Game.GlobalData;
 
@@ -218,11 +219,17 @@ public class TestHttpcorutineDemo : MonoBehaviour
 		GlobalData.PlayerData.playerUuid = GetPlayerUuid ();
 		MyDebug.Log (GlobalData.PlayerData.playerUuid);
 
-		// Both requests are started back to back. The mail call does not wait for the sign-in
-		// callback, so their responses can arrive in either order.
-		TestGET_PLAYER_SIGNIN ();
+		// The device's access token comes first: the server answers the player's paths only with it.
+		BELAuthLogic authLogic = gameObject.AddComponent<BELAuthLogic> ();
+		authLogic.playerUuid = GlobalData.PlayerData.playerUuid;
+		authLogic.functionDel = (succeed, obj) => {
+			// Both requests are started back to back. The mail call does not wait for the sign-in
+			// callback, so their responses can arrive in either order.
+			TestGET_PLAYER_SIGNIN ();
 
-		TestPOST_MAIL_RECEIVE(365);
+			TestPOST_MAIL_RECEIVE(365);
+		};
+		authLogic.launch = true;
 	}
 
 	void HttpMailReceiveResponse (object obj, string status)
@@ -298,8 +305,7 @@ public class TestHttpcorutineDemo : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sends a quest start request with fixed quest, guest and party ids. It is posted to
-	/// APIs.QUEST_START, not to SERVER_HOST plus a path as in the mail call.
+	/// Sends a quest start request with fixed quest, guest and party ids.
 	/// </summary>
 	void TestGET_BATTLE_JSON ()
 	{
@@ -309,12 +315,12 @@ public class TestHttpcorutineDemo : MonoBehaviour
 		jsonData ["player_party_id"] = 743;
 		string postJsonStr = jsonData.ToJson ();
 
-		StartCoroutine (APIs.Post<BattleResponse> (APIs.QUEST_START, postJsonStr, HttpBattleResponse));
+		StartCoroutine (APIs.Post<BattleResponse> (APIs.SERVER_HOST + APIs.QUEST_START, postJsonStr, HttpBattleResponse));
 	}
 
 	void TestGET_PLAYER_SIGNIN ()
 	{
-		StartCoroutine (APIs.Get<PlayerSignInResponse> (APIs.PLAYER_SIGNIN, HttpPlayerSignInResponse));
+		StartCoroutine (APIs.Get<PlayerSignInResponse> (APIs.SERVER_HOST + APIs.PLAYER_SIGNIN, HttpPlayerSignInResponse));
 	}
 
 	/// <summary>
@@ -332,7 +338,7 @@ public class TestHttpcorutineDemo : MonoBehaviour
 		string postJsonStr = jsonData.ToJson ();
 		Debug.Log (postJsonStr);
 
-		StartCoroutine (APIs.Post<Response> (APIs.UNIT_CHANGE_SWORD_SKILL, postJsonStr, HttpResponse));
+		StartCoroutine (APIs.Post<Response> (APIs.SERVER_HOST + APIs.UNIT_CHANGE_SWORD_SKILL, postJsonStr, HttpResponse));
 	}
 
 	void TestPOST_CHANGE_SWORD_SKILLAPI_TYPE_0 ()
@@ -344,7 +350,7 @@ public class TestHttpcorutineDemo : MonoBehaviour
 		string postJsonStr = jsonData.ToJson ();
 		Debug.Log (postJsonStr);
 
-		StartCoroutine (APIs.Post<Response> (APIs.UNIT_CHANGE_SWORD_SKILL, postJsonStr, HttpResponse));
+		StartCoroutine (APIs.Post<Response> (APIs.SERVER_HOST + APIs.UNIT_CHANGE_SWORD_SKILL, postJsonStr, HttpResponse));
 	}
 
 	void TestPOSTCHANGE_WEAPON_API_TYPE_1 ()
@@ -357,7 +363,7 @@ public class TestHttpcorutineDemo : MonoBehaviour
 		string postJsonStr = jsonData.ToJson ();
 		Debug.Log (postJsonStr);
 
-		StartCoroutine (APIs.Post<Response> (APIs.UNIT_CHANGE_WEAPON, postJsonStr, HttpResponse));
+		StartCoroutine (APIs.Post<Response> (APIs.SERVER_HOST + APIs.UNIT_CHANGE_WEAPON, postJsonStr, HttpResponse));
 	}
 
 	void TestPOSTCHANGE_WEAPON_API_TYPE_0 ()
@@ -369,7 +375,7 @@ public class TestHttpcorutineDemo : MonoBehaviour
 		string postJsonStr = jsonData.ToJson ();
 		Debug.Log (postJsonStr);
 
-		StartCoroutine (APIs.Post<Response> (APIs.UNIT_CHANGE_WEAPON, postJsonStr, HttpResponse));
+		StartCoroutine (APIs.Post<Response> (APIs.SERVER_HOST + APIs.UNIT_CHANGE_WEAPON, postJsonStr, HttpResponse));
 	}
 
 	// Armor
@@ -383,7 +389,7 @@ public class TestHttpcorutineDemo : MonoBehaviour
 		string postJsonStr = jsonData.ToJson ();
 		Debug.Log (postJsonStr);
 
-		StartCoroutine (APIs.Post<Response> (APIs.UNIT_CHANGE_ARMOR, postJsonStr, HttpResponse));
+		StartCoroutine (APIs.Post<Response> (APIs.SERVER_HOST + APIs.UNIT_CHANGE_ARMOR, postJsonStr, HttpResponse));
 
 	}
 
@@ -396,7 +402,7 @@ public class TestHttpcorutineDemo : MonoBehaviour
 		string postJsonStr = jsonData.ToJson ();
 		Debug.Log (postJsonStr);
 
-		StartCoroutine (APIs.Post<Response> (APIs.UNIT_CHANGE_ARMOR, postJsonStr, HttpResponse));
+		StartCoroutine (APIs.Post<Response> (APIs.SERVER_HOST + APIs.UNIT_CHANGE_ARMOR, postJsonStr, HttpResponse));
 
 	}
 
@@ -411,7 +417,7 @@ public class TestHttpcorutineDemo : MonoBehaviour
 		string postJsonStr = jsonData.ToJson ();
 		Debug.Log (postJsonStr);
 
-		StartCoroutine (APIs.Post<Response> (APIs.UNIT_CHANGE_ACCESSORY, postJsonStr, HttpResponse));
+		StartCoroutine (APIs.Post<Response> (APIs.SERVER_HOST + APIs.UNIT_CHANGE_ACCESSORY, postJsonStr, HttpResponse));
 
 	}
 
@@ -424,7 +430,7 @@ public class TestHttpcorutineDemo : MonoBehaviour
 		string postJsonStr = jsonData.ToJson ();
 		Debug.Log (postJsonStr);
 
-		StartCoroutine (APIs.Post<Response> (APIs.UNIT_CHANGE_ACCESSORY, postJsonStr, HttpResponse));
+		StartCoroutine (APIs.Post<Response> (APIs.SERVER_HOST + APIs.UNIT_CHANGE_ACCESSORY, postJsonStr, HttpResponse));
 
 	}
 
@@ -455,7 +461,7 @@ public class TestHttpcorutineDemo : MonoBehaviour
 		string postJsonStr = LitJson.JsonMapper.ToJson (unitUpgradePara);
 		Debug.Log (postJsonStr);
 
-		StartCoroutine (APIs.Post<UnitUpgradeHeroResponse> (APIs.UNIT_UPGRADE, postJsonStr, HttpUUnitUpgradeHeroResponse));
+		StartCoroutine (APIs.Post<UnitUpgradeHeroResponse> (APIs.SERVER_HOST + APIs.UNIT_UPGRADE, postJsonStr, HttpUUnitUpgradeHeroResponse));
 
 	}
 
@@ -470,7 +476,7 @@ public class TestHttpcorutineDemo : MonoBehaviour
 		string postJsonStr = LitJson.JsonMapper.ToJson (unitUpgradePara);
 		Debug.Log (postJsonStr);
 
-		StartCoroutine (APIs.Post<UnitUpgradeNpcResponse> (APIs.UNIT_UPGRADE, postJsonStr, HttpUnitUpgradeNpcResponse));
+		StartCoroutine (APIs.Post<UnitUpgradeNpcResponse> (APIs.SERVER_HOST + APIs.UNIT_UPGRADE, postJsonStr, HttpUnitUpgradeNpcResponse));
 
 	}
 
@@ -484,7 +490,7 @@ public class TestHttpcorutineDemo : MonoBehaviour
 		string postJsonStr = jsonData.ToJson ();
 		Debug.Log (postJsonStr);
 
-		StartCoroutine (APIs.Post<Response> (APIs.UNIT_BREAK, postJsonStr, HttpResponse));
+		StartCoroutine (APIs.Post<Response> (APIs.SERVER_HOST + APIs.UNIT_BREAK, postJsonStr, HttpResponse));
 
 	}
 
@@ -496,7 +502,7 @@ public class TestHttpcorutineDemo : MonoBehaviour
 		string postJsonStr = jsonData.ToJson ();
 		Debug.Log (postJsonStr);
 
-		StartCoroutine (APIs.Post<Response> (APIs.UNIT_BREAK, postJsonStr, HttpResponse));
+		StartCoroutine (APIs.Post<Response> (APIs.SERVER_HOST + APIs.UNIT_BREAK, postJsonStr, HttpResponse));
 	}
 
 	public class PartyDetail
@@ -575,7 +581,7 @@ public class TestHttpcorutineDemo : MonoBehaviour
 
 		Debug.Log (postJsonStr);
 
-		StartCoroutine (APIs.Post<Response> (APIs.PARTY_TEAM, postJsonStr, HttpResponse));
+		StartCoroutine (APIs.Post<Response> (APIs.SERVER_HOST + APIs.PARTY_TEAM, postJsonStr, HttpResponse));
 	}
 
 	public class NpcCharacter
@@ -611,7 +617,7 @@ public class TestHttpcorutineDemo : MonoBehaviour
 		string postJsonStr = LitJson.JsonMapper.ToJson (unitSellPara);
 		Debug.Log (postJsonStr);
 
-		StartCoroutine (APIs.Post<Response> (APIs.UNIT_SELL, postJsonStr, HttpResponse));
+		StartCoroutine (APIs.Post<Response> (APIs.SERVER_HOST + APIs.UNIT_SELL, postJsonStr, HttpResponse));
 
 
 	}
@@ -625,7 +631,7 @@ public class TestHttpcorutineDemo : MonoBehaviour
 		string postJsonStr = jsonData.ToJson ();
 		Debug.Log (postJsonStr);
 
-		StartCoroutine (APIs.Post<Response> (APIs.UNIT_FAVORITE, postJsonStr, HttpResponse));
+		StartCoroutine (APIs.Post<Response> (APIs.SERVER_HOST + APIs.UNIT_FAVORITE, postJsonStr, HttpResponse));
 
 
 	}
@@ -639,7 +645,7 @@ public class TestHttpcorutineDemo : MonoBehaviour
 		string postJsonStr = jsonData.ToJson ();
 		Debug.Log (postJsonStr);
 
-		StartCoroutine (APIs.Post<ArmorGenerateResponse> (APIs.EQUIPMENT_GENERATE, postJsonStr, HttpArmorGenerateResponse));
+		StartCoroutine (APIs.Post<ArmorGenerateResponse> (APIs.SERVER_HOST + APIs.EQUIPMENT_GENERATE, postJsonStr, HttpArmorGenerateResponse));
 
 	}
 
@@ -653,7 +659,7 @@ public class TestHttpcorutineDemo : MonoBehaviour
 		string postJsonStr = jsonData.ToJson ();
 		Debug.Log (postJsonStr);
 
-		StartCoroutine (APIs.Post<Response> (APIs.EQUIPMENT_EVOLVE, postJsonStr, HttpResponse));
+		StartCoroutine (APIs.Post<Response> (APIs.SERVER_HOST + APIs.EQUIPMENT_EVOLVE, postJsonStr, HttpResponse));
 
 	}
 
@@ -675,7 +681,7 @@ public class TestHttpcorutineDemo : MonoBehaviour
 
 		string postJsonStr = LitJson.JsonMapper.ToJson (equipmentSellPara);
 		Debug.Log (postJsonStr);
-		StartCoroutine (APIs.Post<Response> (APIs.EQUIPMENT_SELL, postJsonStr, HttpResponse));
+		StartCoroutine (APIs.Post<Response> (APIs.SERVER_HOST + APIs.EQUIPMENT_SELL, postJsonStr, HttpResponse));
 
 	}
 	// HTTP Response
@@ -792,7 +798,7 @@ public class TestHttpcorutineDemo : MonoBehaviour
 		UnityHttpClient httpClient = null;
 		httpClient = UnityCommunicationManager.CreateInstance ().GetHttpClient () as UnityHttpClient;
 		Debug.Log ("API");
-		httpClient.BeginGetHttpContent ("http://192.168.10.92:8000/api/player/signin", (string res) => {
+		httpClient.BeginGetHttpContent (APIs.SERVER_HOST + APIs.PLAYER_SIGNIN, (string res) => {
 			print (res);
 			Debug.Log ("res:" + res);
 		});

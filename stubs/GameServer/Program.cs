@@ -120,7 +120,7 @@ namespace GameServer
 		public static Dictionary<string, Handler> routes = new Dictionary<string, Handler>();
 
 		// Paths that answer before sign-in: no access token is asked for.
-		static readonly string[] openPaths = { "/auth/", "/api/common/", "/m/static/" };
+		static readonly string[] openPaths = { "/auth/", "/api/common/", "/m/static/", "/assetbundle/", "/dl_test1/" };
 
 		public static int Main(string[] args)
 		{
@@ -141,6 +141,7 @@ namespace GameServer
 			UnitApi.Register();
 			SocialApi.Register();
 			QuestApi.Register();
+			ContentsApi.Register();
 			HttpListener listener = new HttpListener();
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			listener.Start();
@@ -178,6 +179,7 @@ namespace GameServer
 			}
 			int status = 200;
 			string reply;
+			byte[] bytes = null;
 			try
 			{
 				Req req = new Req();
@@ -199,7 +201,10 @@ namespace GameServer
 				{
 					throw new HttpFail(404, "no such path");
 				}
-				reply = ToJson(handler(req));
+				// A download (a file's bytes) goes out as it is; a reply model as JSON.
+				object result = handler(req);
+				bytes = result as byte[];
+				reply = bytes != null ? bytes.Length + " bytes" : ToJson(result);
 			}
 			catch (ApiError e)
 			{
@@ -220,9 +225,9 @@ namespace GameServer
 				reply = "{\"reason\":\"bad json: " + e.Message.Replace("\"", "'") + "\"}";
 			}
 			Console.WriteLine(request.HttpMethod + " " + path + " " + text + " -> " + status + " " + (reply.Length > 300 ? reply.Substring(0, 300) + "..." : reply));
-			byte[] bytes = Encoding.UTF8.GetBytes(reply);
 			context.Response.StatusCode = status;
-			context.Response.ContentType = "application/json; charset=utf-8";
+			context.Response.ContentType = bytes != null ? "application/octet-stream" : "application/json; charset=utf-8";
+			bytes = bytes ?? Encoding.UTF8.GetBytes(reply);
 			context.Response.ContentLength64 = bytes.Length;
 			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
 			context.Response.Close();

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using Game.Scenario;
@@ -61,7 +62,7 @@ namespace Player
 
 		public static int Main(string[] args)
 		{
-			Start("Splash");
+			Start(args.Length > 0 ? args[0] : "Splash");
 			string line;
 			while (!Application.Quitting && (line = Console.ReadLine()) != null)
 			{
@@ -74,12 +75,34 @@ namespace Player
 		}
 
 		/// <summary>
-		/// Registers the scenes, loads the first one and runs its first frame.
+		/// Registers the scenes, loads the first one and runs its first frame. A name that is no
+		/// scene names a script (the developer test scripts): its scene holds the UI camera and
+		/// container and a root object carrying that script, whose object fields point at children
+		/// of their names.
 		/// </summary>
 		public static void Start(string firstScene)
 		{
 			// The game's assembly is loaded before its scripts are looked up by name.
 			AppDomain.CurrentDomain.Load("Game");
+			Type type = scenes.ContainsKey(firstScene) ? null : Engine.FindType(firstScene, typeof(MonoBehaviour));
+			if (type != null)
+			{
+				scenes[firstScene] = new string[] { "UICamera:Camera,UICamera", "UIContainer", type.Name };
+				wiring[firstScene] = () =>
+				{
+					GameObject root = Find(type.Name);
+					Component script = root.AddComponent(type);
+					foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
+					{
+						if (field.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract)
+						{
+							GameObject child = new GameObject(field.Name);
+							child.transform.SetParent(root.transform, false);
+							field.SetValue(script, field.FieldType == typeof(GameObject) ? (object)child : child.AddComponent(field.FieldType));
+						}
+					}
+				};
+			}
 			foreach (KeyValuePair<string, string[]> scene in scenes)
 			{
 				string[] objects = scene.Value;

@@ -2,7 +2,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Text;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -185,6 +187,35 @@ namespace UnityEngine
 	// (a file of that name at the Resources root, else a placeholder).
 	public class AssetBundle : Object
 	{
+		// The bundle's own assets, packed as the server stand-in packs them: a zip whose entry
+		// "Type/name" holds that asset's serialised fields as JSON (a TextAsset: its bytes). Other
+		// bytes, or none (a missing local bundle), give a blank bundle.
+		readonly List<KeyValuePair<string, byte[]>> m_assets = new List<KeyValuePair<string, byte[]>>();
+
+		public AssetBundle()
+		{
+		}
+
+		internal AssetBundle(byte[] data)
+		{
+			if (data.Length < 2 || data[0] != 'P' || data[1] != 'K')
+			{
+				return;
+			}
+			using (ZipArchive zip = new ZipArchive(new MemoryStream(data)))
+			{
+				foreach (ZipArchiveEntry entry in zip.Entries)
+				{
+					MemoryStream bytes = new MemoryStream();
+					using (Stream stream = entry.Open())
+					{
+						stream.CopyTo(bytes);
+					}
+					m_assets.Add(new KeyValuePair<string, byte[]>(entry.FullName, bytes.ToArray()));
+				}
+			}
+		}
+
 		public Object mainAsset
 		{
 			get { return null; }
@@ -215,12 +246,24 @@ namespace UnityEngine
 
 		public Object[] LoadAll()
 		{
-			return new Object[0];
+			return LoadAll(typeof(Object));
 		}
 
 		public Object[] LoadAll(Type type)
 		{
-			return new Object[0];
+			List<Object> list = new List<Object>();
+			foreach (KeyValuePair<string, byte[]> asset in m_assets)
+			{
+				string[] parts = asset.Key.Split(new char[] { '/' }, 2);
+				Type assetType = Engine.FindType(parts[0], typeof(Object));
+				if (assetType != null && type.IsAssignableFrom(assetType))
+				{
+					Object o = assetType == typeof(TextAsset) ? new TextAsset(asset.Value) : (Object)JsonSerializer.Deserialize(asset.Value, assetType, new JsonSerializerOptions { IncludeFields = true });
+					o.name = parts[1];
+					list.Add(o);
+				}
+			}
+			return list.ToArray();
 		}
 
 		public void Unload(bool unloadAllLoadedObjects)

@@ -154,7 +154,7 @@ namespace UnityEngine
 			{
 				if (m_done && m_error == null && m_bundle == null)
 				{
-					m_bundle = new AssetBundle();
+					m_bundle = new AssetBundle(m_bytes);
 					m_bundle.name = Path.GetFileNameWithoutExtension(m_url);
 				}
 				return m_bundle;

@@ -12,7 +12,7 @@ namespace test.melvario {
 
 		private const string Galdetra_Player_UUID_File_Name						= "Galdetra_Player_uuid.txt";
 		private const string Galdetra_Player_DEVICE_ID_File_Name					= "Galdetra_Player_Device_Id.txt";
-		private const string SERVER_HOST 									= "http://203.0.113.36:8000";
+		private static readonly string SERVER_HOST 							= Constants.SERVER_STRING;
 
 		private WWW www;
 
@@ -139,7 +139,7 @@ namespace test.melvario {
 						Debug.Log ("Equal");
 					} else {
 						Debug.Log ("not equal");
-						string url = "http://203.0.113.71/dl_test1/m_npccharacter.csv";
+						string url = SERVER_HOST + "/dl_test1/m_npccharacter.csv";
 						StartCoroutine(LoadText(url));
 					}
 				} else {

@@ -33,7 +33,7 @@ namespace test.melvario
 		/// descending, then logs them again.
 		/// </summary>
 		public void GetSortedElementalCsv(){
-			UnityEngine.Object o = Resources.Load("masterCsv/character/m_elemental");
+			UnityEngine.Object o = Resources.Load("masterCsv/common/m_elemental");
 			string csv = o.ToString();
 			CachedCsvReader _csvReader = new CachedCsvReader(new StringReader(csv), true);
 			UnityEngine.Debug.Log("before sort");
