@@ -37,6 +37,9 @@ namespace GameServer
 			r["/api/character/weapon_training"] = WeaponTraining;
 			r["/api/character/change_weapon_category"] = ChangeWeaponCategory;
 			r["/api/character/awake"] = Awake;
+			r["/api/character/change_sword_skill"] = ChangeSwordSkill;
+			// Limit break of a unit: its limit-break level rises by one (the hero keeps none).
+			r["/api/character/break"] = req => { if (req.Int("character_id") != 0) Unit(req.Int("character_id")).limit_break_lv++; return new Response(); };
 			r["/api/party/edit"] = PartyEdit;
 			r["/api/equipment/generate"] = Generate;
 			r["/api/equipment/evolve"] = Evolve;
@@ -49,6 +52,8 @@ namespace GameServer
 			r["/api/dish/sell"] = req => SellStack(P.player_dish, req.Int("player_dish_id"), req.Int("sell_count"), m => m.id, m => m.m_dish_id, (m, n) => m.amount = n, m => m.amount, "m_dish", "m_dish_rarity_id", "m_dish_rarity");
 			r["/api/dish/cook"] = Cook;
 			r["/api/item/deck"] = Deck;
+			// The battle items are dishes (item_type 2), sold for their dish rarity's price.
+			r["/api/item/sell"] = req => SellStack(P.player_battle_item, req.Int("player_item_id"), req.Int("sell_count"), b => b.id, b => b.m_item_id, (b, n) => b.amount = n, b => b.amount, "m_dish", "m_dish_rarity_id", "m_dish_rarity");
 		}
 
 		#region lookups and grants
@@ -429,6 +434,32 @@ namespace GameServer
 			res.player_money = P.player.money;
 			res.player_medal_num = P.player.stone_num;
 			res.medal_num = medals;
+			return res;
+		}
+
+		/// <summary>
+		/// The sword skill of a unit (character_id) or else of the hero; the reply carries the
+		/// character with its new skill.
+		/// </summary>
+		static object ChangeSwordSkill(Req req)
+		{
+			SwordSkill character = new SwordSkill();
+			character.m_sword_skill_id = req.Int("m_sword_skill_id");
+			if (req.Int("character_id") != 0)
+			{
+				PlayerNpcCharacter unit = Unit(req.Int("character_id"));
+				unit.m_sword_skill_id = character.m_sword_skill_id;
+				character.id = unit.id;
+				character.m_npc_character_id = unit.m_npc_character_id;
+				character.lv = unit._lv;
+			}
+			else
+			{
+				P.hero_character.m_sword_skill_id = character.m_sword_skill_id;
+				character.lv = P.hero_character._lv;
+			}
+			ChangeSwordSkillResponse res = new ChangeSwordSkillResponse();
+			res.sword_skill = character;
 			return res;
 		}
 
