@@ -9,25 +9,19 @@ namespace GameServer
 {
 	public static class ContentsApi
 	{
-		// The one bundle served: every master CSV, one SoCsv asset a table.
+		// The one bundle served: every master CSV, one SoCsv asset a table, packed when the server starts.
 		const string CsvBundle = "csv/csv";
+		static byte[] csvBundle;
 
 		public static void Register()
 		{
+			csvBundle = CsvBundleBytes();
 			Dictionary<string, Program.Handler> r = Program.routes;
-			r["/assetbundle/ResFileVersionInfo.csv"] = req => VersionList();
-			r["/assetbundle/" + CsvBundle + ".assetbundle"] = req => CsvBundleBytes();
+			// The asset version list the client keeps as ResFileVersionInfo.csv.
+			r["/assetbundle/ResFileVersionInfo.csv"] = req => Encoding.UTF8.GetBytes("FileName,Size,Version,InitLoad,IsAssetBundle,IsTutorial\n" + CsvBundle + "," + csvBundle.Length + ",1,1,1,0\n");
+			r["/assetbundle/" + CsvBundle + ".assetbundle"] = req => csvBundle;
 			// The login test script fetches the NPC character table from its download folder under this name.
 			r["/dl_test1/m_npccharacter.csv"] = req => File.ReadAllBytes(Master.Resources("masterCsv/character/m_npc_character.csv"));
-		}
-
-		/// <summary>
-		/// The asset version list the client keeps as ResFileVersionInfo.csv: FileName, Size,
-		/// Version, InitLoad, IsAssetBundle, IsTutorial.
-		/// </summary>
-		static byte[] VersionList()
-		{
-			return Encoding.UTF8.GetBytes("FileName,Size,Version,InitLoad,IsAssetBundle,IsTutorial\n" + CsvBundle + "," + CsvBundleBytes().Length + ",1,1,1,0\n");
 		}
 
 		/// <summary>

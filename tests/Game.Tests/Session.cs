@@ -27,7 +27,7 @@ namespace Game.Tests
 		/// <summary>
 		/// From the splash through the title's tap to the seed player's home page.
 		/// </summary>
-		public const string Home = "wait 3\ntap UIContainer/LinkStart/linkStart\nwait 3\n";
+		public const string Home = "wait 3\ntap UIContainer/LinkStart/linkStart\nwait 5\n";
 
 		static string host;
 

@@ -1,0 +1,66 @@
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The developer test scripts, each started by the player's first argument in a scene of its
+	/// own against the server stand-in, and the master data download of the game's start.
+	/// </summary>
+	[Collection("player")]
+	public class DevScriptTests
+	{
+		[Fact]
+		public void TheStartDownloadsTheMasterDataBundleBeforeTheHomePage()
+		{
+			string shown = Session.Play(Session.Home + "show UIContainer/header/lblLevel");
+			Assert.Contains("lblLevel \"005\"", shown);
+			Assert.Contains("load csvname::m_character_awake_aura", Session.Log);
+			Assert.Contains("downLoad Complete", Session.Log);
+		}
+
+		[Fact]
+		public void TestLoginRegistersGetsATokenChecksTheVersionAndDownloadsTheCsv()
+		{
+			Session.Play("wait 2", true, "TestLogin");
+			Assert.Contains("registerResponse.device_id: ", Session.Log);
+			Assert.Contains("accesstokenResponse.access_token received: True", Session.Log);
+			Assert.Contains("not equal", Session.Log);
+			Assert.Contains("Download finished", Session.Log);
+		}
+
+		[Fact]
+		public void TheServerDemoSignsInAndSendsTheMailReceipt()
+		{
+			Session.Play("wait 2", false, "TestHttpcorutineDemo");
+			Assert.Contains("/api/player/signin\" get request ok", Session.Log);
+			Assert.Contains("/api/mail/receive\" post request success", Session.Log);
+		}
+
+		[Fact]
+		public void TheCsvScriptsReadTheirTables()
+		{
+			Session.Play("wait 1", false, "testCSVs");
+			Assert.Contains("MasterData.weaponArrayHb.Count: 3", Session.Log);
+			Session.Play("wait 1", false, "testCsvMonsterJson");
+			Assert.Contains("oops!", Session.Log);
+			Assert.DoesNotContain("Exception", Session.Log);
+		}
+
+		[Fact]
+		public void TheBattlePickerStartsTheChosenTestBattle()
+		{
+			string shown = Session.Play("wait 2\ntap TestBattleJsonPickerScript#clicked2\nwait 5\nshow UIContainer/battlePanel/playerPanel/player0", false, "TestBattleJsonPickerScript");
+			Assert.Contains("nameLabel \"ルーク\"", shown);
+			Assert.Contains("hpLabel \"900/900\"", shown);
+		}
+
+		[Fact]
+		public void ThePartyPageScriptSignsInAndShowsThePartyPageUnderTheHeader()
+		{
+			string shown = Session.Play("wait 4\nshow UIContainer", false, "testSwk");
+			Assert.Contains("lblLevel \"005\"", shown);
+			Assert.Contains("PartyCompile", shown);
+			Assert.Contains("costLabel \"31/100\"", shown);
+		}
+	}
+}
