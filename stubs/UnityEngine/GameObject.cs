@@ -444,12 +444,46 @@ namespace UnityEngine
 			// The script on a placeholder prefab's own object looks up the prefab's objects by name: a
 			// missing one is made under it, as transform.Find does there. A script deeper in the prefab,
 			// or on an object of the scene, looks for objects outside it.
-			Component caller = Engine.Running;
+			Component caller = Caller();
 			if (!rooted && parts.Length == 1 && caller != null && caller.gameObject.m_placeholder && !caller.gameObject.m_inScene && !(caller.gameObject.m_transform.parent == null && caller.gameObject.name == name))
 			{
 				return caller.transform.Find(name).gameObject;
 			}
 			return null;
+		}
+
+		// The script whose code calls Find: the one whose message is running, or, where that script's
+		// code calls a method of another script, the live placeholder's script of that other class.
+		static Component Caller()
+		{
+			Component running = Engine.Running;
+			foreach (System.Diagnostics.StackFrame frame in new System.Diagnostics.StackTrace().GetFrames())
+			{
+				Type type = frame.GetMethod() == null ? null : frame.GetMethod().DeclaringType;
+				// a coroutine or a lambda is a class nested in its script's
+				while (type != null && type.IsNested && !typeof(MonoBehaviour).IsAssignableFrom(type))
+				{
+					type = type.DeclaringType;
+				}
+				if (type == null || !typeof(MonoBehaviour).IsAssignableFrom(type))
+				{
+					continue;
+				}
+				if (type.IsInstanceOfType(running))
+				{
+					return running;
+				}
+				Component found = null;
+				foreach (GameObject go in Engine.AllObjects(false))
+				{
+					if (go.m_placeholder && go.FindComponent(type) != null)
+					{
+						found = go.FindComponent(type);
+					}
+				}
+				return found ?? running;
+			}
+			return running;
 		}
 
 		static bool MatchesPath(Transform t, string[] parts, bool rooted)

@@ -202,5 +202,77 @@ namespace Game.Tests
 			Assert.Equal(0, Session.Server.player.coin);
 			Assert.Equal(new[] { 50, 9, 55, 55 }, Session.Server.player_inventory.Select(b => b._total_amount));
 		}
+
+		[Fact]
+		public void PartyTakesAUnitAndTheHomePageShowsIt()
+		{
+			string party = Core + "PartyCompile/grid/scrollView/party0/PartyMemberContainer/";
+			string shown = Session.Play(Units + "tap " + Core + "unitView/grid/formationBtn\nwait 3\ntap " + party + "PartyMember2\nwait 2\n"
+				+ "tap " + Core + "unitSelectList/scrollView/grid/playerNpcCharacter_2#ItemOnClicked\nwait 2\nshow " + Core + "PartyCompile/costLabel\n"
+				+ "tap UIContainer/header#OnReturnButtonClicked\nwait 3\ntap UIContainer/footer#OnMypageClicked\nwait 3\nshow " + Core + "mypageView/item_1");
+			Assert.Contains("costLabel \"36/100\"", shown);
+			Assert.Contains("headBg sprite=fireBg", shown);
+			Assert.Contains(Session.Server.player_party_detail, d => d.character_id == 13 && d.position == 2 && d.type == 2);
+		}
+
+		[Fact]
+		public void MakingSwordsUsesOreUntilTheBagIsFull()
+		{
+			string select = Core + "EquipmentGenerateMaterialSelect";
+			string make = "tap " + select + "/btnProduce#OnBtnProduceClicked\nwait 3\ntap " + Core + "resultView#OnOKButtonClicked\ntap " + Core + "resultView#OnOKButtonClicked\nwait 1\n";
+			string shown = Session.Play(Inventory + "tap " + Core + "inventryView/srGrid/equipmentProduceBtn\nwait 2\ntap " + Core + "equipmentDevelopment/grid/equipmentDevelopmentItem(Clone)\nwait 2\n"
+				+ "tap " + Core + "equipmentGenerateList/grid/equipmentProduceItem_0\nwait 2\nshow " + select + "\n" + make + make + "show " + select + "\n"
+				+ "tap " + select + "/btnProduce#OnBtnProduceClicked\nwait 2\nshow " + Core + "packageFull\ntap " + Core + "packageFull/BtnB\nwait 2\nshow " + Core + "inventryExtensionTop");
+			Assert.Contains("canPrduceCount \"作成可能数：3\"", shown);
+			Assert.Contains("txtOwnItemNum \"x4\"", shown);
+			// The bag of nine is full: the storage-full popup's buttons are named after what they do.
+			Assert.Contains("Title \"装備所持数オーバー\"", shown);
+			Assert.Contains("BtnA sprite=\n    Label \"装備強化\"", shown);
+			Assert.Contains("BtnB sprite=\n    Label \"枠拡張\"", shown);
+			Assert.Contains("BtnC sprite=\n    Label \"装備売却\"", shown);
+			Assert.Contains("equipmentExtensionBtn", shown);
+			Assert.Equal(9, Session.Server.player_weapon.Count + Session.Server.player_armor.Count + Session.Server.player_accessory.Count);
+			Assert.Equal(4000, Session.Server.player.money);
+			Assert.Equal(4, Session.Server.player_material.Single(m => m.m_material_id == 1).amount);
+		}
+
+		[Fact]
+		public void QualityUpTurnsTheSwordIntoItsBetterQuality()
+		{
+			string up = Core + "equipmentQualityUp";
+			string shown = Session.Play(Inventory + "tap " + Core + "inventryView/srGrid/equipmentQualityUpBtn\nwait 2\ntap " + Core + "equipmentList/scrollView/grid/equipment_0#ItemOnClicked\nwait 2\n"
+				+ "show " + up + "/btnNeedCoin\ntap " + up + "#ClickedSelectItem\nwait 2\ntap " + Core + "EquipmentQualityUpItemList(Clone)/grid/equipment_0#Clicked\nwait 2\nshow " + up + "/afterEquipment\n"
+				+ "tap " + up + "/btnNeedCoin#OnBtnUseCommonItem\nwait 1\ntap " + Core + "popup#OnBtnConfirmClicked\nwait 3\nshow " + Core + "EquipmentImprovedResult");
+			// With no stone chosen the button is off.
+			Assert.Contains("btnNeedCoin sprite=commonBtnsmall_left_disabled", shown);
+			Assert.Contains("txtSTROri \"[00ffe4]33[-]\"", shown);
+			Assert.Contains("successLabel \"GRADE UP!!\"", shown);
+			Assert.Equal(3, Session.Server.player_weapon.Single(w => w.id == 21).m_weapon_id);
+			Assert.Equal(33, Session.Server.player_weapon.Single(w => w.id == 21)._str);
+			Assert.Equal(1, Session.Server.player_quality_up_item.Single().amount);
+		}
+
+		[Fact]
+		public void OtherItemsListsKeysCharmsAndStones()
+		{
+			string shown = Session.Play(Inventory + "tap " + Core + "inventryView/srGrid/itemTop\nwait 2\ntap " + Core + "ItemTop/otherItemBtn\nwait 3\nshow " + Core + "otherItemList");
+			Assert.Contains("txtName \"砦の鍵\"", shown);
+			Assert.Contains("txtName \"幸運のお守り\"", shown);
+			Assert.Contains("txtName \"研磨石\"", shown);
+		}
+
+		[Fact]
+		public void ItemDeckTakesDishesForBattle()
+		{
+			string compose = Core + "itemCompose/";
+			string detail = Core + "packageEquipedDetail/";
+			string shown = Session.Play(Inventory + "tap " + Core + "inventryView/srGrid/composeBtn\nwait 5\ntap " + compose + "gridInventory/dish_81#OnClicked\nwait 1\n"
+				+ "slide " + detail + "slider#OnDragSlider 0.5\nwait 1\nshow " + detail + "txtSelectCount\ntap " + detail + "btnConfirm\nwait 3\nshow " + compose + "gridPackge/ipackage_0\n"
+				+ "tap UIContainer/header#OnReturnButtonClicked\nwait 3");
+			Assert.Contains("txtSelectCount \"2\"", shown);
+			Assert.Contains("txtItemCount \"2\"", shown);
+			Assert.Equal(2, Session.Server.player_battle_item.Single(i => i.m_item_id == 1).amount);
+			Assert.Equal(1, Session.Server.player_dish.Single().amount);
+		}
 	}
 }
