@@ -274,5 +274,22 @@ namespace Game.Tests
 			Assert.Equal(2, Session.Server.player_battle_item.Single(i => i.m_item_id == 1).amount);
 			Assert.Equal(1, Session.Server.player_dish.Single().amount);
 		}
+
+		[Fact]
+		public void WeaponTrainingUsesWeaponsForTheHerosMastery()
+		{
+			string materials = Core + "materialSelect/";
+			string shown = Session.Play(Units + "tap " + Core + "unitView/grid/composeBtn\nwait 2\ntap " + Core + "unitComposeBaseSelect/scrollView/grid/playerCharacter#ItemOnClicked\nwait 2\n"
+				+ "show " + Core + "unitCompose/enhanceBtn\ntap " + Core + "unitCompose/unitFrame1#FrameOnClicked\nwait 2\n"
+				+ "tap " + materials + "scrollView/grid/equipment_1#ItemOnClicked\ntap " + materials + "scrollView/grid/equipment_2#ItemOnClicked\nwait 1\ntap " + materials + "footPanel/decideBtn\nwait 2\n"
+				+ "show " + Core + "unitCompose\ntap " + Core + "unitCompose/enhanceBtn#ClickedEnhanceBtn\nwait 1\ntap " + Core + "composeConfirm#OnBtnConfirmClicked\nwait 3");
+			// With no weapon chosen the button is off; two weapons cost 3000 for the mastery's level and 100 and 200 for their rarities.
+			Assert.Contains("enhanceBtn sprite=commonBtnsmall_left_disabled", shown);
+			Assert.Contains("getExp \"30\"", shown);
+			Assert.Contains("needCoin \"3,300\"", shown);
+			Assert.Equal(1700, Session.Server.player.money);
+			Assert.Equal(30, Session.Server.player_character_proficiency.Single(m => m.m_weapon_category_id == 1).proficiency);
+			Assert.Equal(new[] { 21 }, Session.Server.player_weapon.Select(w => w.id));
+		}
 	}
 }
