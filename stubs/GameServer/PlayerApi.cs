@@ -1,4 +1,4 @@
-// Stand-in for the game's server: sign-up and sign-in (/auth, /api/common, /api/player), mail, charge (always unpaid), ranking, medal and hunter paths.
+// Stand-in for the game's server: sign-up and sign-in (/auth, /api/common, /api/player), mail, charge (always unpaid).
 using System;
 using System.Collections.Generic;
 using Game.Api.Model;
@@ -31,16 +31,10 @@ namespace GameServer
 			r["/api/mail/receive"] = MailReceive;
 			r["/api/charge/balance"] = ChargeBalance;
 			r["/api/charge/limit"] = ChargeLimit;
-			r["/api/charge/info"] = req => { BELChargeInfoResponse res = new BELChargeInfoResponse(); res.limit_list = new List<ChargeInfoModel>(); return res; };
+			r["/api/charge/info"] = ChargeInfo;
 			r["/api/charge/check"] = req => new BELChargeCheckResponse();
 			r["/api/charge/age"] = ChargeAge;
 			r["/api/charge/verify"] = req => { throw new HttpFail(402, "no payment is taken here: the purchase stays unpaid"); };
-			r["/api/ranking/list"] = RankingList;
-			r["/api/ranking/group_list"] = RankingGroupList;
-			r["/api/ranking/members"] = RankingMembers;
-			r["/api/medal/list"] = MedalList;
-			r["/api/medal/exchange"] = req => { throw new ApiError("MDL001", "No exchange is open."); };
-			r["/api/hunter/top"] = HunterTop;
 			r["/api/quest/special_list"] = req => { BELQuestSpecialResponse res = new BELQuestSpecialResponse(); res.special_quest_groups = new List<BELQuestSpecialGroup>(); return res; };
 			r["/api/quest/release"] = QuestRelease;
 		}
@@ -319,11 +313,17 @@ namespace GameServer
 
 		/// <summary>
 		/// GET with currency and price in the query: no limit is kept, so every asked price is
-		/// listed back.
+		/// listed back, with the player's age; without a birthday on record it asks for one
+		/// (the client reads AGE000 from the reason).
 		/// </summary>
 		static object ChargeLimit(Req req)
 		{
+			if (State.birthday == null)
+			{
+				throw new ApiError("CHG002", "AGE000");
+			}
 			BELChargeLimitResponse res = new BELChargeLimitResponse();
+			res.age = Age(State.birthday.Value);
 			res.price = new List<int>();
 			string[] prices = req.query != null ? req.query.GetValues("price") : null;
 			if (prices != null)
@@ -346,8 +346,11 @@ namespace GameServer
 			try
 			{
 				DateTime birth = new DateTime(req.Int("birth_year"), req.Int("birth_month"), req.Int("birth_day"));
-				DateTime today = DateTime.Today;
-				res.age = today.Year - birth.Year - (today.DayOfYear < birth.DayOfYear ? 1 : 0);
+				res.age = Age(birth);
+				if (res.age > 0)
+				{
+					State.birthday = birth;
+				}
 			}
 			catch (ArgumentOutOfRangeException)
 			{
@@ -356,47 +359,28 @@ namespace GameServer
 			return res;
 		}
 
-		static object RankingList(Req req)
+		static int Age(DateTime birth)
 		{
-			BELGeneralRankingListResponse res = new BELGeneralRankingListResponse();
-			res.m_general_ranking_group_id = req.Int("m_general_ranking_group_id");
-			res.m_general_ranking_group_type = req.Int("m_general_ranking_group_type");
-			res.banner_image_resource_name = string.Empty;
-			res.rankings = new List<BELGeneralRanking>();
-			return res;
+			DateTime today = DateTime.Today;
+			return today.Year - birth.Year - (today.DayOfYear < birth.DayOfYear ? 1 : 0);
 		}
 
-		static object RankingGroupList(Req req)
+		/// <summary>
+		/// The monthly purchase limits of minors by age band; from 20 there is none.
+		/// </summary>
+		static object ChargeInfo(Req req)
 		{
-			BELGeneralRankingGroupListResponse res = new BELGeneralRankingGroupListResponse();
-			res.m_general_ranking_group_type = req.Int("m_general_ranking_group_type");
-			res.groups = new List<BELGeneralRankingGroup>();
-			return res;
-		}
-
-		static object RankingMembers(Req req)
-		{
-			BELGeneralRankingMemberResponse res = new BELGeneralRankingMemberResponse();
-			res.owner_id = req.Str("owner_id");
-			res.name = string.Empty;
-			res.members = new List<BELGeneralRankingMembers>();
-			return res;
-		}
-
-		static object MedalList(Req req)
-		{
-			BELMedalListResponse res = new BELMedalListResponse();
-			res.player_medal_list = new List<PlayerMedal>();
-			res.exchange_tabs = new List<ExchangeTab>();
-			return res;
-		}
-
-		static object HunterTop(Req req)
-		{
-			BELHHTOPRespon res = new BELHHTOPRespon();
-			res.is_hunter_quest_open = false;
-			res.stages = new List<Stage>();
-			res.bonus_stages = new List<Stage>();
+			BELChargeInfoResponse res = new BELChargeInfoResponse();
+			res.limit_list = new List<ChargeInfoModel>();
+			int[,] bands = { { 0, 13, 5000 }, { 14, 17, 10000 }, { 18, 19, 20000 } };
+			for (int i = 0; i < bands.GetLength(0); i++)
+			{
+				ChargeInfoModel band = new ChargeInfoModel();
+				band.age_min = bands[i, 0];
+				band.age_max = bands[i, 1];
+				band.price = bands[i, 2];
+				res.limit_list.Add(band);
+			}
 			return res;
 		}
 

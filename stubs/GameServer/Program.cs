@@ -141,6 +141,7 @@ namespace GameServer
 			UnitApi.Register();
 			SocialApi.Register();
 			QuestApi.Register();
+			EventApi.Register();
 			HttpListener listener = new HttpListener();
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			listener.Start();

@@ -56,6 +56,8 @@ namespace GameServer
 		public List<Gift> gifts;
 		public List<BELGachaEntity> gacha_list;
 		public BattleParam battle_param;
+		public List<RankingGroup> ranking_groups;
+		public List<ExchangeTab> medal_exchange;
 	}
 
 	public static class State
@@ -66,6 +68,12 @@ namespace GameServer
 		public static List<Gift> gifts;
 		public static List<BELGachaEntity> gachaList;
 		public static BattleParam battleParam;
+		public static List<RankingGroup> rankingGroups;
+		public static List<ExchangeTab> medalExchange;
+		/// <summary>
+		/// The birthday the player gave before a first purchase; null until then.
+		/// </summary>
+		public static DateTime? birthday;
 		public static Dictionary<string, Device> devices = new Dictionary<string, Device>();
 		static Dictionary<string, string> tokens = new Dictionary<string, string>();
 		static int nextId = 100000;
@@ -86,6 +94,9 @@ namespace GameServer
 			gifts = seed.gifts ?? new List<Gift>();
 			gachaList = seed.gacha_list ?? new List<BELGachaEntity>();
 			battleParam = seed.battle_param;
+			rankingGroups = seed.ranking_groups ?? new List<RankingGroup>();
+			medalExchange = seed.medal_exchange ?? new List<ExchangeTab>();
+			birthday = null;
 			devices.Clear();
 			tokens.Clear();
 			Fill(player);

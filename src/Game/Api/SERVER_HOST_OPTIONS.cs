@@ -7,7 +7,7 @@ namespace Game.Api
 		/// </summary>
 		public static string[] SERVER_STRING = {
 			"http://feature1.staging.example",
-			"http://192.168.10.36:8000",
+			Constants.SERVER_STRING,
 			"http://develop.staging.example"
 		};
 	}

@@ -1,4 +1,4 @@
-// Stand-in for the in-app billing plugin (the store bridge PaymentManager): sells only the products a test adds, and a purchase stays unpaid unless a test's own call pays it.
+// Stand-in for the in-app billing plugin (the store bridge PaymentManager): sells the coin packs of its catalogue at their prices, and a purchase stays unpaid unless a test's own call pays it.
 using System.Collections.Generic;
 using Game.Events;
 
@@ -20,6 +20,11 @@ public class PaymentManager
 	/// </summary>
 	public Dictionary<string, PaymentModel> paymentPriceDic = new Dictionary<string, PaymentModel>();
 
+	/// <summary>
+	/// What the store sells: each product id with its price in yen.
+	/// </summary>
+	static readonly Dictionary<string, int> prices = new Dictionary<string, int> { { "coin_pack_1", 120 }, { "coin_pack_2", 600 } };
+
 	readonly Dictionary<string, PaymentModel> catalogue = new Dictionary<string, PaymentModel>();
 	readonly List<PaymentModel> opened = new List<PaymentModel>();
 	readonly List<PaymentModel> paid = new List<PaymentModel>();
@@ -28,6 +33,15 @@ public class PaymentManager
 	{
 		if (instance == null) {
 			instance = new PaymentManager();
+			foreach (KeyValuePair<string, int> price in prices) {
+				PaymentModel model = new PaymentModel();
+				model.productID = price.Key;
+				model.title = price.Key;
+				model.currency = "JPY";
+				model.price = price.Value;
+				model.formatePrice = "¥" + price.Value.ToString("N0");
+				instance.catalogue[price.Key] = model;
+			}
 		}
 		return instance;
 	}
@@ -77,14 +91,6 @@ public class PaymentManager
 	public void ConsumePaymentAfterServer(PaymentModel model)
 	{
 		paid.Remove(model);
-	}
-
-	/// <summary>
-	/// For tests: a product that the store sells.
-	/// </summary>
-	public void AddProduct(PaymentModel model)
-	{
-		catalogue[model.productID] = model;
 	}
 
 	/// <summary>
