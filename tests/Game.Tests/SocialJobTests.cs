@@ -1,0 +1,83 @@
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// Friends, rankings and the hunt, each reached from its home page card and played by taps.
+	/// </summary>
+	[Collection("player")]
+	public class SocialJobTests
+	{
+		const string Core = "UIContainer/coreContainer/";
+		const string Cards = Core + "mypageView/scrollGrid/questDragItem_";
+		const string Ok = "tap " + Core + "popup/okBtn#OnBtnOKClicked\nwait 1\n";
+
+		/// <summary>
+		/// The seed player's home page with the sign-in notice closed.
+		/// </summary>
+		const string Home = Session.Home + Ok;
+
+		static string Other(string playerId)
+		{
+			return GameServer.State.others.Find(o => o.friend.player_id == playerId).relation;
+		}
+
+		[Fact]
+		public void FriendListShowsTheFriendsAndOneIsRemoved()
+		{
+			string shown = Session.Play(Home + "tap " + Cards + "7\nwait 2\nshow " + Core + "friendList\n"
+				+ "tap " + Core + "friendList/scrGrid/friendListItem1/deleteBtn#onFriendDeleteClicked\nwait 1\ntap " + Core + "popup/confirmBtn#OnBtnConfirmClicked\nwait 2\n"
+				+ "show " + Core + "popup\n" + Ok + "wait 1\nshow " + Core + "friendList/friendNum");
+			Assert.Contains("friendName \"ミナ\"", shown);
+			Assert.Contains("friendName \"リオ\"", shown);
+			Assert.Contains("popupMessage \"フレンドを解除しました\"", shown);
+			Assert.Contains("Num \"1/30\"", shown);
+			Assert.Equal("", Other("p0005"));
+			Assert.Equal("friend", Other("p0002"));
+		}
+
+		[Fact]
+		public void SearchRefusesAnUnknownIdAndSendsARequestToAKnownOne()
+		{
+			string search = Core + "searchView";
+			string shown = Session.Play(Home + "tap " + Cards + "8\nwait 2\ntype " + search + "/friendId 99999999\ntap " + search + "#SearchBtnClicked\nwait 2\nshow " + Core + "popup\n" + Ok
+				+ "type " + search + "/friendId 10000004\ntap " + search + "#SearchBtnClicked\nwait 2\nshow " + Core + "friendInfo\ntap " + Core + "friendInfo#RightBtnClicked\nwait 2\nshow " + Core + "popup");
+			Assert.Contains("popupMessage \"該当するプレイヤーが見つかりませんでした\"", shown);
+			Assert.Contains("friendName \"セラ\"", shown);
+			Assert.Contains("popupMessage \"フレンド申請を送りました\"", shown);
+			Assert.Equal("sent", Other("p0004"));
+		}
+
+		[Fact]
+		public void RequestsAreApprovedRefusedAndCancelled()
+		{
+			string list = Core + "requestList/";
+			string shown = Session.Play(Home + "tap " + Cards + "9\nwait 2\nshow " + list + "scrGrid\n"
+				+ "tap " + list + "scrGrid/friendRequestItem0/confirmBtn#OnClickConfirmBtn\nwait 2\nshow " + Core + "popup\n" + Ok + "wait 1\n"
+				+ "tap " + list + "scrGrid/friendRequestItem0/deleteBtn#OnClickDeleteBtn\nwait 2\n" + Ok + "wait 1\n"
+				+ "tap " + list + "applyBtn\nwait 2\nshow " + list + "scrGrid\ntap " + list + "scrGrid/friendRequestItem0/deleteBtn#OnClickDeleteBtn\nwait 1\n"
+				+ "tap " + Core + "popup/confirmBtn#OnBtnConfirmClicked\nwait 2\nshow " + Core + "popup");
+			Assert.Contains("friendName \"ガレン\"", shown);
+			Assert.Contains("friendName \"ユナ\"", shown);
+			Assert.Contains("friendName \"カイ\"", shown);
+			Assert.Contains("popupMessage \"フレンド申請を承認しました\"", shown);
+			Assert.Contains("popupMessage \"フレンド申請を取り消しました\"", shown);
+			Assert.Equal("friend", Other("p0003"));
+			Assert.Equal("", Other("p0006"));
+			Assert.Equal("", Other("p0007"));
+		}
+
+		[Fact]
+		public void AGiftIsSentToAFriendAndARankLockedOneIsRefused()
+		{
+			string gifts = Core + "friendGiftSendList/grid/";
+			string shown = Session.Play(Home + "tap " + Cards + "10\nwait 2\nshow " + gifts + "\ntap " + gifts + "friendPresent_4\nwait 1\nshow " + Core + "popup\n" + Ok
+				+ "tap " + gifts + "friendPresent_1\nwait 2\nshow " + Core + "FriendGiftSendSelectList/scrGrid\n"
+				+ "tap " + Core + "FriendGiftSendSelectList/scrGrid/friendListItem0#onFriendSendClicked\nwait 2");
+			Assert.Contains("popupMessage \"ランク10以上で送ることができます\"", shown);
+			Assert.Contains("friendName \"ミナ\"", shown);
+			Assert.Equal(1, GameServer.State.others.Find(o => o.friend.player_id == "p0002").friend.status);
+			Assert.Equal(0, GameServer.State.others.Find(o => o.friend.player_id == "p0005").friend.status);
+		}
+	}
+}
