@@ -14,14 +14,15 @@ namespace Player
 	public static class Program
 	{
 		// Each scene: the objects the scripts look up by name, as "path:Script,Script:field,field"; a
-		// path is '/'-separated from its root, "-Script" starts disabled, and the fields named last
-		// are ones the scene leaves empty for the script itself to fill.
+		// path is '/'-separated from its root, "!name" starts inactive (until a script shows it),
+		// "-Script" starts disabled, and the fields named last are ones the scene leaves empty for the
+		// script itself to fill.
 		static readonly Dictionary<string, string[]> scenes = new Dictionary<string, string[]>
 		{
 			{ "Splash", new string[] { "UICamera:Camera,UICamera", "UIContainer", "Splash:Splash" } },
 			{ "Main", new string[] {
-				"UICamera:Camera,UICamera", "UIContainer", "UIContainer/MainBackground:BgScript", "UIContainer/coreContainer",
-				"UIContainer/header:-Header", "UIContainer/footer:-Footer:mypageView,gachaView,mypageScript", "UIContainer/communicationAnimation:CommunicationAnimation",
+				"UICamera:Camera,UICamera", "UIContainer:UIPanel", "UIContainer/MainBackground:BgScript", "UIContainer/coreContainer",
+				"UIContainer/!header:Header", "UIContainer/!footer:Footer:mypageView,gachaView,mypageScript", "UIContainer/communicationAnimation:CommunicationAnimation",
 				"CRIWARE:CriAtom", "SoundContainer", "SoundContainer/BGM_Sound:CriAtomSource", "SoundContainer/SE_Sound:CriAtomSource",
 				"SoundContainer/SE_Loop_Sound:CriAtomSource", "SoundContainer/SE_Pitched_Sound:CriAtomSource", "SoundContainer/VO_Sound:CriAtomSource",
 				"SoundContainer/JINGLE_Sound:CriAtomSource", "SoundContainer/SS_Sound:CriAtomSource", "Uniswf Camera:Camera", "Main Camera:Camera,Main" } },
@@ -108,17 +109,20 @@ namespace Player
 				GameObject go = null;
 				for (int i = 0; i < names.Length; i++)
 				{
+					bool inactive = names[i].StartsWith("!");
+					names[i] = names[i].TrimStart('!');
 					go = Child(parent, names[i], false);
 					if (go == null)
 					{
 						// An object with scripts stands for a scene object whose fields the scene
 						// would set: it is built as a placeholder, as a missing prefab is.
-						go = parts.Length > 1 && i == names.Length - 1 ? (GameObject)Object.Instantiate(Resources.Load("scene/" + names[i])) : new GameObject();
+						go = parts.Length > 1 && i == names.Length - 1 ? (GameObject)Object.Instantiate(Resources.Load("scene/" + names[i], typeof(GameObject))) : new GameObject();
 						go.name = names[i];
 						if (parent != null)
 						{
 							go.transform.SetParent(parent, false);
 						}
+						go.SetActive(!inactive);
 					}
 					parent = go.transform;
 				}
@@ -195,14 +199,27 @@ namespace Player
 		/// </summary>
 		static void Tap(string rest)
 		{
-			string[] parts = rest.Split('#');
-			GameObject go = Find(parts[0]);
+			string method = Method(ref rest);
+			GameObject go = Find(rest);
 			bool done = UICamera.SimulateClick(go);
-			if (done && parts.Length > 1 && !CallTarget(go, parts[1]))
+			if (done && method != null && !CallTarget(go, method))
 			{
-				Console.WriteLine("no script with " + parts[1] + " at " + parts[0]);
+				Console.WriteLine("no script with " + method + " at " + rest);
 			}
-			Report(parts[0], done);
+			Report(rest, done);
+		}
+
+		// Takes "#Method" off the command (a '#' before a digit is part of an object's name).
+		static string Method(ref string rest)
+		{
+			int hash = rest.LastIndexOf('#');
+			if (hash < 0 || hash + 1 >= rest.Length || !(char.IsLetter(rest[hash + 1]) || rest[hash + 1] == '_'))
+			{
+				return null;
+			}
+			string method = rest.Substring(hash + 1).Split(' ')[0];
+			rest = rest.Remove(hash, method.Length + 1);
+			return method;
 		}
 
 		/// <summary>
@@ -211,9 +228,8 @@ namespace Player
 		/// </summary>
 		static void Slide(string rest)
 		{
-			int hash = rest.IndexOf('#');
-			string method = hash < 0 ? null : rest.Substring(hash + 1).Split(' ')[0];
-			string[] words = (hash < 0 ? rest : rest.Remove(hash, method.Length + 1)).Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			string method = Method(ref rest);
+			string[] words = rest.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 			GameObject go = Find(words[0]);
 			UISlider slider = go == null ? null : go.GetComponentInChildren<UISlider>();
 			if (slider != null && words.Length > 1)
@@ -257,19 +273,24 @@ namespace Player
 		}
 
 		/// <summary>
-		/// Runs frames for that much game time, and on while HTTP requests are open (up to a
-		/// minute of real time).
+		/// Runs frames for that much game time, and waits for the HTTP requests that are open (up to
+		/// a minute of real time): a request takes no game time, and a frame follows its reply.
 		/// </summary>
 		public static void Wait(float seconds)
 		{
 			DateTime limit = DateTime.Now.AddMinutes(1);
-			for (int i = 0; (i < seconds / Engine.FrameStep || Engine.PendingRequests > 0) && DateTime.Now < limit && !Application.Quitting; i++)
+			bool replied = false;
+			for (int i = 0; (i < seconds / Engine.FrameStep || Engine.PendingRequests > 0 || replied) && DateTime.Now < limit && !Application.Quitting; )
 			{
 				if (Engine.PendingRequests > 0)
 				{
 					Thread.Sleep(2);
+					replied = true;
+					continue;
 				}
 				Engine.RunFrame();
+				replied = false;
+				i++;
 			}
 		}
 
