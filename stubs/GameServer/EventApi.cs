@@ -479,9 +479,13 @@ namespace GameServer
 			// The stage to play next: the first open one not cleared yet, else the last open one.
 			Stage current = res.stages.Find(s => !s.is_lock && !QuestApi.Cleared(s.m_quest_id)) ?? res.stages.FindLast(s => !s.is_lock);
 			map.current_m_quest_id = current != null ? current.m_quest_id : 0;
+			// The boss is named by the last stage's monster and drawn with a character's skeleton:
+			// the first of m_npc_character.
 			Dictionary<string, string> boss = Master.Row("m_monster", quests.Count > 0 ? Master.Int(hunts[quests[quests.Count - 1]][0], "m_monster_id") : 0);
+			List<int> characters = new List<int>(Master.Table("m_npc_character").Keys);
+			characters.Sort();
 			map.boss_disp_name = Master.Str(boss, "name");
-			map.boss_disp_resurce_name = Master.Str(boss, "ID");
+			map.boss_disp_resurce_name = characters.Count > 0 ? characters[0].ToString() : "0";
 			map.boss_disp_resource_size_rate = 1;
 			res.boss_disp_name = map.boss_disp_name;
 			res.current_hunter_quest_sub_group = map;

@@ -25,7 +25,7 @@ namespace Player
 				"UIContainer/!header:Header", "UIContainer/!footer:Footer:mypageView,gachaView,mypageScript", "UIContainer/communicationAnimation:CommunicationAnimation",
 				"CRIWARE:CriAtom", "SoundContainer", "SoundContainer/BGM_Sound:CriAtomSource", "SoundContainer/SE_Sound:CriAtomSource",
 				"SoundContainer/SE_Loop_Sound:CriAtomSource", "SoundContainer/SE_Pitched_Sound:CriAtomSource", "SoundContainer/VO_Sound:CriAtomSource",
-				"SoundContainer/JINGLE_Sound:CriAtomSource", "SoundContainer/SS_Sound:CriAtomSource", "Uniswf Camera:Camera", "Main Camera:Camera,Main" } },
+				"SoundContainer/JINGLE_Sound:CriAtomSource", "SoundContainer/SS_Sound:CriAtomSource", "Uniswf Camera:Camera", "Main Camera:Camera,Main", "UI Root:UIRoot" } },
 			{ "Galdetra", new string[] {
 				"UICamera:Camera,UICamera", "UIContainer:UIPanel", "UIContainer/coreContainer:BattleUIContainer", "UIContainer/battlePanel:BattlePanel",
 				"UIContainer/battlePanel/playerPanel", "UIContainer/battlePanel/playerPanel/player0:BattlePanelPlayer", "UIContainer/battlePanel/playerPanel/player1:BattlePanelPlayer",

@@ -28,6 +28,8 @@ namespace UnityEngine
 			GameObject copy = CopyTree(source, map);
 			copy.name = source.name + "(Clone)";
 			copy.m_placeholder = source.IsPlaceholder;
+			// A copy is a prefab instance of its own: what a placeholder makes up for it counts from it.
+			copy.m_fillDepth = 0;
 			copy.m_inScene = Engine.Building;
 			foreach (KeyValuePair<Object, Object> pair in new List<KeyValuePair<Object, Object>>(map))
 			{

@@ -130,6 +130,15 @@ namespace UnityEngine
 					CallMethod(mb, "LateUpdate", null, false);
 				}
 			}
+			// Nothing is culled: an active object is seen from its first frame until it is hidden.
+			foreach (MonoBehaviour mb in scripts)
+			{
+				if (mb.m_started && mb.isActiveAndEnabled && !mb.m_destroyed && !mb.m_visible)
+				{
+					mb.m_visible = true;
+					CallMethod(mb, "OnBecameVisible", null, false);
+				}
+			}
 			ResumeCoroutines(true);
 			foreach (KeyValuePair<Object, float> d in destroys.ToArray())
 			{
@@ -286,6 +295,7 @@ namespace UnityEngine
 			b.m_enableCalled = false;
 			if (b is MonoBehaviour)
 			{
+				((MonoBehaviour)b).m_visible = false;
 				CallMethod(b, "OnDisable", null, false);
 			}
 		}

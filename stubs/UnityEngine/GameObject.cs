@@ -321,6 +321,8 @@ namespace UnityEngine
 			result.AddRange(GetComponentsInChildren<T>(includeInactive));
 		}
 
+		// On a placeholder a missing one is made on the parent (the prefab holds it above), or on the
+		// object itself at the prefab's root.
 		public Component GetComponentInParent(Type type)
 		{
 			for (Transform t = m_transform; t != null; t = t.m_parent)
@@ -334,7 +336,8 @@ namespace UnityEngine
 					}
 				}
 			}
-			return null;
+			GameObject holder = m_transform.m_parent != null && m_transform.m_parent.gameObject.IsPlaceholder ? m_transform.m_parent.gameObject : this;
+			return IsPlaceholder && !m_destroyed && CanAdd(type) ? holder.GetComponent(type) : null;
 		}
 
 		public T GetComponentInParent<T>()

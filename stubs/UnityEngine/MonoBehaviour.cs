@@ -111,6 +111,7 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool m_started;
+		internal bool m_visible;
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{

@@ -16,6 +16,77 @@ namespace Game.Tests
 		const string Menu = Session.Home + Ok + "tap " + Core + "mypageView#OnSettingBtnClick\nwait 2\n";
 		const string Rows = Core + "menuTop/Scroll View/Grid/";
 
+		const string Gacha = Core + "gachaView/";
+		const string Gachas = Session.Home + Ok + "tap " + Cards + "5\nwait 4\n";
+
+		static string Draw(int item)
+		{
+			return "tap " + Gacha + "gachaItem" + item + "/gachaBtnSprite2D1#GachaBtn1Clicked\nwait 1\nshow " + Core + "gachaConfirm\ntap " + Core + "gachaConfirm#ConfirmBtnClicked\nwait 6\n";
+		}
+
+		[Fact]
+		public void TheGachaListShowsEachGachaWithItsPriceAndWhatIsHeld()
+		{
+			string shown = Session.Play(Gachas + "show " + Core + "gachaView\ntap " + Gacha + "rightArrowBtn#RightArrowBtnClicked\nwait 2\nshow " + Gacha + "dotContainer");
+			Assert.Contains("payNum1 \"100\"", shown);
+			Assert.Contains("havingNum \"300pt\"", shown);
+			Assert.Contains("havingNum \"1枚\"", shown);
+			Assert.Contains("GreenDot(Clone)@1 sprite=dotsBlue", shown);
+		}
+
+		[Fact]
+		public void FriendPointAndTicketDrawsAddUnitsUntilTheTicketsRunOut()
+		{
+			string shown = Session.Play(Gachas + Draw(0) + "show " + Core + "GachaResult/nameLabel\ntap " + Core + "GachaResult#ReturnBack\nwait 3\n"
+				+ "tap " + Gacha + "leftArrowBtn#LeftArrowBtnClicked\nwait 2\n" + Draw(2) + "tap " + Core + "GachaResult#ReturnBack\nwait 3\n"
+				+ "tap " + Gacha + "gachaItem2/gachaBtnSprite2D1#GachaBtn1Clicked\nwait 1\nshow " + Core + "gachaConfirm");
+			Assert.Contains("usePointLabel \"スカウトポイントを100消費します\"", shown);
+			Assert.Contains("nameLabel \"", shown);
+			Assert.Contains("alert \"ガチャチケットが足りません\"", shown);
+			Assert.Equal(6, Session.Server.player_npc_character.Count);
+			Assert.Equal(200, Session.Server.player.friend_point);
+			Assert.Equal(0, GameServer.State.gachaList.Find(g => g.type == "ticket").having_num);
+		}
+
+		[Fact]
+		public void APaidDrawIsRefusedUnpaidAndChangesNothing()
+		{
+			string shown = Session.Play(Gachas + "tap " + Gacha + "rightArrowBtn#RightArrowBtnClicked\nwait 2\n" + Draw(1) + "show " + Core + "popup\nshow UIContainer/header/lblCoin");
+			Assert.Contains("message2 \"ジュエルを5個消費します\"", shown);
+			Assert.Contains("popupErrorCode \"PAY001\"", shown);
+			Assert.Contains("lblCoin \"10\"", shown);
+			Assert.Equal(10, Session.Server.player.coin);
+			Assert.Equal(4, Session.Server.player_npc_character.Count);
+		}
+
+		[Fact]
+		public void TheRatesPagesOpenForEachGacha()
+		{
+			string shown = Session.Play(Gachas + "tap " + Gacha + "gachaItem0/cutUsBtn#CutUsBtnClicked\nwait 1\nshow " + Core + "WebViewPresenter(Clone)/title\n"
+				+ "tap " + Core + "WebViewPresenter(Clone)#ClickedClose\nwait 1\ntap " + Gacha + "leftArrowBtn#LeftArrowBtnClicked\nwait 2\ntap " + Gacha + "gachaItem2/cutUsBtn#CutUsBtnClicked\nwait 1");
+			Assert.Contains("title \"提供割合\"", shown);
+			Assert.Contains("gacha/drop/2", Session.Log);
+			Assert.Contains("gacha/drop/3", Session.Log);
+		}
+
+		[Fact]
+		public void MedalsAreExchangedIntoTheGiftBoxAndTooFewAreRefused()
+		{
+			string panel = Core + "medalExchangePanel(Clone)/";
+			string popup = Core + "exchangePopup(Clone)";
+			string shown = Session.Play(Session.Home + Ok + "tap " + Cards + "13\nwait 3\nshow " + panel + "grid\ntap " + panel + "grid/exchangeItem1\nwait 1\nshow " + popup + "\ntap " + popup + "#OnClose\nwait 1\n"
+				+ "tap " + panel + "grid/exchangeItem0\nwait 1\ntap " + popup + "/btnExchange#OnExchange\nwait 2\nshow " + Core + "exchangeResultPopup(Clone)/rewardName\n"
+				+ "tap " + Core + "exchangeResultPopup(Clone)#OnClose\nwait 2\ntap UIContainer/footer#OnMypageClicked\nwait 2\ntap " + Cards + "13\nwait 3\nshow " + Core + "medalExchangePanel(Clone)");
+			Assert.Contains("itemName \"エリナ\"", shown);
+			Assert.Contains("exchangeText \"メダル50枚と交換しますか？\"", shown);
+			Assert.Contains("medalNotEnough", shown);
+			Assert.Contains("rewardName \"エリナ\"", shown);
+			Assert.Contains("playerMedalCount \"10\"", shown);
+			Assert.Contains("canChangeNum \"[e60012]0\"", shown);
+			Assert.Equal(10, Session.Server.player.stone_num);
+			Assert.Equal("メダル交換", Session.Server.player_mail[0].title);
+		}
+
 		[Fact]
 		public void BuyingCoinsAsksTheBirthdayOnceAndEndsUnpaid()
 		{
@@ -55,10 +126,33 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void HelpShowsTheTextOfATopic()
+		{
+			string shown = Session.Play(Menu + "tap " + Core + "menuTop#helpBtnOnClick\nwait 2\nshow " + Core + "helpTop\ntap " + Core + "helpTop/Scroll View/Grid/MHelplargecategory#1\nwait 2\n"
+				+ "show " + Core + "creditsTop\ntap " + Core + "creditsTop/Scroll View/Grid/MHelpSmallCategory#2\nwait 2\nshow " + Core + "MenuHelpText");
+			Assert.Contains("titleLabel \"バトル\"", shown);
+			Assert.Contains("titleLabel \"クエストについて\"", shown);
+			Assert.Contains("textLabel \"素材を集めると装備を作成できます。\"", shown);
+		}
+
+		[Fact]
+		public void TermsAndCreditsOpenTheirPages()
+		{
+			string credits = Core + "creditsTop/Scroll View/Grid/";
+			string shown = Session.Play(Menu + "tap " + Core + "menuTop#creditsBtnClick\nwait 2\ntap " + credits + "newsDlgBtn\nwait 1\nshow " + Core + "WebViewPresenter(Clone)/title\n"
+				+ "tap " + Core + "WebViewPresenter(Clone)#ClickedClose\nwait 1\ntap " + credits + "giftListBtn\nwait 1\nshow " + Core + "WebViewPresenter(Clone)/title");
+			Assert.Contains("title \"利用規約\"", shown);
+			Assert.Contains("title \"クレジット\"", shown);
+			Assert.Contains("website/policy/android", Session.Log);
+			Assert.Contains("website/credit/", Session.Log);
+		}
+
+		[Fact]
 		public void LinksOpenTheirPagesAndRestartReturnsToTheTitle()
 		{
-			string shown = Session.Play(Menu + "tap " + Rows + "officialBtn\ntap " + Rows + "strategyBtn\ntap " + Rows + "bindBtn\ntap " + Core + "menuTop#inviteCodeBtnOnClick\n"
-				+ "tap " + Rows + "returnBtn\nwait 1\nshow " + Core + "popup\ntap " + Core + "popup/confirmBtn#OnBtnConfirmClicked\nwait 4\nshow UIContainer/LinkStart");
+			string menu = "tap " + Core + "menuTop#";
+			string shown = Session.Play(Menu + menu + "officialBtnClick\n" + menu + "strategyClick\n" + menu + "bindBtnClick\n" + menu + "inviteCodeBtnOnClick\n"
+				+ menu + "returnBtnClick\nwait 1\nshow " + Core + "popup\ntap " + Core + "popup/confirmBtn#OnBtnConfirmClicked\nwait 4\nshow UIContainer/LinkStart");
 			Assert.Contains("OpenURL http://official.example/sp/", Session.Log);
 			Assert.Contains("OpenURL http://guide.example/sp/kouryaku_crg/", Session.Log);
 			Assert.Contains("OpenURL https://community.example/community/index?id=9750", Session.Log);

@@ -22,6 +22,49 @@ namespace Game.Tests
 			return GameServer.State.others.Find(o => o.friend.player_id == playerId).relation;
 		}
 
+		const string Ranking = Core + "rankingPanel(Clone)";
+
+		[Fact]
+		public void TheHuntPageShowsTheOpenHuntAndThePlayersRank()
+		{
+			string shown = Session.Play(Home + "tap " + Cards + "14\nwait 4\nshow " + Core + "BossBattlePage");
+			Assert.Contains("eventOpenTimeLabel \"12/31 23:59\"", shown);
+			Assert.Contains("rankLabel \"2\"", shown);
+		}
+
+		[Fact]
+		public void TheHuntRankingListsTheHunters()
+		{
+			string shown = Session.Play(Home + "tap " + Cards + "12\nwait 3\nshow " + Ranking);
+			Assert.Contains("label_rankName \"討伐ポイント\"", shown);
+			Assert.Contains("label_rank \"2\"", shown);
+			Assert.Contains("playerName \"ミナ\"", shown);
+			Assert.Contains("playerPt \"150\"", shown);
+		}
+
+		[Fact]
+		public void TheRankingListsThePlayersAndAnotherBoardIsChosen()
+		{
+			string shown = Session.Play(Home + "tap " + Cards + "11\nwait 3\nshow " + Ranking + "\ntap " + Ranking + "#RankPopup\nwait 1\nshow " + Core + "RankChoosePop(Clone)\n"
+				+ "tap " + Core + "RankChoosePop(Clone)/grid/rankItem(Clone)@1\nwait 3\nshow " + Ranking + "/springList");
+			Assert.Contains("label_rank \"3\"", shown);
+			Assert.Contains("playerPt \"3,500\"", shown);
+			Assert.Contains("name \"ユニット育成\"", shown);
+			Assert.Contains("playerPt \"12\"", shown);
+			Assert.Contains("valueUnit \"体\"", shown);
+		}
+
+		[Fact]
+		public void PastRankingsListTheEarlierPeriodsAndOneOpens()
+		{
+			string shown = Session.Play(Home + "tap " + Cards + "11\nwait 3\ntap " + Ranking + "#PastResult\nwait 3\nshow " + Core + "pastranking\n"
+				+ "tap " + Core + "pastranking/parentgird/monsterlitem@1\nwait 3\nshow " + Ranking);
+			Assert.Contains("name \"第2回 総合ランキング\"", shown);
+			Assert.Contains("time \"4/1 - 9/30\"", shown);
+			Assert.Contains("label_time \"開催期間：4/1 - 9/30\"", shown);
+			Assert.Contains("playerPt \"5,200\"", shown);
+		}
+
 		[Fact]
 		public void FriendListShowsTheFriendsAndOneIsRemoved()
 		{
