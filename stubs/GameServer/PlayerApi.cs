@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Game.Api.Model;
 using Game.Api.Model.PlayerSignIn;
 using Game.BusinessEntities;
+using Game.GlobalData;
 using LitJson;
 
 namespace GameServer
@@ -41,7 +42,7 @@ namespace GameServer
 			r["/api/medal/list"] = MedalList;
 			r["/api/medal/exchange"] = req => { throw new ApiError("MDL001", "No exchange is open."); };
 			r["/api/hunter/top"] = HunterTop;
-			r["/api/quest/special_list"] = req => { BELQuestSpecialResponse res = new BELQuestSpecialResponse(); res.special_quest_groups = new List<BELQuestSpecialGroup>(); return res; };
+			r["/api/quest/special_list"] = req => { BELQuestSpecialResponse res = new BELQuestSpecialResponse(); res.special_quest_groups = SpecialGroups(); return res; };
 			r["/api/quest/release"] = QuestRelease;
 		}
 
@@ -74,13 +75,42 @@ namespace GameServer
 			return res;
 		}
 
+		/// <summary>
+		/// Stamina comes back a point every need_recover_seconds while it is below the maximum:
+		/// the points due since the last answer are added, and hp_info tells the client when the
+		/// next one comes (at the maximum, a whole interval on, when a spent point would return).
+		/// Runs before each request.
+		/// </summary>
+		public static void Stamina()
+		{
+			Player player = State.player.player;
+			HpInfo info = player.hp_info;
+			int now = State.Now();
+			int need = Math.Max(1, info.need_recover_seconds);
+			int next = info.current_time + info.next_recover_hp_time;
+			if (player.hp < player._max_hp && next <= now)
+			{
+				int points = (now - next) / need + 1;
+				player.hp = Math.Min(player._max_hp, player.hp + points);
+				next += points * need;
+			}
+			if (player.hp >= player._max_hp)
+			{
+				next = now + need;
+			}
+			info.current_time = now;
+			info.next_recover_hp_time = next - now;
+			info.hp = player.hp;
+			info.max_hp = player._max_hp;
+		}
+
 		static object VersionCheck(Req req)
 		{
 			MaintenaceAndVerCheckResponse res = new MaintenaceAndVerCheckResponse();
 			res.is_success = true;
 			res.is_tutorial_end = req.device != null && req.device.signed_up;
 			res.download_contents_url = string.Empty;
-			res.web_view_base_url = string.Empty;
+			res.web_view_base_url = req.host;
 			return res;
 		}
 
@@ -91,9 +121,7 @@ namespace GameServer
 		public static PlayerSignInResponse SignInData()
 		{
 			PlayerSignInResponse p = State.player;
-			p.player.hp_info.current_time = State.Now();
-			p.player.hp_info.hp = p.player.hp;
-			p.player.hp_info.max_hp = p.player._max_hp;
+			Stamina();
 			int received = 0;
 			foreach (OtherPlayer other in State.others)
 			{
@@ -127,6 +155,9 @@ namespace GameServer
 				throw new ApiError("PLY001", "The player has no name yet.");
 			}
 			State.player.player.last_login_at = State.Now();
+			// The login bonus shows once: a later sign-in finds none.
+			State.player.login_campaign_list = State.loginBonus;
+			State.loginBonus = new List<LoginBonusEntity>();
 			return SignInData();
 		}
 
@@ -195,7 +226,9 @@ namespace GameServer
 				throw new ApiError("PLY004", "Not enough coins.");
 			}
 			player.coin -= ConstantData.CoinHPRecoveryConsumed;
-			player.hp = player._max_hp;
+			// A refill adds a whole maximum, as the client's popup shows before and after.
+			player.hp += player._max_hp;
+			Stamina();
 			BELRecoverHPResponse res = new BELRecoverHPResponse();
 			res.player_hp = player.hp;
 			res.player_coin = player.coin;
@@ -401,11 +434,54 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// The seed's special groups, each with the m_quest rows of its group as stages; a stage
+		/// that needs key items is locked until it is released with them.
+		/// </summary>
+		static List<BELQuestSpecialGroup> SpecialGroups()
+		{
+			foreach (BELQuestSpecialGroup group in State.specialGroups)
+			{
+				group.current_time = State.Now();
+				group.stages = new List<BELQuestSpecialStage>();
+				foreach (KeyValuePair<int, Dictionary<string, string>> row in Master.Table("m_quest"))
+				{
+					if (Master.Int(row.Value, "m_quest_group_id") != group.quest_group_id)
+					{
+						continue;
+					}
+					BELQuestSpecialStage stage = new BELQuestSpecialStage();
+					stage.m_quest_id = row.Key;
+					stage.name = Master.Str(row.Value, "name");
+					stage.quest_order = Master.Int(row.Value, "quest_order");
+					stage.required_stamina = Master.Int(row.Value, "required_stamina");
+					stage.battle_num = Master.Int(row.Value, "battle_num");
+					stage.m_elemental_id = Master.Int(row.Value, "m_elemental_id");
+					stage.m_start_story_id = Master.Int(row.Value, "m_start_story_id");
+					stage.m_end_story_id = Master.Int(row.Value, "m_end_story_id");
+					stage.m_quest_key_item_id = Master.Int(row.Value, "m_quest_key_item_id");
+					stage.require_quest_key_item_num = Master.Int(row.Value, "quest_key_item_num");
+					PlayerQuestkeyItem key = State.player.player_quest_key_item.Find(k => k.m_quest_key_item_id == stage.m_quest_key_item_id);
+					stage.player_key_item_num = key != null ? key.amount : 0;
+					stage.is_locked = stage.require_quest_key_item_num > 0 && !State.released.Contains(row.Key);
+					stage.is_cleared = QuestApi.Cleared(row.Key);
+					stage.is_new = !stage.is_locked && !stage.is_cleared;
+					stage.end_at = group.end_at;
+					stage.condition_description = string.Empty;
+					group.stages.Add(stage);
+					group.player_key_item_num = stage.player_key_item_num;
+				}
+			}
+			return State.specialGroups;
+		}
+
+		/// <summary>
 		/// Opens a quest with its key items: the quest's quest_key_item_num of them are used up.
+		/// The reply lists the special groups as they now are.
 		/// </summary>
 		static object QuestRelease(Req req)
 		{
-			Dictionary<string, string> quest = Master.Row("m_quest", req.Int("m_quest_id"));
+			int questId = req.Int("m_quest_id");
+			Dictionary<string, string> quest = Master.Row("m_quest", questId);
 			if (quest == null)
 			{
 				throw new ApiError("QUE001", "No such quest.");
@@ -418,8 +494,9 @@ namespace GameServer
 				throw new ApiError("QUE002", "Not enough keys.");
 			}
 			key.amount -= need;
+			State.released.Add(questId);
 			BELUnlockQuestWithKeyResponse res = new BELUnlockQuestWithKeyResponse();
-			res.limited_time_quest = new List<BELQuestSpecialGroup>();
+			res.limited_time_quest = SpecialGroups();
 			return res;
 		}
 	}

@@ -21,6 +21,8 @@ namespace GameServer
 		public JsonData body;
 		public System.Collections.Specialized.NameValueCollection query;
 		public Device device;
+		// The address the request came to, such as "http://127.0.0.1:8080".
+		public string host;
 
 		public bool Has(string key)
 		{
@@ -185,6 +187,7 @@ namespace GameServer
 				req.query = request.QueryString;
 				req.body = string.IsNullOrWhiteSpace(text) ? new JsonData() : JsonMapper.ToObject(text);
 				req.device = State.DeviceOfToken(request.Headers["Authorization"]);
+				req.host = request.Url.GetLeftPart(UriPartial.Authority);
 				bool open = false;
 				foreach (string prefix in openPaths)
 				{
@@ -199,6 +202,7 @@ namespace GameServer
 				{
 					throw new HttpFail(404, "no such path");
 				}
+				PlayerApi.Stamina();
 				reply = ToJson(handler(req));
 			}
 			catch (ApiError e)

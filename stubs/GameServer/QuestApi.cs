@@ -128,7 +128,7 @@ namespace GameServer
 			return res;
 		}
 
-		static bool Cleared(int questId)
+		public static bool Cleared(int questId)
 		{
 			int group = Master.Int("m_quest", questId, "m_quest_group_id");
 			PlayerCurrentClearedQuestGroup cleared = P.player_quest_clear.current_cleared_quest_groups.Find(g => g.m_quest_group_id == group);

@@ -6,6 +6,7 @@ using System.Text;
 using Game.Api.Model.BattleResponse.Param;
 using Game.Api.Model.PlayerSignIn;
 using Game.BusinessEntities;
+using Game.GlobalData;
 using LitJson;
 
 namespace GameServer
@@ -55,6 +56,7 @@ namespace GameServer
 		public List<OtherPlayer> others;
 		public List<Gift> gifts;
 		public List<BELGachaEntity> gacha_list;
+		public List<BELQuestSpecialGroup> special_quest_groups;
 		public BattleParam battle_param;
 	}
 
@@ -65,6 +67,12 @@ namespace GameServer
 		public static List<OtherPlayer> others;
 		public static List<Gift> gifts;
 		public static List<BELGachaEntity> gachaList;
+		// The open special quest groups; their stages are the m_quest rows of each group.
+		public static List<BELQuestSpecialGroup> specialGroups;
+		// Quests opened with their key items.
+		public static List<int> released = new List<int>();
+		// The seed's login bonus, handed over at the next sign-in.
+		public static List<LoginBonusEntity> loginBonus;
 		public static BattleParam battleParam;
 		public static Dictionary<string, Device> devices = new Dictionary<string, Device>();
 		static Dictionary<string, string> tokens = new Dictionary<string, string>();
@@ -85,15 +93,21 @@ namespace GameServer
 			others = seed.others ?? new List<OtherPlayer>();
 			gifts = seed.gifts ?? new List<Gift>();
 			gachaList = seed.gacha_list ?? new List<BELGachaEntity>();
+			specialGroups = seed.special_quest_groups ?? new List<BELQuestSpecialGroup>();
+			released.Clear();
 			battleParam = seed.battle_param;
 			devices.Clear();
 			tokens.Clear();
 			Fill(player);
+			loginBonus = player.login_campaign_list;
+			player.login_campaign_list = new List<LoginBonusEntity>();
 			Fill(player.player_quest_clear);
 			if (player.player.hp_info == null)
 			{
 				player.player.hp_info = new HpInfo();
 			}
+			// The seed's stamina counts from the server's start.
+			player.player.hp_info.current_time = Now();
 			Device device = new Device();
 			device.device_id = seed.device_id;
 			device.signed_up = true;

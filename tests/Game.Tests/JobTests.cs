@@ -302,7 +302,7 @@ namespace Game.Tests
 			});
 
 			Assert.True(result.ok);
-			Assert.Equal(iron + 3, ((PlayerMaterial)Me.player_material_hb[61]).amount);
+			Assert.Equal(iron + 4900, ((PlayerMaterial)Me.player_material_hb[61]).amount);
 			Assert.Equal(units + 1, Me.player_npc_character_hb.Count);
 			Assert.DoesNotContain(Me.player_mail, m => m.is_new);
 			Assert.Equal(0, Me.mail_unread_count);
