@@ -1,0 +1,124 @@
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The home page and quest jobs, each played from the title on the seed player.
+	/// </summary>
+	[Collection("player")]
+	public class HomeJobTests
+	{
+		const string Core = "UIContainer/coreContainer/";
+
+		// The home page in, and the login bonus on it, a second after the start.
+		const string Bonus = Session.Home + "wait 1\n";
+
+		// The start's login bonus and gift notice closed, as a player does first.
+		const string Opened = Bonus + "tap " + Core + "loginCampaignPanel#clickHandle\nwait 1\ntap " + Core + "popup/okBtn#OnBtnOKClicked\nwait 1\n";
+
+		const string SpecialList = Bonus + "tap UIContainer/footer#OnQuestClicked\nwait 2\ntap " + Core + "questView#ClickedSpecial\nwait 2\n";
+
+		[Fact]
+		public void HomePageTurnsItsCardsAndShowsItsPartyAgainOnReturn()
+		{
+			string shown = Session.Play(Opened + "tap " + Core + "firstInformation#ClickedClose\nwait 6\nshow " + Core + "mypageView/dotContainer\n"
+				+ "tap UIContainer/footer#OnUnitClicked\nwait 2\ntap UIContainer/footer#OnMypageClicked\nwait 2\nshow " + Core + "mypageView");
+			Assert.Contains("Dot1 sprite=dotsBlue", shown);
+			Assert.Contains("mailLabel \"" + Session.Server.player_mail.Count(m => m.is_new) + "\"", shown);
+			Assert.Contains("txt_name \"アルト\"", shown);
+		}
+
+		[Fact]
+		public void NoticesOpenAfterTheGiftNoticeOnThisServersPagesAndClose()
+		{
+			string shown = Session.Play(Opened + "show " + Core + "firstInformation\ntap " + Core + "firstInformation#ClickedClose\nwait 1\nshow UIContainer/coreContainer");
+			Assert.StartsWith("firstInformation\n  webview", shown);
+			Assert.DoesNotContain("firstInformation", shown.Substring(shown.IndexOf("coreContainer")));
+			Assert.Matches("webview loading: http://127.0.0.1:\\d+/website/official_info/list/\\w+/", Session.Log);
+		}
+
+		[Fact]
+		public void LoginBonusShowsItsDaysOnceAndClosesWithItsButton()
+		{
+			string shown = Session.Play(Bonus + "show " + Core + "loginCampaignPanel\ntap " + Core + "loginCampaignPanel#clickHandle\nwait 1\nshow UIContainer/coreContainer");
+			Assert.Contains("ログイン2日目！\n明日もログインしてね", shown);
+			Assert.Contains("2日目\n狼の牙 ×2", shown);
+			Assert.Equal(1, shown.Split("loginCampaignPanel").Length - 1);
+			Assert.Contains("popupMessage \"未受け取りのプレゼントが2件", shown);
+			Assert.Empty(GameServer.State.loginBonus);
+		}
+
+		[Fact]
+		public void GiftBoxReceivesOneFromItsDetailThenTheRest()
+		{
+			string list = Core + "MyPageGiftList";
+			string shown = Session.Play(Bonus + "tap " + Core + "mypageView#OnMailBtnClick\nwait 2\ntap " + list + "/grid/MyPageGiftItem_1/giftItem#ItemOnClicked\nwait 1\n"
+				+ "show " + Core + "MyPageGiftDetailDlg(Clone)\ntap " + Core + "MyPageGiftDetailDlg(Clone)#OnBtnReceiveClicked\nwait 2\nshow " + list + "/lblGiftNum\n"
+				+ "tap " + Core + "MyPageGiftResultDlg(Clone)#OnBtnOKClicked\nwait 1\ntap " + list + "#onBtnClicked\nwait 2\nshow " + list + "/lblGiftNum\n"
+				+ "tap " + Core + "MyPageGiftResultDlg(Clone)#OnBtnOKClicked\nwait 1\ntap UIContainer/header#OnReturnButtonClicked\nwait 2\nshow " + Core + "mypageView/mailLabel");
+			Assert.Contains("lblMessage \"エリナ\"", shown);
+			Assert.Contains("lblGiftNum \"1/2\"", shown);
+			Assert.Contains("lblGiftNum \"0/2\"", shown);
+			Assert.Contains("mailLabel \"\"", shown);
+			Assert.Equal(4910, Session.Server.player_material.Find(m => m.m_material_id == 1).amount);
+			Assert.Equal(3, Session.Server.player_npc_character.Count(u => u.m_npc_character_id == 2));
+		}
+
+		[Fact]
+		public void QuestRewardPageOpensTheChaptersListOnThisServer()
+		{
+			string shown = Session.Play(Bonus + "tap UIContainer/footer#OnQuestClicked\nwait 2\ntap " + Core + "questView/worldGrid/word_2/charpterGrid/map_1\nwait 3\n"
+				+ "tap " + Core + "QuestCollectonView(Clone)#RewardBtnClicked\nwait 1\nshow " + Core + "WebViewPresenter(Clone)");
+			Assert.Contains("title \"報酬一覧\"", shown);
+			Assert.Matches("webview loading: http://127.0.0.1:\\d+/website/quest/reward/list/1/\\w+/", Session.Log);
+		}
+
+		[Fact]
+		public void AQuestDoesNotStartWithTheMaterialsBagOverfilledByAGift()
+		{
+			string shown = Session.Play(Bonus + "tap " + Core + "mypageView#OnMailBtnClick\nwait 2\ntap " + Core + "MyPageGiftList#onBtnClicked\nwait 2\n"
+				+ "tap UIContainer/footer#OnQuestClicked\nwait 2\ntap " + Core + "questView/worldGrid/word_2/charpterGrid/map_1\nwait 3\n"
+				+ "tap " + Core + "QuestCollectonView(Clone)/collectionView/grid/2\nwait 2\nshow " + Core + "packageFull");
+			Assert.Contains("Title \"素材所持数オーバー\"", shown);
+			Assert.Equal(20, Session.Server.player.hp);
+		}
+
+		[Fact]
+		public void TooLittleApOpensTheRefillWhichAddsAWholeMaximumForACoin()
+		{
+			string group = Core + "QuestSpecialSingleGroup(Clone)/theGrid/0";
+			string shown = Session.Play(SpecialList + "tap " + Core + "special/theGrid/0\nwait 2\ntap " + group + "\nwait 1\nshow " + Core + "QuestAPFailedDlg\n"
+				+ "tap " + Core + "QuestAPFailedDlg#onBtnPurchaseBtnClicked\nwait 2\nshow UIContainer/header\ntap " + group + "\nwait 2\nshow " + Core + "guestSelect/grid");
+			Assert.Contains("haveLbl \"10\"", shown);
+			Assert.Contains("apLabel \"50/30\"", shown);
+			Assert.Contains("friendName \"ミナ\"", shown);
+			Assert.Equal(50, Session.Server.player.hp);
+			Assert.Equal(9, Session.Server.player.coin);
+		}
+
+		[Fact]
+		public void SpecialQuestsListTheServersGroupsAndTheirStages()
+		{
+			string shown = Session.Play(SpecialList + "show " + Core + "special\ntap " + Core + "special/theGrid/1\nwait 2\nshow " + Core + "QuestSpecialSingleGroup(Clone)");
+			Assert.Contains("1\n      timeLabel \"残り", shown);
+			Assert.Contains("Title \"宝物庫の扉\"", shown);
+			Assert.Contains("Title \"宝物庫の奥\"", shown);
+			Assert.Contains("keyValue \"x3\"", shown);
+		}
+
+		[Fact]
+		public void KeysOpenALockedStageOnlyWhenThereAreEnough()
+		{
+			string popup = Core + "QuestSpecialKeyNotEnoughPopup";
+			string stages = Core + "QuestSpecialSingleGroup(Clone)/theGrid/";
+			string shown = Session.Play(SpecialList + "tap " + Core + "special/theGrid/1\nwait 2\ntap " + stages + "1\nwait 1\nshow " + popup + "\ntap " + popup + "#ClickedOKButton\nwait 1\n"
+				+ "tap " + stages + "0\nwait 1\nshow " + popup + "\ntap " + popup + "#ClickedConfirmButton\nwait 2\nshow " + Core + "guestSelect/grid");
+			Assert.Contains("requiredAmount \"3\"\n  gainedAmount \"2\"\n  notEnoughText\n  okButton", shown);
+			Assert.Contains("requiredAmount \"2\"\n  gainedAmount \"2\"\n  cancelButton\n  confirmButton", shown);
+			Assert.Contains("friendName \"ミナ\"", shown);
+			Assert.Equal(0, Session.Server.player_quest_key_item[0].amount);
+			Assert.Equal(new[] { 5 }, GameServer.State.released);
+		}
+	}
+}
