@@ -107,7 +107,9 @@ namespace UnityEngine
 				if (!mb.m_started && mb.isActiveAndEnabled && !mb.m_destroyed)
 				{
 					mb.m_started = true;
+					Starting = mb;
 					object r = CallMethod(mb, "Start", null, false);
+					Starting = null;
 					if (r is IEnumerator)
 					{
 						StartCoroutine(mb, (IEnumerator)r, "Start");
@@ -544,6 +546,9 @@ namespace UnityEngine
 
 		// The script whose message (Awake, Start, Update, OnClick...) is running.
 		internal static Component Running;
+
+		// The script whose Start is running.
+		internal static Component Starting;
 
 		// Calls the script's method of that name, with the argument if it takes one (as SendMessage and a
 		// prefab's event wiring do); false when the script has none.

@@ -219,11 +219,18 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			Component c = FindComponent(type);
-			if (c == null && IsPlaceholder && !m_destroyed && CanAdd(type) && !SetUpByPrefab(type))
+			if (c == null && IsPlaceholder && !m_destroyed && CanAdd(type) && !SetUpByPrefab(type) && !OtherPrefabScript(type))
 			{
 				c = Add(type, true);
 			}
 			return c;
+		}
+
+		// An object carries one prefab's script at most (the project names them "...Script"): asked
+		// for another, as the code asks which screen is on top, it has none.
+		bool OtherPrefabScript(Type type)
+		{
+			return type.Name.EndsWith("Script") && m_components.Exists(c => c.GetType().Name.EndsWith("Script") && !c.m_destroyed);
 		}
 
 		public T GetComponent<T>()
@@ -442,14 +449,27 @@ namespace UnityEngine
 				}
 			}
 			// The script on a placeholder prefab's own object looks up the prefab's objects by name: a
-			// missing one is made under it, as transform.Find does there. A script deeper in the prefab,
-			// or on an object of the scene, looks for objects outside it.
+			// missing one is made under it, as transform.Find does there. A script deeper in the prefab
+			// does so as it starts (its setup wires its own parts); else it, or a script on an object of
+			// the scene, looks for objects outside it.
 			Component caller = Engine.Running;
-			if (!rooted && parts.Length == 1 && caller != null && caller.gameObject.m_placeholder && !caller.gameObject.m_inScene && !(caller.gameObject.m_transform.parent == null && caller.gameObject.name == name))
+			if (!rooted && parts.Length == 1 && caller != null && LooksInItsPrefab(caller) && !(caller.gameObject.m_transform.parent == null && caller.gameObject.name == name))
 			{
 				return caller.transform.Find(name).gameObject;
 			}
 			return null;
+		}
+
+		static bool LooksInItsPrefab(Component caller)
+		{
+			for (Transform t = caller.transform; t != null; t = t.m_parent)
+			{
+				if (t.gameObject.m_placeholder)
+				{
+					return !t.gameObject.m_inScene && (t == caller.transform || caller == Engine.Starting);
+				}
+			}
+			return false;
 		}
 
 		static bool MatchesPath(Transform t, string[] parts, bool rooted)

@@ -66,6 +66,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void QuestTopPagesItsWorldsAndOpensAChaptersQuests()
+		{
+			string shown = Session.Play(Bonus + "tap UIContainer/footer#OnQuestClicked\nwait 2\ntap " + Core + "questView#OnBtnNextClicked\nwait 1\ntap " + Core + "questView#OnBtnPrevClicked\nwait 1\n"
+				+ "show " + Core + "questView/worldGrid\ntap " + Core + "questView/worldGrid/word_2/charpterGrid/map_1\nwait 3\nshow " + Core + "QuestCollectonView(Clone)/collectionView");
+			Assert.Contains("txtName \"第1章 旅立ち\"", shown);
+			Assert.Contains("Title \"森の入口\"", shown);
+			Assert.Contains("QPText \"4\"", shown);
+			Assert.DoesNotContain("QuestCollectionViewScript", Session.Log);
+		}
+
+		[Fact]
+		public void QuestLogListsTheChaptersWithStoriesAndReplaysThem()
+		{
+			string shown = Session.Play(Bonus + "tap UIContainer/footer#OnQuestClicked\nwait 2\ntap " + Core + "questView#ClickedLog\nwait 1\n"
+				+ "tap " + Core + "questView/worldGrid/word_2/charpterGrid/map_1\nwait 3\nshow " + Core + "QuestLogGroupList(Clone)\ntap " + Core + "QuestLogGroupList(Clone)/theGrid/1\nwait 3");
+			Assert.Contains("Text \"はじまりの草原\"", shown);
+			Assert.Contains("scenario close", Session.Log);
+		}
+
+		[Fact]
 		public void QuestRewardPageOpensTheChaptersListOnThisServer()
 		{
 			string shown = Session.Play(Bonus + "tap UIContainer/footer#OnQuestClicked\nwait 2\ntap " + Core + "questView/worldGrid/word_2/charpterGrid/map_1\nwait 3\n"
