@@ -395,6 +395,12 @@ namespace UnityEngine
 
 		// --- placeholder prefabs ---
 
+		// Whether the stand-in made the component up for a placeholder, in place of the prefab's.
+		public static bool MadeUp(Component c)
+		{
+			return c.m_madeUp;
+		}
+
 		internal static Transform CreateChild(Transform parent, string name)
 		{
 			GameObject go = new GameObject(name);
@@ -422,7 +428,22 @@ namespace UnityEngine
 			foreach (FieldInfo f in Cloner.SerializedFields(mb.GetType()))
 			{
 				Type t = f.FieldType;
-				if ((f.GetValue(mb) != null && !(f.GetValue(mb) is Object && (Object)f.GetValue(mb) == null)) || f.IsDefined(typeof(HideInInspector), false) || !Cloner.Serializable(t))
+				object held = f.GetValue(mb);
+				if (f.IsDefined(typeof(HideInInspector), false) || !Cloner.Serializable(t))
+				{
+					continue;
+				}
+				// an array sized by its script holds the prefab's objects: child objects named after
+				// the field and their index
+				Array array = held as Array;
+				for (int i = 0; array != null && i < array.Length; i++)
+				{
+					if (array.GetValue(i) == null || (array.GetValue(i) is Object && (Object)array.GetValue(i) == null))
+					{
+						array.SetValue(PrefabChild(owner, f.Name + i, t.GetElementType()), i);
+					}
+				}
+				if (held != null && !(held is Object && (Object)held == null))
 				{
 					continue;
 				}
@@ -439,28 +460,38 @@ namespace UnityEngine
 				{
 					value = Activator.CreateInstance(t);
 				}
-				else if (t == typeof(GameObject) || GameObject.CanAdd(t))
+				else
 				{
-					Transform child = null;
-					foreach (Transform c in owner.transform.m_children)
-					{
-						if (c.name == f.Name)
-						{
-							child = c;
-						}
-					}
-					if (child == null)
-					{
-						child = CreateChild(owner.transform, f.Name);
-						child.gameObject.m_fillDepth = owner.m_fillDepth + 1;
-					}
-					value = t == typeof(GameObject) ? (object)child.gameObject : child.gameObject.GetComponent(t);
+					value = PrefabChild(owner, f.Name, t);
 				}
 				if (value != null)
 				{
 					f.SetValue(mb, value);
 				}
 			}
+		}
+
+		// For a GameObject or component field: the prefab's child of that name, carrying that type.
+		static object PrefabChild(GameObject owner, string name, Type t)
+		{
+			if (t != typeof(GameObject) && !GameObject.CanAdd(t))
+			{
+				return null;
+			}
+			Transform child = null;
+			foreach (Transform c in owner.transform.m_children)
+			{
+				if (c.name == name)
+				{
+					child = c;
+				}
+			}
+			if (child == null)
+			{
+				child = CreateChild(owner.transform, name);
+				child.gameObject.m_fillDepth = owner.m_fillDepth + 1;
+			}
+			return t == typeof(GameObject) ? (object)child.gameObject : child.gameObject.FindComponent(t) ?? (GameObject.SetUpByPrefab(t, false) ? null : child.gameObject.GetComponent(t));
 		}
 
 		// --- reflection calls ---

@@ -203,14 +203,53 @@ namespace UnityEngine
 		}
 
 		// A script that works through a list of objects set in its prefab (GameObject[] or
-		// List<GameObject>) is not made up by GetComponent: without the prefab it would hold none.
-		static bool SetUpByPrefab(Type type)
+		// List<GameObject>) is not made up for a placeholder's field: without the prefab it would hold
+		// none. Code asking for it gets one made up when its own code sets the lists (an initialiser
+		// included) and no other script derives from it (else the prefab's may be any of them).
+		internal static bool SetUpByPrefab(Type type, bool askedByCode)
 		{
-			foreach (FieldInfo f in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
+			bool set;
+			if (!setUpByPrefab.TryGetValue(type, out set))
 			{
-				if (f.FieldType == typeof(GameObject[]) || f.FieldType == typeof(List<GameObject>))
+				bool lists = false, own = true;
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
 				{
-					return true;
+					if (f.FieldType == typeof(GameObject[]) || f.FieldType == typeof(List<GameObject>))
+					{
+						lists = true;
+						own &= Stores(f);
+					}
+				}
+				set = lists && (!own || Array.Exists(type.Assembly.GetTypes(), t => t.BaseType == type));
+				setUpByPrefab[type] = set;
+				listsObjects[type] = lists;
+			}
+			return askedByCode ? set : listsObjects[type];
+		}
+
+		static readonly Dictionary<Type, bool> setUpByPrefab = new Dictionary<Type, bool>();
+		static readonly Dictionary<Type, bool> listsObjects = new Dictionary<Type, bool>();
+
+		// Whether the code of the field's class (coroutines and lambdas included) stores to it: the IL's stfld.
+		static bool Stores(FieldInfo f)
+		{
+			const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
+			List<MethodBase> code = new List<MethodBase>(f.DeclaringType.GetMethods(all));
+			code.AddRange(f.DeclaringType.GetConstructors(all));
+			foreach (Type nested in f.DeclaringType.GetNestedTypes(all))
+			{
+				code.AddRange(nested.GetMethods(all));
+			}
+			foreach (MethodBase m in code)
+			{
+				MethodBody body = m.GetMethodBody();
+				byte[] il = body == null ? new byte[0] : body.GetILAsByteArray();
+				for (int i = 0; i + 4 < il.Length; i++)
+				{
+					if (il[i] == 0x7D && BitConverter.ToInt32(il, i + 1) == f.MetadataToken)
+					{
+						return true;
+					}
 				}
 			}
 			return false;
@@ -219,7 +258,7 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			Component c = FindComponent(type);
-			if (c == null && IsPlaceholder && !m_destroyed && CanAdd(type) && !SetUpByPrefab(type))
+			if (c == null && IsPlaceholder && !m_destroyed && CanAdd(type) && !SetUpByPrefab(type, true))
 			{
 				c = Add(type, true);
 			}
@@ -441,11 +480,18 @@ namespace UnityEngine
 					return go;
 				}
 			}
-			// The script on a placeholder prefab's own object looks up the prefab's objects by name: a
-			// missing one is made under it, as transform.Find does there. A script deeper in the prefab,
-			// or on an object of the scene, looks for objects outside it.
+			// A script of a placeholder prefab looks up the prefab's objects by name: a missing one is
+			// made under the script's object, as transform.Find does there. An object named after a
+			// script is a prefab of its own (the placeholders' rule), a screen the caller looks for
+			// outside; and the player's scene holds what its scripts look up.
 			Component caller = Engine.Running;
-			if (!rooted && parts.Length == 1 && caller != null && caller.gameObject.m_placeholder && !caller.gameObject.m_inScene && !(caller.gameObject.m_transform.parent == null && caller.gameObject.name == name))
+			Transform root = caller == null ? null : caller.transform;
+			while (root != null && !root.gameObject.m_placeholder)
+			{
+				root = root.m_parent;
+			}
+			if (!rooted && parts.Length == 1 && root != null && !root.gameObject.m_inScene && !(caller.gameObject.m_transform.parent == null && caller.gameObject.name == name)
+				&& Engine.FindType(name, typeof(MonoBehaviour)) == null && Engine.FindType(char.ToUpperInvariant(name[0]) + name.Substring(1), typeof(MonoBehaviour)) == null)
 			{
 				return caller.transform.Find(name).gameObject;
 			}

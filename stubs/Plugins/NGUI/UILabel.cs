@@ -20,6 +20,7 @@ public class UILabel : UIWidget
 	}
 
 	[SerializeField] string mText = "";
+	[SerializeField] bool mTextSet;
 	[SerializeField] int mFontSize = 16;
 	[SerializeField] FontStyle mFontStyle = FontStyle.Normal;
 	[SerializeField] Font mTrueTypeFont;
@@ -33,16 +34,21 @@ public class UILabel : UIWidget
 	[SerializeField] Color mGradientTop = Color.white;
 	[SerializeField] Color mGradientBottom = new Color(0.7f, 0.7f, 0.7f);
 
+	/// <summary>Until set, a label the stand-in made up for a missing prefab holds the number the scripts count from.</summary>
 	public string text
 	{
-		get { return mText; }
-		set { mText = value ?? ""; }
+		get { return mTextSet || !Engine.MadeUp(this) ? mText : "0"; }
+		set
+		{
+			mText = value ?? "";
+			mTextSet = true;
+		}
 	}
 
 	/// <summary>The text as it would be laid out; with no layout, the text itself.</summary>
 	public string processedText
 	{
-		get { return mText; }
+		get { return text; }
 	}
 
 	public int fontSize

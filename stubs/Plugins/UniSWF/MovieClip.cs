@@ -80,7 +80,8 @@ namespace pumpkin.display
 	}
 
 	/// <summary>
-	/// A timeline of totalFrames frames (numbered from 1) with named labels. A playing clip moves
+	/// A timeline of totalFrames frames (numbered from 1) with named labels; as in Flash, a clip
+	/// plays from the start until it is stopped. A playing clip moves
 	/// one frame per engine frame and, when looping, starts over after the last. Landing on a
 	/// labelled frame runs that label's frame scripts and dispatches a bubbling event named after
 	/// the label; reaching the last frame while playing dispatches COMPLETE; every frame dispatches
@@ -100,7 +101,7 @@ namespace pumpkin.display
 
 		private int frameCount = DefaultFrames;
 
-		private bool playing;
+		private bool playing = true;
 
 		private readonly Dictionary<string, int> labels = new Dictionary<string, int>();
 

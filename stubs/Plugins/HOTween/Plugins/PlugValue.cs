@@ -120,6 +120,10 @@ namespace Holoville.HOTween.Plugins
 				Color a = (Color)p_from, b = (Color)p_to;
 				return new Color(L(a.r, b.r, p_t), L(a.g, b.g, p_t), L(a.b, b.b, p_t), L(a.a, b.a, p_t));
 			}
+			if (p_from is Quaternion && p_to is Vector3) {
+				// A rotation given as euler angles turns through them, whole turns included.
+				return Quaternion.Euler((Vector3)Lerp(((Quaternion)p_from).eulerAngles, p_to, p_t));
+			}
 			if (p_from is Quaternion) {
 				Quaternion a = (Quaternion)p_from, b = (Quaternion)p_to;
 				// The shorter way round: flip b when the two point apart, then normalise.
