@@ -180,13 +180,31 @@ namespace Player
 				case "slide":
 					Slide(rest);
 					break;
+				case "swipe":
+					Swipe(rest);
+					break;
+				case "hold":
+					Hold(rest);
+					break;
+				case "key":
+					KeyCode key;
+					if (Enum.TryParse(rest, true, out key))
+					{
+						Input.KeysDown.Add(key);
+					}
+					else
+					{
+						Console.WriteLine("no key " + rest + " (" + string.Join(", ", Enum.GetNames(typeof(KeyCode))) + ")");
+					}
+					Engine.RunFrame();
+					break;
 				case "type":
 					int space = rest.IndexOf(' ');
 					string path = space < 0 ? rest : rest.Substring(0, space);
 					Report(path, UICamera.SimulateType(Find(path), space < 0 ? "" : rest.Substring(space + 1)));
 					break;
 				default:
-					Console.WriteLine("unknown command: " + line + " (tap PATH[#Method], type PATH TEXT, slide PATH[#Method] VALUE, wait SECONDS, show [PATH], quit)");
+					Console.WriteLine("unknown command: " + line + " (tap PATH[#Method], type PATH TEXT, slide PATH[#Method] VALUE, swipe PATH up|down|left|right, hold PATH SECONDS, key NAME, wait SECONDS, show [PATH], quit)");
 					break;
 			}
 			return true;
@@ -246,6 +264,43 @@ namespace Player
 				}
 			}
 			Report(words[0], slider != null && words.Length > 1);
+		}
+
+		/// <summary>
+		/// "PATH DIRECTION": a finger's drag from the object, 150 pixels up, down, left or right: the
+		/// press, a frame, the drag, a frame, the release.
+		/// </summary>
+		static void Swipe(string rest)
+		{
+			string[] words = rest.Split(' ');
+			GameObject go = Find(words[0]);
+			int way = Array.IndexOf(new string[] { "up", "down", "left", "right" }, words.Length > 1 ? words[1].ToLowerInvariant() : "");
+			bool done = way >= 0 && UICamera.SimulatePress(go, true, false);
+			if (done)
+			{
+				Engine.RunFrame();
+				UICamera.SimulateDrag(go, new Vector2(way == 2 ? -150f : way == 3 ? 150f : 0f, way == 0 ? 150f : way == 1 ? -150f : 0f));
+				Engine.RunFrame();
+				UICamera.SimulatePress(go, false, true);
+			}
+			Report(words[0], done);
+		}
+
+		/// <summary>
+		/// "PATH SECONDS": a finger held on the object for that long (a ray through it hits the
+		/// object), then lifted.
+		/// </summary>
+		static void Hold(string rest)
+		{
+			string[] words = rest.Split(' ');
+			GameObject go = Find(words[0]);
+			bool done = words.Length > 1 && UICamera.SimulatePress(go, true, false);
+			if (done)
+			{
+				Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
+				UICamera.SimulatePress(go, false, false);
+			}
+			Report(words[0], done);
 		}
 
 		static bool CallTarget(GameObject go, string method)

@@ -318,13 +318,14 @@ namespace UnityEngine
 		public Vector3 size { get; set; } = Vector3.one;
 	}
 
-	// No physics: a ray hits nothing.
+	// No physics: a ray hits the collider of the object under the host's finger, if it has one.
 	public static class Physics
 	{
 		public static bool Raycast(Ray ray, out RaycastHit hit)
 		{
 			hit = new RaycastHit();
-			return false;
+			hit.collider = Input.s_under != null && Input.s_under.activeInHierarchy ? Input.s_under.GetComponent<Collider>() : null;
+			return hit.collider != null && hit.collider.enabled;
 		}
 	}
 

@@ -139,7 +139,7 @@ namespace UnityEngine
 					DestroyNow(d.Key);
 				}
 			}
-			Input.KeysDown.Clear();
+			Input.EndFrame();
 			if (pendingLevel != null)
 			{
 				string level = pendingLevel;

@@ -328,7 +328,9 @@ namespace UnityEngine
 	public enum TouchPhase
 	{
 		Began,
-		Ended = 3,
+		Moved,
+		Stationary,
+		Ended,
 		Canceled
 	}
 
@@ -344,18 +346,47 @@ namespace UnityEngine
 		Escape = 27
 	}
 
-	// No device: the host may set the touches, and the keys pressed during the next frame.
+	// No device: the host sets the keys pressed during the next frame, and moves one finger (also
+	// the mouse's left button).
 	public static class Input
 	{
 		public static readonly List<Touch> Touches = new List<Touch>();
 		public static readonly HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
+		static bool s_held, s_down, s_up;
+		// the object under the finger, which a ray through it hits
+		internal static GameObject s_under;
 		public static Vector3 mousePosition { get; set; }
 		public static int touchCount { get { return Touches.Count; } }
 		public static Touch GetTouch(int i) { return Touches[i]; }
 		public static bool GetKeyDown(KeyCode key) { return KeysDown.Contains(key); }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
-		public static bool GetMouseButton(int button) { return false; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && s_down; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && s_up; }
+		public static bool GetMouseButton(int button) { return button == 0 && s_held; }
+
+		// The finger goes down on an object, moves or lifts at a screen point: the next frame sees it
+		// (down and up for that frame only), and a lifted finger is gone after it.
+		public static void Finger(GameObject under, Vector2 position, TouchPhase phase)
+		{
+			s_under = under;
+			mousePosition = position;
+			Touches.Clear();
+			Touches.Add(new Touch { position = position, phase = phase });
+			s_down |= phase == TouchPhase.Began;
+			s_up |= phase == TouchPhase.Ended;
+			s_held = phase != TouchPhase.Ended;
+		}
+
+		internal static void EndFrame()
+		{
+			KeysDown.Clear();
+			s_down = false;
+			if (s_up)
+			{
+				s_up = false;
+				s_under = null;
+				Touches.Clear();
+			}
+		}
 	}
 
 	public enum SendMessageOptions

@@ -74,6 +74,45 @@ public class UICamera : MonoBehaviour
 	/// </summary>
 	public static bool SimulateClick(GameObject go)
 	{
+		if (!Touch(go))
+			return false;
+		mPressed = go;
+		Notify(go, "OnPress", true);
+		mPressed = null;
+		Notify(go, "OnPress", false);
+		Click(go);
+		return true;
+	}
+
+	/// <summary>
+	/// The finger goes down on the object (OnPress(true)), or lifts from it (OnPress(false), and
+	/// OnClick unless it was dragged); Input sees the touch, and a ray hits the object, until then.
+	/// </summary>
+	public static bool SimulatePress(GameObject go, bool pressed, bool dragged)
+	{
+		if (pressed && !Touch(go))
+			return false;
+		Input.Finger(go, lastTouchPosition, pressed ? TouchPhase.Began : TouchPhase.Ended);
+		mPressed = pressed ? go : null;
+		Notify(go, "OnPress", pressed);
+		if (!pressed && !dragged)
+			Click(go);
+		if (!pressed)
+			mCurrentCamera = null;
+		return true;
+	}
+
+	/// <summary>The pressed finger moves by delta on the screen: OnDrag reaches the object.</summary>
+	public static void SimulateDrag(GameObject go, Vector2 delta)
+	{
+		lastTouchPosition += delta;
+		Input.Finger(go, lastTouchPosition, TouchPhase.Moved);
+		Notify(go, "OnDrag", delta);
+	}
+
+	// Whether the object takes touches now; the touch is at its place on the screen.
+	static bool Touch(GameObject go)
+	{
 		if (go == null || !go.activeInHierarchy)
 			return false;
 		UICamera handler = eventHandler;
@@ -86,10 +125,11 @@ public class UICamera : MonoBehaviour
 			Vector3 sp = cam.WorldToScreenPoint(go.transform.position);
 			lastTouchPosition = new Vector2(sp.x, sp.y);
 		}
-		mPressed = go;
-		Notify(go, "OnPress", true);
-		mPressed = null;
-		Notify(go, "OnPress", false);
+		return true;
+	}
+
+	static void Click(GameObject go)
+	{
 		if (selectedObject != go)
 		{
 			Notify(selectedObject, "OnSelect", false);
@@ -98,7 +138,6 @@ public class UICamera : MonoBehaviour
 		}
 		Notify(go, "OnClick", null);
 		mCurrentCamera = null;
-		return true;
 	}
 
 	/// <summary>Selects the object's UIInput, replaces its text by typing `text` into it, and submits it.</summary>
