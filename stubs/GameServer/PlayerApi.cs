@@ -1,9 +1,10 @@
-// Stand-in for the game's server: sign-up and sign-in (/auth, /api/common, /api/player), mail, charge (always unpaid), ranking, medal and hunter paths.
+// Stand-in for the game's server: sign-up and sign-in (/auth, /api/common, /api/player), mail, charge (always unpaid).
 using System;
 using System.Collections.Generic;
 using Game.Api.Model;
 using Game.Api.Model.PlayerSignIn;
 using Game.BusinessEntities;
+using Game.GlobalData;
 using LitJson;
 
 namespace GameServer
@@ -31,17 +32,11 @@ namespace GameServer
 			r["/api/mail/receive"] = MailReceive;
 			r["/api/charge/balance"] = ChargeBalance;
 			r["/api/charge/limit"] = ChargeLimit;
-			r["/api/charge/info"] = req => { BELChargeInfoResponse res = new BELChargeInfoResponse(); res.limit_list = new List<ChargeInfoModel>(); return res; };
+			r["/api/charge/info"] = ChargeInfo;
 			r["/api/charge/check"] = req => new BELChargeCheckResponse();
 			r["/api/charge/age"] = ChargeAge;
 			r["/api/charge/verify"] = req => { throw new HttpFail(402, "no payment is taken here: the purchase stays unpaid"); };
-			r["/api/ranking/list"] = RankingList;
-			r["/api/ranking/group_list"] = RankingGroupList;
-			r["/api/ranking/members"] = RankingMembers;
-			r["/api/medal/list"] = MedalList;
-			r["/api/medal/exchange"] = req => { throw new ApiError("MDL001", "No exchange is open."); };
-			r["/api/hunter/top"] = HunterTop;
-			r["/api/quest/special_list"] = req => { BELQuestSpecialResponse res = new BELQuestSpecialResponse(); res.special_quest_groups = new List<BELQuestSpecialGroup>(); return res; };
+			r["/api/quest/special_list"] = req => { BELQuestSpecialResponse res = new BELQuestSpecialResponse(); res.special_quest_groups = SpecialGroups(); return res; };
 			r["/api/quest/release"] = QuestRelease;
 		}
 
@@ -74,13 +69,42 @@ namespace GameServer
 			return res;
 		}
 
+		/// <summary>
+		/// Stamina comes back a point every need_recover_seconds while it is below the maximum:
+		/// the points due since the last answer are added, and hp_info tells the client when the
+		/// next one comes (at the maximum, a whole interval on, when a spent point would return).
+		/// Runs before each request.
+		/// </summary>
+		public static void Stamina()
+		{
+			Player player = State.player.player;
+			HpInfo info = player.hp_info;
+			int now = State.Now();
+			int need = Math.Max(1, info.need_recover_seconds);
+			int next = info.current_time + info.next_recover_hp_time;
+			if (player.hp < player._max_hp && next <= now)
+			{
+				int points = (now - next) / need + 1;
+				player.hp = Math.Min(player._max_hp, player.hp + points);
+				next += points * need;
+			}
+			if (player.hp >= player._max_hp)
+			{
+				next = now + need;
+			}
+			info.current_time = now;
+			info.next_recover_hp_time = next - now;
+			info.hp = player.hp;
+			info.max_hp = player._max_hp;
+		}
+
 		static object VersionCheck(Req req)
 		{
 			MaintenaceAndVerCheckResponse res = new MaintenaceAndVerCheckResponse();
 			res.is_success = true;
 			res.is_tutorial_end = req.device != null && req.device.signed_up;
 			res.download_contents_url = string.Empty;
-			res.web_view_base_url = string.Empty;
+			res.web_view_base_url = req.host;
 			return res;
 		}
 
@@ -91,9 +115,7 @@ namespace GameServer
 		public static PlayerSignInResponse SignInData()
 		{
 			PlayerSignInResponse p = State.player;
-			p.player.hp_info.current_time = State.Now();
-			p.player.hp_info.hp = p.player.hp;
-			p.player.hp_info.max_hp = p.player._max_hp;
+			Stamina();
 			int received = 0;
 			foreach (OtherPlayer other in State.others)
 			{
@@ -127,6 +149,9 @@ namespace GameServer
 				throw new ApiError("PLY001", "The player has no name yet.");
 			}
 			State.player.player.last_login_at = State.Now();
+			// The login bonus shows once: a later sign-in finds none.
+			State.player.login_campaign_list = State.loginBonus;
+			State.loginBonus = new List<LoginBonusEntity>();
 			return SignInData();
 		}
 
@@ -195,7 +220,9 @@ namespace GameServer
 				throw new ApiError("PLY004", "Not enough coins.");
 			}
 			player.coin -= ConstantData.CoinHPRecoveryConsumed;
-			player.hp = player._max_hp;
+			// A refill adds a whole maximum, as the client's popup shows before and after.
+			player.hp += player._max_hp;
+			Stamina();
 			BELRecoverHPResponse res = new BELRecoverHPResponse();
 			res.player_hp = player.hp;
 			res.player_coin = player.coin;
@@ -319,11 +346,17 @@ namespace GameServer
 
 		/// <summary>
 		/// GET with currency and price in the query: no limit is kept, so every asked price is
-		/// listed back.
+		/// listed back, with the player's age; without a birthday on record it asks for one
+		/// (the client reads AGE000 from the reason).
 		/// </summary>
 		static object ChargeLimit(Req req)
 		{
+			if (State.birthday == null)
+			{
+				throw new ApiError("CHG002", "AGE000");
+			}
 			BELChargeLimitResponse res = new BELChargeLimitResponse();
+			res.age = Age(State.birthday.Value);
 			res.price = new List<int>();
 			string[] prices = req.query != null ? req.query.GetValues("price") : null;
 			if (prices != null)
@@ -346,8 +379,11 @@ namespace GameServer
 			try
 			{
 				DateTime birth = new DateTime(req.Int("birth_year"), req.Int("birth_month"), req.Int("birth_day"));
-				DateTime today = DateTime.Today;
-				res.age = today.Year - birth.Year - (today.DayOfYear < birth.DayOfYear ? 1 : 0);
+				res.age = Age(birth);
+				if (res.age > 0)
+				{
+					State.birthday = birth;
+				}
 			}
 			catch (ArgumentOutOfRangeException)
 			{
@@ -356,56 +392,80 @@ namespace GameServer
 			return res;
 		}
 
-		static object RankingList(Req req)
+		static int Age(DateTime birth)
 		{
-			BELGeneralRankingListResponse res = new BELGeneralRankingListResponse();
-			res.m_general_ranking_group_id = req.Int("m_general_ranking_group_id");
-			res.m_general_ranking_group_type = req.Int("m_general_ranking_group_type");
-			res.banner_image_resource_name = string.Empty;
-			res.rankings = new List<BELGeneralRanking>();
-			return res;
+			DateTime today = DateTime.Today;
+			return today.Year - birth.Year - (today.DayOfYear < birth.DayOfYear ? 1 : 0);
 		}
 
-		static object RankingGroupList(Req req)
+		/// <summary>
+		/// The monthly purchase limits of minors by age band; from 20 there is none.
+		/// </summary>
+		static object ChargeInfo(Req req)
 		{
-			BELGeneralRankingGroupListResponse res = new BELGeneralRankingGroupListResponse();
-			res.m_general_ranking_group_type = req.Int("m_general_ranking_group_type");
-			res.groups = new List<BELGeneralRankingGroup>();
-			return res;
-		}
-
-		static object RankingMembers(Req req)
-		{
-			BELGeneralRankingMemberResponse res = new BELGeneralRankingMemberResponse();
-			res.owner_id = req.Str("owner_id");
-			res.name = string.Empty;
-			res.members = new List<BELGeneralRankingMembers>();
-			return res;
-		}
-
-		static object MedalList(Req req)
-		{
-			BELMedalListResponse res = new BELMedalListResponse();
-			res.player_medal_list = new List<PlayerMedal>();
-			res.exchange_tabs = new List<ExchangeTab>();
-			return res;
-		}
-
-		static object HunterTop(Req req)
-		{
-			BELHHTOPRespon res = new BELHHTOPRespon();
-			res.is_hunter_quest_open = false;
-			res.stages = new List<Stage>();
-			res.bonus_stages = new List<Stage>();
+			BELChargeInfoResponse res = new BELChargeInfoResponse();
+			res.limit_list = new List<ChargeInfoModel>();
+			int[,] bands = { { 0, 13, 5000 }, { 14, 17, 10000 }, { 18, 19, 20000 } };
+			for (int i = 0; i < bands.GetLength(0); i++)
+			{
+				ChargeInfoModel band = new ChargeInfoModel();
+				band.age_min = bands[i, 0];
+				band.age_max = bands[i, 1];
+				band.price = bands[i, 2];
+				res.limit_list.Add(band);
+			}
 			return res;
 		}
 
 		/// <summary>
+		/// The seed's special groups, each with the m_quest rows of its group as stages; a stage
+		/// that needs key items is locked until it is released with them.
+		/// </summary>
+		static List<BELQuestSpecialGroup> SpecialGroups()
+		{
+			foreach (BELQuestSpecialGroup group in State.specialGroups)
+			{
+				group.current_time = State.Now();
+				group.stages = new List<BELQuestSpecialStage>();
+				foreach (KeyValuePair<int, Dictionary<string, string>> row in Master.Table("m_quest"))
+				{
+					if (Master.Int(row.Value, "m_quest_group_id") != group.quest_group_id)
+					{
+						continue;
+					}
+					BELQuestSpecialStage stage = new BELQuestSpecialStage();
+					stage.m_quest_id = row.Key;
+					stage.name = Master.Str(row.Value, "name");
+					stage.quest_order = Master.Int(row.Value, "quest_order");
+					stage.required_stamina = Master.Int(row.Value, "required_stamina");
+					stage.battle_num = Master.Int(row.Value, "battle_num");
+					stage.m_elemental_id = Master.Int(row.Value, "m_elemental_id");
+					stage.m_start_story_id = Master.Int(row.Value, "m_start_story_id");
+					stage.m_end_story_id = Master.Int(row.Value, "m_end_story_id");
+					stage.m_quest_key_item_id = Master.Int(row.Value, "m_quest_key_item_id");
+					stage.require_quest_key_item_num = Master.Int(row.Value, "quest_key_item_num");
+					PlayerQuestkeyItem key = State.player.player_quest_key_item.Find(k => k.m_quest_key_item_id == stage.m_quest_key_item_id);
+					stage.player_key_item_num = key != null ? key.amount : 0;
+					stage.is_locked = stage.require_quest_key_item_num > 0 && !State.released.Contains(row.Key);
+					stage.is_cleared = QuestApi.Cleared(row.Key);
+					stage.is_new = !stage.is_locked && !stage.is_cleared;
+					stage.end_at = group.end_at;
+					stage.condition_description = string.Empty;
+					group.stages.Add(stage);
+					group.player_key_item_num = stage.player_key_item_num;
+				}
+			}
+			return State.specialGroups;
+		}
+
+		/// <summary>
 		/// Opens a quest with its key items: the quest's quest_key_item_num of them are used up.
+		/// The reply lists the special groups as they now are.
 		/// </summary>
 		static object QuestRelease(Req req)
 		{
-			Dictionary<string, string> quest = Master.Row("m_quest", req.Int("m_quest_id"));
+			int questId = req.Int("m_quest_id");
+			Dictionary<string, string> quest = Master.Row("m_quest", questId);
 			if (quest == null)
 			{
 				throw new ApiError("QUE001", "No such quest.");
@@ -418,8 +478,9 @@ namespace GameServer
 				throw new ApiError("QUE002", "Not enough keys.");
 			}
 			key.amount -= need;
+			State.released.Add(questId);
 			BELUnlockQuestWithKeyResponse res = new BELUnlockQuestWithKeyResponse();
-			res.limited_time_quest = new List<BELQuestSpecialGroup>();
+			res.limited_time_quest = SpecialGroups();
 			return res;
 		}
 	}

@@ -78,7 +78,7 @@ namespace Game.Tests
 			Assert.Contains("unitLvAfter \"[00ffe4]5[-]\"", shown);
 			Assert.Equal(3100, Session.Server.player.money);
 			Assert.Equal(5, Session.Server.player_npc_character.Single(u => u.id == 11)._lv);
-			Assert.Equal(4, Session.Server.player.stone_num);
+			Assert.Contains("stonetext \"4\"", shown);
 		}
 
 		[Fact]
@@ -290,6 +290,37 @@ namespace Game.Tests
 			Assert.Equal(1700, Session.Server.player.money);
 			Assert.Equal(30, Session.Server.player_character_proficiency.Single(m => m.m_weapon_category_id == 1).proficiency);
 			Assert.Equal(new[] { 21 }, Session.Server.player_weapon.Select(w => w.id));
+		}
+
+		[Fact]
+		public void SellingMaterialsPaysForTheCountOnTheSlider()
+		{
+			string detail = Core + "materialSellDetail/";
+			string shown = Session.Play(Inventory + "tap " + Core + "inventryView/srGrid/equipmentBtn\nwait 2\ntap " + Core + "equipmentTop/mGrid/materialSellBtn\nwait 2\n"
+				+ "tap " + Core + "materialSellList/mGrid/material_1#OnClicked\nwait 2\nslide " + detail + "bgCountSelect/countSelect 0.5\nwait 1\nshow " + detail + "bgCountSelect\n"
+				+ "tap " + detail + "btnSell\nwait 1\nshow " + Core + "sellConfirm\ntap " + Core + "sellConfirm#OnBtnConfirmClicked\nwait 2\nshow " + Core + "popup");
+			// Six fangs in six steps: halfway is three.
+			Assert.Contains("txtSelectedCount \"3\"", shown);
+			Assert.Contains("confirmMsg \"狼の牙を3個売却しますか？\"", shown);
+			Assert.Contains("popupMessage \"90コルを獲得しました\"", shown);
+			Assert.Equal(5090, Session.Server.player.money);
+			Assert.Equal(3, Session.Server.player_material.Single(m => m.m_material_id == 2).amount);
+		}
+
+		[Fact]
+		public void SellingDishesAndIngredientsFromTheirTabs()
+		{
+			string list = Core + "itemList/";
+			string sell = "tap " + list + "mGrid/itemComposeSingle0#OnClicked\nwait 2\nslide " + Core + "{0}/bgCountSelect/countSelect {1}\nwait 1\ntap " + Core + "{0}/btnSell\nwait 1\n"
+				+ "tap " + Core + "sellConfirm#OnBtnConfirmClicked\nwait 2\nshow " + Core + "popup\ntap " + Core + "popup#OnBtnOKClicked\nwait 2\n";
+			string shown = Session.Play(Inventory + "tap " + Core + "inventryView/srGrid/itemTop\nwait 2\ntap " + Core + "ItemTop/sellBtn\nwait 3\n"
+				+ "tap " + list + "btnItemFilter#OnbtnItemFilterClicked\nwait 2\n" + string.Format(sell, "dishSellDetail", "0.5")
+				+ "tap " + list + "btnMaterialFilter#OnbtnMaterialFilterClicked\nwait 2\n" + string.Format(sell, "ingredientSellDetail", "1"));
+			Assert.Contains("popupMessage \"40コルを獲得しました\"", shown);
+			Assert.Contains("popupMessage \"100コルを獲得しました\"", shown);
+			Assert.Equal(5140, Session.Server.player.money);
+			Assert.Equal(1, Session.Server.player_dish.Single().amount);
+			Assert.DoesNotContain(Session.Server.player_ingredient, i => i.m_ingredient_id == 1);
 		}
 	}
 }
