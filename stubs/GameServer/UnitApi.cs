@@ -935,6 +935,13 @@ namespace GameServer
 			res.player_npc_character_proficiency = P.player_npc_character_proficiency.Find(mastery => mastery.player_npc_character_id == unit.id);
 			res.before_rarity_num = rarity;
 			res.after_rarity_num = Master.Int(UnitRarity(awakened), "rarity_num");
+			// The result's stars: the unit's own rarity, the awakened one and the highest there is.
+			res.rarity_num_base = unit.base_rarity_num;
+			res.rarity_num_upd = res.after_rarity_num;
+			foreach (Dictionary<string, string> row in Master.Table("m_character_awake_common").Values)
+			{
+				res.rarity_num_all = Master.Int(row, "max_rarity_num");
+			}
 			res.player_money = P.player.money;
 			res.after_money = P.player.money;
 			if (!P.m_awake_already_npc_character_ids.Contains(unit.m_npc_character_id))

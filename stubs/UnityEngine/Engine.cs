@@ -466,7 +466,13 @@ namespace UnityEngine
 				}
 				else if (t.IsArray)
 				{
-					value = Array.CreateInstance(t.GetElementType(), 0);
+					// an array of the prefab's objects holds as many as its script counts them to
+					Array counted = Array.CreateInstance(t.GetElementType(), Counted(f));
+					for (int i = 0; i < counted.Length; i++)
+					{
+						counted.SetValue(PrefabChild(owner, f.Name + i, t.GetElementType()), i);
+					}
+					value = counted;
 				}
 				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
 				{
@@ -481,6 +487,48 @@ namespace UnityEngine
 					f.SetValue(mb, value);
 				}
 			}
+		}
+
+		// How many objects the code of an array's script counts it to (a prefab sets its length): the
+		// largest small constant that the code reading the array compares a count with or divides by;
+		// none for an array of other things.
+		static int Counted(FieldInfo f)
+		{
+			Type e = f.FieldType.GetElementType();
+			if (e != typeof(GameObject) && !typeof(Component).IsAssignableFrom(e))
+			{
+				return 0;
+			}
+			const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
+			List<MethodBase> code = new List<MethodBase>(f.DeclaringType.GetMethods(all));
+			foreach (Type nested in f.DeclaringType.GetNestedTypes(all))
+			{
+				code.AddRange(nested.GetMethods(all));
+			}
+			int counted = 0;
+			foreach (MethodBase m in code)
+			{
+				MethodBody body = m.GetMethodBody();
+				byte[] il = body == null ? new byte[0] : body.GetILAsByteArray();
+				bool reads = false;
+				for (int i = 0; i + 4 < il.Length && !reads; i++)
+				{
+					reads = il[i] == 0x7B && BitConverter.ToInt32(il, i + 1) == f.MetadataToken;
+				}
+				for (int i = 0; reads && i + 2 < il.Length; i++)
+				{
+					// ldc.i4.0-8 or ldc.i4.s, then blt/ble/bgt/bge (short, long, unsigned), rem, clt or cgt
+					int n = il[i] >= 0x16 && il[i] <= 0x1E ? il[i] - 0x16 : il[i] == 0x1F ? (sbyte)il[i + 1] : -1;
+					byte next = il[il[i] == 0x1F ? i + 2 : i + 1];
+					bool compares = (next >= 0x2F && next <= 0x32) || (next >= 0x34 && next <= 0x37) || (next >= 0x3C && next <= 0x3F) || (next >= 0x41 && next <= 0x44) || next == 0x5D
+						|| (next == 0xFE && i + 3 < il.Length && (il[il[i] == 0x1F ? i + 3 : i + 2] == 0x02 || il[il[i] == 0x1F ? i + 3 : i + 2] == 0x04));
+					if (compares && n > counted)
+					{
+						counted = n;
+					}
+				}
+			}
+			return counted;
 		}
 
 		// For a GameObject or component field: the prefab's child of that name, carrying that type.

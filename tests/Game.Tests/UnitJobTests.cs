@@ -322,5 +322,24 @@ namespace Game.Tests
 			Assert.Equal(1, Session.Server.player_dish.Single().amount);
 			Assert.DoesNotContain(Session.Server.player_ingredient, i => i.m_ingredient_id == 1);
 		}
+
+		[Fact]
+		public void AwakeningTurnsAUnitAtItsHighestLevelIntoItsAwakenedCharacter()
+		{
+			string bases = Core + "unitLimitBreakBaseSelect/scrollView/grid/";
+			string shown = Session.Play(Units + "tap " + Core + "unitView/grid/limitBreakBtn\nwait 2\ntap " + bases + "playerNpcCharacter_3#ItemOnClicked\nwait 2\n"
+				+ "show " + Core + "unitLimitBreak/enhanceBtn\ntap UIContainer/header#OnReturnButtonClicked\nwait 2\ntap " + bases + "playerNpcCharacter_1#ItemOnClicked\nwait 2\n"
+				+ "show " + Core + "unitLimitBreak\ntap " + Core + "unitLimitBreak/enhanceBtn#ClickedEnhanceBtn\nwait 4\nshow " + Core + "awakeResult");
+			// A level 1 unit cannot awaken yet.
+			Assert.Contains("enhanceBtn sprite=commonBtnsmall_left_disabled", shown);
+			Assert.Contains("label_lv \"1/15\"", shown);
+			Assert.Contains("labelCostGold \"3,000\"", shown);
+			Assert.Contains("leaderSkillName \"剣士の誓い\"", shown);
+			Assert.Contains("characterName \"蒼剣の剣士ルーク\"", shown);
+			Assert.Equal(51, Session.Server.player_npc_character.Single(u => u.id == 57).m_npc_character_id);
+			Assert.Equal(1, Session.Server.player_npc_character.Single(u => u.id == 57).awaked_num);
+			Assert.DoesNotContain(Session.Server.player_npc_character, u => u.id == 13);
+			Assert.Equal(2000, Session.Server.player.money);
+		}
 	}
 }
