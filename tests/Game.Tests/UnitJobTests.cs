@@ -82,14 +82,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void EquipmentChangePutsAWeaponWithItsEffectOnAUnit()
+		public void EquipmentChangePutsAWeaponWithItsEffectAndAnArmourOnAUnit()
 		{
 			string row = Core + "unitEquipmentChangeList/mGrid/playerNpcCharacter_1/";
+			string change = "wait 2\ntap " + Core + "equipmentSelectConfirm/changeButton\nwait 3\nshow " + Core + "resultPopUp\ntap " + Core + "resultPopUp#OkButtonOnClicked\nwait 2\n";
 			string shown = Session.Play(Units + "tap " + Core + "unitView/grid/equChangeBtn\nwait 2\ntap " + row + "weapon#OnWeaponClick\nwait 2\n"
-				+ "tap " + Core + "weaponSelect/scrollView/grid/equipment_1#ItemOnClicked\nwait 2\ntap " + Core + "equipmentSelectConfirm/changeButton\nwait 3\nshow " + Core + "resultPopUp");
+				+ "tap " + Core + "weaponSelect/scrollView/grid/equipment_1#ItemOnClicked\n" + change
+				+ "tap " + row + "armor#OnArmorClick\nwait 2\ntap " + Core + "armorSelect/scrollView/grid/equipment_2#ItemOnClicked\n" + change);
 			Assert.Contains("effectDepict \"攻撃時にまれに毒を与える\"", shown);
 			Assert.Contains("afterValue \"[00ff00]+20[-]\"", shown);
+			Assert.Contains("afterValue \"[00ff00]+10[-]\"", shown);
 			Assert.Equal(23, Session.Server.player_npc_character.Single(u => u.id == 57).player_weapon_id);
+			Assert.Equal(33, Session.Server.player_npc_character.Single(u => u.id == 57).player_armor_id);
 		}
 
 		[Fact]
@@ -132,11 +136,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void FavouriteWeaponIsMarked()
+		public void FavouriteWeaponIsMarkedAndCannotBeSold()
 		{
 			string shown = Session.Play(Inventory + "tap " + Core + "inventryView/srGrid/equipmentBtn\nwait 2\ntap " + Core + "equipmentTop/mGrid/equipmentListBtn\nwait 2\n"
-				+ "tap " + Core + "equipmentList/scrollView/grid/equipment_1#ItemOnClicked\nwait 2\ntap " + Core + "equipmentDetail#FavoriteBtnClicked\nwait 2\nshow " + Core + "equipmentDetail/favoriteBtn");
+				+ "tap " + Core + "equipmentList/scrollView/grid/equipment_1#ItemOnClicked\nwait 2\ntap " + Core + "equipmentDetail#FavoriteBtnClicked\nwait 2\nshow " + Core + "equipmentDetail/favoriteBtn\n"
+				+ "tap UIContainer/header#OnReturnButtonClicked\nwait 2\ntap UIContainer/header#OnReturnButtonClicked\nwait 2\ntap " + Core + "equipmentTop/mGrid/equipmentSellBtn\nwait 2\n"
+				+ "tap " + Core + "equipmentSellList/scrollView/grid/equipment_1#ItemOnClicked\nwait 1\nshow " + Core + "equipmentSellList/footPanel");
 			Assert.Contains("favoriteBtn sprite=addFavoriteBtn_Detail_active", shown);
+			// A favourite is not for sale.
+			Assert.Contains("SelectedValue \"0/10\"", shown);
 			Assert.True(Session.Server.player_weapon.Single(w => w.id == 22).is_favorite);
 		}
 
@@ -177,12 +185,14 @@ namespace Game.Tests
 		{
 			string produce = Core + "cuisineProduce/";
 			string shown = Session.Play(Inventory + "tap " + Core + "inventryView/srGrid/cookingBtn\nwait 2\ntap " + Core + "cookingList/mGrid/listItem1#ClickedCuisineCell\nwait 2\n"
-				+ "tap " + produce + "dishBtn\ntap " + produce + "dishBtn\nwait 1\nshow " + produce + "canPrduceCount\ntap UIContainer/header#OnReturnButtonClicked\nwait 3\nshow " + Core + "cookingList");
+				+ "tap " + produce + "dishBtn\ntap " + produce + "dishBtn\nwait 1\nshow " + produce + "canPrduceCount\n" + string.Concat(Enumerable.Repeat("tap " + produce + "dishBtn\n", 4))
+				+ "wait 1\nshow " + produce + "itemCount\ntap UIContainer/header#OnReturnButtonClicked\nwait 3\nshow " + Core + "cookingList");
+			// Ten wheat make five loaves: the sixth tap is refused.
 			Assert.Contains("canPrduceCount \"作成可能数：3\"", shown);
-			Assert.Contains("itemName \"焼きたてパン\"\n      itemDescription \"HPを少し回復する。\"\n      itemCount \"5\"", shown);
-			Assert.Equal(5, Session.Server.player_dish.Single(d => d.m_dish_id == 1).amount);
-			Assert.Equal(6, Session.Server.player_ingredient.Single(i => i.m_ingredient_id == 1).amount);
-			Assert.Equal(4900, Session.Server.player.money);
+			Assert.Contains("itemCount \"8\"", shown);
+			Assert.Equal(8, Session.Server.player_dish.Single(d => d.m_dish_id == 1).amount);
+			Assert.DoesNotContain(Session.Server.player_ingredient, i => i.m_ingredient_id == 1);
+			Assert.Equal(4750, Session.Server.player.money);
 		}
 
 		[Fact]
