@@ -1,4 +1,5 @@
 using System.Collections;
+using Game.MasterEntities;
 using UnityEngine;
 
 /// <summary>
@@ -14,8 +15,10 @@ public class AssetSpine : MonoBehaviour
 
 	public IEnumerator Create(int id, int charaterMId, bool isHero, int weaponCategoryID = 0, bool isEnemy = false, bool isBattle = false, string heroAvatarResourceName = "", int awakedNum = 0)
 	{
-		SpineResourceName spineResourceName = new SpineResource().GetResourceName(isHero, charaterMId, weaponCategoryID, heroAvatarResourceName);
+		SpineResourceName spineResourceName = isEnemy ? MonsterResourceName(charaterMId) : new SpineResource().GetResourceName(isHero, charaterMId, weaponCategoryID, heroAvatarResourceName);
 		spineResourceName.isHero = isHero;
+		// Party members have the human motions; a monster has them when it carries weapon art.
+		bool isHuman = !isEnemy || !string.IsNullOrEmpty(spineResourceName.weaponAvatarResourceName);
 		SpineUnitListGetter spineUnitListGetter = new SpineUnitListGetter();
 
 		SpineUnit dataUnit = spineUnitListGetter.GetSkeletonDataUnit(spineResourceName);
@@ -32,6 +35,13 @@ public class AssetSpine : MonoBehaviour
 		SpineUnit skeletonUnit = spineUnitListGetter.GetSkeletonUnit(spineResourceName, isBattle);
 		yield return StartCoroutine(LoadBundle(skeletonUnit));
 		TextAsset textAsset = loadedBundle != null ? loadedBundle.Load(skeletonUnit.assetResourceName, typeof(TextAsset)) as TextAsset : null;
+		// A skeleton data object that carries no data asset gets one holding the loaded skeleton.
+		if (skeletonAnimation.skeletonDataAsset == null)
+		{
+			skeletonAnimation.skeletonDataAsset = new SkeletonDataAsset();
+			skeletonAnimation.skeletonDataAsset.skeletonJSON = textAsset;
+			skeletonAnimation.skeletonDataAsset.atlasAssets = new AtlasAsset[] { new AtlasAsset() };
+		}
 
 		AtlasAsset atlasAsset = null;
 		SpineUnit weaponUnit = spineUnitListGetter.GetWeaponUnit(spineResourceName);
@@ -39,6 +49,11 @@ public class AssetSpine : MonoBehaviour
 		{
 			yield return StartCoroutine(LoadBundle(weaponUnit));
 			atlasAsset = loadedBundle != null ? loadedBundle.Load(weaponUnit.assetResourceName, typeof(AtlasAsset)) as AtlasAsset : null;
+		}
+		else if (skeletonAnimation.skeletonDataAsset.atlasAssets.Length > 0)
+		{
+			// Without weapon art of its own the character's weapons are in its avatar's atlas.
+			atlasAsset = skeletonAnimation.skeletonDataAsset.atlasAssets[0];
 		}
 
 		SpineAsset spineAsset = spine.GetComponent<SpineAsset>();
@@ -52,7 +67,7 @@ public class AssetSpine : MonoBehaviour
 		spineAsset.motionResourceName = spineResourceName.motionResourceName;
 		spineAsset.weaponAvatarResourceName = spineResourceName.weaponAvatarResourceName;
 		spineAsset.attackDistanceType = spineResourceName.attackDistanceType;
-		spineAsset.isHuman = isHero;
+		spineAsset.isHuman = isHuman;
 		spineAsset.isEnemy = isEnemy;
 		spineAsset.isHeroOrFriend = !isEnemy;
 
@@ -61,7 +76,7 @@ public class AssetSpine : MonoBehaviour
 
 		float scale = skeletonAnimation.skeletonDataAsset != null ? skeletonAnimation.skeletonDataAsset.scale : 1f;
 		SpineObjectCreator spineObjectCreator = gameObject.AddComponent<SpineObjectCreator>();
-		yield return StartCoroutine(spineObjectCreator.Create(spine, textAsset, atlasAsset, spineResourceName, weaponCategoryID, isHero, scale));
+		yield return StartCoroutine(spineObjectCreator.Create(spine, textAsset, atlasAsset, spineResourceName, weaponCategoryID, isHuman, scale));
 		Destroy(spineObjectCreator);
 
 		if (isBattle)
@@ -69,6 +84,20 @@ public class AssetSpine : MonoBehaviour
 			AssetResourceGetter assetResourceGetter = spine.AddComponent<AssetResourceGetter>();
 			yield return StartCoroutine(assetResourceGetter.Create(spineResourceName.avatarResourceName));
 		}
+	}
+
+	/// <summary>
+	/// A monster's avatar, motion and weapon art from m_monster.
+	/// </summary>
+	private SpineResourceName MonsterResourceName(int monsterMId)
+	{
+		MMonster monster = Game.GlobalData.MasterData.monsterHb[monsterMId] as MMonster;
+		SpineResourceName spineResourceName = new SpineResourceName();
+		spineResourceName.avatarResourceName = monster.avatar_resource_name;
+		spineResourceName.motionResourceName = monster.motion_resource_name;
+		spineResourceName.weaponAvatarResourceName = monster.weapon_avatar_resource_name;
+		spineResourceName.attackDistanceType = monster.attack_distance_type;
+		return spineResourceName;
 	}
 
 	private IEnumerator LoadBundle(SpineUnit spineUnit)

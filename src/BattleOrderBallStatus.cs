@@ -1,10 +1,10 @@
 /// <summary>
-/// State of a slot in the battle order bar. NONE (0) is a slot nothing has been put in yet.
+/// State of a slot in the battle order bar. NONE and Empty (0) are a slot nothing has been put in yet.
 /// </summary>
 public enum BattleOrderBallStatus
 {
 	NONE = 0,
-	Empty,
+	Empty = NONE,
 	Fill,
 	Full,
 	FullAndMark,

@@ -4,8 +4,8 @@
 public enum FriendType
 {
 	MyPlayer,
+	Hero = MyPlayer,
 	Friend,
-	Hero,
 	NPC,
 	NotFriend
 }

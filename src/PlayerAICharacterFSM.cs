@@ -5,7 +5,7 @@ public enum PlayerAICharacterFSM
 {
 	NONE,
 	NORMAL_ATTACK,
+	MISS = NORMAL_ATTACK,
 	SWORD_SKILL,
-	UNIT_SKILL,
-	MISS
+	UNIT_SKILL
 }

@@ -43,7 +43,7 @@ namespace GameServer
 		{
 			Dictionary<string, Program.Handler> r = Program.routes;
 			r["/api/quest/start"] = Start;
-			r["/api/quest/receive"] = req => new Response();
+			r["/api/quest/receive"] = Receive;
 			r["/api/quest/revival_check"] = RevivalCheck;
 			r["/api/quest/revival"] = Revival;
 			r["/api/quest/retire"] = Retire;
@@ -123,16 +123,32 @@ namespace GameServer
 			{
 				BattlePlayerCharacter friend = JsonMapper.ToObject<BattlePlayerCharacter>(guest.ToJson());
 				friend.is_friend = true;
+				// The guest stands in the party's last slot, apart from the player's own members.
+				friend.party_position = 5;
 				res.player.characters.Add(friend);
 			}
 			return res;
+		}
+
+		/// <summary>
+		/// The battle scene reports the quest it started: known only for the battle under way.
+		/// </summary>
+		static object Receive(Req req)
+		{
+			if (running == null || running.questId != req.Int("m_quest_id"))
+			{
+				throw new ApiError("QUE010", "No such battle is under way.");
+			}
+			return new Response();
 		}
 
 		static bool Cleared(int questId)
 		{
 			int group = Master.Int("m_quest", questId, "m_quest_group_id");
 			PlayerCurrentClearedQuestGroup cleared = P.player_quest_clear.current_cleared_quest_groups.Find(g => g.m_quest_group_id == group);
-			return cleared != null && cleared.last_quest_is_clear && Master.Int("m_quest", cleared.last_m_quest_id, "quest_order") >= Master.Int("m_quest", questId, "quest_order");
+			int last = cleared == null ? 0 : Master.Int("m_quest", cleared.last_m_quest_id, "quest_order");
+			int order = Master.Int("m_quest", questId, "quest_order");
+			return last > order || (last == order && cleared.last_quest_is_clear);
 		}
 
 		/// <summary>
@@ -194,6 +210,9 @@ namespace GameServer
 			double.TryParse(Master.Str(m, "critical_hit_incidence_rate"), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out rate);
 			monster.critical_hit_incidence_rate = rate;
 			monster.unit_skill = new List<BattleUnitSkill>();
+			monster.monster_unit_skill = UnitSkill(Master.Int(m, "m_unit_skill_id"));
+			double.TryParse(Master.Str(m, "unit_skill_perform_rate"), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out rate);
+			monster.unit_skill_perform_rate = rate;
 			monster.unitSkillChanges = new List<BattleMonsterUnitSkillChange>();
 			monster.monster_weak_weapon_category = new List<BattleMonsterWeakWeaponCategory>();
 			monster.monster_weak_weapon_category_info = new List<MonsterWeakWeaponCategoryInfo>();
@@ -289,6 +308,18 @@ namespace GameServer
 			c.rarity_num = unit.base_rarity_num;
 			c.base_rarity = unit.base_rarity_num;
 			Gear(c, w, a, s);
+			c.sword_skill.id = unit.m_sword_skill_id != 0 ? unit.m_sword_skill_id : SwordSkill("m_npc_unique_sword_skill_proficiency", "m_npc_character_id", unit.m_npc_character_id, unit._weapon_category_level);
+			if (c.sword_skill.id == 0)
+			{
+				c.sword_skill.id = SwordSkill("m_npc_sword_skill_proficiency", "m_weapon_category_id", c.m_weapon_category_id, unit._weapon_category_level);
+			}
+			foreach (int skill in new int[] { unit.m_unit_skill_1_id, unit.m_unit_skill_2_id, unit.m_unit_skill_3_id })
+			{
+				if (UnitSkill(skill) != null)
+				{
+					c.unit_skill.Add(UnitSkill(skill));
+				}
+			}
 			return c;
 		}
 
@@ -317,7 +348,65 @@ namespace GameServer
 			h.character_max_level = hero._max_lv;
 			h.character_cost = hero._cost;
 			Gear(h, w, a, s);
+			h.sword_skill.id = hero.m_sword_skill_id != 0 ? hero.m_sword_skill_id : SwordSkill("m_hero_sword_skill_proficiency", "m_weapon_category_id", hero.m_weapon_category_id, hero._weapon_category_level);
 			return h;
+		}
+
+		/// <summary>
+		/// The sword skill of the highest weapon category level reached among the proficiency rows
+		/// of that character or category; 0 when there is none.
+		/// </summary>
+		static int SwordSkill(string table, string column, int id, int level)
+		{
+			int skill = 0;
+			int best = 0;
+			foreach (Dictionary<string, string> row in Master.Table(table).Values)
+			{
+				int rowLevel = Master.Int(row, "weapon_category_level");
+				if (Master.Int(row, column) == id && rowLevel <= Math.Max(level, 1) && rowLevel > best)
+				{
+					best = rowLevel;
+					skill = Master.Int(row, "m_sword_skill_id");
+				}
+			}
+			return skill;
+		}
+
+		/// <summary>
+		/// A unit skill of m_unit_skill at level 1 as the battle reads it; null for an unknown id.
+		/// </summary>
+		static BattleUnitSkill UnitSkill(int id)
+		{
+			Dictionary<string, string> m = Master.Row("m_unit_skill", id);
+			if (m == null)
+			{
+				return null;
+			}
+			BattleUnitSkill skill = new BattleUnitSkill();
+			skill.ID = id;
+			skill.unit_skill_level = 1;
+			skill.name = Master.Str(m, "name");
+			skill.description = Master.Str(m, "description");
+			skill.image_resource_name = Master.Str(m, "image_resource_name");
+			skill.power = Master.Int(m, "power");
+			skill.hit_num = Master.Int(m, "hit_num");
+			skill.unit_skill_type = Master.Int(m, "unit_skill_type");
+			skill.effect_range = Master.Int(m, "effect_range");
+			double.TryParse(Master.Str(m, "heal_rate"), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out skill.heal_rate);
+			skill.m_attached_effect_category_id = new List<int>();
+			foreach (string category in Master.Str(m, "m_attached_effect_category_id_List").Split('|'))
+			{
+				int value;
+				if (int.TryParse(category, out value))
+				{
+					skill.m_attached_effect_category_id.Add(value);
+				}
+			}
+			skill.m_attached_effect_detail_id = Master.Int(m, "m_attached_effect_detail_id");
+			skill.m_attached_effect_detail_ids = new List<int>();
+			skill.whole_effect_resource_name = Master.Str(m, "whole_effect_resource_name");
+			skill.single_effect_resource_name = Master.Str(m, "single_effect_resource_name");
+			return skill;
 		}
 
 		static void Gear(BattlePlayerCharacter c, PlayerWeapon w, PlayeArmor a, PlayerAccessory s)
@@ -462,14 +551,23 @@ namespace GameServer
 
 			int playerExp = Master.Int(quest, "gained_player_exp");
 			int characterExp = Master.Int(quest, "gained_character_exp");
-			P.player.exp += playerExp;
 			P.player.money += Master.Int(quest, "gained_money");
 			res.leveled_up_player = new BELBattleFinishedLevelUpPlayer();
 			res.leveled_up_player.gained_exp = playerExp;
 			res.leveled_up_player.lv_before = P.player._lv;
+			res.leveled_up_player.exp_before = P.player._now_lv_exp;
+			res.leveled_up_player.to_next_exp_before = P.player._to_next_lv_exp;
+			// The rank's experience counts up to the next rank's, which takes the rest on.
+			P.player.exp += playerExp;
+			P.player._now_lv_exp += playerExp;
+			while (P.player._to_next_lv_exp > 0 && P.player._now_lv_exp >= P.player._to_next_lv_exp && P.player._lv < P.player._max_lv)
+			{
+				P.player._now_lv_exp -= P.player._to_next_lv_exp;
+				P.player._lv++;
+			}
 			res.leveled_up_player.lv_after = P.player._lv;
-			res.leveled_up_player.exp_before = P.player.exp - playerExp;
-			res.leveled_up_player.exp_after = P.player.exp;
+			res.leveled_up_player.exp_after = P.player._now_lv_exp;
+			res.leveled_up_player.to_next_exp_after = P.player._to_next_lv_exp;
 			res.leveled_up_npc_characters = new List<BELBattleFinishedLevelUpNpcCharacter>();
 			foreach (BattlePlayerCharacter member in Party(battle.partyIndex))
 			{
@@ -525,10 +623,30 @@ namespace GameServer
 			return res;
 		}
 
+		/// <summary>
+		/// The quest is cleared, and the quest that follows it opens, marked new.
+		/// </summary>
 		static void RecordClear(int questId, Dictionary<string, string> quest)
 		{
+			Reach(questId, true);
+			foreach (KeyValuePair<int, Dictionary<string, string>> next in Master.Table("m_quest"))
+			{
+				if (Master.Int(next.Value, "previous_quest_id") == questId)
+				{
+					Reach(next.Key, false);
+				}
+			}
+			P.play_tutorials.quest_clear = true;
+		}
+
+		/// <summary>
+		/// The quest becomes its group's last one reached, cleared or new, and its group its
+		/// chapter's; a group already past it keeps its record.
+		/// </summary>
+		static void Reach(int questId, bool cleared)
+		{
 			PlayerQuestClearObj clear = P.player_quest_clear;
-			int groupId = Master.Int(quest, "m_quest_group_id");
+			int groupId = Master.Int("m_quest", questId, "m_quest_group_id");
 			int chapterId = Master.Int("m_quest_group", groupId, "m_quest_chapter_id");
 			PlayerCurrentClearedQuestGroup group = clear.current_cleared_quest_groups.Find(g => g.m_quest_group_id == groupId);
 			if (group == null)
@@ -537,12 +655,15 @@ namespace GameServer
 				group.m_quest_group_id = groupId;
 				clear.current_cleared_quest_groups.Add(group);
 			}
-			if (!group.last_quest_is_clear || Master.Int("m_quest", group.last_m_quest_id, "quest_order") <= Master.Int(quest, "quest_order"))
+			int last = Master.Int("m_quest", group.last_m_quest_id, "quest_order");
+			int order = Master.Int("m_quest", questId, "quest_order");
+			if (last > order || (last == order && group.last_quest_is_clear && !cleared))
 			{
-				group.last_m_quest_id = questId;
+				return;
 			}
-			group.last_quest_is_clear = true;
-			group.last_quest_is_new = false;
+			group.last_m_quest_id = questId;
+			group.last_quest_is_clear = cleared;
+			group.last_quest_is_new = !cleared;
 			clear.last_m_quest_group_id = groupId;
 			if (chapterId != 0)
 			{
@@ -553,11 +674,10 @@ namespace GameServer
 					chapter.m_quest_chapter_id = chapterId;
 					clear.current_cleared_chapters.Add(chapter);
 				}
+				chapter.last_quest_group_is_new = !cleared && chapter.last_m_quest_group_id != groupId;
 				chapter.last_m_quest_group_id = groupId;
-				chapter.last_quest_group_is_new = false;
 				clear.last_m_chapter_id = chapterId;
 			}
-			P.play_tutorials.quest_clear = true;
 		}
 	}
 }

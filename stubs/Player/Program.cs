@@ -30,7 +30,7 @@ namespace Player
 				"UIContainer/battlePanel/playerPanel", "UIContainer/battlePanel/playerPanel/player0:BattlePanelPlayer", "UIContainer/battlePanel/playerPanel/player1:BattlePanelPlayer",
 				"UIContainer/battlePanel/playerPanel/player2:BattlePanelPlayer", "UIContainer/battlePanel/playerPanel/player3:BattlePanelPlayer",
 				"UIContainer/battlePanel/playerPanel/player4:BattlePanelPlayer", "UIContainer/battlePanel/playerPanel/player5:BattlePanelPlayer",
-				"UIContainer/battleHeader:BattleHeader", "UIContainer/LogPanel:LogPanel", "UIContainer/battleOrderBallPanel:BattleOrderBallPanel",
+				"UIContainer/LogPanel:LogPanel",
 				"UI Root:UIRoot", "UI Root/Battle:Battle", "UI Root/Battle/Effect", "BattleSpinePartyContainer", "Main Camera Container",
 				"Main Camera Container/Main Camera:Camera", "Uniswf Camera:Camera", "Layer Camera:Camera",
 				"CRIWARE:CriAtom", "SoundContainer", "SoundContainer/BGM_Sound:CriAtomSource", "SoundContainer/SE_Sound:CriAtomSource",

@@ -342,7 +342,9 @@ namespace Game.Tests
 			var result = Call<BELBattleFinishedLogic>(l => l.gained_monster_drops = drops);
 
 			Assert.True(result.ok);
-			Assert.True(((PlayerCurrentClearedQuestGroup)Me.playerQuestClear.current_cleared_quest_groups_hb[1]).last_quest_is_clear);
+			// Cleared, the quest opens the one after it, marked new.
+			Assert.Equal(2, ((PlayerCurrentClearedQuestGroup)Me.playerQuestClear.current_cleared_quest_groups_hb[1]).last_m_quest_id);
+			Assert.True(((PlayerCurrentClearedQuestGroup)Me.playerQuestClear.current_cleared_quest_groups_hb[1]).last_quest_is_new);
 			Assert.Equal(iron + 1, ((PlayerMaterial)Me.player_material_hb[61]).amount);
 			Assert.Contains(Me.player_ingredient_hb.Values.Cast<PlayerIngredient>(), i => i.m_ingredient_id == 1);
 		}

@@ -368,6 +368,10 @@ namespace Game.BusinessEntities
             {
                 BattleEnemyDropManager.beNpcCharactersAfter.Add(npc_character.npc_character_id, BEPlayerCharacterInfo.CharacterInfoFromID(npc_character.npc_character_id, true));
             }
+            BattleEnemyDropManager.levelupNpcCharacters = response.leveled_up_npc_characters;
+            BattleEnemyDropManager.levelupHeroCharacter = response.leveled_up_hero_character;
+            BattleEnemyDropManager.levelUpPlayer = response.leveled_up_player;
+            BattleEnemyDropManager.PrepareReturnedData();
             BattleEnemyDropManager.monster_drop_list = response.monster_drop_list;
             BattleEnemyDropManager.quest_info = response.quest_info;
             // Reset every time so a previous hunter quest's info does not carry over to a normal

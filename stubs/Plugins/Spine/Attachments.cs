@@ -134,10 +134,14 @@ namespace Spine
 	{
 		private readonly List<AtlasRegion> regions = new List<AtlasRegion>();
 
+		// Built with no atlas text (no Spine art): every region asked for is a blank 1 by 1 one.
+		private readonly bool blank;
+
 		public Atlas(string text)
 		{
 			if (string.IsNullOrEmpty(text))
 			{
+				blank = true;
 				return;
 			}
 			bool pageNext = true;
@@ -204,7 +208,8 @@ namespace Spine
 
 		public AtlasRegion FindRegion(string name)
 		{
-			return regions.Find(r => r.name == name);
+			AtlasRegion found = regions.Find(r => r.name == name);
+			return found == null && blank ? new AtlasRegion { name = name, width = 1, height = 1, originalWidth = 1, originalHeight = 1 } : found;
 		}
 	}
 }
