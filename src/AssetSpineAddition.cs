@@ -22,12 +22,34 @@ public class AssetSpineAddition : MonoBehaviour
 			}
 			Destroy(assetGetter);
 		}
+		SkeletonDataAsset skeletonDataAsset = spineAnimation.GetComponent<SkeletonAnimation>().skeletonDataAsset;
+		if (atlasAsset == null && skeletonDataAsset != null && skeletonDataAsset.atlasAssets.Length > 0)
+		{
+			// Without weapon art of its own the character's weapons are in its avatar's atlas.
+			atlasAsset = skeletonDataAsset.atlasAssets[0];
+		}
 		SpineAsset spineAsset = spineAnimation.GetComponent<SpineAsset>();
 		if (spineAsset != null)
 		{
 			spineAsset.atlasAsset = atlasAsset;
 		}
-		new BattleWeaponAvatarSetter().SetWeaponAvatar(spineAnimation, atlasAsset, spineResourceName);
+		if (isBattle && skeletonDataAsset != null)
+		{
+			// In battle the cached character plays the skeleton of its motion, as AssetSpine loads it.
+			SpineUnit skeletonUnit = new SpineUnitListGetter().GetSkeletonUnit(spineResourceName, true);
+			AssetGetter skeletonGetter = gameObject.AddComponent<AssetGetter>();
+			yield return StartCoroutine(skeletonGetter.GetAsset(skeletonUnit.resourceName, skeletonUnit.assetResourceName, skeletonUnit.resourceType));
+			TextAsset textAsset = skeletonGetter.assetBundle != null ? skeletonGetter.assetBundle.Load(skeletonUnit.assetResourceName, typeof(TextAsset)) as TextAsset : null;
+			Destroy(skeletonGetter);
+			skeletonDataAsset.Reset();
+			SpineObjectCreator spineObjectCreator = gameObject.AddComponent<SpineObjectCreator>();
+			yield return StartCoroutine(spineObjectCreator.Create(spineAnimation, textAsset, atlasAsset, spineResourceName, weaponCategoryID, true, skeletonDataAsset.scale));
+			Destroy(spineObjectCreator);
+		}
+		else
+		{
+			new BattleWeaponAvatarSetter().SetWeaponAvatar(spineAnimation, atlasAsset, spineResourceName);
+		}
 	}
 
 	/// <summary>

@@ -29,6 +29,7 @@ namespace GameServer
 			public int questId;
 			public string uniqueKey;
 			public int partyIndex;
+			public int stamina;
 			public Dictionary<int, BattleQuestBattleMonsterDrop> drops = new Dictionary<int, BattleQuestBattleMonsterDrop>();
 		}
 
@@ -60,7 +61,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Starting costs the quest's stamina; the quest is open when it has no previous quest or
+		/// Starting needs the quest's stamina; the quest is open when it has no previous quest or
 		/// that one is cleared.
 		/// </summary>
 		static object Start(Req req)
@@ -81,9 +82,9 @@ namespace GameServer
 			{
 				throw new ApiError("QUE005", "Not enough stamina.");
 			}
-			P.player.hp -= stamina;
 			running = new Running();
 			running.questId = questId;
+			running.stamina = stamina;
 			running.uniqueKey = Guid.NewGuid().ToString("N");
 			running.partyIndex = req.Int("serial_number");
 
@@ -96,11 +97,12 @@ namespace GameServer
 			res.player = new Game.Api.Model.BattleResponse.Player.BattlePlayer();
 			res.player.player = new BattlePlayerInfo();
 			res.player.player.id = P.player.id;
-			res.player.player.hp = P.player.hp;
+			// The stamina the battle will take once its scene reports it (quest/receive).
+			res.player.player.hp = P.player.hp - stamina;
 			res.player.player.coin = P.player.coin;
 			res.player.player.money = P.player.money;
 			res.player.player.hp_info = new BattleHpInfo();
-			res.player.player.hp_info.hp = P.player.hp;
+			res.player.player.hp_info.hp = res.player.player.hp;
 			res.player.player.hp_info.max_hp = P.player._max_hp;
 			res.player.player.hp_info.current_time = State.Now();
 			res.player.player.hp_info.need_recover_seconds = P.player.hp_info.need_recover_seconds;
@@ -131,7 +133,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The battle scene reports the quest it started: known only for the battle under way.
+		/// The battle scene has started the quest under way: its stamina is paid.
 		/// </summary>
 		static object Receive(Req req)
 		{
@@ -139,6 +141,8 @@ namespace GameServer
 			{
 				throw new ApiError("QUE010", "No such battle is under way.");
 			}
+			P.player.hp -= running.stamina;
+			running.stamina = 0;
 			return new Response();
 		}
 
@@ -152,8 +156,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// battle_num battles; each meets the next monster of m_monster in turn, and the last one
-		/// carries the quest's drops (m_drop_locate_material, m_drop_locate_ingredient).
+		/// battle_num battles; the n-th meets n monsters, the next ones of m_monster in turn, and
+		/// the last monster carries the quest's drops (m_drop_locate_material, m_drop_locate_ingredient).
 		/// </summary>
 		static BattleQuest Quest(int questId, Dictionary<string, string> m)
 		{
@@ -172,6 +176,7 @@ namespace GameServer
 			List<int> monsters = new List<int>(Master.Table("m_monster").Keys);
 			monsters.Sort();
 			int battles = Math.Max(1, Master.Int(m, "battle_num", 1));
+			int next = 0;
 			for (int i = 0; i < battles && monsters.Count > 0; i++)
 			{
 				BattleQuestBattle battle = new BattleQuestBattle();
@@ -181,13 +186,16 @@ namespace GameServer
 				battle.m_quest_battle_background.info = string.Empty;
 				battle.battle_monsters = new List<BattleMonster>();
 				battle.reinforce_monsters = new List<BattleMonster>();
-				BattleMonster monster = Monster(monsters[i % monsters.Count]);
+				for (int n = 0; n <= i; n++)
+				{
+					battle.battle_monsters.Add(Monster(monsters[next++ % monsters.Count]));
+				}
 				if (i == battles - 1)
 				{
+					BattleMonster monster = battle.battle_monsters[i];
 					Drops(monster, questId, "m_drop_locate_material", "m_material_id", "m_material", DropMaterial);
 					Drops(monster, questId, "m_drop_locate_ingredient", "m_ingredient_id", "m_ingredient", DropIngredient);
 				}
-				battle.battle_monsters.Add(monster);
 				quest.quest_battles.Add(battle);
 			}
 			return quest;
