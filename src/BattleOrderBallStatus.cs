@@ -1,11 +1,12 @@
 /// <summary>
-/// State of a slot in the battle order bar. NONE and Empty (0) are a slot nothing has been put in yet.
+/// State of a slot in the battle order bar. NONE, Empty and Fill (0) are a slot nothing has been put
+/// in yet, which a friend's turn fills.
 /// </summary>
 public enum BattleOrderBallStatus
 {
 	NONE = 0,
 	Empty = NONE,
-	Fill,
+	Fill = NONE,
 	Full,
 	FullAndMark,
 	FullAndDrop,

@@ -1,0 +1,199 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Game.Api.Model.PlayerSignIn;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// A quest battle from the home page, as the player plays it: quest 1 (a goblin, then a dire
+	/// wolf and an ogre) with the party of the hero and a unit, and a guest as the helper.
+	/// </summary>
+	[Collection("player")]
+	public class BattleJobTests
+	{
+		/// <summary>
+		/// Home page, quest top, chapter, quest 1, the guest of that row and the party screen's start.
+		/// </summary>
+		static string Quest(int guest = 0)
+		{
+			return Session.Home + "wait 3\ntap UIContainer/coreContainer/mypageView/scrollGrid/questDragItem_0\nwait 3\n"
+				+ "tap UIContainer/coreContainer/questPage/worldGrid/word_2/charpterGrid/map_1\nwait 3\n"
+				+ "tap UIContainer/coreContainer/QuestCollectonView(Clone)/collectionView/grid/1\nwait 3\n"
+				+ "tap UIContainer/coreContainer/guestSelect/grid/QuestGuestSelectItem" + guest + "\nwait 3\n"
+				+ "tap UIContainer/coreContainer/QuestPartyItemSelect/Button\nwait 20\n";
+		}
+
+		/// <summary>
+		/// One turn: the hero, the helper and the unit attack, in that order.
+		/// </summary>
+		const string Turn = "tap UIContainer/battlePanel/playerPanel/player0\ntap UIContainer/battlePanel/playerPanel/player5\n"
+			+ "tap UIContainer/battlePanel/playerPanel/player1\nwait 8\n";
+
+		static string Turns(int count, string after = "")
+		{
+			return string.Concat(Enumerable.Repeat(Turn + after, count));
+		}
+
+		/// <summary>
+		/// The battle played to its win (the quest end and the first result screen).
+		/// </summary>
+		static string Won(int guest = 0)
+		{
+			return Quest(guest) + Turns(10) + "wait 5\n";
+		}
+
+		/// <summary>
+		/// The growth screen, the gains screen with the drops' panels, and the stage clear.
+		/// </summary>
+		const string Results = "tap UIContainer/coreContainer/questResult/nextBtn#ClickedNextButton\nwait 3\n"
+			+ "tap UIContainer/coreContainer/questResult/nextBtn#ClickedNextButton\nwait 3\n"
+			+ "tap UIContainer/coreContainer/questResultMain/nextBtn#ClickedNext\nwait 3\n"
+			+ "show UIContainer/coreContainer/questResultMain\n"
+			+ "tap UIContainer/coreContainer/questResultMain/questItemGetPanel(Clone)#clickHandle\nwait 3\n"
+			+ "tap UIContainer/coreContainer/questResultMain/questItemGetPanel(Clone)#clickHandle\nwait 3\n"
+			+ "tap UIContainer/coreContainer/questResultMain/nextBtn#ClickedNext\nwait 3\n"
+			+ "tap UIContainer/coreContainer/stageClear#onNextBtnClick\nwait 5\n";
+
+		/// <summary>
+		/// The battle log's full list, opened as its panel's button does.
+		/// </summary>
+		const string Log = "tap UIContainer/LogPanel#onClick\nshow UIContainer/LogPanel\n";
+
+		[Fact]
+		public void BattleSetupPutsTheHeroTheUnitAndTheHelperInTheirSlots()
+		{
+			string shown = Session.Play(Quest() + "show UIContainer/battlePanel/playerPanel");
+
+			int hero = shown.IndexOf("nameLabel \"アルト\"");
+			int unit = shown.IndexOf("nameLabel \"ルーク\"");
+			int helper = shown.IndexOf("nameLabel \"ミナ\"");
+			Assert.True(shown.IndexOf("player0") < hero && hero < shown.IndexOf("player1") && shown.IndexOf("player1") < unit);
+			Assert.True(unit < shown.IndexOf("player5") && shown.IndexOf("player5") < helper);
+			Assert.Contains("attribute sprite=icon_element_2", shown);
+		}
+
+		[Fact]
+		public void TheBattleStartsAfterTheNetworkCheckAndPaysTheQuestsStamina()
+		{
+			string shown = Session.Play(Quest() + "show UIContainer/battleOrderBallPanel");
+
+			Assert.Contains("battleOrderBall", shown);
+			Assert.Equal(Session.Server.player._max_hp - 3, Session.Server.player.hp);
+		}
+
+		[Fact]
+		public void TheSecondWaveFollowsTheFirstAndItsEndEndsTheQuest()
+		{
+			string shown = Session.Play(Quest() + Turns(3) + Log + Turns(7) + "wait 5\nshow UIContainer/coreContainer/questResult/questName");
+
+			// The log starts afresh in the next area: the wolf and the ogre, no more goblin.
+			string log = shown.Substring(shown.IndexOf("BattleLogList"));
+			Assert.Contains("lable \"ダイアウルフ", log);
+			Assert.DoesNotContain("ゴブリン", log.Substring(0, log.IndexOf("battleLogLabel")));
+			Assert.Contains("questName \"草原の入口\"", shown);
+		}
+
+		[Fact]
+		public void AFriendsTurnPutsItsBallInTheFirstEmptySlotBesideTheMonsters()
+		{
+			string shown = Session.Play(Quest() + "tap UIContainer/battlePanel/playerPanel/player0\nwait 0.5\nshow UIContainer/battleOrderBallPanel");
+
+			// The hero (fire) fills a ball with a red base; the goblin (water) has a blue one.
+			Assert.Matches(new Regex("battleOrderBall(@\\d)? sprite=\n    empty\n    baseRed sprite=\n    characterPicture\n"), shown);
+			Assert.Matches(new Regex("battleOrderBall(@\\d)? sprite=\n    empty\n    enemyBlue sprite=\n    characterPicture\n"), shown);
+		}
+
+		[Fact]
+		public void AMonsterTappedAsTheTargetTakesTheNextAttack()
+		{
+			string shown = Session.Play(Quest() + Turns(3) + "tap UIContainer/TargetButton/buttonArray1\n"
+				+ "tap UIContainer/battlePanel/playerPanel/player0\nwait 8\n" + Log);
+
+			// Untargeted, the hero hits the wolf, the weakest; aimed, the ogre.
+			string last = shown.Substring(shown.LastIndexOf("lable \"アルトの攻撃！\""));
+			Assert.Matches(new Regex("^lable \"アルトの攻撃！\"\n\\s*log\\d+\n\\s*lable \"オーガに\\d+のダメージ\""), last);
+		}
+
+		[Fact]
+		public void ANormalAttackLogsItsDamage()
+		{
+			string shown = Session.Play(Quest() + "tap UIContainer/battlePanel/playerPanel/player0\nwait 4\n" + Log);
+
+			Assert.Matches(new Regex("lable \"アルトの攻撃！\"\n\\s*log\\d+\n\\s*lable \"ゴブリンに\\d+のダメージ\""), shown);
+		}
+
+		[Fact]
+		public void ElementsInChainMakeACombo()
+		{
+			string watch = string.Concat(Enumerable.Repeat("wait 0.3\nshow UIContainer/battleDamageRate\nshow UIContainer/battleComboValue\n", 27));
+			string shown = Session.Play(Quest() + string.Concat(Enumerable.Repeat(Turn.Replace("wait 8\n", watch), 4)));
+
+			// Fire, water, wind and fire again chain: the combo's count and its rate of 110%.
+			Assert.Contains("battleComboValue", shown);
+			Assert.Contains("battleDamageRate\n  label \"110\"", shown);
+		}
+
+		[Fact]
+		public void AutoAndQuickPlayTheBattleToItsWin()
+		{
+			// Quick is on from the start: the first tap turns it off, the second on again.
+			string shown = Session.Play(Quest() + "tap UIContainer/battleHeader/quickButton\nshow UIContainer/battleHeader/quickButton\n"
+				+ "tap UIContainer/battleHeader/quickButton\nshow UIContainer/battleHeader/quickButton\ntap UIContainer/battleHeader/autoButton\nshow UIContainer/battleHeader/autoButton\nwait 80\n"
+				+ "show UIContainer/coreContainer/questResult/questName");
+
+			Assert.Contains("quickButton sprite=fastforwardBtn\n", shown);
+			Assert.Contains("quickButton sprite=fastforwardBtn_active", shown);
+			Assert.Contains("autoButton sprite=autoBtn_active", shown);
+			Assert.Contains("questName \"草原の入口\"", shown);
+		}
+
+		[Fact]
+		public void TheBattleLogListsEachAttackAndItsDamage()
+		{
+			string shown = Session.Play(Quest() + Turn + Log);
+
+			Assert.Contains("log1\n", shown);
+			Assert.Contains("lable \"アルトの攻撃！\"", shown);
+			Assert.Contains("lable \"ミナの攻撃！\"", shown);
+			Assert.Contains("lable \"ルークの攻撃！\"", shown);
+		}
+
+		[Fact]
+		public void TheWinSendsTheQuestEndWithTheDrops()
+		{
+			Session.Play(Won());
+
+			// The seed player has 5,000 gold, 10 iron ores and 10 wheat.
+			Assert.Equal(5100, Session.Server.player.money);
+			Assert.Equal(11, Session.Server.player_material.Find(m => m.m_material_id == 1).amount);
+			Assert.Equal(11, Session.Server.player_ingredient.Find(i => i.m_ingredient_id == 1).amount);
+			PlayerCurrentClearedQuestGroup group = Session.Server.player_quest_clear.current_cleared_quest_groups.Find(g => g.m_quest_group_id == 1);
+			Assert.True(group.last_m_quest_id == 2 && group.last_quest_is_new);
+		}
+
+		[Fact]
+		public void TheResultScreensShowTheGainsAndLeadBackToTheQuestScreen()
+		{
+			string shown = Session.Play(Won() + Results + "show UIContainer/coreContainer\nshow UIContainer/header");
+
+			Assert.Contains("getMoney \"+100\"", shown);
+			Assert.Contains("getExp \"+10\"", shown);
+			Assert.Contains("nameText \"鉄鉱石\"", shown);
+			Assert.Contains("lblGold \"5,100\"", shown);
+			// Back on the quest list, the quest after the cleared one is new.
+			Assert.Matches(new Regex("QuestCollectonView\\(Clone\\)(.|\n)*Title \"森の入口\"\n\\s*Label sprite=02_Quest_New_tag"), shown);
+		}
+
+		[Fact]
+		public void AHelperWhoIsNoFriendCanBeAskedFromTheResult()
+		{
+			string shown = Session.Play(Won(1) + Results + "show UIContainer/coreContainer/friendPopup\n"
+				+ "tap UIContainer/coreContainer/friendPopup#OnClickedRequestButton\nwait 3\nshow UIContainer/coreContainer/popup");
+
+			Assert.Contains("friendName \"セラ\"", shown);
+			Assert.Contains("popupMessage \"フレンド申請を送りました\"", shown);
+			Assert.Equal("sent", GameServer.State.others.Find(o => o.friend.player_id == "p0004").relation);
+		}
+	}
+}
