@@ -146,13 +146,13 @@ namespace GameServer
 			return new Response();
 		}
 
-		static bool Cleared(int questId)
+		public static bool Cleared(int questId)
 		{
 			int group = Master.Int("m_quest", questId, "m_quest_group_id");
 			PlayerCurrentClearedQuestGroup cleared = P.player_quest_clear.current_cleared_quest_groups.Find(g => g.m_quest_group_id == group);
 			int last = cleared == null ? 0 : Master.Int("m_quest", cleared.last_m_quest_id, "quest_order");
 			int order = Master.Int("m_quest", questId, "quest_order");
-			return last > order || (last == order && cleared.last_quest_is_clear);
+			return cleared != null && (last > order || (last == order && cleared.last_quest_is_clear));
 		}
 
 		/// <summary>

@@ -107,7 +107,9 @@ namespace UnityEngine
 				if (!mb.m_started && mb.isActiveAndEnabled && !mb.m_destroyed)
 				{
 					mb.m_started = true;
+					Starting = mb;
 					object r = CallMethod(mb, "Start", null, false);
+					Starting = null;
 					if (r is IEnumerator)
 					{
 						StartCoroutine(mb, (IEnumerator)r, "Start");
@@ -139,7 +141,7 @@ namespace UnityEngine
 					DestroyNow(d.Key);
 				}
 			}
-			Input.KeysDown.Clear();
+			Input.EndFrame();
 			if (pendingLevel != null)
 			{
 				string level = pendingLevel;
@@ -253,10 +255,7 @@ namespace UnityEngine
 				c.m_awoken = true;
 				if (mb != null)
 				{
-					if (c.gameObject.IsPlaceholder)
-					{
-						FillPlaceholderFields(mb);
-					}
+					Fill(mb);
 					CallMethod(mb, "Awake", null, false);
 				}
 			}
@@ -398,6 +397,12 @@ namespace UnityEngine
 
 		// --- placeholder prefabs ---
 
+		// Whether the stand-in made the component up for a placeholder, in place of the prefab's.
+		public static bool MadeUp(Component c)
+		{
+			return c.m_madeUp;
+		}
+
 		internal static Transform CreateChild(Transform parent, string name)
 		{
 			GameObject go = new GameObject(name);
@@ -407,9 +412,16 @@ namespace UnityEngine
 			return go.transform;
 		}
 
-		// Before Awake on a placeholder object: null serialized fields get what a prefab would give them.
-		static void FillPlaceholderFields(MonoBehaviour mb)
+		// Once, as a placeholder's script is made (inactive or not) or wakes: its null fields that the
+		// prefab would set in the inspector get what the prefab would give them.
+		internal static void Fill(Component component)
 		{
+			MonoBehaviour mb = component as MonoBehaviour;
+			if (mb == null || mb.m_filled || !mb.gameObject.IsPlaceholder)
+			{
+				return;
+			}
+			mb.m_filled = true;
 			GameObject owner = mb.gameObject;
 			if (owner.m_fillDepth >= MaxFillDepth)
 			{
@@ -417,11 +429,26 @@ namespace UnityEngine
 			}
 			foreach (FieldInfo f in Cloner.SerializedFields(mb.GetType()))
 			{
-				if (f.GetValue(mb) != null && !(f.GetValue(mb) is Object && (Object)f.GetValue(mb) == null))
+				Type t = f.FieldType;
+				object held = f.GetValue(mb);
+				if (f.IsDefined(typeof(HideInInspector), false) || !Cloner.Serializable(t))
 				{
 					continue;
 				}
-				Type t = f.FieldType;
+				// an array sized by its script holds the prefab's objects: child objects named after
+				// the field and their index
+				Array array = held as Array;
+				for (int i = 0; array != null && i < array.Length; i++)
+				{
+					if (array.GetValue(i) == null || (array.GetValue(i) is Object && (Object)array.GetValue(i) == null))
+					{
+						array.SetValue(PrefabChild(owner, f.Name + i, t.GetElementType()), i);
+					}
+				}
+				if (held != null && !(held is Object && (Object)held == null))
+				{
+					continue;
+				}
 				object value = null;
 				if (t == typeof(string))
 				{
@@ -435,28 +462,38 @@ namespace UnityEngine
 				{
 					value = Activator.CreateInstance(t);
 				}
-				else if (t == typeof(GameObject) || GameObject.CanAdd(t))
+				else
 				{
-					Transform child = null;
-					foreach (Transform c in owner.transform.m_children)
-					{
-						if (c.name == f.Name)
-						{
-							child = c;
-						}
-					}
-					if (child == null)
-					{
-						child = CreateChild(owner.transform, f.Name);
-						child.gameObject.m_fillDepth = owner.m_fillDepth + 1;
-					}
-					value = t == typeof(GameObject) ? (object)child.gameObject : child.gameObject.GetComponent(t);
+					value = PrefabChild(owner, f.Name, t);
 				}
 				if (value != null)
 				{
 					f.SetValue(mb, value);
 				}
 			}
+		}
+
+		// For a GameObject or component field: the prefab's child of that name, carrying that type.
+		static object PrefabChild(GameObject owner, string name, Type t)
+		{
+			if (t != typeof(GameObject) && !GameObject.CanAdd(t))
+			{
+				return null;
+			}
+			Transform child = null;
+			foreach (Transform c in owner.transform.m_children)
+			{
+				if (c.name == name)
+				{
+					child = c;
+				}
+			}
+			if (child == null)
+			{
+				child = CreateChild(owner.transform, name);
+				child.gameObject.m_fillDepth = owner.m_fillDepth + 1;
+			}
+			return t == typeof(GameObject) ? (object)child.gameObject : child.gameObject.FindComponent(t) ?? (GameObject.SetUpByPrefab(t, false) ? null : child.gameObject.GetComponent(t));
 		}
 
 		// --- reflection calls ---
@@ -540,6 +577,9 @@ namespace UnityEngine
 
 		// The script whose message (Awake, Start, Update, OnClick...) is running.
 		internal static Component Running;
+
+		// The script whose Start is running.
+		internal static Component Starting;
 
 		// Calls the script's method of that name, with the argument if it takes one (as SendMessage and a
 		// prefab's event wiring do); false when the script has none.
@@ -676,6 +716,8 @@ namespace UnityEngine
 			{
 				IEnumerator top = c.m_stack.Peek();
 				bool moved;
+				Component caller = Running;
+				Running = c.m_owner;
 				try
 				{
 					moved = top.MoveNext();
@@ -685,6 +727,10 @@ namespace UnityEngine
 					Debug.LogException(e);
 					moved = false;
 					c.m_stack.Clear();
+				}
+				finally
+				{
+					Running = caller;
 				}
 				if (c.m_done)
 				{
