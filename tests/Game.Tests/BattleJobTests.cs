@@ -79,7 +79,8 @@ namespace Game.Tests
 			string shown = Session.Play(Quest() + "show UIContainer/battleOrderBallPanel");
 
 			Assert.Contains("battleOrderBall", shown);
-			Assert.Equal(Session.Server.player._max_hp - 3, Session.Server.player.hp);
+			// The seed player's 20 AP less the quest's 3, paid once the battle scene has begun.
+			Assert.Equal(17, Session.Server.player.hp);
 		}
 
 		[Fact]
