@@ -143,6 +143,7 @@ namespace GameServer
 			UnitApi.Register();
 			SocialApi.Register();
 			QuestApi.Register();
+			EventApi.Register();
 			ContentsApi.Register();
 			HttpListener listener = new HttpListener();
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");

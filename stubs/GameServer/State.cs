@@ -58,6 +58,8 @@ namespace GameServer
 		public List<BELGachaEntity> gacha_list;
 		public List<BELQuestSpecialGroup> special_quest_groups;
 		public BattleParam battle_param;
+		public List<RankingGroup> ranking_groups;
+		public List<ExchangeTab> medal_exchange;
 	}
 
 	public static class State
@@ -74,6 +76,12 @@ namespace GameServer
 		// The seed's login bonus, handed over at the next sign-in.
 		public static List<LoginBonusEntity> loginBonus;
 		public static BattleParam battleParam;
+		public static List<RankingGroup> rankingGroups;
+		public static List<ExchangeTab> medalExchange;
+		/// <summary>
+		/// The birthday the player gave before a first purchase; null until then.
+		/// </summary>
+		public static DateTime? birthday;
 		public static Dictionary<string, Device> devices = new Dictionary<string, Device>();
 		static Dictionary<string, string> tokens = new Dictionary<string, string>();
 		static int nextId = 100000;
@@ -96,6 +104,9 @@ namespace GameServer
 			specialGroups = seed.special_quest_groups ?? new List<BELQuestSpecialGroup>();
 			released.Clear();
 			battleParam = seed.battle_param;
+			rankingGroups = seed.ranking_groups ?? new List<RankingGroup>();
+			medalExchange = seed.medal_exchange ?? new List<ExchangeTab>();
+			birthday = null;
 			devices.Clear();
 			tokens.Clear();
 			Fill(player);
