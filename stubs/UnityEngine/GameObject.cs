@@ -516,11 +516,15 @@ namespace UnityEngine
 			return false;
 		}
 
-		// The script whose code calls Find: the one whose message is running, or, where that script's
-		// code calls a method of another script, the live placeholder's script of that other class.
+		// The script whose code calls Find: the one whose message is running, or, where a placeholder's
+		// script calls a method of another script, the live placeholder's script of that other class.
 		static Component Caller()
 		{
 			Component running = Engine.Running;
+			if (running == null || !running.gameObject.IsPlaceholder)
+			{
+				return running;
+			}
 			foreach (System.Diagnostics.StackFrame frame in new System.Diagnostics.StackTrace().GetFrames())
 			{
 				Type type = frame.GetMethod() == null ? null : frame.GetMethod().DeclaringType;
