@@ -113,6 +113,7 @@ namespace GameServer
 			loginBonus = player.login_campaign_list;
 			player.login_campaign_list = new List<LoginBonusEntity>();
 			Fill(player.player_quest_clear);
+			UnitApi.Prepare();
 			if (player.player.hp_info == null)
 			{
 				player.player.hp_info = new HpInfo();

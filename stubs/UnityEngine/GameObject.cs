@@ -495,7 +495,7 @@ namespace UnityEngine
 			// does so as it starts (its setup wires its own parts); else it, or a script on an object of
 			// the scene, looks for objects outside it. An object named after a script is a prefab of its
 			// own (the placeholders' rule), a screen the caller looks for outside.
-			Component caller = Engine.Running;
+			Component caller = Caller();
 			if (!rooted && parts.Length == 1 && caller != null && LooksInItsPrefab(caller) && !(caller.gameObject.m_transform.parent == null && caller.gameObject.name == name)
 				&& Engine.FindType(name, typeof(MonoBehaviour)) == null && Engine.FindType(char.ToUpperInvariant(name[0]) + name.Substring(1), typeof(MonoBehaviour)) == null)
 			{
@@ -514,6 +514,44 @@ namespace UnityEngine
 				}
 			}
 			return false;
+		}
+
+		// The script whose code calls Find: the one whose message is running, or, where a placeholder's
+		// script calls a method of another script, the live placeholder's script of that other class.
+		static Component Caller()
+		{
+			Component running = Engine.Running;
+			if (running == null || !running.gameObject.IsPlaceholder)
+			{
+				return running;
+			}
+			foreach (System.Diagnostics.StackFrame frame in new System.Diagnostics.StackTrace().GetFrames())
+			{
+				Type type = frame.GetMethod() == null ? null : frame.GetMethod().DeclaringType;
+				// a coroutine or a lambda is a class nested in its script's
+				while (type != null && type.IsNested && !typeof(MonoBehaviour).IsAssignableFrom(type))
+				{
+					type = type.DeclaringType;
+				}
+				if (type == null || !typeof(MonoBehaviour).IsAssignableFrom(type))
+				{
+					continue;
+				}
+				if (type.IsInstanceOfType(running))
+				{
+					return running;
+				}
+				Component found = null;
+				foreach (GameObject go in Engine.AllObjects(false))
+				{
+					if (go.m_placeholder && go.FindComponent(type) != null)
+					{
+						found = go.FindComponent(type);
+					}
+				}
+				return found ?? running;
+			}
+			return running;
 		}
 
 		static bool MatchesPath(Transform t, string[] parts, bool rooted)
