@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Game.GlobalData;
 
 /// <summary>
 /// Settings of the client. The server address is read from the environment variable
@@ -72,17 +71,18 @@ public class Constants
 	};
 
 	/// <summary>
-	/// The signed-in player's ID for friend search; empty before sign-in.
+	/// The player's ID for friend search, kept on the device from its last sign-in, so that the
+	/// title shows it; empty before the first.
 	/// </summary>
 	public static string PlayerComplicateId
 	{
 		get
 		{
-			if (PlayerData.playerSignInResponseData == null || PlayerData.playerSignInResponseData.player == null)
-			{
-				return string.Empty;
-			}
-			return PlayerData.playerSignInResponseData.player._complicate_id ?? string.Empty;
+			return UnityEngine.PlayerPrefs.GetString("galdetra_playerComplicateId");
+		}
+		set
+		{
+			UnityEngine.PlayerPrefs.SetString("galdetra_playerComplicateId", value ?? string.Empty);
 		}
 	}
 }

@@ -233,11 +233,23 @@ public class Main : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The sign-in logic sends itself; its reply comes back as the "player signin" event.
+	/// The sign-in logic sends itself; its reply comes back as the "player signin" event. A
+	/// refused sign-in (a player with no name gets the name dialogs) gives the title its tap
+	/// back, which signs in afresh once the name is set.
 	/// </summary>
 	private void SignIn()
 	{
-		gameObject.AddComponent<BELPlayerSigninLogic>();
+		BELPlayerSigninLogic signIn = gameObject.AddComponent<BELPlayerSigninLogic>();
+		BELGeneralAPILogic.FunctionDel refused = signIn.functionDel;
+		signIn.functionDel = (succeed, obj) =>
+		{
+			refused(succeed, obj);
+			Destroy(signIn);
+			if (linkStartObj != null)
+			{
+				linkStartObj.GetComponent<LinkStart>().OnClikCallBack = OnLinkStartClick;
+			}
+		};
 	}
 
 	/// <summary>
@@ -247,6 +259,7 @@ public class Main : MonoBehaviour
 	{
 		object[] response = engineEvent.eventParams as object[];
 		PlayerData.GetPlayerData(response[0] as PlayerSignInResponse);
+		Constants.PlayerComplicateId = PlayerData.playerSignInResponseData.player._complicate_id;
 		Destroy(GetComponent<BELPlayerSigninLogic>());
 		ShowGameScene();
 	}

@@ -15,10 +15,11 @@ namespace GameServer
 			Dictionary<string, Program.Handler> r = Program.routes;
 			r["/auth/register"] = AuthRegister;
 			r["/auth/accesstoken"] = AuthAccessToken;
-			r["/auth/zalvidor/login"] = AccountLink;
-			r["/auth/zalvidor/relate_account"] = AccountLink;
-			r["/auth/zalvidor/migrate"] = AccountLink;
-			r["/auth/migrate"] = AccountLink;
+			r["/auth/zalvidor/login"] = AccountLogin;
+			r["/auth/zalvidor/page"] = AccountPage;
+			r["/auth/zalvidor/relate_account"] = RelateAccount;
+			r["/auth/zalvidor/migrate"] = req => Migrate(req, req.Str("code"));
+			r["/auth/migrate"] = req => Migrate(req, req.Str("passcode"));
 			r["/api/common/version_check"] = VersionCheck;
 			r["/api/common/status_check"] = req => new Response();
 			r["/m/static/network_check.json"] = req => new Response();
@@ -62,15 +63,70 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Linking the account with an outside sign-in service: there is none here, so it never
-		/// succeeds.
+		/// The outside sign-in service's login: its page, on this server, signs in the one account
+		/// of this machine and sends the browser back to the app with that account's code.
 		/// </summary>
-		static object AccountLink(Req req)
+		static object AccountLogin(Req req)
 		{
 			BELZalladexResponse res = new BELZalladexResponse();
-			res.is_success = false;
+			res.is_success = true;
+			res.location = Program.address + "/auth/zalvidor/page?redirect_uri=" + Uri.EscapeDataString(req.Str("redirect_uri") ?? string.Empty);
+			res.old_device_id = string.Empty;
+			return res;
+		}
+
+		/// <summary>
+		/// The login page (GET): its location is the way back to the app, carrying the code.
+		/// </summary>
+		static object AccountPage(Req req)
+		{
+			BELZalladexResponse res = new BELZalladexResponse();
+			res.is_success = true;
+			res.location = req.query["redirect_uri"] + "?code=" + State.accountCode;
+			res.old_device_id = string.Empty;
+			return res;
+		}
+
+		/// <summary>
+		/// Export: the account's code is kept for the player of the asking device.
+		/// </summary>
+		static object RelateAccount(Req req)
+		{
+			string deviceId = req.Str("device_id") ?? string.Empty;
+			Device device;
+			if (!State.devices.TryGetValue(deviceId, out device) || !device.signed_up || (device.secret_key != null && device.secret_key != req.Str("secret_key")))
+			{
+				throw new ApiError("ZLV002", "This device has no player to link.");
+			}
+			if (req.Str("code") != State.accountCode)
+			{
+				throw new ApiError("ZLV001", "The sign-in code is not known.");
+			}
+			State.accounts[State.accountCode] = deviceId;
+			BELZalladexResponse res = new BELZalladexResponse();
+			res.is_success = true;
 			res.location = string.Empty;
 			res.old_device_id = string.Empty;
+			return res;
+		}
+
+		/// <summary>
+		/// Import (the code from the login page) and recover (a passcode typed in): the player
+		/// that the code was kept for moves to the asking install, whose secret key its device
+		/// takes; the reply names that device.
+		/// </summary>
+		static object Migrate(Req req, string code)
+		{
+			string deviceId;
+			if (code == null || !State.accounts.TryGetValue(code, out deviceId))
+			{
+				throw new ApiError("ZLV001", "No player is linked to this code.");
+			}
+			State.devices[deviceId].secret_key = req.Str("secret_key");
+			BELZalladexResponse res = new BELZalladexResponse();
+			res.is_success = true;
+			res.location = string.Empty;
+			res.old_device_id = deviceId;
 			return res;
 		}
 
@@ -131,8 +187,9 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Binds the device to the player and stores the tutorial's choices on it; the unit of the
-		/// tutorial gacha draw (Resources/Tutorial/LoginJson) joins the player.
+		/// A device that has no player yet gets a new one (a device already signed up renames its
+		/// own), with the tutorial's choices on its hero; the unit of the tutorial gacha draw
+		/// (Resources/Tutorial/LoginJson) joins it.
 		/// </summary>
 		static object SignUp(Req req)
 		{
@@ -143,6 +200,10 @@ namespace GameServer
 			}
 			BELPlayerSignupResponse res = new BELPlayerSignupResponse();
 			res.is_created = !req.device.signed_up;
+			if (res.is_created)
+			{
+				req.device.player = State.player = NewPlayer();
+			}
 			req.device.signed_up = true;
 			Player player = State.player.player;
 			HeroCharacter hero = State.player.hero_character;
@@ -153,16 +214,86 @@ namespace GameServer
 			hero.m_elemental_id = req.Int("m_elemental_id", hero.m_elemental_id);
 			hero.m_weapon_category_id = req.Int("m_weapon_category_id", hero.m_weapon_category_id);
 			string draw = Resource("Tutorial/LoginJson/tutorial_gacha_response" + req.Int("get_gacha_id") + ".json");
-			if (res.is_created && draw != null)
+			if (res.is_created)
 			{
-				BELGaChaFreeRespon drawn = JsonMapper.ToObject<BELGaChaFreeRespon>(draw);
-				if (drawn.result_npc != null && drawn.result_npc.Count > 0)
+				// The hero's mastery of its weapon category, at its first level's sword skill.
+				PlayerCharacterProficiency mastery = new PlayerCharacterProficiency();
+				mastery.id = State.NewId();
+				mastery.m_weapon_category_id = hero.m_weapon_category_id;
+				mastery._lv = 1;
+				mastery._max_lv = hero._max_weapon_category_level;
+				foreach (Dictionary<string, string> row in Master.Table("m_hero_sword_skill_proficiency").Values)
 				{
-					UnitApi.NewUnit(drawn.result_npc[0].m_npc_character_id);
+					if (Master.Int(row, "m_weapon_category_id") == mastery.m_weapon_category_id && Master.Int(row, "weapon_category_level") == 1)
+					{
+						hero.m_sword_skill_id = mastery.m_sword_skill_id = Master.Int(row, "m_sword_skill_id");
+					}
+				}
+				State.player.player_character_proficiency.Add(mastery);
+				if (draw != null)
+				{
+					BELGaChaFreeRespon drawn = JsonMapper.ToObject<BELGaChaFreeRespon>(draw);
+					if (drawn.result_npc != null && drawn.result_npc.Count > 0)
+					{
+						UnitApi.NewUnit(drawn.result_npc[0].m_npc_character_id);
+					}
 				}
 			}
 			res.player_id = player.id;
 			return res;
+		}
+
+		/// <summary>
+		/// A new player: the seed player's constants and bags, at the first level, with the hero
+		/// alone in its parties, its first level's stats and nothing equipped, nothing else owned,
+		/// the first quest open and no tutorial played.
+		/// </summary>
+		static PlayerSignInResponse NewPlayer()
+		{
+			PlayerSignInResponse p = JsonMapper.ToObject<PlayerSignInResponse>(Program.ToJson(State.player));
+			List<string> kept = new List<string> { "player_inventory", "player_party", "player_party_detail" };
+			foreach (System.Reflection.FieldInfo field in typeof(PlayerSignInResponse).GetFields())
+			{
+				if (field.FieldType.IsGenericType && field.FieldType.GetGenericTypeDefinition() == typeof(List<>) && !kept.Contains(field.Name))
+				{
+					field.SetValue(p, Activator.CreateInstance(field.FieldType));
+				}
+			}
+			p.player_party_detail.RemoveAll(detail => detail.type != 0);
+			p.player.id = "p" + State.NewId();
+			p.player._complicate_id = (20000000 + State.NewId()).ToString();
+			p.player._lv = 1;
+			p.player.exp = p.player._now_lv_exp = 0;
+			p.player.display_comment = string.Empty;
+			p.player.created_at = State.Now();
+			HeroCharacter hero = p.hero_character;
+			hero.player_weapon_id = hero.player_armor_id = hero.player_accessory_id = 0;
+			hero.exp = hero._now_lv_exp = 0;
+			foreach (Dictionary<string, string> row in Master.Table("m_hero_growth_pattern_experience").Values)
+			{
+				if (Master.Int(row, "m_hero_growth_pattern_id") == hero.m_hero_grow_pattern_id && Master.Int(row, "hero_level") <= 2)
+				{
+					if (Master.Int(row, "hero_level") == 2)
+					{
+						hero._to_next_lv_exp = Master.Int(row, "required_exp");
+						continue;
+					}
+					hero._lv = 1;
+					hero._hp = Master.Int(row, "hp");
+					hero._str = Master.Int(row, "str");
+					hero._vit = Master.Int(row, "vit");
+					hero._int = Master.Int(row, "intl");
+					hero._men = Master.Int(row, "men");
+					hero._cost = hero.cost = Master.Int(row, "cost");
+				}
+			}
+			foreach (PlayerCurrentClearedQuestGroup group in p.player_quest_clear.current_cleared_quest_groups)
+			{
+				group.last_quest_is_new = true;
+				group.last_quest_is_clear = false;
+			}
+			p.play_tutorials = new PlayTutorials();
+			return p;
 		}
 
 		static string Resource(string path)

@@ -119,6 +119,9 @@ namespace GameServer
 
 		public static Dictionary<string, Handler> routes = new Dictionary<string, Handler>();
 
+		// This server's own address, for the pages it names in its replies.
+		public static string address;
+
 		// Paths that answer before sign-in: no access token is asked for.
 		static readonly string[] openPaths = { "/auth/", "/api/common/", "/m/static/" };
 
@@ -137,6 +140,7 @@ namespace GameServer
 		public static HttpListener Start(int port, string seedPath)
 		{
 			State.Load(seedPath);
+			address = "http://127.0.0.1:" + port;
 			PlayerApi.Register();
 			UnitApi.Register();
 			SocialApi.Register();
@@ -199,7 +203,20 @@ namespace GameServer
 				{
 					throw new HttpFail(404, "no such path");
 				}
-				reply = ToJson(handler(req));
+				// A device that signed up a player of its own is served that player's state.
+				Game.Api.Model.PlayerSignIn.PlayerSignInResponse seedPlayer = State.player;
+				if (req.device != null && req.device.player != null)
+				{
+					State.player = req.device.player;
+				}
+				try
+				{
+					reply = ToJson(handler(req));
+				}
+				finally
+				{
+					State.player = seedPlayer;
+				}
 			}
 			catch (ApiError e)
 			{

@@ -11,7 +11,8 @@ using LitJson;
 namespace GameServer
 {
 	/// <summary>
-	/// A registered device; signed_up once it has created (or is bound to) the player.
+	/// A registered device; signed_up once it has created (or is bound to) a player. player is
+	/// the one it signed up, none for the seed player's device.
 	/// </summary>
 	public class Device
 	{
@@ -19,6 +20,7 @@ namespace GameServer
 		public string udid;
 		public string secret_key;
 		public bool signed_up;
+		public PlayerSignInResponse player;
 	}
 
 	/// <summary>
@@ -67,6 +69,10 @@ namespace GameServer
 		public static List<BELGachaEntity> gachaList;
 		public static BattleParam battleParam;
 		public static Dictionary<string, Device> devices = new Dictionary<string, Device>();
+		// The outside sign-in service: the code of the one account of this machine, and the
+		// device whose player each code was linked to by an export.
+		public static string accountCode;
+		public static Dictionary<string, string> accounts = new Dictionary<string, string>();
 		static Dictionary<string, string> tokens = new Dictionary<string, string>();
 		static int nextId = 100000;
 		public static Random random = new Random();
@@ -88,6 +94,8 @@ namespace GameServer
 			battleParam = seed.battle_param;
 			devices.Clear();
 			tokens.Clear();
+			accounts.Clear();
+			accountCode = random.Next(10000000, 100000000).ToString();
 			Fill(player);
 			Fill(player.player_quest_clear);
 			if (player.player.hp_info == null)

@@ -94,8 +94,42 @@ namespace Player
 					}
 				};
 			}
+			Engine.UrlOpener = OpenPage;
 			Engine.LoadScene(firstScene);
 			Engine.RunFrame();
+		}
+
+		static readonly System.Net.Http.HttpClient http = new System.Net.Http.HttpClient();
+
+		/// <summary>
+		/// The phone leaves the app for the page and comes back to it. A page on this machine (the
+		/// game server's login page) sends the browser back to the app with a code, which the phone
+		/// hands to the game as its login plugin does: in PlayerPrefs "migrationCode", read when
+		/// the game comes back.
+		/// </summary>
+		static void OpenPage(string url)
+		{
+			Engine.Pause(true);
+			Uri uri;
+			if (Uri.TryCreate(url, UriKind.Absolute, out uri) && uri.IsLoopback)
+			{
+				try
+				{
+					System.Text.Json.JsonElement page = System.Text.Json.JsonDocument.Parse(http.GetStringAsync(uri).Result).RootElement;
+					System.Text.Json.JsonElement back;
+					string way = page.TryGetProperty("location", out back) ? back.GetString() ?? "" : "";
+					int code = way.IndexOf("code=");
+					if (code >= 0)
+					{
+						PlayerPrefs.SetString("migrationCode", Uri.UnescapeDataString(way.Substring(code + 5)));
+					}
+				}
+				catch (Exception e)
+				{
+					Debug.LogWarning("player: page " + url + ": " + e.Message);
+				}
+			}
+			Engine.Pause(false);
 		}
 
 		static void Build(string[] objects)

@@ -148,6 +148,21 @@ namespace UnityEngine
 			}
 		}
 
+		// What the host does when the game opens a URL (the phone leaves the app for the page).
+		public static Action<string> UrlOpener;
+
+		// The app going to the background (true) or back to the front (false): OnApplicationPause on each running script.
+		public static void Pause(bool paused)
+		{
+			foreach (MonoBehaviour mb in ActiveScripts())
+			{
+				if (!mb.m_destroyed)
+				{
+					CallMethod(mb, "OnApplicationPause", paused, true);
+				}
+			}
+		}
+
 		static List<MonoBehaviour> ActiveScripts()
 		{
 			List<MonoBehaviour> list = new List<MonoBehaviour>();

@@ -169,6 +169,10 @@ namespace UnityEngine
 		public static void OpenURL(string url)
 		{
 			Debug.Log("Application.OpenURL " + url);
+			if (Engine.UrlOpener != null)
+			{
+				Engine.UrlOpener(url);
+			}
 		}
 	}
 

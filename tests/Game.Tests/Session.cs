@@ -42,9 +42,10 @@ namespace Game.Tests
 		/// <summary>
 		/// Runs the commands (a 'quit' is added) on the seed player's device, or on a new install;
 		/// gives what the player printed on standard output (what 'show' prints, and the player's
-		/// own lines). The script log (standard error) is kept in the output's Log.
+		/// own lines). The script log (standard error) is kept in the output's Log. The server
+		/// begins from its seed, changed by prepare, or goes on from the last session (again).
 		/// </summary>
-		public static string Play(string commands, bool newInstall = false, string args = "")
+		public static string Play(string commands, bool newInstall = false, string args = "", Action prepare = null, bool again = false)
 		{
 			lock (typeof(Session))
 			{
@@ -58,9 +59,13 @@ namespace Game.Tests
 					new Thread(() => GameServer.Program.Serve(listener)) { IsBackground = true }.Start();
 					host = "http://127.0.0.1:" + port;
 				}
-				else
+				else if (!again)
 				{
 					GameServer.State.Load(null);
+				}
+				if (prepare != null)
+				{
+					prepare();
 				}
 			}
 			string data = Path.Combine(Path.GetTempPath(), "session_" + Guid.NewGuid().ToString("N"));
