@@ -55,6 +55,11 @@ public class Main : MonoBehaviour
 			}
 			ShowGameScene();
 		}
+		else if (TutorialController.getInstance().currentPage == "0510")
+		{
+			// Back from the tutorial's first battle, whose last page is 0510: the second follows.
+			TutorialController.getInstance().StartSecondBattle();
+		}
 		else if (!string.IsNullOrEmpty(TutorialController.getInstance().currentPage) && string.IsNullOrEmpty(AppSystemInfo.GetPlayerDeviceId()))
 		{
 			// Back from the tutorial's opening battles: the player is created next, then signs in.
@@ -229,6 +234,8 @@ public class Main : MonoBehaviour
 	/// </summary>
 	private void OnUserInputComplete(GameObject go)
 	{
+		// The tutorial ends with the player's creation, as the version check tells from then on.
+		TutorialController.getInstance()._isTutorialUser = true;
 		SignIn();
 	}
 
