@@ -2,7 +2,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Text;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -29,7 +31,8 @@ namespace UnityEngine
 
 		// A file at the path gives a TextAsset or Texture2D/Sprite. With no file: art types give a blank
 		// placeholder, a text asset gives null, a GameObject or component load gives a placeholder prefab,
-		// and an untyped load gives a placeholder prefab unless the folder holds data files (then null).
+		// and an untyped load gives a placeholder prefab for a path in a prefab folder, a blank texture
+		// for one in the images folder, and null for any other.
 		public static Object Load(string path, Type type)
 		{
 			if (path == null)
@@ -97,9 +100,14 @@ namespace UnityEngine
 			{
 				return null;
 			}
-			if (type == typeof(Object) && Directory.Exists(Path.GetDirectoryName(Path.Combine(RootPath, path))))
+			if (type == typeof(Object))
 			{
-				return null;
+				string folder = path.Split('/')[0].ToLowerInvariant();
+				type = folder == "prefab" ? type : folder == "images" ? typeof(Texture2D) : null;
+				if (type == null)
+				{
+					return null;
+				}
 			}
 			if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 			{
@@ -116,6 +124,12 @@ namespace UnityEngine
 			return blank;
 		}
 
+		// The prefabs whose script is named otherwise: what their loaders rely on them to carry.
+		static readonly Dictionary<string, string> prefabScripts = new Dictionary<string, string>
+		{
+			{ "googlePlay", "GooglePlayPef" }, { "InventryOtherItemList", "OtherItemList" }, { "Critical", "CriticalAnimation" }, { "medalExchangePanel", "MedalExchange" },
+		};
+
 		// A prefab asset named after the last path part, carrying the script of that class name if one exists
 		// (the class name may start with a capital, or end in "Script", as the project names its prefabs' scripts).
 		internal static GameObject PlaceholderPrefab(string path)
@@ -129,7 +143,8 @@ namespace UnityEngine
 			string name = Path.GetFileName(path);
 			GameObject go = new GameObject(name, true);
 			go.m_placeholder = true;
-			Type script = Engine.FindType(name, typeof(MonoBehaviour)) ?? Engine.FindType(name.Length > 0 ? char.ToUpperInvariant(name[0]) + name.Substring(1) : name, typeof(MonoBehaviour)) ?? Engine.FindType(name + "Script", typeof(MonoBehaviour));
+			string named;
+			Type script = (prefabScripts.TryGetValue(name, out named) ? Engine.FindType(named, typeof(MonoBehaviour)) : null) ?? Engine.FindType(name, typeof(MonoBehaviour)) ?? Engine.FindType(name.Length > 0 ? char.ToUpperInvariant(name[0]) + name.Substring(1) : name, typeof(MonoBehaviour)) ?? Engine.FindType(name + "Script", typeof(MonoBehaviour));
 			if (script != null)
 			{
 				go.AddComponent(script);
@@ -185,6 +200,35 @@ namespace UnityEngine
 	// (a file of that name at the Resources root, else a placeholder).
 	public class AssetBundle : Object
 	{
+		// The bundle's own assets, packed as the server stand-in packs them: a zip whose entry
+		// "Type/name" holds that asset's serialised fields as JSON (a TextAsset: its bytes). Other
+		// bytes, or none (a missing local bundle), give a blank bundle.
+		readonly List<KeyValuePair<string, byte[]>> m_assets = new List<KeyValuePair<string, byte[]>>();
+
+		public AssetBundle()
+		{
+		}
+
+		internal AssetBundle(byte[] data)
+		{
+			if (data.Length < 2 || data[0] != 'P' || data[1] != 'K')
+			{
+				return;
+			}
+			using (ZipArchive zip = new ZipArchive(new MemoryStream(data)))
+			{
+				foreach (ZipArchiveEntry entry in zip.Entries)
+				{
+					MemoryStream bytes = new MemoryStream();
+					using (Stream stream = entry.Open())
+					{
+						stream.CopyTo(bytes);
+					}
+					m_assets.Add(new KeyValuePair<string, byte[]>(entry.FullName, bytes.ToArray()));
+				}
+			}
+		}
+
 		public Object mainAsset
 		{
 			get { return null; }
@@ -215,12 +259,24 @@ namespace UnityEngine
 
 		public Object[] LoadAll()
 		{
-			return new Object[0];
+			return LoadAll(typeof(Object));
 		}
 
 		public Object[] LoadAll(Type type)
 		{
-			return new Object[0];
+			List<Object> list = new List<Object>();
+			foreach (KeyValuePair<string, byte[]> asset in m_assets)
+			{
+				string[] parts = asset.Key.Split(new char[] { '/' }, 2);
+				Type assetType = Engine.FindType(parts[0], typeof(Object));
+				if (assetType != null && type.IsAssignableFrom(assetType))
+				{
+					Object o = assetType == typeof(TextAsset) ? new TextAsset(asset.Value) : (Object)JsonSerializer.Deserialize(asset.Value, assetType, new JsonSerializerOptions { IncludeFields = true });
+					o.name = parts[1];
+					list.Add(o);
+				}
+			}
+			return list.ToArray();
 		}
 
 		public void Unload(bool unloadAllLoadedObjects)
