@@ -21,6 +21,8 @@ namespace GameServer
 		public JsonData body;
 		public System.Collections.Specialized.NameValueCollection query;
 		public Device device;
+		// The address the request came to, such as "http://127.0.0.1:8080".
+		public string host;
 
 		public bool Has(string key)
 		{
@@ -191,6 +193,7 @@ namespace GameServer
 				req.query = request.QueryString;
 				req.body = string.IsNullOrWhiteSpace(text) ? new JsonData() : JsonMapper.ToObject(text);
 				req.device = State.DeviceOfToken(request.Headers["Authorization"]);
+				req.host = request.Url.GetLeftPart(UriPartial.Authority);
 				bool open = false;
 				foreach (string prefix in openPaths)
 				{
@@ -213,6 +216,7 @@ namespace GameServer
 				}
 				try
 				{
+					PlayerApi.Stamina();
 					// A download (a file's bytes) goes out as it is; a reply model as JSON.
 					object result = handler(req);
 					bytes = result as byte[];

@@ -107,7 +107,9 @@ namespace UnityEngine
 				if (!mb.m_started && mb.isActiveAndEnabled && !mb.m_destroyed)
 				{
 					mb.m_started = true;
+					Starting = mb;
 					object r = CallMethod(mb, "Start", null, false);
+					Starting = null;
 					if (r is IEnumerator)
 					{
 						StartCoroutine(mb, (IEnumerator)r, "Start");
@@ -139,7 +141,7 @@ namespace UnityEngine
 					DestroyNow(d.Key);
 				}
 			}
-			Input.KeysDown.Clear();
+			Input.EndFrame();
 			if (pendingLevel != null)
 			{
 				string level = pendingLevel;
@@ -410,6 +412,12 @@ namespace UnityEngine
 
 		// --- placeholder prefabs ---
 
+		// Whether the stand-in made the component up for a placeholder, in place of the prefab's.
+		public static bool MadeUp(Component c)
+		{
+			return c.m_madeUp;
+		}
+
 		internal static Transform CreateChild(Transform parent, string name)
 		{
 			GameObject go = new GameObject(name);
@@ -437,7 +445,22 @@ namespace UnityEngine
 			foreach (FieldInfo f in Cloner.SerializedFields(mb.GetType()))
 			{
 				Type t = f.FieldType;
-				if ((f.GetValue(mb) != null && !(f.GetValue(mb) is Object && (Object)f.GetValue(mb) == null)) || f.IsDefined(typeof(HideInInspector), false) || !Cloner.Serializable(t))
+				object held = f.GetValue(mb);
+				if (f.IsDefined(typeof(HideInInspector), false) || !Cloner.Serializable(t))
+				{
+					continue;
+				}
+				// an array sized by its script holds the prefab's objects: child objects named after
+				// the field and their index
+				Array array = held as Array;
+				for (int i = 0; array != null && i < array.Length; i++)
+				{
+					if (array.GetValue(i) == null || (array.GetValue(i) is Object && (Object)array.GetValue(i) == null))
+					{
+						array.SetValue(PrefabChild(owner, f.Name + i, t.GetElementType()), i);
+					}
+				}
+				if (held != null && !(held is Object && (Object)held == null))
 				{
 					continue;
 				}
@@ -454,28 +477,38 @@ namespace UnityEngine
 				{
 					value = Activator.CreateInstance(t);
 				}
-				else if (t == typeof(GameObject) || GameObject.CanAdd(t))
+				else
 				{
-					Transform child = null;
-					foreach (Transform c in owner.transform.m_children)
-					{
-						if (c.name == f.Name)
-						{
-							child = c;
-						}
-					}
-					if (child == null)
-					{
-						child = CreateChild(owner.transform, f.Name);
-						child.gameObject.m_fillDepth = owner.m_fillDepth + 1;
-					}
-					value = t == typeof(GameObject) ? (object)child.gameObject : child.gameObject.GetComponent(t);
+					value = PrefabChild(owner, f.Name, t);
 				}
 				if (value != null)
 				{
 					f.SetValue(mb, value);
 				}
 			}
+		}
+
+		// For a GameObject or component field: the prefab's child of that name, carrying that type.
+		static object PrefabChild(GameObject owner, string name, Type t)
+		{
+			if (t != typeof(GameObject) && !GameObject.CanAdd(t))
+			{
+				return null;
+			}
+			Transform child = null;
+			foreach (Transform c in owner.transform.m_children)
+			{
+				if (c.name == name)
+				{
+					child = c;
+				}
+			}
+			if (child == null)
+			{
+				child = CreateChild(owner.transform, name);
+				child.gameObject.m_fillDepth = owner.m_fillDepth + 1;
+			}
+			return t == typeof(GameObject) ? (object)child.gameObject : child.gameObject.FindComponent(t) ?? (GameObject.SetUpByPrefab(t, false) ? null : child.gameObject.GetComponent(t));
 		}
 
 		// --- reflection calls ---
@@ -559,6 +592,9 @@ namespace UnityEngine
 
 		// The script whose message (Awake, Start, Update, OnClick...) is running.
 		internal static Component Running;
+
+		// The script whose Start is running.
+		internal static Component Starting;
 
 		// Calls the script's method of that name, with the argument if it takes one (as SendMessage and a
 		// prefab's event wiring do); false when the script has none.
