@@ -14,7 +14,7 @@ namespace Game.Tests
 	public class AccountJobTests
 	{
 		// From the seed player's home page (its notice closed) to the menu.
-		const string Menu = "tap UIContainer/coreContainer/popup/okBtn#OnBtnOKClicked\nwait 1\ntap UIContainer/coreContainer/mypageView#OnSettingBtnClick\nwait 2\n";
+		const string Menu = "wait 1\ntap UIContainer/coreContainer/popup/okBtn#OnBtnOKClicked\nwait 1\ntap UIContainer/coreContainer/mypageView#OnSettingBtnClick\nwait 2\n";
 
 		// The title's migration button, then the import dialog's next: the login page hands back
 		// its code, and the app coming back sends it.
