@@ -660,6 +660,8 @@ namespace GameServer
 			{
 				P.player_weapon.Remove(weapon);
 			}
+			// The unit tour ends with a training: as the client, the server keeps it done.
+			P.play_tutorials.unit_clear = true;
 			if (isHero)
 			{
 				int category = req.Int("weapon_category_id", P.hero_character.m_weapon_category_id);
@@ -961,6 +963,8 @@ namespace GameServer
 				{
 					P.player_quality_up_item.Remove(item);
 				}
+				// The item tour ends with a quality up: as the client, the server keeps it done.
+				P.play_tutorials.item_clear = true;
 				weapon.m_weapon_id = next;
 				return EquipmentReply(weapon);
 			}
@@ -974,6 +978,7 @@ namespace GameServer
 			}
 			w.m_weapon_id = Master.Int(evolve, "m_after_weapon_id");
 			w.level = 1;
+			P.play_tutorials.item_clear = true;
 			return EquipmentReply(w);
 		}
 
