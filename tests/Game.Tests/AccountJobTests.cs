@@ -13,8 +13,11 @@ namespace Game.Tests
 	[Collection("player")]
 	public class AccountJobTests
 	{
-		// From the seed player's home page (its notice closed) to the menu.
-		const string Menu = "wait 1\ntap UIContainer/coreContainer/popup/okBtn#OnBtnOKClicked\nwait 1\ntap UIContainer/coreContainer/mypageView#OnSettingBtnClick\nwait 2\n";
+		// The seed player's home page, its login bonus and notice closed.
+		const string Opened = "wait 1\ntap UIContainer/coreContainer/loginCampaignPanel#clickHandle\nwait 1\ntap UIContainer/coreContainer/popup/okBtn#OnBtnOKClicked\nwait 2\n";
+
+		// From the home page to the menu.
+		const string Menu = Opened + "tap UIContainer/coreContainer/mypageView#OnSettingBtnClick\nwait 2\n";
 
 		// The title's migration button, then the import dialog's next: the login page hands back
 		// its code, and the app coming back sends it.
@@ -83,6 +86,17 @@ namespace Game.Tests
 			Assert.Contains("popupTitle \"名前エラー\"", shown);
 			Assert.Contains("txt_name \"ユウキ\"", shown);
 			Assert.Equal("ユウキ", Session.Server.player.name);
+		}
+
+		[Fact]
+		public void GuidedToursShowWhileTheirTutorialIsNotPlayed()
+		{
+			string shown = Session.Play(Session.Home + Opened + "show UIContainer/coreContainer/tutrialMyPage\n"
+				+ "tap UIContainer/coreContainer/tutrialMyPage/tutorialUnitNormallBg\nwait 1\ntap UIContainer/footer#OnUnitClicked\nwait 3\nshow UIContainer/coreContainer/TutorialUnit/SecondTutorialDlg/textLabel",
+				prepare: () => Session.Server.play_tutorials.unit_clear = false);
+			Assert.Contains("tutrialMyPage\n  SecondTutorialDlg\n", shown);
+			Assert.Contains("  tutorialUnitNormallBg\n    TutorialPointer\n", shown);
+			Assert.Contains("textLabel \"ここがマイページです。", shown);
 		}
 	}
 }
