@@ -60,6 +60,8 @@ namespace GameServer
 		public List<BELGachaEntity> gacha_list;
 		public List<BELQuestSpecialGroup> special_quest_groups;
 		public BattleParam battle_param;
+		public List<RankingGroup> ranking_groups;
+		public List<ExchangeTab> medal_exchange;
 	}
 
 	public static class State
@@ -76,6 +78,12 @@ namespace GameServer
 		// The seed's login bonus, handed over at the next sign-in.
 		public static List<LoginBonusEntity> loginBonus;
 		public static BattleParam battleParam;
+		public static List<RankingGroup> rankingGroups;
+		public static List<ExchangeTab> medalExchange;
+		/// <summary>
+		/// The birthday the player gave before a first purchase; null until then.
+		/// </summary>
+		public static DateTime? birthday;
 		public static Dictionary<string, Device> devices = new Dictionary<string, Device>();
 		// The outside sign-in service: the code of the one account of this machine, and the
 		// device whose player each code was linked to by an export.
@@ -102,6 +110,9 @@ namespace GameServer
 			specialGroups = seed.special_quest_groups ?? new List<BELQuestSpecialGroup>();
 			released.Clear();
 			battleParam = seed.battle_param;
+			rankingGroups = seed.ranking_groups ?? new List<RankingGroup>();
+			medalExchange = seed.medal_exchange ?? new List<ExchangeTab>();
+			birthday = null;
 			devices.Clear();
 			tokens.Clear();
 			accounts.Clear();
