@@ -98,5 +98,40 @@ namespace Game.Tests
 			Assert.Contains("  tutorialUnitNormallBg\n    TutorialPointer\n", shown);
 			Assert.Contains("textLabel \"ここがマイページです。", shown);
 		}
+
+		[Fact]
+		public void NewPlayerGoesThroughTheTutorialToItsHomePage()
+		{
+			const string tutorial = "tap UIContainer/tutorialBattlePrefb/", panel = "tap UIContainer/battlePanel/playerPanel/", input = "UIContainer/TutorialPage";
+			string Next(int times)
+			{
+				return string.Concat(System.Linq.Enumerable.Repeat(tutorial + "background\nwait 1\n", times));
+			}
+			string Turns(int times, int end = 12)
+			{
+				return string.Concat(System.Linq.Enumerable.Repeat(panel + "player0\nwait 3\n" + panel + "player5\nwait 3\n" + panel + "player1\nwait " + end + "\n", times));
+			}
+			const string page = "show UIContainer/tutorialBattlePrefb/BattleDlg/textLabel\n";
+			string shown = Session.Play("wait 3\ntap UIContainer/LinkStart/linkStart\nwait 12\n" + page
+				// The first battle: its pages, each attack the tutorial points at, then the battle won.
+				+ Next(4) + tutorial + "player1Clone\nwait 8\n" + Next(3) + tutorial + "player0Clone\nwait 6\n" + tutorial + "background\nwait 6\n"
+				+ panel + "player5\nwait 6\n" + tutorial + "background\nwait 6\n" + Next(5) + tutorial + "player5Clone\nwait 6\n" + Turns(4, 8) + "wait 20\n" + page
+				// The second: a unit skill, the helper's and a unit's attack, the next wave, a sword skill.
+				+ Next(2) + "swipe UIContainer/tutorialBattlePrefb/player0Clone down\nwait 8\n" + Next(2) + tutorial + "player5Clone\nwait 8\n" + tutorial + "player1Clone\nwait 10\n"
+				+ Turns(2) + page + Next(3) + "swipe UIContainer/tutorialBattlePrefb/player1Clone up\nwait 15\n" + Turns(4) + "wait 20\n"
+				// The character, weapon, element and name pages (an empty name first), and the confirm.
+				+ "tap " + input + "inputStart/nextBtn\nwait 1\ntap " + input + "inputStart/confirmBtn\nwait 2\ntap " + input + "0030/confirmBtn\nwait 2\ntap " + input + "0040/confirmBtn\nwait 2\n"
+				+ "tap " + input + "0050/confirmBtn\nwait 1\nshow " + input + "0060\ntap " + input + "0050/PopupConfirmBtn\nwait 2\ntype " + input + "0050/nameInput ユウキ\ntap " + input + "0050/confirmBtn\nwait 2\n"
+				+ "show " + input + "0060/charaName\ntap " + input + "0060/confirmBtn\nwait 1\ntap " + input + "0060/MaskBackgroud\nwait 4\nshow UIContainer/coreContainer/mypageView/txt_name", newInstall: true);
+			Assert.Contains("textLabel \"戦闘が始まったよ。", shown);
+			Assert.Contains("textLabel \"ユニットスキルを使ってみよう。\"", shown);
+			Assert.Contains("textLabel \"ソードスキルのゲージが満タンになったぞ。\"", shown);
+			Assert.Contains("no active object at UIContainer/TutorialPage0060\ncharaName \"ユウキ\"", shown);
+			Assert.Contains("txt_name \"ユウキ\"", shown);
+			PlayerSignInResponse created = System.Linq.Enumerable.Single(State.devices.Values, d => d.player != null).player;
+			Assert.Equal("ユウキ", created.player.name);
+			Assert.NotEqual(Session.Server.player.id, created.player.id);
+			Assert.False(created.play_tutorials.unit_clear || created.play_tutorials.item_clear || created.play_tutorials.quest_clear);
+		}
 	}
 }

@@ -94,7 +94,7 @@ namespace Game.Tests
 				}
 				Assert.False(ScenarioController.GetInstance().isInScenario);
 				Assert.Equal("Galdetra", Application.loadedLevelName);
-				Assert.Equal(new[] { "ルーク", "エリナ" }, BattleData.battleResponsData.player.characters.ConvertAll(c => c.name).ToArray());
+				Assert.Equal(new[] { "ルーク", "エリナ", "ミナ" }, BattleData.battleResponsData.player.characters.ConvertAll(c => c.name).ToArray());
 				Assert.Equal("0115", TutorialController.getInstance().currentPage);
 				Assert.NotNull(GameObject.Find("tutorialBattlePrefb"));
 			}
