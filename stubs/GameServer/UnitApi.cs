@@ -780,6 +780,8 @@ namespace GameServer
 			}
 			PlayerCharacterProficiency mastery = null;
 			PlayerNpcCharacterProficiency unitMastery = null;
+			// The unit tour ends with a training: as the client, the server keeps it done.
+			P.play_tutorials.unit_clear = true;
 			if (isHero)
 			{
 				int category = req.Int("weapon_category_id", P.hero_character.m_weapon_category_id);
@@ -1121,6 +1123,8 @@ namespace GameServer
 				{
 					P.player_quality_up_item.Remove(item);
 				}
+				// The item tour ends with a quality up: as the client, the server keeps it done.
+				P.play_tutorials.item_clear = true;
 				Dictionary<string, string> m = Master.Row("m_weapon", next);
 				Dictionary<string, string> group = Master.Row("m_weapon_generate_group", Master.Int(m, "m_weapon_generate_group_id"));
 				double share = weapon._max_lv > 1 ? (double)(weapon.level - 1) / (weapon._max_lv - 1) : 0;
@@ -1142,6 +1146,7 @@ namespace GameServer
 			}
 			w.m_weapon_id = Master.Int(evolve, "m_after_weapon_id");
 			w.level = 1;
+			P.play_tutorials.item_clear = true;
 			return EquipmentReply(w);
 		}
 
