@@ -474,7 +474,8 @@ namespace UnityEngine
 				}
 				else
 				{
-					value = PrefabChild(owner, f.Name, t);
+					// an object whose parent the code shows or hides sits in a group of its own in the prefab
+					value = PrefabChild(ShowsParent(f) ? (GameObject)PrefabChild(owner, f.Name + "Group", typeof(GameObject)) : owner, f.Name, t);
 				}
 				if (value != null)
 				{
@@ -504,6 +505,45 @@ namespace UnityEngine
 				child.gameObject.m_fillDepth = owner.m_fillDepth + 1;
 			}
 			return t == typeof(GameObject) ? (object)child.gameObject : child.gameObject.FindComponent(t) ?? (GameObject.SetUpByPrefab(t, false) ? null : child.gameObject.GetComponent(t));
+		}
+
+		// Whether the code of the field's script calls SetActive on the parent of the field's object:
+		// ldfld, then the calls get_transform, get_parent, get_gameObject, a true or false, SetActive.
+		static bool ShowsParent(FieldInfo f)
+		{
+			const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
+			List<MethodBase> code = new List<MethodBase>(f.DeclaringType.GetMethods(all));
+			foreach (Type nested in f.DeclaringType.GetNestedTypes(all))
+			{
+				code.AddRange(nested.GetMethods(all));
+			}
+			string[] calls = { "get_transform", "get_parent", "get_gameObject", null, "SetActive" };
+			foreach (MethodBase m in code)
+			{
+				MethodBody body = m.GetMethodBody();
+				byte[] il = body == null ? new byte[0] : body.GetILAsByteArray();
+				for (int i = 0; i + 25 < il.Length; i++)
+				{
+					if (il[i] != 0x7B || BitConverter.ToInt32(il, i + 1) != f.MetadataToken)
+					{
+						continue;
+					}
+					int at = i + 5, n = 0;
+					for (; n < calls.Length; n++)
+					{
+						if (calls[n] == null ? il[at] != 0x16 && il[at] != 0x17 : il[at] != 0x6F || m.Module.ResolveMethod(BitConverter.ToInt32(il, at + 1), m.DeclaringType.IsGenericType ? m.DeclaringType.GetGenericArguments() : null, null).Name != calls[n])
+						{
+							break;
+						}
+						at += calls[n] == null ? 1 : 5;
+					}
+					if (n == calls.Length)
+					{
+						return true;
+					}
+				}
+			}
+			return false;
 		}
 
 		// --- reflection calls ---
