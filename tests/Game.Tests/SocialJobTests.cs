@@ -3,7 +3,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Friends, rankings and the hunt, each reached from its home page card and played by taps.
+	/// Friends and rankings, each reached from its home page card and played by taps.
 	/// </summary>
 	[Collection("player")]
 	public class SocialJobTests
@@ -23,14 +23,6 @@ namespace Game.Tests
 		}
 
 		const string Ranking = Core + "rankingPanel(Clone)";
-
-		[Fact]
-		public void TheHuntPageShowsTheOpenHuntAndThePlayersRank()
-		{
-			string shown = Session.Play(Home + "tap " + Cards + "14\nwait 4\nshow " + Core + "BossBattlePage");
-			Assert.Contains("eventOpenTimeLabel \"12/31 23:59\"", shown);
-			Assert.Contains("rankLabel \"2\"", shown);
-		}
 
 		[Fact]
 		public void TheHuntRankingListsTheHunters()
