@@ -114,6 +114,7 @@ namespace GameServer
 			medalExchange = seed.medal_exchange ?? new List<ExchangeTab>();
 			birthday = null;
 			devices.Clear();
+			nextId = 100000;
 			tokens.Clear();
 			accounts.Clear();
 			accountCode = random.Next(10000000, 100000000).ToString();

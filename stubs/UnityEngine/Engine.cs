@@ -515,14 +515,8 @@ namespace UnityEngine
 			{
 				return 0;
 			}
-			const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
-			List<MethodBase> code = new List<MethodBase>(f.DeclaringType.GetMethods(all));
-			foreach (Type nested in f.DeclaringType.GetNestedTypes(all))
-			{
-				code.AddRange(nested.GetMethods(all));
-			}
 			int counted = 0;
-			foreach (MethodBase m in code)
+			foreach (MethodBase m in ScriptCode(f.DeclaringType))
 			{
 				MethodBody body = m.GetMethodBody();
 				byte[] il = body == null ? new byte[0] : body.GetILAsByteArray();
@@ -545,6 +539,18 @@ namespace UnityEngine
 				}
 			}
 			return counted;
+		}
+
+		// The methods of a script, those of its nested types (lambdas, coroutines) included.
+		static List<MethodBase> ScriptCode(Type type)
+		{
+			const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
+			List<MethodBase> code = new List<MethodBase>(type.GetMethods(all));
+			foreach (Type nested in type.GetNestedTypes(all))
+			{
+				code.AddRange(nested.GetMethods(all));
+			}
+			return code;
 		}
 
 		// For a GameObject or component field: the prefab's child of that name, carrying that type.
@@ -574,14 +580,8 @@ namespace UnityEngine
 		// ldfld, then the calls get_transform, get_parent, get_gameObject, a true or false, SetActive.
 		static bool ShowsParent(FieldInfo f)
 		{
-			const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
-			List<MethodBase> code = new List<MethodBase>(f.DeclaringType.GetMethods(all));
-			foreach (Type nested in f.DeclaringType.GetNestedTypes(all))
-			{
-				code.AddRange(nested.GetMethods(all));
-			}
 			string[] calls = { "get_transform", "get_parent", "get_gameObject", null, "SetActive" };
-			foreach (MethodBase m in code)
+			foreach (MethodBase m in ScriptCode(f.DeclaringType))
 			{
 				MethodBody body = m.GetMethodBody();
 				byte[] il = body == null ? new byte[0] : body.GetILAsByteArray();
