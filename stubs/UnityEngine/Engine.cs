@@ -394,14 +394,19 @@ namespace UnityEngine
 			{
 				DestroyTree(t.gameObject);
 			}
+			// Each script's OnDestroy runs while the object's other components still stand.
 			foreach (Component c in go.m_components.ToArray())
 			{
-				KillComponent(c);
+				KillComponent(c, false);
+			}
+			foreach (Component c in go.m_components)
+			{
+				c.m_destroyed = true;
 			}
 			go.m_destroyed = true;
 		}
 
-		static void KillComponent(Component c)
+		static void KillComponent(Component c, bool mark = true)
 		{
 			if (c.m_destroyed)
 			{
@@ -417,7 +422,7 @@ namespace UnityEngine
 					CallMethod(mb, "OnDestroy", null, false);
 				}
 			}
-			c.m_destroyed = true;
+			c.m_destroyed = mark;
 		}
 
 		// --- placeholder prefabs ---
