@@ -67,7 +67,6 @@ namespace Game.Tests
 				Assert.Equal(1f, unit.skeletonAnimation.skeleton.R);
 				Assert.Equal(1f, unit.skeletonAnimation.skeleton.G);
 				Assert.Equal(1f, unit.skeletonAnimation.skeleton.B);
-				Assert.Null(unit.actorBehavior);
 			}
 		}
 

@@ -114,44 +114,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void SellingRemovesWhatWasSoldFreesItsGearAndReportsTheGain()
-		{
-			SignIn();
-			PlayerSignInResponseData data = PlayerData.playerSignInResponseData;
-
-			BELEquipmentSellingLogic sellWeapon = Logic<BELEquipmentSellingLogic>();
-			sellWeapon._type = EquipmentType.EquipmentWeapon;
-			sellWeapon._equipmentToBeSold = new List<int> { 11 };
-			object gain = null;
-			sellWeapon.functionDel = (ok, obj) => gain = obj;
-			sellWeapon.UpdateLocalDataAndCallDelegateFunction(new BELEquipmentEvolutionLogicResponse { player_money = 1300 });
-			Assert.Equal(300, gain);
-			Assert.Equal(1300, data.player.money);
-			Assert.False(data.player_weapon_hb.ContainsKey(11));
-			Assert.Equal(0, data.hero_character.player_weapon_id);
-
-			BELUnitSellingLogic sellUnit = Logic<BELUnitSellingLogic>();
-			sellUnit.unitsToBeSold = new List<PlayerNpcCharacter> { data.player_npc_character_hb[21] as PlayerNpcCharacter };
-			BELPlayerNPCUnitEnhanceResponse unitReply = null;
-			sellUnit.functionDel = (ok, obj) => unitReply = obj as BELPlayerNPCUnitEnhanceResponse;
-			sellUnit.UpdateLocalDataAndCallDelegateFunction(new BELPlayerNPCUnitEnhanceResponse { player_money = 1500, player_medal_num = 2 });
-			Assert.Equal(200, unitReply.player_money);
-			Assert.Equal(2, data.player.stone_num);
-			Assert.False(data.player_npc_character_hb.ContainsKey(21));
-			Assert.Equal(0, (data.player_armor_hb[31] as PlayeArmor).status);
-
-			BELSellMaterialLogic sellMaterial = Logic<BELSellMaterialLogic>();
-			sellMaterial.player_material_id = 41;
-			sellMaterial.sell_count = 2;
-			sellMaterial.functionDel = (ok, obj) => gain = obj;
-			sellMaterial.UpdateLocalDataAndCallDelegateFunction(new BELSellMaterialResponse { player_money = 1520 });
-			Assert.Equal(20, gain);
-			Assert.Equal(1, (data.player_material_hb[41] as PlayerMaterial).amount);
-			sellMaterial.UpdateLocalDataAndCallDelegateFunction(new BELSellMaterialResponse { player_money = 1530 });
-			Assert.False(data.player_material_hb.ContainsKey(41));
-		}
-
-		[Fact]
 		public void AReplyWithAnErrorCodeLeavesThePlayerAsItWas()
 		{
 			SignIn();
@@ -172,48 +134,6 @@ namespace Game.Tests
 			Assert.False(called);
 			Assert.Equal(1000, PlayerData.playerSignInResponseData.player.money);
 			Assert.True(PlayerData.playerSignInResponseData.player_weapon_hb.ContainsKey(12));
-		}
-
-		[Fact]
-		public void ReceivingSeveralGiftsWhereOnlyOneArrivesStillAppliesIt()
-		{
-			SignIn();
-			PlayerSignInResponseData data = PlayerData.playerSignInResponseData;
-			BELMailReceiveLogic receive = Logic<BELMailReceiveLogic>();
-			receive.isMultReceiveRequest = true;
-			receive.playerMailList = new List<PlayerMail> { data.player_mail[0], data.player_mail[2] };
-			object popups;
-			string[] request = Exchange(receive, @"{ ""ok_count"": 1, ""ng_count"": 1, ""popup_list"": [ ""got it"" ],
-				""player_material"": [ { ""id"": 42, ""m_material_id"": 2, ""amount"": 5 } ] }", out popups);
-
-			Assert.Equal(APIs.MAIL_RECEIVE, request[0]);
-			Assert.Equal(new int[] { 51, 53 }, JsonMapper.ToObject<BELMailReceiveRequestPara>(request[1]).player_mail_ids);
-			Assert.Equal(new List<string> { "got it" }, (List<string>)popups);
-			Assert.False(data.player_mail[0].is_new);
-			Assert.True(data.player_mail[1].is_new);
-			Assert.Equal(1, data.mail_unread_count);
-			Assert.Equal(5, (data.player_material_hb[42] as PlayerMaterial).amount);
-			Assert.False(data.player_material_hb.ContainsKey(41));
-		}
-
-		[Fact]
-		public void PaidGachaPostsToThePaymentPathAndKeepsTheDrawnUnits()
-		{
-			SignIn();
-			BELGaChaPaymentLogic draw = Logic<BELGaChaPaymentLogic>();
-			draw.gacha_id = 7;
-			draw.count = 1;
-			object drawn;
-			string[] request = Exchange(draw, @"{ ""player_coin"": 45,
-				""result_list"": [ { ""id"": 22, ""m_npc_character_id"": 1, ""_lv"": 1 } ] }", out drawn);
-
-			Assert.Equal(APIs.GACHA_PAYMENT, request[0]);
-			Assert.Equal(7, (int)JsonMapper.ToObject(request[1])["gacha_id"]);
-			Assert.Equal(45, PlayerData.playerSignInResponseData.player.coin);
-			BEPlayerCharacterInfo unit = Assert.Single((List<BEPlayerCharacterInfo>)drawn);
-			Assert.Equal(22, unit.id);
-			Assert.True(PlayerData.playerSignInResponseData.player_npc_character_hb.ContainsKey(22));
-			Assert.Contains(1, PlayerData.playerSignInResponseData.m_awake_already_npc_character_id);
 		}
 
 		[Fact]

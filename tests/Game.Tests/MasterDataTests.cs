@@ -1,3 +1,5 @@
+using System.Collections;
+using System.Reflection;
 using Game.GlobalData;
 using Game.Manager;
 using Game.MasterEntities;
@@ -8,17 +10,21 @@ namespace Game.Tests
 	public class MasterDataTests
 	{
 		[Fact]
-		public void LoadMasterCsvDataFillsEveryTableItReads()
+		public void EveryTableTheLocalLoadReadsHoldsItsRowsKeyedByTheirIds()
 		{
 			LoadManager.LoadMasterCSVData();
 
-			Assert.True(MasterData.npcCharcterArrayHb.Count >= 2);
-			Assert.True(MasterData.weaponArrayHb.Count >= 2);
-			Assert.True(MasterData.questHb.Count >= 2);
-			Assert.True(MasterData.monsterHb.Count >= 2);
-			Assert.True(MasterData.dishReceiptHb.Count >= 2);
-			Assert.NotEmpty(MasterData.itemEffectHb);
-			Assert.NotEmpty(MasterData.effectInfoHb);
+			// A processor that reads its CSV into an empty table leaves the screens that look rows up
+			// with nothing; the tables only the download reads stay unset here, and the device's asset
+			// version lists are no master tables.
+			foreach (FieldInfo field in typeof(MasterData).GetFields(BindingFlags.Public | BindingFlags.Static))
+			{
+				Hashtable table = field.GetValue(null) as Hashtable;
+				Assert.True(table == null || table.Count > 0 || field.Name.StartsWith("resFileVersionInfo"), field.Name + " is empty");
+			}
+			MUnitSkill skill = (MUnitSkill)MasterData.unitSkillHb[2];
+			Assert.Equal("癒しの祈り", skill.name);
+			Assert.Equal(2, skill.ID);
 		}
 	}
 }
