@@ -301,10 +301,17 @@ namespace Player
 		/// "PATH[#Method] VALUE" (or "PATH VALUE #Method"): the UISlider at or under PATH takes the
 		/// value as a drag gives it, firing its change; Method is then called as its change's target.
 		/// </summary>
+		// The path (names may hold spaces, as "Scroll View") and the last word after it.
+		static string[] PathAnd(string rest)
+		{
+			int space = rest.TrimEnd().LastIndexOf(' ');
+			return space < 0 ? new string[] { rest.Trim() } : new string[] { rest.Substring(0, space).Trim(), rest.Substring(space + 1).Trim() };
+		}
+
 		static void Slide(string rest)
 		{
 			string method = Method(ref rest);
-			string[] words = rest.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			string[] words = PathAnd(rest);
 			GameObject go = Find(words[0]);
 			UISlider slider = go == null ? null : go.GetComponentInChildren<UISlider>();
 			if (slider != null && words.Length > 1)
@@ -329,7 +336,7 @@ namespace Player
 		/// </summary>
 		static void Swipe(string rest)
 		{
-			string[] words = rest.Split(' ');
+			string[] words = PathAnd(rest);
 			GameObject go = Find(words[0]);
 			int way = Array.IndexOf(new string[] { "up", "down", "left", "right" }, words.Length > 1 ? words[1].ToLowerInvariant() : "");
 			bool done = way >= 0 && UICamera.SimulatePress(go, true, false);
@@ -349,7 +356,7 @@ namespace Player
 		/// </summary>
 		static void Hold(string rest)
 		{
-			string[] words = rest.Split(' ');
+			string[] words = PathAnd(rest);
 			GameObject go = Find(words[0]);
 			bool done = words.Length > 1 && UICamera.SimulatePress(go, true, false);
 			if (done)
