@@ -5,12 +5,12 @@
 public class BattleLogType
 {
 	public const int nomalAttack = 1;
-	public const int swordSkill = 2;
-	public const int attckCritialHit = 3;
+	public const int swordSkill = 9;
+	public const int attckCritialHit = 2;
 	public const int attackMagnification = 4;
-	public const int RECOVERY_SKILL = 5;
+	public const int RECOVERY_SKILL = 6;
 	public const int RECV = 6;
 	public const int REVIVE = 7;
-	public const int ENEMY_ADDED = 8;
-	public const int SYSTEM = 9;
+	public const int ENEMY_ADDED = 11;
+	public const int SYSTEM = 12;
 }

@@ -127,6 +127,7 @@ namespace GameServer
 				friend.is_friend = true;
 				// The guest stands in the party's last slot, apart from the player's own members.
 				friend.party_position = 5;
+				SwordSkillOf(friend.sword_skill);
 				res.player.characters.Add(friend);
 			}
 			return res;
@@ -321,6 +322,7 @@ namespace GameServer
 			{
 				c.sword_skill.id = SwordSkill("m_npc_sword_skill_proficiency", "m_weapon_category_id", c.m_weapon_category_id, unit._weapon_category_level);
 			}
+			SwordSkillOf(c.sword_skill);
 			foreach (int skill in new int[] { unit.m_unit_skill_1_id, unit.m_unit_skill_2_id, unit.m_unit_skill_3_id })
 			{
 				if (UnitSkill(skill) != null)
@@ -357,6 +359,7 @@ namespace GameServer
 			h.character_cost = hero._cost;
 			Gear(h, w, a, s);
 			h.sword_skill.id = hero.m_sword_skill_id != 0 ? hero.m_sword_skill_id : SwordSkill("m_hero_sword_skill_proficiency", "m_weapon_category_id", hero.m_weapon_category_id, hero._weapon_category_level);
+			SwordSkillOf(h.sword_skill);
 			return h;
 		}
 
@@ -378,6 +381,24 @@ namespace GameServer
 				}
 			}
 			return skill;
+		}
+
+		/// <summary>
+		/// The sword skill of that id as m_sword_skill gives it: its name, power and resources.
+		/// </summary>
+		static void SwordSkillOf(BattleSwordSkill skill)
+		{
+			Dictionary<string, string> m = skill == null ? null : Master.Row("m_sword_skill", skill.id);
+			if (m == null)
+			{
+				return;
+			}
+			skill.name = Master.Str(m, "name");
+			skill.power = Master.Int(m, "power");
+			skill.motion_resource_name = Master.Str(m, "motion_resource_name");
+			skill.effect_resource_name = Master.Str(m, "effect_resource_name");
+			skill.animation_resoure_name = Master.Str(m, "animation_resoure_name");
+			skill.background_effect_resource_name = Master.Str(m, "background_resource_name");
 		}
 
 		/// <summary>

@@ -31,7 +31,7 @@ namespace UnityEngine
 
 		// A file at the path gives a TextAsset or Texture2D/Sprite. With no file: art types give a blank
 		// placeholder, a text asset gives null, a GameObject or component load gives a placeholder prefab,
-		// and an untyped load gives a placeholder prefab for a path in a prefab folder, a blank texture
+		// and an untyped load gives a placeholder prefab for a path in a prefab folder or named like a script, a blank texture
 		// for one in the images folder, and null for any other.
 		public static Object Load(string path, Type type)
 		{
@@ -102,8 +102,9 @@ namespace UnityEngine
 			}
 			if (type == typeof(Object))
 			{
+				// a prefab: in a prefab folder, or named after the script it carries
 				string folder = path.Split('/')[0].ToLowerInvariant();
-				type = folder == "prefab" ? type : folder == "images" ? typeof(Texture2D) : null;
+				type = folder == "prefab" || Engine.FindType(name, typeof(MonoBehaviour)) != null ? type : folder == "images" ? typeof(Texture2D) : null;
 				if (type == null)
 				{
 					return null;

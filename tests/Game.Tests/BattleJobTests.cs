@@ -15,7 +15,7 @@ namespace Game.Tests
 		/// <summary>
 		/// Home page, quest top, chapter, quest 1, the guest of that row and the party screen's start.
 		/// </summary>
-		static string Quest(int guest = 0)
+		internal static string Quest(int guest = 0)
 		{
 			return Session.Home + "wait 3\ntap UIContainer/coreContainer/mypageView/scrollGrid/questDragItem_0\nwait 3\n"
 				+ "tap UIContainer/coreContainer/questPage/worldGrid/word_2/charpterGrid/map_1\nwait 3\n"
@@ -27,10 +27,10 @@ namespace Game.Tests
 		/// <summary>
 		/// One turn: the hero, the helper and the unit attack, in that order.
 		/// </summary>
-		const string Turn = "tap UIContainer/battlePanel/playerPanel/player0\ntap UIContainer/battlePanel/playerPanel/player5\n"
+		internal const string Turn = "tap UIContainer/battlePanel/playerPanel/player0\ntap UIContainer/battlePanel/playerPanel/player5\n"
 			+ "tap UIContainer/battlePanel/playerPanel/player1\nwait 8\n";
 
-		static string Turns(int count, string after = "")
+		internal static string Turns(int count, string after = "")
 		{
 			return string.Concat(Enumerable.Repeat(Turn + after, count));
 		}
@@ -38,7 +38,7 @@ namespace Game.Tests
 		/// <summary>
 		/// The battle played to its win (the quest end and the first result screen).
 		/// </summary>
-		static string Won(int guest = 0)
+		internal static string Won(int guest = 0)
 		{
 			return Quest(guest) + Turns(10) + "wait 5\n";
 		}
@@ -58,7 +58,7 @@ namespace Game.Tests
 		/// <summary>
 		/// The battle log's full list, opened as its panel's button does.
 		/// </summary>
-		const string Log = "tap UIContainer/LogPanel#onClick\nshow UIContainer/LogPanel\n";
+		internal const string Log = "tap UIContainer/LogPanel#onClick\nshow UIContainer/LogPanel\n";
 
 		[Fact]
 		public void BattleSetupPutsTheHeroTheUnitAndTheHelperInTheirSlots()
