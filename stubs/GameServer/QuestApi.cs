@@ -13,6 +13,22 @@ using LitJson;
 
 namespace GameServer
 {
+	/// <summary>
+	/// One battle of a quest as the server holds it: its monsters (m_monster ids), whether it is a
+	/// boss battle, and the reinforcements that come when no more than the remaining number of
+	/// monsters stand, reinforce_last_count times.
+	/// </summary>
+	public class QuestBattleLayout
+	{
+		public int m_quest_id;
+		public int battle_order;
+		public List<int> monsters;
+		public int boss_battle_type;
+		public List<int> reinforce_monsters;
+		public int reinforce_execute_remaining_monster_number;
+		public int reinforce_last_count;
+	}
+
 	public static class QuestApi
 	{
 		// quest_drop_item_type of the drops: 12 money, 9 a unit, 1 a material, 2 an ingredient.
@@ -157,8 +173,9 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// battle_num battles; the n-th meets n monsters, the next ones of m_monster in turn, and
-		/// the last monster carries the quest's drops (m_drop_locate_material, m_drop_locate_ingredient).
+		/// battle_num battles; the n-th meets the monsters of its layout, or else n monsters, the next
+		/// ones of m_monster in turn, and the last monster carries the quest's drops
+		/// (m_drop_locate_material, m_drop_locate_ingredient).
 		/// </summary>
 		static BattleQuest Quest(int questId, Dictionary<string, string> m)
 		{
@@ -187,13 +204,22 @@ namespace GameServer
 				battle.m_quest_battle_background.info = string.Empty;
 				battle.battle_monsters = new List<BattleMonster>();
 				battle.reinforce_monsters = new List<BattleMonster>();
-				for (int n = 0; n <= i; n++)
+				QuestBattleLayout layout = State.questBattles.Find(l => l.m_quest_id == questId && l.battle_order == i + 1);
+				if (layout != null)
+				{
+					layout.monsters.ForEach(id => battle.battle_monsters.Add(Monster(id)));
+					(layout.reinforce_monsters ?? new List<int>()).ForEach(id => battle.reinforce_monsters.Add(Monster(id)));
+					battle.boss_battle_type = layout.boss_battle_type;
+					battle.reinforce_execute_remaining_monster_number = layout.reinforce_execute_remaining_monster_number;
+					battle.reinforce_last_count = layout.reinforce_last_count;
+				}
+				for (int n = 0; layout == null && n <= i; n++)
 				{
 					battle.battle_monsters.Add(Monster(monsters[next++ % monsters.Count]));
 				}
 				if (i == battles - 1)
 				{
-					BattleMonster monster = battle.battle_monsters[i];
+					BattleMonster monster = battle.battle_monsters[battle.battle_monsters.Count - 1];
 					Drops(monster, questId, "m_drop_locate_material", "m_material_id", "m_material", DropMaterial);
 					Drops(monster, questId, "m_drop_locate_ingredient", "m_ingredient_id", "m_ingredient", DropIngredient);
 				}

@@ -58,6 +58,7 @@ namespace GameServer
 		public List<BELGachaEntity> gacha_list;
 		public List<BELQuestSpecialGroup> special_quest_groups;
 		public BattleParam battle_param;
+		public List<QuestBattleLayout> quest_battles;
 		public List<RankingGroup> ranking_groups;
 		public List<ExchangeTab> medal_exchange;
 	}
@@ -76,6 +77,8 @@ namespace GameServer
 		// The seed's login bonus, handed over at the next sign-in.
 		public static List<LoginBonusEntity> loginBonus;
 		public static BattleParam battleParam;
+		// The monsters of a quest's battles where the quest has its own; others meet m_monster in turn.
+		public static List<QuestBattleLayout> questBattles;
 		public static List<RankingGroup> rankingGroups;
 		public static List<ExchangeTab> medalExchange;
 		/// <summary>
@@ -104,6 +107,7 @@ namespace GameServer
 			specialGroups = seed.special_quest_groups ?? new List<BELQuestSpecialGroup>();
 			released.Clear();
 			battleParam = seed.battle_param;
+			questBattles = seed.quest_battles ?? new List<QuestBattleLayout>();
 			rankingGroups = seed.ranking_groups ?? new List<RankingGroup>();
 			medalExchange = seed.medal_exchange ?? new List<ExchangeTab>();
 			birthday = null;

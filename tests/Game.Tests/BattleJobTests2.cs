@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -10,7 +11,23 @@ namespace Game.Tests
 	[Collection("player")]
 	public class BattleJobTests2
 	{
+		const string Core = "UIContainer/coreContainer/";
 		const string Panel = "UIContainer/battlePanel/playerPanel/";
+
+		// The quest top's special quests, from the home page.
+		const string Special = Session.Home + "wait 1\ntap UIContainer/footer#OnQuestClicked\nwait 2\ntap " + Core + "questView#ClickedSpecial\nwait 2\n";
+
+		// The guest of the first row and the party screen's start.
+		const string Start = "tap " + Core + "guestSelect/grid/QuestGuestSelectItem0\nwait 3\ntap " + Core + "QuestPartyItemSelect/Button\n";
+
+		// The forest training: its AP refilled for a coin, then started; the battle (a boss that
+		// breathes poison over the party) begins about five seconds later.
+		const string Training = Special + "tap " + Core + "special/theGrid/0\nwait 2\ntap " + Core + "QuestSpecialSingleGroup(Clone)/theGrid/0\nwait 1\n"
+			+ "tap " + Core + "QuestAPFailedDlg#onBtnPurchaseBtnClicked\nwait 2\ntap " + Core + "QuestSpecialSingleGroup(Clone)/theGrid/0\nwait 2\n" + Start;
+
+		// The treasury's door, opened with two keys: a goblin, then reinforcements.
+		const string Treasury = Special + "tap " + Core + "special/theGrid/1\nwait 2\ntap " + Core + "QuestSpecialSingleGroup(Clone)/theGrid/0\nwait 1\n"
+			+ "tap " + Core + "QuestSpecialKeyNotEnoughPopup#ClickedConfirmButton\nwait 2\n" + Start + "wait 20\n";
 
 		[Fact]
 		public void AnUpwardSwipeOnAFullGaugeUsesTheSwordSkill()
@@ -21,7 +38,63 @@ namespace Game.Tests
 
 			Assert.Contains("swordSkillBar value=1\n", shown);
 			Assert.Matches(new Regex("lable \"アルトのソードストライク！\"\n\\s*log\\d+\n\\s*lable \"\\S+に\\d+のダメージ\""), shown);
-			Assert.Matches(new Regex("swordSkillBar value=0\\.\\d+\n|swordSkillBar value=0\n"), shown);
+			Assert.Matches(new Regex("swordSkillBar value=0(\\.\\d+)?\n"), shown);
+		}
+
+		[Fact]
+		public void ADownwardSwipeOnAFullGaugeUsesTheUnitSkill()
+		{
+			// The poison's first damage fills Luke's gauge; his unit skill raises the party's strength.
+			string shown = Session.Play(Training + "wait 20\n" + BattleJobTests.Turn + "wait 3\nswipe " + Panel + "player1 down\nwait 10\n"
+				+ "show " + Panel + "player0\n" + BattleJobTests.Log);
+
+			Assert.Contains("lable \"ルークの鼓舞発動！\"", shown);
+			Assert.Matches(new Regex("lable \"アルトの力が\\d+上がった\""), shown);
+			Assert.Contains("effectIcon@1 sprite=str_Up", shown);
+		}
+
+		[Fact]
+		public void APoisonShowsItsIconAndHurtsAtTheEndOfEachTurn()
+		{
+			string shown = Session.Play(Training + "wait 20\n" + BattleJobTests.Turns(2) + "show " + Panel + "player0\n" + BattleJobTests.Log);
+
+			Assert.Contains("effectIcon sprite=poisonIcon", shown);
+			Assert.Contains("lable \"アルトは毒におかされた\"", shown);
+			// A third of the hero's 580 HP, twice.
+			Assert.Equal(2, Regex.Matches(shown, "lable \"アルトは毒で174のダメージを受けた\"").Count);
+			Assert.Contains("hpLabel \"232/580\"", shown);
+		}
+
+		[Fact]
+		public void TheBossIsAnnouncedBeforeItAppears()
+		{
+			string shown = Session.Play(Training + "wait 4\n" + string.Concat(Enumerable.Repeat("wait 0.25\nshow UIContainer/bossApperance\n", 12))
+				+ "wait 15\n" + BattleJobTests.Turn + BattleJobTests.Log);
+
+			Assert.Contains("\nbossApperance\n", "\n" + shown);
+			Assert.Matches(new Regex("lable \"森の主に\\d+のダメージ\""), shown);
+		}
+
+		[Fact]
+		public void ReinforcementsComeWhenTheLastMonsterFalls()
+		{
+			string shown = Session.Play(Treasury + BattleJobTests.Turns(3) + BattleJobTests.Log);
+
+			Assert.Matches(new Regex("lable \"ゴブリンは倒れた\"\n\\s*log\\d+\n\\s*lable \"敵の増援が現れた！\""), shown);
+			Assert.Contains("lable \"敵の増援！（2体出現", shown);
+		}
+
+		[Fact]
+		public void AFallenPartyContinuesForACoin()
+		{
+			string shown = Session.Play(Training + "wait 20\n" + BattleJobTests.Turns(6) + "wait 5\nshow UIContainer/battleQuestMenu/continuePanel\n"
+				+ "tap UIContainer/battleQuestMenu/continuePanel#ClickedContinue\nwait 10\nshow UIContainer/battlePanel/playerPanel");
+
+			Assert.Contains("requiredMoney \"1個\"", shown);
+			Assert.Contains("hpLabel \"580/580\"", shown);
+			Assert.Contains("hpLabel \"420/420\"", shown);
+			// The seed player's 10 coins, less one for the AP and one to continue.
+			Assert.Equal(8, Session.Server.player.coin);
 		}
 	}
 }

@@ -355,12 +355,8 @@ namespace pumpkin.display
 	/// </summary>
 	public class MovieClipBehaviour : MonoBehaviour
 	{
-		public Stage stage;
-
-		void Awake()
-		{
-			stage = new Stage();
-		}
+		// there from the start, for a clip added while its object is still inactive
+		public Stage stage = new Stage();
 
 		void Update()
 		{
