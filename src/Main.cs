@@ -50,6 +50,11 @@ public class Main : MonoBehaviour
 			}
 			ShowGameScene();
 		}
+		else if (TutorialController.getInstance().currentPage == "0510")
+		{
+			// Back from the tutorial's first battle, whose last page is 0510: the second follows.
+			TutorialController.getInstance().StartSecondBattle();
+		}
 		else if (!string.IsNullOrEmpty(TutorialController.getInstance().currentPage) && string.IsNullOrEmpty(AppSystemInfo.GetPlayerDeviceId()))
 		{
 			// Back from the tutorial's opening battles: the player is created next, then signs in.
@@ -301,15 +306,29 @@ public class Main : MonoBehaviour
 	/// </summary>
 	private void OnUserInputComplete(GameObject go)
 	{
+		// The tutorial ends with the player's creation, as the version check tells from then on.
+		TutorialController.getInstance()._isTutorialUser = true;
 		SignIn();
 	}
 
 	/// <summary>
-	/// The sign-in logic sends itself; its reply comes back as the "player signin" event.
+	/// The sign-in logic sends itself; its reply comes back as the "player signin" event. A
+	/// refused sign-in (a player with no name gets the name dialogs) gives the title its tap
+	/// back, which signs in afresh once the name is set.
 	/// </summary>
 	private void SignIn()
 	{
-		gameObject.AddComponent<BELPlayerSigninLogic>();
+		BELPlayerSigninLogic signIn = gameObject.AddComponent<BELPlayerSigninLogic>();
+		BELGeneralAPILogic.FunctionDel refused = signIn.functionDel;
+		signIn.functionDel = (succeed, obj) =>
+		{
+			refused(succeed, obj);
+			Destroy(signIn);
+			if (linkStartObj != null)
+			{
+				linkStartObj.GetComponent<LinkStart>().OnClikCallBack = OnLinkStartClick;
+			}
+		};
 	}
 
 	/// <summary>
@@ -319,6 +338,7 @@ public class Main : MonoBehaviour
 	{
 		object[] response = engineEvent.eventParams as object[];
 		PlayerData.GetPlayerData(response[0] as PlayerSignInResponse);
+		Constants.PlayerComplicateId = PlayerData.playerSignInResponseData.player._complicate_id;
 		Destroy(GetComponent<BELPlayerSigninLogic>());
 		ShowGameScene();
 	}

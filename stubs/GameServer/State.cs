@@ -12,7 +12,8 @@ using LitJson;
 namespace GameServer
 {
 	/// <summary>
-	/// A registered device; signed_up once it has created (or is bound to) the player.
+	/// A registered device; signed_up once it has created (or is bound to) a player. player is
+	/// the one it signed up, none for the seed player's device.
 	/// </summary>
 	public class Device
 	{
@@ -20,6 +21,7 @@ namespace GameServer
 		public string udid;
 		public string secret_key;
 		public bool signed_up;
+		public PlayerSignInResponse player;
 	}
 
 	/// <summary>
@@ -86,6 +88,10 @@ namespace GameServer
 		/// </summary>
 		public static DateTime? birthday;
 		public static Dictionary<string, Device> devices = new Dictionary<string, Device>();
+		// The outside sign-in service: the code of the one account of this machine, and the
+		// device whose player each code was linked to by an export.
+		public static string accountCode;
+		public static Dictionary<string, string> accounts = new Dictionary<string, string>();
 		static Dictionary<string, string> tokens = new Dictionary<string, string>();
 		static int nextId = 100000;
 		public static Random random = new Random();
@@ -112,11 +118,15 @@ namespace GameServer
 			medalExchange = seed.medal_exchange ?? new List<ExchangeTab>();
 			birthday = null;
 			devices.Clear();
+			nextId = 100000;
 			tokens.Clear();
+			accounts.Clear();
+			accountCode = random.Next(10000000, 100000000).ToString();
 			Fill(player);
 			loginBonus = player.login_campaign_list;
 			player.login_campaign_list = new List<LoginBonusEntity>();
 			Fill(player.player_quest_clear);
+			UnitApi.Prepare();
 			if (player.player.hp_info == null)
 			{
 				player.player.hp_info = new HpInfo();

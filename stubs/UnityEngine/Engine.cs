@@ -159,6 +159,21 @@ namespace UnityEngine
 			}
 		}
 
+		// What the host does when the game opens a URL (the phone leaves the app for the page).
+		public static Action<string> UrlOpener;
+
+		// The app going to the background (true) or back to the front (false): OnApplicationPause on each running script.
+		public static void Pause(bool paused)
+		{
+			foreach (MonoBehaviour mb in ActiveScripts())
+			{
+				if (!mb.m_destroyed)
+				{
+					CallMethod(mb, "OnApplicationPause", paused, true);
+				}
+			}
+		}
+
 		static List<MonoBehaviour> ActiveScripts()
 		{
 			List<MonoBehaviour> list = new List<MonoBehaviour>();
@@ -379,14 +394,19 @@ namespace UnityEngine
 			{
 				DestroyTree(t.gameObject);
 			}
+			// Each script's OnDestroy runs while the object's other components still stand.
 			foreach (Component c in go.m_components.ToArray())
 			{
-				KillComponent(c);
+				KillComponent(c, false);
+			}
+			foreach (Component c in go.m_components)
+			{
+				c.m_destroyed = true;
 			}
 			go.m_destroyed = true;
 		}
 
-		static void KillComponent(Component c)
+		static void KillComponent(Component c, bool mark = true)
 		{
 			if (c.m_destroyed)
 			{
@@ -402,7 +422,7 @@ namespace UnityEngine
 					CallMethod(mb, "OnDestroy", null, false);
 				}
 			}
-			c.m_destroyed = true;
+			c.m_destroyed = mark;
 		}
 
 		// --- placeholder prefabs ---
@@ -466,7 +486,13 @@ namespace UnityEngine
 				}
 				else if (t.IsArray)
 				{
-					value = Array.CreateInstance(t.GetElementType(), 0);
+					// an array of the prefab's objects holds as many as its script counts them to
+					Array counted = Array.CreateInstance(t.GetElementType(), Counted(f));
+					for (int i = 0; i < counted.Length; i++)
+					{
+						counted.SetValue(PrefabChild(owner, f.Name + i, t.GetElementType()), i);
+					}
+					value = counted;
 				}
 				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
 				{
@@ -474,13 +500,62 @@ namespace UnityEngine
 				}
 				else
 				{
-					value = PrefabChild(owner, f.Name, t);
+					// an object whose parent the code shows or hides sits in a group of its own in the prefab
+					value = PrefabChild(ShowsParent(f) ? (GameObject)PrefabChild(owner, f.Name + "Group", typeof(GameObject)) : owner, f.Name, t);
 				}
 				if (value != null)
 				{
 					f.SetValue(mb, value);
 				}
 			}
+		}
+
+		// How many objects the code of an array's script counts it to (a prefab sets its length): the
+		// largest small constant that the code reading the array compares a count with or divides by;
+		// none for an array of other things.
+		static int Counted(FieldInfo f)
+		{
+			Type e = f.FieldType.GetElementType();
+			if (e != typeof(GameObject) && !typeof(Component).IsAssignableFrom(e))
+			{
+				return 0;
+			}
+			int counted = 0;
+			foreach (MethodBase m in ScriptCode(f.DeclaringType))
+			{
+				MethodBody body = m.GetMethodBody();
+				byte[] il = body == null ? new byte[0] : body.GetILAsByteArray();
+				bool reads = false;
+				for (int i = 0; i + 4 < il.Length && !reads; i++)
+				{
+					reads = il[i] == 0x7B && BitConverter.ToInt32(il, i + 1) == f.MetadataToken;
+				}
+				for (int i = 0; reads && i + 2 < il.Length; i++)
+				{
+					// ldc.i4.0-8 or ldc.i4.s, then blt/ble/bgt/bge (short, long, unsigned), rem, clt or cgt
+					int n = il[i] >= 0x16 && il[i] <= 0x1E ? il[i] - 0x16 : il[i] == 0x1F ? (sbyte)il[i + 1] : -1;
+					byte next = il[il[i] == 0x1F ? i + 2 : i + 1];
+					bool compares = (next >= 0x2F && next <= 0x32) || (next >= 0x34 && next <= 0x37) || (next >= 0x3C && next <= 0x3F) || (next >= 0x41 && next <= 0x44) || next == 0x5D
+						|| (next == 0xFE && i + 3 < il.Length && (il[il[i] == 0x1F ? i + 3 : i + 2] == 0x02 || il[il[i] == 0x1F ? i + 3 : i + 2] == 0x04));
+					if (compares && n > counted)
+					{
+						counted = n;
+					}
+				}
+			}
+			return counted;
+		}
+
+		// The methods of a script, those of its nested types (lambdas, coroutines) included.
+		static List<MethodBase> ScriptCode(Type type)
+		{
+			const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
+			List<MethodBase> code = new List<MethodBase>(type.GetMethods(all));
+			foreach (Type nested in type.GetNestedTypes(all))
+			{
+				code.AddRange(nested.GetMethods(all));
+			}
+			return code;
 		}
 
 		// For a GameObject or component field: the prefab's child of that name, carrying that type.
@@ -504,6 +579,39 @@ namespace UnityEngine
 				child.gameObject.m_fillDepth = owner.m_fillDepth + 1;
 			}
 			return t == typeof(GameObject) ? (object)child.gameObject : child.gameObject.FindComponent(t) ?? (GameObject.SetUpByPrefab(t, false) ? null : child.gameObject.GetComponent(t));
+		}
+
+		// Whether the code of the field's script calls SetActive on the parent of the field's object:
+		// ldfld, then the calls get_transform, get_parent, get_gameObject, a true or false, SetActive.
+		static bool ShowsParent(FieldInfo f)
+		{
+			string[] calls = { "get_transform", "get_parent", "get_gameObject", null, "SetActive" };
+			foreach (MethodBase m in ScriptCode(f.DeclaringType))
+			{
+				MethodBody body = m.GetMethodBody();
+				byte[] il = body == null ? new byte[0] : body.GetILAsByteArray();
+				for (int i = 0; i + 25 < il.Length; i++)
+				{
+					if (il[i] != 0x7B || BitConverter.ToInt32(il, i + 1) != f.MetadataToken)
+					{
+						continue;
+					}
+					int at = i + 5, n = 0;
+					for (; n < calls.Length; n++)
+					{
+						if (calls[n] == null ? il[at] != 0x16 && il[at] != 0x17 : il[at] != 0x6F || m.Module.ResolveMethod(BitConverter.ToInt32(il, at + 1), m.DeclaringType.IsGenericType ? m.DeclaringType.GetGenericArguments() : null, null).Name != calls[n])
+						{
+							break;
+						}
+						at += calls[n] == null ? 1 : 5;
+					}
+					if (n == calls.Length)
+					{
+						return true;
+					}
+				}
+			}
+			return false;
 		}
 
 		// --- reflection calls ---

@@ -43,7 +43,7 @@ namespace Game.Tests
 			Assert.Contains("usePointLabel \"スカウトポイントを100消費します\"", shown);
 			Assert.Contains("nameLabel \"", shown);
 			Assert.Contains("alert \"ガチャチケットが足りません\"", shown);
-			Assert.Equal(6, Session.Server.player_npc_character.Count);
+			Assert.Equal(7, Session.Server.player_npc_character.Count);
 			Assert.Equal(200, Session.Server.player.friend_point);
 			Assert.Equal(0, GameServer.State.gachaList.Find(g => g.type == "ticket").having_num);
 		}
@@ -56,7 +56,7 @@ namespace Game.Tests
 			Assert.Contains("popupErrorCode \"PAY001\"", shown);
 			Assert.Contains("lblCoin \"10\"", shown);
 			Assert.Equal(10, Session.Server.player.coin);
-			Assert.Equal(4, Session.Server.player_npc_character.Count);
+			Assert.Equal(5, Session.Server.player_npc_character.Count);
 		}
 
 		[Fact]
