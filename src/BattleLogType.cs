@@ -12,5 +12,5 @@ public class BattleLogType
 	public const int RECV = 6;
 	public const int REVIVE = 7;
 	public const int ENEMY_ADDED = 11;
-	public const int SYSTEM = 12;
+	public const int SYSTEM = 13;
 }

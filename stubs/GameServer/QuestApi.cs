@@ -132,7 +132,11 @@ namespace GameServer
 				item.item_type = owned.item_type;
 				item.count = owned.amount;
 				item.position = owned.position;
-				item.name = Master.Str(Master.Row(owned.item_type == 2 ? "m_dish" : "m_item_effect", owned.m_item_id), "name");
+				Dictionary<string, string> m = Master.Row(owned.item_type == 2 ? "m_dish" : "m_item_effect", owned.m_item_id);
+				item.name = Master.Str(m, "name");
+				item.description = Master.Str(m, "description");
+				item.image_resource_name = Master.Str(m, "image_resource_name");
+				item.effect = ItemEffect(owned.item_type == 2 ? DishEffect(owned.m_item_id) : owned.m_item_id);
 				res.player.item.Add(item);
 			}
 			res.player.characters = Party(running.partyIndex);
@@ -407,6 +411,47 @@ namespace GameServer
 				}
 			}
 			return skill;
+		}
+
+		static double Rate(Dictionary<string, string> m, string column)
+		{
+			double rate;
+			double.TryParse(Master.Str(m, column), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out rate);
+			return rate;
+		}
+
+		/// <summary>
+		/// The m_item_effect row of a dish (m_dish_effect_group); 0 when it has none.
+		/// </summary>
+		static int DishEffect(int dishId)
+		{
+			foreach (Dictionary<string, string> row in Master.Table("m_dish_effect_group").Values)
+			{
+				if (Master.Int(row, "m_dish_id") == dishId)
+				{
+					return Master.Int(row, "m_item_effect_id");
+				}
+			}
+			return 0;
+		}
+
+		/// <summary>
+		/// What an item does in battle, as its m_item_effect row gives it.
+		/// </summary>
+		static Game.Api.Model.BattleResponse.Player.BattleEffect ItemEffect(int id)
+		{
+			Dictionary<string, string> m = Master.Row("m_item_effect", id);
+			Game.Api.Model.BattleResponse.Player.BattleEffect effect = new Game.Api.Model.BattleResponse.Player.BattleEffect();
+			effect.effect_range = Master.Int(m, "effect_range");
+			effect.elemental_limit = Master.Int(m, "elemental_limit");
+			effect.heal_rate = Rate(m, "heal_rate");
+			effect.m_attached_effect_category_id = Master.Int(m, "m_attached_effect_cure_target_id");
+			effect.m_attached_effect_detail_id = Master.Int(m, "m_attached_effect_detail_id");
+			effect.is_revive = Master.Int(m, "is_revive") == 1;
+			effect.revived_hp_rate = Rate(m, "revived_hp_rate");
+			effect.revived_sword_skill_point_rate = Rate(m, "revived_sword_skill_point_rate");
+			effect.revived_unit_skill_point_rate = Rate(m, "revived_unit_skill_point_rate");
+			return effect;
 		}
 
 		/// <summary>

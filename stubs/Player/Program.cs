@@ -34,7 +34,7 @@ namespace Player
 				"UIContainer/battlePanel/playerPanel/player4:BattlePanelPlayer", "UIContainer/battlePanel/playerPanel/player5:BattlePanelPlayer",
 				"UIContainer/LogPanel:LogPanel",
 				"UI Root:UIRoot", "UI Root/Battle:Battle", "UI Root/Battle/Effect", "BattleSpinePartyContainer", "Main Camera Container",
-				"Main Camera Container/Main Camera:Camera", "Uniswf Camera:Camera", "Layer Camera:Camera",
+				"Main Camera Container/Main Camera:Camera,BattleGunsight", "Uniswf Camera:Camera", "Layer Camera:Camera",
 				"CRIWARE:CriAtom", "SoundContainer", "SoundContainer/BGM_Sound:CriAtomSource", "SoundContainer/SE_Sound:CriAtomSource",
 				"SoundContainer/SE_Loop_Sound:CriAtomSource", "SoundContainer/SE_Pitched_Sound:CriAtomSource", "SoundContainer/VO_Sound:CriAtomSource",
 				"SoundContainer/JINGLE_Sound:CriAtomSource", "SoundContainer/SS_Sound:CriAtomSource" } },
@@ -329,7 +329,7 @@ namespace Player
 		/// </summary>
 		static void Swipe(string rest)
 		{
-			string[] words = rest.Split(' ');
+			string[] words = Last(rest);
 			GameObject go = Find(words[0]);
 			int way = Array.IndexOf(new string[] { "up", "down", "left", "right" }, words.Length > 1 ? words[1].ToLowerInvariant() : "");
 			bool done = way >= 0 && UICamera.SimulatePress(go, true, false);
@@ -349,7 +349,7 @@ namespace Player
 		/// </summary>
 		static void Hold(string rest)
 		{
-			string[] words = rest.Split(' ');
+			string[] words = Last(rest);
 			GameObject go = Find(words[0]);
 			bool done = words.Length > 1 && UICamera.SimulatePress(go, true, false);
 			if (done)
@@ -358,6 +358,13 @@ namespace Player
 				UICamera.SimulatePress(go, false, false);
 			}
 			Report(words[0], done);
+		}
+
+		// "PATH WORD": the path (which may hold spaces, as "UI Root" does) and the word after its last space.
+		static string[] Last(string rest)
+		{
+			int space = rest.LastIndexOf(' ');
+			return space < 0 ? new string[] { rest } : new string[] { rest.Substring(0, space), rest.Substring(space + 1) };
 		}
 
 		static bool CallTarget(GameObject go, string method)

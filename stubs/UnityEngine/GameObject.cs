@@ -307,12 +307,64 @@ namespace UnityEngine
 		public Component GetComponentInChildren(Type type, bool includeInactive)
 		{
 			Component c = FindInChildren(type, includeInactive);
-			if (c == null && IsPlaceholder && !m_destroyed && CanAdd(type))
+			if (c == null && IsPlaceholder && !m_destroyed && CanAdd(type) && !AddedWhereMissing(type))
 			{
 				c = Add(type, true);
 			}
 			return c;
 		}
+
+		// A component the code adds where it is missing (AddMissingComponent<T>, as the back key's
+		// popup handler is) is the code's own, not the prefab's: a search for it finds one only where
+		// the code put it.
+		static bool AddedWhereMissing(Type type)
+		{
+			if (addedWhereMissing == null)
+			{
+				addedWhereMissing = new HashSet<Type>();
+				const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
+				List<Type> types = new List<Type>();
+				foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+				{
+					if (Array.Exists(a.GetReferencedAssemblies(), r => r.Name == "UnityEngine"))
+					{
+						types.AddRange(a.GetTypes());
+					}
+				}
+				foreach (Type t in types)
+				{
+					List<MethodBase> code = new List<MethodBase>(t.GetMethods(all));
+					code.AddRange(t.GetConstructors(all));
+					foreach (MethodBase m in code)
+					{
+						MethodBody body = m.IsAbstract ? null : m.GetMethodBody();
+						byte[] il = body == null ? new byte[0] : body.GetILAsByteArray();
+						for (int i = 0; i + 4 < il.Length; i++)
+						{
+							// a call of a generic method's instance (a MethodSpec token, table 0x2B)
+							if (il[i] == 0x28 && il[i + 4] == 0x2B)
+							{
+								try
+								{
+									MethodBase called = t.Module.ResolveMethod(BitConverter.ToInt32(il, i + 1));
+									if (called.Name == "AddMissingComponent" && called.IsGenericMethod)
+									{
+										addedWhereMissing.Add(called.GetGenericArguments()[0]);
+									}
+								}
+								catch (Exception)
+								{
+									// bytes that only look like such a call
+								}
+							}
+						}
+					}
+				}
+			}
+			return addedWhereMissing.Contains(type);
+		}
+
+		static HashSet<Type> addedWhereMissing;
 
 		Component FindInChildren(Type type, bool includeInactive)
 		{

@@ -29,6 +29,10 @@ namespace Game.Tests
 		const string Treasury = Special + "tap " + Core + "special/theGrid/1\nwait 2\ntap " + Core + "QuestSpecialSingleGroup(Clone)/theGrid/0\nwait 1\n"
 			+ "tap " + Core + "QuestSpecialKeyNotEnoughPopup#ClickedConfirmButton\nwait 2\n" + Start + "wait 20\n";
 
+		// The menu opened from the header, and its give up confirmed.
+		const string GiveUp = "tap UIContainer/battleHeader/menuButton\nwait 2\nshow UIContainer/battleQuestMenu/battleTurnLabel\n"
+			+ "tap UIContainer/battleQuestMenu/menuButtons#ClickedQuit\nwait 1\ntap UIContainer/battleQuestMenu/battleGiveUpPop/btnConfirm\nwait 10\n";
+
 		[Fact]
 		public void AnUpwardSwipeOnAFullGaugeUsesTheSwordSkill()
 		{
@@ -82,6 +86,55 @@ namespace Game.Tests
 
 			Assert.Matches(new Regex("lable \"ゴブリンは倒れた\"\n\\s*log\\d+\n\\s*lable \"敵の増援が現れた！\""), shown);
 			Assert.Contains("lable \"敵の増援！（2体出現", shown);
+		}
+
+		[Fact]
+		public void ADishOfTheItemDeckHealsAndItsCountGoesDown()
+		{
+			// Two of the three breads go into the deck; one heals the poisoned hero, then the battle is given up.
+			string deck = Session.Home + "wait 2\ntap UIContainer/footer#OnInventryClicked\nwait 2\ntap " + Core + "inventryView/srGrid/composeBtn\nwait 5\n"
+				+ "tap " + Core + "itemCompose/gridInventory/dish_81#OnClicked\nwait 1\nslide " + Core + "packageEquipedDetail/slider#OnDragSlider 0.5\nwait 1\n"
+				+ "tap " + Core + "packageEquipedDetail/btnConfirm\nwait 3\ntap UIContainer/header#OnReturnButtonClicked\nwait 3\n";
+			string shown = Session.Play(deck + Training.Substring(Session.Home.Length) + "wait 20\n" + BattleJobTests.Turn
+				+ "tap UIContainer/battlePanel/itemGrid/item_0#OnClickedItem\nwait 1\ntap " + Panel + "player0\nwait 5\n"
+				+ "show " + Panel + "player0/hpLabel\nshow UIContainer/battlePanel/itemGrid\n" + BattleJobTests.Log + GiveUp);
+
+			Assert.Contains("lable \"焼きたてパンを使った！\"", shown);
+			Assert.Contains("lable \"アルトのHPが174回復した\"", shown);
+			Assert.Contains("hpLabel \"580/580\"", shown);
+			Assert.Contains("lblItemCount \"1\"", shown);
+			Assert.Equal(1, Session.Server.player_battle_item.Single(i => i.m_item_id == 1).amount);
+		}
+
+		[Fact]
+		public void TheMenuShowsTheTurnAndGivingUpLeadsBackToTheQuests()
+		{
+			string shown = Session.Play(BattleJobTests.Quest() + BattleJobTests.Turn + GiveUp + "show UIContainer/coreContainer");
+
+			Assert.Contains("battleTurnLabel \"TURN 2\"", shown);
+			Assert.Contains("/api/quest/retire\" post request success", Session.Log);
+			Assert.Matches(new Regex("QuestCollectonView\\(Clone\\)(.|\n)*Title \"草原の入口\""), shown);
+		}
+
+		[Fact]
+		public void AHeldUnitOrMonsterShowsItsDetail()
+		{
+			string shown = Session.Play(BattleJobTests.Quest() + "hold UI Root/Battle/11 1\nwait 1\nshow UIContainer/battleCharacterDetail\n"
+				+ "tap UIContainer/battleCharacterDetail#CloseDetailView\nwait 1\nhold UI Root/Battle/enemyContainer_100000/100000 1\nwait 1\nshow UIContainer/battleMonsterDetail");
+
+			Assert.Contains("nameLabel \"ルーク\"", shown);
+			Assert.Matches(new Regex("unitStr\n\\s*value \"70\""), shown);
+			Assert.Matches(new Regex("unitSkill\n\\s*skill0\n\\s*name \"鼓舞\""), shown);
+			Assert.Matches(new Regex("unitStr\n\\s*value \"60\"(.|\n)*nameLabel \"ゴブリン\""), shown);
+		}
+
+		[Fact]
+		public void TheBackKeyOpensTheMenuAndClosesItAgain()
+		{
+			string shown = Session.Play(BattleJobTests.Quest() + "key Escape\nwait 1\nshow UIContainer/battleQuestMenu/battleTurnLabel\nkey Escape\nwait 1\nshow UIContainer/battleQuestMenu");
+
+			Assert.Contains("battleTurnLabel \"TURN 1\"", shown);
+			Assert.Contains("no active object at UIContainer/battleQuestMenu", shown);
 		}
 
 		[Fact]
