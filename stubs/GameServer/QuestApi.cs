@@ -413,6 +413,7 @@ namespace GameServer
 			return skill;
 		}
 
+		// A rate column of the row; 0 when blank.
 		static double Rate(Dictionary<string, string> m, string column)
 		{
 			double rate;
