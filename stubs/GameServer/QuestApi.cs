@@ -13,6 +13,22 @@ using LitJson;
 
 namespace GameServer
 {
+	/// <summary>
+	/// One battle of a quest as the server holds it: its monsters (m_monster ids), whether it is a
+	/// boss battle, and the reinforcements that come when no more than the remaining number of
+	/// monsters stand, reinforce_last_count times.
+	/// </summary>
+	public class QuestBattleLayout
+	{
+		public int m_quest_id;
+		public int battle_order;
+		public List<int> monsters;
+		public int boss_battle_type;
+		public List<int> reinforce_monsters;
+		public int reinforce_execute_remaining_monster_number;
+		public int reinforce_last_count;
+	}
+
 	public static class QuestApi
 	{
 		// quest_drop_item_type of the drops: 12 money, 9 a unit, 1 a material, 2 an ingredient.
@@ -116,7 +132,11 @@ namespace GameServer
 				item.item_type = owned.item_type;
 				item.count = owned.amount;
 				item.position = owned.position;
-				item.name = Master.Str(Master.Row(owned.item_type == 2 ? "m_dish" : "m_item_effect", owned.m_item_id), "name");
+				Dictionary<string, string> m = Master.Row(owned.item_type == 2 ? "m_dish" : "m_item_effect", owned.m_item_id);
+				item.name = Master.Str(m, "name");
+				item.description = Master.Str(m, "description");
+				item.image_resource_name = Master.Str(m, "image_resource_name");
+				item.effect = ItemEffect(owned.item_type == 2 ? DishEffect(owned.m_item_id) : owned.m_item_id);
 				res.player.item.Add(item);
 			}
 			res.player.characters = Party(running.partyIndex);
@@ -127,6 +147,7 @@ namespace GameServer
 				friend.is_friend = true;
 				// The guest stands in the party's last slot, apart from the player's own members.
 				friend.party_position = 5;
+				SwordSkillOf(friend.sword_skill);
 				res.player.characters.Add(friend);
 			}
 			return res;
@@ -156,8 +177,9 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// battle_num battles; the n-th meets n monsters, the next ones of m_monster in turn, and
-		/// the last monster carries the quest's drops (m_drop_locate_material, m_drop_locate_ingredient).
+		/// battle_num battles; the n-th meets the monsters of its layout, or else n monsters, the next
+		/// ones of m_monster in turn, and the last monster carries the quest's drops
+		/// (m_drop_locate_material, m_drop_locate_ingredient).
 		/// </summary>
 		static BattleQuest Quest(int questId, Dictionary<string, string> m)
 		{
@@ -186,13 +208,22 @@ namespace GameServer
 				battle.m_quest_battle_background.info = string.Empty;
 				battle.battle_monsters = new List<BattleMonster>();
 				battle.reinforce_monsters = new List<BattleMonster>();
-				for (int n = 0; n <= i; n++)
+				QuestBattleLayout layout = State.questBattles.Find(l => l.m_quest_id == questId && l.battle_order == i + 1);
+				if (layout != null)
+				{
+					layout.monsters.ForEach(id => battle.battle_monsters.Add(Monster(id)));
+					(layout.reinforce_monsters ?? new List<int>()).ForEach(id => battle.reinforce_monsters.Add(Monster(id)));
+					battle.boss_battle_type = layout.boss_battle_type;
+					battle.reinforce_execute_remaining_monster_number = layout.reinforce_execute_remaining_monster_number;
+					battle.reinforce_last_count = layout.reinforce_last_count;
+				}
+				for (int n = 0; layout == null && n <= i; n++)
 				{
 					battle.battle_monsters.Add(Monster(monsters[next++ % monsters.Count]));
 				}
 				if (i == battles - 1)
 				{
-					BattleMonster monster = battle.battle_monsters[i];
+					BattleMonster monster = battle.battle_monsters[battle.battle_monsters.Count - 1];
 					Drops(monster, questId, "m_drop_locate_material", "m_material_id", "m_material", DropMaterial);
 					Drops(monster, questId, "m_drop_locate_ingredient", "m_ingredient_id", "m_ingredient", DropIngredient);
 				}
@@ -321,6 +352,7 @@ namespace GameServer
 			{
 				c.sword_skill.id = SwordSkill("m_npc_sword_skill_proficiency", "m_weapon_category_id", c.m_weapon_category_id, unit._weapon_category_level);
 			}
+			SwordSkillOf(c.sword_skill);
 			foreach (int skill in new int[] { unit.m_unit_skill_1_id, unit.m_unit_skill_2_id, unit.m_unit_skill_3_id })
 			{
 				if (UnitSkill(skill) != null)
@@ -357,6 +389,7 @@ namespace GameServer
 			h.character_cost = hero._cost;
 			Gear(h, w, a, s);
 			h.sword_skill.id = hero.m_sword_skill_id != 0 ? hero.m_sword_skill_id : SwordSkill("m_hero_sword_skill_proficiency", "m_weapon_category_id", hero.m_weapon_category_id, hero._weapon_category_level);
+			SwordSkillOf(h.sword_skill);
 			return h;
 		}
 
@@ -378,6 +411,66 @@ namespace GameServer
 				}
 			}
 			return skill;
+		}
+
+		// A rate column of the row; 0 when blank.
+		static double Rate(Dictionary<string, string> m, string column)
+		{
+			double rate;
+			double.TryParse(Master.Str(m, column), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out rate);
+			return rate;
+		}
+
+		/// <summary>
+		/// The m_item_effect row of a dish (m_dish_effect_group); 0 when it has none.
+		/// </summary>
+		static int DishEffect(int dishId)
+		{
+			foreach (Dictionary<string, string> row in Master.Table("m_dish_effect_group").Values)
+			{
+				if (Master.Int(row, "m_dish_id") == dishId)
+				{
+					return Master.Int(row, "m_item_effect_id");
+				}
+			}
+			return 0;
+		}
+
+		/// <summary>
+		/// What an item does in battle, as its m_item_effect row gives it.
+		/// </summary>
+		static Game.Api.Model.BattleResponse.Player.BattleEffect ItemEffect(int id)
+		{
+			Dictionary<string, string> m = Master.Row("m_item_effect", id);
+			Game.Api.Model.BattleResponse.Player.BattleEffect effect = new Game.Api.Model.BattleResponse.Player.BattleEffect();
+			effect.effect_range = Master.Int(m, "effect_range");
+			effect.elemental_limit = Master.Int(m, "elemental_limit");
+			effect.heal_rate = Rate(m, "heal_rate");
+			effect.m_attached_effect_category_id = Master.Int(m, "m_attached_effect_cure_target_id");
+			effect.m_attached_effect_detail_id = Master.Int(m, "m_attached_effect_detail_id");
+			effect.is_revive = Master.Int(m, "is_revive") == 1;
+			effect.revived_hp_rate = Rate(m, "revived_hp_rate");
+			effect.revived_sword_skill_point_rate = Rate(m, "revived_sword_skill_point_rate");
+			effect.revived_unit_skill_point_rate = Rate(m, "revived_unit_skill_point_rate");
+			return effect;
+		}
+
+		/// <summary>
+		/// The sword skill of that id as m_sword_skill gives it: its name, power and resources.
+		/// </summary>
+		static void SwordSkillOf(BattleSwordSkill skill)
+		{
+			Dictionary<string, string> m = skill == null ? null : Master.Row("m_sword_skill", skill.id);
+			if (m == null)
+			{
+				return;
+			}
+			skill.name = Master.Str(m, "name");
+			skill.power = Master.Int(m, "power");
+			skill.motion_resource_name = Master.Str(m, "motion_resource_name");
+			skill.effect_resource_name = Master.Str(m, "effect_resource_name");
+			skill.animation_resoure_name = Master.Str(m, "animation_resoure_name");
+			skill.background_effect_resource_name = Master.Str(m, "background_resource_name");
 		}
 
 		/// <summary>

@@ -34,7 +34,7 @@ namespace Player
 				"UIContainer/battlePanel/playerPanel/player4:BattlePanelPlayer", "UIContainer/battlePanel/playerPanel/player5:BattlePanelPlayer",
 				"UIContainer/LogPanel:LogPanel",
 				"UI Root:UIRoot", "UI Root/Battle:Battle", "UI Root/Battle/Effect", "BattleSpinePartyContainer", "Main Camera Container",
-				"Main Camera Container/Main Camera:Camera", "Uniswf Camera:Camera", "Layer Camera:Camera",
+				"Main Camera Container/Main Camera:Camera,BattleGunsight", "Uniswf Camera:Camera", "Layer Camera:Camera",
 				"CRIWARE:CriAtom", "SoundContainer", "SoundContainer/BGM_Sound:CriAtomSource", "SoundContainer/SE_Sound:CriAtomSource",
 				"SoundContainer/SE_Loop_Sound:CriAtomSource", "SoundContainer/SE_Pitched_Sound:CriAtomSource", "SoundContainer/VO_Sound:CriAtomSource",
 				"SoundContainer/JINGLE_Sound:CriAtomSource", "SoundContainer/SS_Sound:CriAtomSource" } },
