@@ -253,7 +253,7 @@ namespace Player
 					{
 						Console.WriteLine("no key " + rest + " (" + string.Join(", ", Enum.GetNames(typeof(KeyCode))) + ")");
 					}
-					Engine.RunFrame();
+					Frame();
 					break;
 				case "type":
 					int space = rest.IndexOf(' ');
@@ -335,9 +335,9 @@ namespace Player
 			bool done = way >= 0 && UICamera.SimulatePress(go, true, false);
 			if (done)
 			{
-				Engine.RunFrame();
+				Frame();
 				UICamera.SimulateDrag(go, new Vector2(way == 2 ? -150f : way == 3 ? 150f : 0f, way == 0 ? 150f : way == 1 ? -150f : 0f));
-				Engine.RunFrame();
+				Frame();
 				UICamera.SimulatePress(go, false, true);
 			}
 			Report(words[0], done);
@@ -380,6 +380,19 @@ namespace Player
 			if (!done)
 			{
 				Console.WriteLine((Find(path) == null ? "no active object at " : "not taken: ") + path);
+			}
+			Frame();
+		}
+
+		/// <summary>
+		/// The frame a command runs: as in a wait, the open HTTP requests have their replies first,
+		/// so that what the frame sees of them does not depend on the machine's speed or load.
+		/// </summary>
+		static void Frame()
+		{
+			for (DateTime limit = DateTime.Now.AddMinutes(1); Engine.PendingRequests > 0 && DateTime.Now < limit; )
+			{
+				Thread.Sleep(2);
 			}
 			Engine.RunFrame();
 		}

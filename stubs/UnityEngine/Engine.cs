@@ -818,7 +818,9 @@ namespace UnityEngine
 			}
 			if (w is WWW)
 			{
-				return ((WWW)w).isDone;
+				// as in the engine, it goes on in a later frame than the one that yielded it, even
+				// where the request's thread has already ended (which depends on the machine's load)
+				return Time.frameCount > c.m_waitFrame && ((WWW)w).isDone;
 			}
 			if (w is AsyncOperation)
 			{
