@@ -36,6 +36,14 @@ namespace Game.Tests
 		}
 
 		/// <summary>
+		/// The turns, each one's 8 seconds watched: the show commands run after each wait of that many.
+		/// </summary>
+		static string Watched(string turns, string shown, string wait, int times)
+		{
+			return turns.Replace("wait 8\n", string.Concat(Enumerable.Repeat("wait " + wait + "\n" + shown, times)));
+		}
+
+		/// <summary>
 		/// The battle played to its win (the quest end and the first result screen).
 		/// </summary>
 		static string Won(int guest = 0)
@@ -127,12 +135,13 @@ namespace Game.Tests
 		[Fact]
 		public void ElementsInChainMakeACombo()
 		{
-			string watch = string.Concat(Enumerable.Repeat("wait 0.3\nshow UIContainer/battleDamageRate\nshow UIContainer/battleComboValue\n", 27));
-			string shown = Session.Play(Quest() + string.Concat(Enumerable.Repeat(Turn.Replace("wait 8\n", watch), 4)));
+			string shown = Session.Play(Quest() + Watched(Turns(5), "show UIContainer/battleDamageRate/label\nshow UIContainer/battleComboValue\n", "0.1", 80));
 
-			// Fire, water, wind and fire again chain: the combo's count and its rate of 110%.
-			Assert.Contains("battleComboValue", shown);
-			Assert.Contains("battleDamageRate\n  label \"110\"", shown);
+			// Element 1 then 2 (then 3, then 1) chain. The monsters' places in the order are random,
+			// but in the second area (wolf 1, ogre 2, the hero 1, the helper 2, the unit 1) each round
+			// from the second has an attack of element 2 after one of 1: while it lasts, the combo's
+			// count shows (no number for a chain of one) and the rate counts up to its 110%.
+			Assert.Matches(new Regex("label \"110\"\nbattleComboValue sprite=\\S*\n  Label \"\\d*\""), shown);
 		}
 
 		[Fact]
@@ -152,7 +161,9 @@ namespace Game.Tests
 		[Fact]
 		public void TheBattleLogListsEachAttackAndItsDamage()
 		{
-			string shown = Session.Play(Quest() + Turn + Log);
+			// The list opened once the turn has begun, and watched: the goblin may fall to the last
+			// hit, and the next area clears the list.
+			string shown = Session.Play(Quest() + Watched(Turn.Replace("wait 8", "tap UIContainer/LogPanel#onClick\nwait 8"), "show UIContainer/LogPanel/BattleLogList\n", "0.5", 16));
 
 			Assert.Contains("log1\n", shown);
 			Assert.Contains("lable \"アルトの攻撃！\"", shown);
