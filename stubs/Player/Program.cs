@@ -270,7 +270,7 @@ namespace Player
 		/// <summary>
 		/// "PATH#Method": a tap on the object, then what a prefab's button wires to it: Method is
 		/// called on the first script that has it, on the object or up its parents (a method that
-		/// takes the tapped object gets it).
+		/// takes the tapped object gets it), or, for a copy of an object of the scene, from its original.
 		/// </summary>
 		static void Tap(string rest)
 		{
@@ -379,7 +379,9 @@ namespace Player
 					}
 				}
 			}
-			return false;
+			// a copy's button keeps its original's wiring to the scripts outside it
+			GameObject original = Engine.CopiedFrom(go);
+			return original != null && CallTarget(original, method);
 		}
 
 		static void Report(string path, bool done)

@@ -31,6 +31,7 @@ namespace UnityEngine
 			// A copy is a prefab instance of its own: what a placeholder makes up for it counts from it.
 			copy.m_fillDepth = 0;
 			copy.m_inScene = Engine.Building;
+			copy.m_copyOf = source.m_asset ? null : source;
 			foreach (KeyValuePair<Object, Object> pair in new List<KeyValuePair<Object, Object>>(map))
 			{
 				if (pair.Key is Component && !(pair.Key is Transform))

@@ -501,7 +501,13 @@ namespace UnityEngine
 				else
 				{
 					// an object whose parent the code shows or hides sits in a group of its own in the prefab
-					value = PrefabChild(ShowsParent(f) ? (GameObject)PrefabChild(owner, f.Name + "Group", typeof(GameObject)) : owner, f.Name, t);
+					Type group = ShowsParent(f);
+					GameObject parent = group == null ? owner : (GameObject)PrefabChild(owner, f.Name + "Group", typeof(GameObject));
+					if (group != null && group != typeof(GameObject) && parent.FindComponent(group) == null)
+					{
+						parent.AddComponent(group);
+					}
+					value = PrefabChild(parent, f.Name, t);
 				}
 				if (value != null)
 				{
@@ -582,8 +588,10 @@ namespace UnityEngine
 		}
 
 		// Whether the code of the field's script calls SetActive on the parent of the field's object:
-		// ldfld, then the calls get_transform, get_parent, get_gameObject, a true or false, SetActive.
-		static bool ShowsParent(FieldInfo f)
+		// ldfld, then the calls get_transform, get_parent, get_gameObject, a true or false, SetActive. The
+		// group it sits in is then a plain object; or, where the parent is a widget's own (get_parent with
+		// no get_transform), the plainest widget, which the widget finds as its parent. Null for none.
+		static Type ShowsParent(FieldInfo f)
 		{
 			string[] calls = { "get_transform", "get_parent", "get_gameObject", null, "SetActive" };
 			foreach (MethodBase m in ScriptCode(f.DeclaringType))
@@ -596,22 +604,36 @@ namespace UnityEngine
 					{
 						continue;
 					}
-					int at = i + 5, n = 0;
+					MethodBase parent = Called(m, il, i + 5);
+					int at = i + 5, n = parent == null || parent.Name != calls[0] ? 1 : 0;
 					for (; n < calls.Length; n++)
 					{
-						if (calls[n] == null ? il[at] != 0x16 && il[at] != 0x17 : il[at] != 0x6F || m.Module.ResolveMethod(BitConverter.ToInt32(il, at + 1), m.DeclaringType.IsGenericType ? m.DeclaringType.GetGenericArguments() : null, null).Name != calls[n])
+						MethodBase called = Called(m, il, at);
+						if (calls[n] == null ? il[at] != 0x16 && il[at] != 0x17 : called == null || called.Name != calls[n])
 						{
 							break;
 						}
+						parent = calls[n] == "get_parent" ? called : parent;
 						at += calls[n] == null ? 1 : 5;
 					}
 					if (n == calls.Length)
 					{
-						return true;
+						Type widget = f.FieldType;
+						while (parent.DeclaringType != typeof(Transform) && widget.BaseType != null && widget.BaseType != parent.DeclaringType)
+						{
+							widget = widget.BaseType;
+						}
+						return parent.DeclaringType == typeof(Transform) || !typeof(Component).IsAssignableFrom(widget) ? typeof(GameObject) : widget;
 					}
 				}
 			}
-			return false;
+			return null;
+		}
+
+		// The method a callvirt at that place calls, or null.
+		static MethodBase Called(MethodBase m, byte[] il, int at)
+		{
+			return il[at] != 0x6F ? null : m.Module.ResolveMethod(BitConverter.ToInt32(il, at + 1), m.DeclaringType.IsGenericType ? m.DeclaringType.GetGenericArguments() : null, null);
 		}
 
 		// --- reflection calls ---
@@ -698,6 +720,20 @@ namespace UnityEngine
 
 		// The script whose Start is running.
 		internal static Component Starting;
+
+		// The live object of the scene that the object, or the copy it is in, was copied from: a button's
+		// wiring to a script outside it is copied as it stands, so the copy's targets are the original's.
+		public static GameObject CopiedFrom(GameObject go)
+		{
+			for (Transform t = go.transform; t != null; t = t.m_parent)
+			{
+				if (t.gameObject.m_copyOf != null && t.gameObject.m_copyOf.activeInHierarchy)
+				{
+					return t.gameObject.m_copyOf;
+				}
+			}
+			return null;
+		}
 
 		// Calls the script's method of that name, with the argument if it takes one (as SendMessage and a
 		// prefab's event wiring do); false when the script has none.

@@ -16,6 +16,8 @@ namespace UnityEngine
 		// a placeholder built by the player as an object of the scene, not as a prefab's copy
 		internal bool m_inScene;
 		internal int m_fillDepth;
+		// the object of the scene this one is a copy of (a copied button keeps its wiring to the scene)
+		internal GameObject m_copyOf;
 		Transform m_transform;
 
 		public GameObject() : this("New Game Object")
@@ -490,6 +492,16 @@ namespace UnityEngine
 					return go;
 				}
 			}
+			// A path that begins at a placeholder prefab's object names a part of that prefab: a missing one
+			// is made there, as its transform.Find does.
+			foreach (GameObject go in rooted || parts.Length == 1 ? new GameObject[0] : Engine.AllObjects(false))
+			{
+				if (go.m_placeholder && !go.m_inScene && go.name == parts[0])
+				{
+					Transform part = go.m_transform.Find(string.Join("/", parts, 1, parts.Length - 1));
+					return part == null ? null : part.gameObject;
+				}
+			}
 			// The script on a placeholder prefab's own object looks up the prefab's objects by name: a
 			// missing one is made under it, as transform.Find does there. A script deeper in the prefab
 			// does so as it starts (its setup wires its own parts); else it, or a script on an object of
@@ -541,10 +553,11 @@ namespace UnityEngine
 				{
 					return running;
 				}
+				// an active one first, else one that is hidden while its code runs
 				Component found = null;
-				foreach (GameObject go in Engine.AllObjects(false))
+				foreach (GameObject go in Engine.AllObjects(true))
 				{
-					if (go.m_placeholder && go.FindComponent(type) != null)
+					if (go.m_placeholder && go.FindComponent(type) != null && (found == null || go.activeInHierarchy || !found.gameObject.activeInHierarchy))
 					{
 						found = go.FindComponent(type);
 					}
