@@ -40,9 +40,9 @@ public class Main : MonoBehaviour
 	void Start()
 	{
 		EngineEventManager.GetInstance().AddEventListener(PlayerSigninEvent, OnPlayerSignin);
-		if (PlayerData.playerSignInResponseData != null && (PlayerSceneData.GetInstance().isBattleFinishing || PlayerSceneData.GetInstance().isTutorialLogin))
+		if (PlayerData.playerSignInResponseData != null && PlayerSceneData.GetInstance().isBattleFinishing)
 		{
-			// Back from a battle or from the tutorial's reload: the player is signed in already.
+			// Back from a battle: the player is signed in already.
 			// After a battle the loading view stays until the returning page removes it.
 			if (PlayerSceneData.GetInstance().isBattleFinishing)
 			{
@@ -55,9 +55,21 @@ public class Main : MonoBehaviour
 			// Back from the tutorial's first battle, whose last page is 0510: the second follows.
 			TutorialController.getInstance().StartSecondBattle();
 		}
+		else if (TutorialController.getInstance().currentPage == "0511")
+		{
+			// Back from the second battle, whose last page is 0511: the tutorial player signs in on
+			// the local sign-in data, and the footer opens its gacha page for the tutorial's draw.
+			Game.Api.APIs.testLocalFlag = true;
+			StartCoroutine(Game.Api.APIs.Get<PlayerSignInResponse>(Game.Api.APIs.SERVER_HOST + Game.Api.APIs.PLAYER_SIGNIN, (obj, status) =>
+			{
+				PlayerData.GetPlayerData(obj as PlayerSignInResponse);
+				ShowGameScene();
+			}));
+			Game.Api.APIs.testLocalFlag = false;
+		}
 		else if (!string.IsNullOrEmpty(TutorialController.getInstance().currentPage) && string.IsNullOrEmpty(AppSystemInfo.GetPlayerDeviceId()))
 		{
-			// Back from the tutorial's opening battles: the player is created next, then signs in.
+			// Back from the tutorial's draw (ReLoadMain): the player is created next, then signs in.
 			TutorialController.getInstance().InputUserInfo(OnUserInputComplete, null);
 		}
 		else

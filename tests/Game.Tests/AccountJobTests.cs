@@ -102,10 +102,10 @@ namespace Game.Tests
 		[Fact]
 		public void NewPlayerGoesThroughTheTutorialToItsHomePage()
 		{
-			const string tutorial = "tap UIContainer/tutorialBattlePrefb/", panel = "tap UIContainer/battlePanel/playerPanel/", input = "UIContainer/TutorialPage";
-			string Next(int times)
+			const string tutorial = "tap UIContainer/tutorialBattlePrefb/", panel = "tap UIContainer/battlePanel/playerPanel/", input = "UIContainer/TutorialPage", main = "tap UIContainer/coreContainer/TutorialMain/";
+			string Next(int times, string page = tutorial + "background")
 			{
-				return string.Concat(System.Linq.Enumerable.Repeat(tutorial + "background\nwait 1\n", times));
+				return string.Concat(System.Linq.Enumerable.Repeat(page + "\nwait 1\n", times));
 			}
 			string Turns(int times, int end = 12)
 			{
@@ -118,7 +118,10 @@ namespace Game.Tests
 				+ panel + "player5\nwait 6\n" + tutorial + "background\nwait 6\n" + Next(5) + tutorial + "player5Clone\nwait 6\n" + Turns(4, 8) + "wait 20\n" + page
 				// The second: a unit skill, the helper's and a unit's attack, the next wave, a sword skill.
 				+ Next(2) + "swipe UIContainer/tutorialBattlePrefb/player0Clone down\nwait 8\n" + Next(2) + tutorial + "player5Clone\nwait 8\n" + tutorial + "player1Clone\nwait 10\n"
-				+ Turns(2) + page + Next(3) + "swipe UIContainer/tutorialBattlePrefb/player1Clone up\nwait 15\n" + Turns(4) + "wait 20\n"
+				+ Turns(2) + page + Next(3) + "swipe UIContainer/tutorialBattlePrefb/player1Clone up\nwait 15\n" + Turns(4) + "wait 25\n"
+				// The gacha page: the scout button, its confirm, the drawn unit, and the pages to the reload.
+				+ Next(1, main + "TutorialBackground") + main + "RareGacha_rareGachaBtn#GachaBtn1Clicked\nwait 2\n" + Next(1, main + "TutorialBackground") + main + "RareGacha_btnConfirm#ConfirmBtnClicked\nwait 6\n"
+				+ "show UIContainer/coreContainer/GachaResult/nameLabel\n" + Next(4, main + "TutorialBackground") + "wait 6\n"
 				// The character, weapon, element and name pages (an empty name first), and the confirm.
 				+ "tap " + input + "inputStart/nextBtn\nwait 1\ntap " + input + "inputStart/confirmBtn\nwait 2\ntap " + input + "0030/confirmBtn\nwait 2\ntap " + input + "0040/confirmBtn\nwait 2\n"
 				+ "tap " + input + "0050/confirmBtn\nwait 1\nshow " + input + "0060\ntap " + input + "0050/PopupConfirmBtn\nwait 2\ntype " + input + "0050/nameInput ユウキ\ntap " + input + "0050/confirmBtn\nwait 2\n"
@@ -132,6 +135,9 @@ namespace Game.Tests
 			Assert.Equal("ユウキ", created.player.name);
 			Assert.NotEqual(Session.Server.player.id, created.player.id);
 			Assert.False(created.play_tutorials.unit_clear || created.play_tutorials.item_clear || created.play_tutorials.quest_clear);
+			// The sign-up's gacha id gives the new player the unit its draw showed.
+			int drawn = System.Linq.Enumerable.Single(created.player_npc_character).m_npc_character_id;
+			Assert.Contains("nameLabel \"" + GameServer.Master.Row("m_character_kind", GameServer.Master.Int("m_npc_character", drawn, "m_character_kind_id"))["long_name"] + "\"", shown);
 		}
 	}
 }
