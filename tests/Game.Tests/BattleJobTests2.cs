@@ -109,11 +109,13 @@ namespace Game.Tests
 		[Fact]
 		public void TheMenuShowsTheTurnAndGivingUpLeadsBackToTheQuests()
 		{
-			string shown = Session.Play(BattleJobTests.Quest() + BattleJobTests.Turn + GiveUp + "show UIContainer/coreContainer");
+			// The training's boss outlives the first turn, as quest 1's goblin may not: a won area
+			// begins the next at turn 1 again.
+			string shown = Session.Play(Training + "wait 20\n" + BattleJobTests.Turn + GiveUp + "show UIContainer/coreContainer");
 
 			Assert.Contains("battleTurnLabel \"TURN 2\"", shown);
 			Assert.Contains("/api/quest/retire\" post request success", Session.Log);
-			Assert.Matches(new Regex("QuestCollectonView\\(Clone\\)(.|\n)*Title \"草原の入口\""), shown);
+			Assert.Matches(new Regex("QuestSpecialSingleGroup\\(Clone\\)(.|\n)*Title \"森の特訓\""), shown);
 		}
 
 		[Fact]
