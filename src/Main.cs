@@ -253,13 +253,17 @@ public class Main : MonoBehaviour
 		{
 			yield return null;
 		}
-		LitJson.JsonData device = new LitJson.JsonData();
-		device["secret_key"] = PlayerData.playerUuid = AppSystemInfo.GetPlayerUuid();
-		device["device_id"] = AppSystemInfo.GetPlayerDeviceId();
+		bool authenticated = false;
+		BELAuthLogic authLogic = GameObject.Find("UICamera").AddComponent<BELAuthLogic>();
+		authLogic.playerUuid = PlayerData.playerUuid = AppSystemInfo.GetPlayerUuid();
+		authLogic.functionDel = (succeed, obj) => authenticated = true;
+		authLogic.launch = true;
+		while (!authenticated)
+		{
+			yield return null;
+		}
+		Destroy(authLogic);
 		object reply = null;
-		yield return Game.Api.APIs.Post<AuthAccesstokenResponse>(Game.Api.APIs.SERVER_HOST + Game.Api.APIs.AUTH_ACCESSTOKEN, device.ToJson(), (obj, status) => reply = obj);
-		PlayerData.playerAccessToken = new PlayerAccessToken();
-		PlayerData.playerAccessToken.access_token = ((AuthAccesstokenResponse)reply).access_token;
 		yield return Game.Api.APIs.Get<PlayerSignInResponse>(Game.Api.APIs.SERVER_HOST + Game.Api.APIs.PLAYER_SIGNIN, (obj, status) => reply = obj);
 		PlayerData.GetPlayerData((PlayerSignInResponse)reply);
 		done();

@@ -277,9 +277,9 @@ namespace Player
 			string method = Method(ref rest);
 			GameObject go = Find(rest);
 			bool done = UICamera.SimulateClick(go);
-			if (done && method != null && !CallTarget(go, method))
+			if (done && method != null)
 			{
-				Console.WriteLine("no script with " + method + " at " + rest);
+				Wire(go, method, rest);
 			}
 			Report(rest, done);
 		}
@@ -297,10 +297,6 @@ namespace Player
 			return method;
 		}
 
-		/// <summary>
-		/// "PATH[#Method] VALUE" (or "PATH VALUE #Method"): the UISlider at or under PATH takes the
-		/// value as a drag gives it, firing its change; Method is then called as its change's target.
-		/// </summary>
 		// The path (names may hold spaces, as "Scroll View") and the last word after it.
 		static string[] PathAnd(string rest)
 		{
@@ -308,6 +304,10 @@ namespace Player
 			return space < 0 ? new string[] { rest.Trim() } : new string[] { rest.Substring(0, space).Trim(), rest.Substring(space + 1).Trim() };
 		}
 
+		/// <summary>
+		/// "PATH[#Method] VALUE" (or "PATH VALUE #Method"): the UISlider at or under PATH takes the
+		/// value as a drag gives it, firing its change; Method is then called as its change's target.
+		/// </summary>
 		static void Slide(string rest)
 		{
 			string method = Method(ref rest);
@@ -320,10 +320,7 @@ namespace Player
 				if (method != null)
 				{
 					UIProgressBar.current = slider;
-					if (!CallTarget(slider.gameObject, method))
-					{
-						Console.WriteLine("no script with " + method + " at " + words[0]);
-					}
+					Wire(slider.gameObject, method, words[0]);
 					UIProgressBar.current = null;
 				}
 			}
@@ -365,6 +362,15 @@ namespace Player
 				UICamera.SimulatePress(go, false, false);
 			}
 			Report(words[0], done);
+		}
+
+		// The prefab's wiring of the object to Method, or a line saying that no script has it.
+		static void Wire(GameObject go, string method, string path)
+		{
+			if (!CallTarget(go, method))
+			{
+				Console.WriteLine("no script with " + method + " at " + path);
+			}
 		}
 
 		static bool CallTarget(GameObject go, string method)

@@ -529,8 +529,7 @@ namespace UnityEngine
 			int counted = 0;
 			foreach (MethodBase m in ScriptCode(f.DeclaringType))
 			{
-				MethodBody body = m.GetMethodBody();
-				byte[] il = body == null ? new byte[0] : body.GetILAsByteArray();
+				byte[] il = IL(m);
 				bool reads = false;
 				for (int i = 0; i + 4 < il.Length && !reads; i++)
 				{
@@ -552,8 +551,15 @@ namespace UnityEngine
 			return counted;
 		}
 
+		// A method's IL; none for one with no body.
+		internal static byte[] IL(MethodBase m)
+		{
+			MethodBody body = m.IsAbstract ? null : m.GetMethodBody();
+			return body == null ? new byte[0] : body.GetILAsByteArray();
+		}
+
 		// The methods of a script, those of its nested types (lambdas, coroutines) included.
-		static List<MethodBase> ScriptCode(Type type)
+		internal static List<MethodBase> ScriptCode(Type type)
 		{
 			const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
 			List<MethodBase> code = new List<MethodBase>(type.GetMethods(all));
@@ -596,8 +602,7 @@ namespace UnityEngine
 			string[] calls = { "get_transform", "get_parent", "get_gameObject", null, "SetActive" };
 			foreach (MethodBase m in ScriptCode(f.DeclaringType))
 			{
-				MethodBody body = m.GetMethodBody();
-				byte[] il = body == null ? new byte[0] : body.GetILAsByteArray();
+				byte[] il = IL(m);
 				for (int i = 0; i + 25 < il.Length; i++)
 				{
 					if (il[i] != 0x7B || BitConverter.ToInt32(il, i + 1) != f.MetadataToken)

@@ -235,17 +235,11 @@ namespace UnityEngine
 		// Whether the code of the field's class (coroutines and lambdas included) stores to it: the IL's stfld.
 		static bool Stores(FieldInfo f)
 		{
-			const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
-			List<MethodBase> code = new List<MethodBase>(f.DeclaringType.GetMethods(all));
-			code.AddRange(f.DeclaringType.GetConstructors(all));
-			foreach (Type nested in f.DeclaringType.GetNestedTypes(all))
-			{
-				code.AddRange(nested.GetMethods(all));
-			}
+			List<MethodBase> code = Engine.ScriptCode(f.DeclaringType);
+			code.AddRange(f.DeclaringType.GetConstructors(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly));
 			foreach (MethodBase m in code)
 			{
-				MethodBody body = m.GetMethodBody();
-				byte[] il = body == null ? new byte[0] : body.GetILAsByteArray();
+				byte[] il = Engine.IL(m);
 				for (int i = 0; i + 4 < il.Length; i++)
 				{
 					if (il[i] == 0x7D && BitConverter.ToInt32(il, i + 1) == f.MetadataToken)
@@ -339,8 +333,7 @@ namespace UnityEngine
 					code.AddRange(t.GetConstructors(all));
 					foreach (MethodBase m in code)
 					{
-						MethodBody body = m.IsAbstract ? null : m.GetMethodBody();
-						byte[] il = body == null ? new byte[0] : body.GetILAsByteArray();
+						byte[] il = Engine.IL(m);
 						for (int i = 0; i + 4 < il.Length; i++)
 						{
 							// a call of a generic method's instance (a MethodSpec token, table 0x2B)
