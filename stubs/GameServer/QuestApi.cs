@@ -245,13 +245,10 @@ namespace GameServer
 			monster._vit = Master.Int(m, "vit");
 			monster._int = Master.Int(m, "intl");
 			monster._men = Master.Int(m, "men");
-			double rate;
-			double.TryParse(Master.Str(m, "critical_hit_incidence_rate"), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out rate);
-			monster.critical_hit_incidence_rate = rate;
+			monster.critical_hit_incidence_rate = Rate(m, "critical_hit_incidence_rate");
 			monster.unit_skill = new List<BattleUnitSkill>();
 			monster.monster_unit_skill = UnitSkill(Master.Int(m, "m_unit_skill_id"));
-			double.TryParse(Master.Str(m, "unit_skill_perform_rate"), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out rate);
-			monster.unit_skill_perform_rate = rate;
+			monster.unit_skill_perform_rate = Rate(m, "unit_skill_perform_rate");
 			monster.unitSkillChanges = new List<BattleMonsterUnitSkillChange>();
 			monster.monster_weak_weapon_category = new List<BattleMonsterWeakWeaponCategory>();
 			monster.monster_weak_weapon_category_info = new List<MonsterWeakWeaponCategoryInfo>();
@@ -493,7 +490,7 @@ namespace GameServer
 			skill.hit_num = Master.Int(m, "hit_num");
 			skill.unit_skill_type = Master.Int(m, "unit_skill_type");
 			skill.effect_range = Master.Int(m, "effect_range");
-			double.TryParse(Master.Str(m, "heal_rate"), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out skill.heal_rate);
+			skill.heal_rate = Rate(m, "heal_rate");
 			skill.m_attached_effect_category_id = new List<int>();
 			foreach (string category in Master.Str(m, "m_attached_effect_category_id_List").Split('|'))
 			{

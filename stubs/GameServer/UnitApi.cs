@@ -852,7 +852,7 @@ namespace GameServer
 		static object Awake(Req req)
 		{
 			PlayerNpcCharacter unit = Unit(req.Int("id"));
-			int kind = Master.Int("m_npc_character", unit.m_npc_character_id, "m_character_kind_id");
+			int kind = Kind(unit);
 			int receiptId = 0;
 			int afterKind = 0;
 			foreach (KeyValuePair<int, Dictionary<string, string>> row in Master.Table("m_character_awake_receipt"))
