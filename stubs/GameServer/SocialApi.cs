@@ -1,4 +1,4 @@
-// Stand-in for the game's server: friends (/api/friend) and gacha (/api/gacha); draws pick from the master characters, and paid draws are refused as unpaid.
+// Stand-in for the game's server: friends (/api/friend) and gacha (/api/gacha); draws pick from the master characters and spend the friend points, tickets or coins the player holds.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -13,17 +13,17 @@ namespace GameServer
 		public static void Register()
 		{
 			Dictionary<string, Program.Handler> r = Program.routes;
-			r["/api/friend/list"] = req => FriendList("friend");
-			r["/api/friend/status"] = req => FriendList(req.Int("friend_status") == 0 ? "received" : "sent");
+			r["/api/friend/list"] = req => FriendList("friend", req.Int("present_status"));
+			r["/api/friend/status"] = req => FriendList(req.Int("friend_status") == 0 ? "received" : "sent", 0);
 			r["/api/friend/search"] = Search;
-			r["/api/friend/request"] = req => Move(req, "", "sent", "フレンド申請");
+			r["/api/friend/request"] = req => Move(req, "", "sent", "フレンド申請", "既にフレンドか申請中のプレイヤーです");
 			r["/api/friend/approve"] = req => Move(req, "received", req.Int("status") == 1 ? "friend" : "", "FRD002");
 			r["/api/friend/cancel"] = req => Move(req, "sent", "", "FRD002");
 			r["/api/friend/remove"] = req => Move(req, "friend", "", "FRD003");
 			r["/api/friend/present"] = Present;
 			r["/api/gacha/list"] = GachaList;
 			r["/api/gacha/free"] = Draw;
-			r["/api/gacha/payment"] = req => { throw new ApiError("PAY001", "No payment is taken here: the draw stays unpaid."); };
+			r["/api/gacha/payment"] = Draw;
 		}
 
 		static OtherPlayer Other(string playerId)
@@ -42,13 +42,17 @@ namespace GameServer
 			return other.friend;
 		}
 
-		static object FriendList(string relation)
+		/// <summary>
+		/// The players of one relation; present_status 1 asks only for the friends that no present
+		/// went to today.
+		/// </summary>
+		static object FriendList(string relation, int presentStatus)
 		{
 			BELFriendListResponse res = new BELFriendListResponse();
 			res.friend_list = new List<BELFriendListFriend>();
 			foreach (OtherPlayer other in State.others)
 			{
-				if (other.relation == relation)
+				if (other.relation == relation && (presentStatus != 1 || other.presentDay != Today()))
 				{
 					res.friend_list.Add(Shown(other));
 				}
@@ -65,22 +69,23 @@ namespace GameServer
 
 		/// <summary>
 		/// A friend request moving between lists: the target must be in the from list, and goes
-		/// to the to list ("" for none).
+		/// to the to list ("" for none). The refusal's reason is the message its popup shows.
 		/// </summary>
-		static object Move(Req req, string from, string to, string refusal)
+		static object Move(Req req, string from, string to, string refusal, string reason = "Not possible with this player now.")
 		{
 			OtherPlayer other = Other(req.Str("target_player_id"));
 			if ((other.relation ?? string.Empty) != from)
 			{
-				throw new ApiError(refusal, "Not possible with this player now.");
+				throw new ApiError(refusal, reason);
 			}
 			other.relation = to;
 			return new Response();
 		}
 
 		/// <summary>
-		/// A present to one friend (or to all): the friend is marked as having been sent one
-		/// (status 1).
+		/// A present to one friend (or to all that none went to today): the friend is marked with
+		/// today's day; a second present to one friend on the same day is refused. The reply lists
+		/// the friends a present can still go to.
 		/// </summary>
 		static object Present(Req req)
 		{
@@ -89,10 +94,19 @@ namespace GameServer
 			{
 				if (other.relation == "friend" && (target == null || other.friend.player_id == target))
 				{
-					other.friend.status = 1;
+					if (other.presentDay == Today() && target != null)
+					{
+						throw new ApiError("FRD004", "A present went to this friend today.");
+					}
+					other.presentDay = Today();
 				}
 			}
-			return FriendList("friend");
+			return FriendList("friend", 1);
+		}
+
+		static int Today()
+		{
+			return State.Now() / 86400;
 		}
 
 		/// <summary>
@@ -141,8 +155,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// A draw paid with friend points or tickets: count characters picked at random from
-		/// m_npc_character join the player. A draw that costs coins is refused as unpaid.
+		/// A draw paid with friend points, tickets or coins: count characters picked at random from
+		/// m_npc_character join the player.
 		/// </summary>
 		static object Draw(Req req)
 		{
@@ -153,14 +167,10 @@ namespace GameServer
 			{
 				throw new ApiError("GHA001", "No such gacha.");
 			}
-			if (gacha.type != "friend_point" && gacha.type != "ticket")
-			{
-				throw new ApiError("PAY001", "No payment is taken here: the draw stays unpaid.");
-			}
 			BELGachaInfoEntity info = gacha.gacha_info.Find(i => i.gacha_id == gachaId);
 			int cost = info.price;
 			Player player = State.player.player;
-			int having = gacha.type == "friend_point" ? player.friend_point : gacha.having_num;
+			int having = gacha.type == "friend_point" ? player.friend_point : gacha.type == "coin" ? player.coin : gacha.having_num;
 			if (having < cost)
 			{
 				throw new ApiError("GHA002", "Not enough to draw.");
@@ -173,6 +183,10 @@ namespace GameServer
 			if (gacha.type == "friend_point")
 			{
 				player.friend_point -= cost;
+			}
+			else if (gacha.type == "coin")
+			{
+				player.coin -= cost;
 			}
 			else
 			{

@@ -26,13 +26,15 @@ namespace GameServer
 
 	/// <summary>
 	/// Another player, as friend lists and searches show them; relation is "friend", "received"
-	/// (asked to be our friend), "sent" (we asked) or empty.
+	/// (asked to be our friend), "sent" (we asked) or empty; presentDay is the day (since 1970)
+	/// a present last went to them.
 	/// </summary>
 	public class OtherPlayer
 	{
 		public string complicate_id;
 		public string relation;
 		public BELFriendListFriend friend;
+		public int presentDay;
 	}
 
 	/// <summary>

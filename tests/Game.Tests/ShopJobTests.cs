@@ -49,14 +49,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void APaidDrawIsRefusedUnpaidAndChangesNothing()
+		public void CoinDrawsSpendTheCoinsHeldUntilTooFewAreLeft()
 		{
-			string shown = Session.Play(Gachas + "tap " + Gacha + "rightArrowBtn#RightArrowBtnClicked\nwait 2\n" + Draw(1) + "show " + Core + "popup\nshow UIContainer/header/lblCoin");
+			string back = "show UIContainer/header/lblCoin\ntap " + Core + "GachaResult#ReturnBack\nwait 3\n";
+			string shown = Session.Play(Gachas + "tap " + Gacha + "rightArrowBtn#RightArrowBtnClicked\nwait 2\n" + Draw(1) + "show " + Core + "GachaResult/nameLabel\n" + back + Draw(1) + back
+				+ "tap " + Gacha + "gachaItem1/gachaBtnSprite2D1#GachaBtn1Clicked\nwait 1\nshow " + Core + "gachaConfirm");
 			Assert.Contains("message2 \"ジュエルを5個消費します\"", shown);
-			Assert.Contains("popupErrorCode \"PAY001\"", shown);
-			Assert.Contains("lblCoin \"10\"", shown);
-			Assert.Equal(10, Session.Server.player.coin);
-			Assert.Equal(5, Session.Server.player_npc_character.Count);
+			Assert.Contains("nameLabel \"", shown);
+			Assert.Contains("lblCoin \"5\"", shown);
+			Assert.Contains("lblCoin \"0\"", shown);
+			Assert.Contains("right \"[ffcc00]0[-]\"", shown);
+			Assert.Contains("purchaseBtn", shown);
+			Assert.Equal(0, Session.Server.player.coin);
+			Assert.Equal(7, Session.Server.player_npc_character.Count);
 		}
 
 		[Fact]

@@ -72,14 +72,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void SearchRefusesAnUnknownIdAndSendsARequestToAKnownOne()
+		public void SearchRefusesAnUnknownIdAndSendsARequestToAKnownOneButNotToAFriend()
 		{
 			string search = Core + "searchView";
 			string shown = Session.Play(Home + "tap " + Cards + "8\nwait 2\ntype " + search + "/friendId 99999999\ntap " + search + "#SearchBtnClicked\nwait 2\nshow " + Core + "popup\n" + Ok
-				+ "type " + search + "/friendId 10000004\ntap " + search + "#SearchBtnClicked\nwait 2\nshow " + Core + "friendInfo\ntap " + Core + "friendInfo#RightBtnClicked\nwait 2\nshow " + Core + "popup");
+				+ "type " + search + "/friendId 10000004\ntap " + search + "#SearchBtnClicked\nwait 2\nshow " + Core + "friendInfo\ntap " + Core + "friendInfo#RightBtnClicked\nwait 2\nshow " + Core + "popup\n" + Ok
+				+ "type " + search + "/friendId 10000002\ntap " + search + "#SearchBtnClicked\nwait 2\ntap " + Core + "friendInfo#RightBtnClicked\nwait 2\nshow " + Core + "popup");
 			Assert.Contains("popupMessage \"該当するプレイヤーが見つかりませんでした\"", shown);
 			Assert.Contains("friendName \"セラ\"", shown);
 			Assert.Contains("popupMessage \"フレンド申請を送りました\"", shown);
+			Assert.Contains("popupMessage \"既にフレンドか申請中のプレイヤーです\"", shown);
 			Assert.Equal("sent", Other("p0004"));
 		}
 
@@ -103,16 +105,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AGiftIsSentToAFriendAndARankLockedOneIsRefused()
+		public void AGiftIsSentToAFriendOnceADayAndARankLockedOneIsRefused()
 		{
 			string gifts = Core + "friendGiftSendList/grid/";
+			// Tapped twice before the reply rebuilds the list: the second present goes to the same friend.
+			string send = "tap " + Core + "FriendGiftSendSelectList/scrGrid/friendListItem0#onFriendSendClicked\n";
 			string shown = Session.Play(Home + "tap " + Cards + "10\nwait 2\nshow " + gifts + "\ntap " + gifts + "friendPresent_4\nwait 1\nshow " + Core + "popup\n" + Ok
 				+ "tap " + gifts + "friendPresent_1\nwait 2\nshow " + Core + "FriendGiftSendSelectList/scrGrid\n"
-				+ "tap " + Core + "FriendGiftSendSelectList/scrGrid/friendListItem0#onFriendSendClicked\nwait 2");
+				+ send + send + "wait 2\nshow " + Core + "FriendGiftSendSelectList/scrGrid\nshow " + Core + "popup");
 			Assert.Contains("popupMessage \"ランク10以上で送ることができます\"", shown);
 			Assert.Contains("friendName \"ミナ\"", shown);
-			Assert.Equal(1, GameServer.State.others.Find(o => o.friend.player_id == "p0002").friend.status);
-			Assert.Equal(0, GameServer.State.others.Find(o => o.friend.player_id == "p0005").friend.status);
+			Assert.DoesNotContain("ミナ", shown.Substring(shown.LastIndexOf("scrGrid")));
+			Assert.Contains("friendName \"リオ\"", shown);
+			Assert.Contains("popupErrorCode \"FRD004\"", shown);
+			Assert.NotEqual(0, GameServer.State.others.Find(o => o.friend.player_id == "p0002").presentDay);
+			Assert.Equal(0, GameServer.State.others.Find(o => o.friend.player_id == "p0005").presentDay);
 		}
 	}
 }
