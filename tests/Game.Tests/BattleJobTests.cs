@@ -125,14 +125,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ANormalAttackLogsItsDamage()
-		{
-			string shown = Session.Play(Quest() + "tap UIContainer/battlePanel/playerPanel/player0\nwait 4\n" + Log);
-
-			Assert.Matches(new Regex("lable \"アルトの攻撃！\"\n\\s*log\\d+\n\\s*lable \"ゴブリンに\\d+のダメージ\""), shown);
-		}
-
-		[Fact]
 		public void ElementsInChainMakeACombo()
 		{
 			string shown = Session.Play(Quest() + Watched(Turns(5), "show UIContainer/battleDamageRate/label\nshow UIContainer/battleComboValue\n", "0.1", 80));
@@ -169,30 +161,23 @@ namespace Game.Tests
 			Assert.Contains("lable \"アルトの攻撃！\"", shown);
 			Assert.Contains("lable \"ミナの攻撃！\"", shown);
 			Assert.Contains("lable \"ルークの攻撃！\"", shown);
+			Assert.Matches(new Regex("lable \"アルトの攻撃！\"\n\\s*log\\d+\n\\s*lable \"ゴブリンに\\d+のダメージ\""), shown);
 		}
 
 		[Fact]
-		public void TheWinSendsTheQuestEndWithTheDrops()
-		{
-			Session.Play(Won());
-
-			// The seed player has 5,000 gold, 10 iron ores and 10 wheat.
-			Assert.Equal(5100, Session.Server.player.money);
-			Assert.Equal(11, Session.Server.player_material.Find(m => m.m_material_id == 1).amount);
-			Assert.Equal(11, Session.Server.player_ingredient.Find(i => i.m_ingredient_id == 1).amount);
-			PlayerCurrentClearedQuestGroup group = Session.Server.player_quest_clear.current_cleared_quest_groups.Find(g => g.m_quest_group_id == 1);
-			Assert.True(group.last_m_quest_id == 2 && group.last_quest_is_new);
-		}
-
-		[Fact]
-		public void TheResultScreensShowTheGainsAndLeadBackToTheQuestScreen()
+		public void TheWinSendsTheQuestEndWithTheDropsAndTheResultScreensLeadBackToTheQuestScreen()
 		{
 			string shown = Session.Play(Won() + Results + "show UIContainer/coreContainer\nshow UIContainer/header");
 
 			Assert.Contains("getMoney \"+100\"", shown);
 			Assert.Contains("getExp \"+10\"", shown);
 			Assert.Contains("nameText \"鉄鉱石\"", shown);
+			// The seed player has 5,000 gold, 10 iron ores and 10 wheat.
 			Assert.Contains("lblGold \"5,100\"", shown);
+			Assert.Equal(11, Session.Server.player_material.Find(m => m.m_material_id == 1).amount);
+			Assert.Equal(11, Session.Server.player_ingredient.Find(i => i.m_ingredient_id == 1).amount);
+			PlayerCurrentClearedQuestGroup group = Session.Server.player_quest_clear.current_cleared_quest_groups.Find(g => g.m_quest_group_id == 1);
+			Assert.True(group.last_m_quest_id == 2 && group.last_quest_is_new);
 			// Back on the quest list, the quest after the cleared one is new.
 			Assert.Matches(new Regex("QuestCollectonView\\(Clone\\)(.|\n)*Title \"森の入口\"\n\\s*Label sprite=02_Quest_New_tag"), shown);
 		}

@@ -1,10 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
-using System.Threading.Tasks;
 using Game.Api;
 using Game.Api.Model.PlayerSignIn;
 using Game.BusinessEntities;
@@ -61,56 +56,6 @@ namespace Game.Tests
 		static T Logic<T>() where T : BELGeneralAPILogic
 		{
 			return new GameObject(typeof(T).Name).AddComponent<T>();
-		}
-
-		/// <summary>
-		/// Sends the logic's request to a listener on this machine standing in for the server,
-		/// answers it with the reply JSON and runs frames until the logic calls back. The scene holds
-		/// the game's UI root, as on the phone. Gives the request's path and body.
-		/// </summary>
-		static string[] Exchange(BELGeneralAPILogic logic, string replyJson, out object result)
-		{
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			HttpListener listener = new HttpListener();
-			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-			listener.Start();
-			if (GameObject.Find("UIContainer") == null)
-			{
-				new GameObject("UIContainer");
-			}
-			string host = APIs.SERVER_HOST;
-			APIs.SERVER_HOST = "http://127.0.0.1:" + port;
-			bool done = false;
-			object got = null;
-			logic.functionDel = (ok, obj) => { done = true; got = obj; };
-			try
-			{
-				Task<HttpListenerContext> pending = listener.GetContextAsync();
-				logic.SendAPIRequest();
-				Assert.True(pending.Wait(10000));
-				HttpListenerContext ctx = pending.Result;
-				string body = new System.IO.StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
-				byte[] reply = Encoding.UTF8.GetBytes(replyJson);
-				ctx.Response.ContentType = "application/json";
-				ctx.Response.OutputStream.Write(reply, 0, reply.Length);
-				ctx.Response.Close();
-				for (int i = 0; i < 500 && !done; i++)
-				{
-					Engine.RunFrame();
-					Thread.Sleep(10);
-				}
-				Assert.True(done);
-				result = got;
-				return new string[] { ctx.Request.Url.AbsolutePath, body };
-			}
-			finally
-			{
-				APIs.SERVER_HOST = host;
-				listener.Stop();
-			}
 		}
 
 		[Fact]

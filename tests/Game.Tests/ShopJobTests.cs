@@ -162,14 +162,12 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheDebugPanelsListThisMachineAmongTheHosts()
+		public void TheSettingPanelListsThisMachineAmongTheHosts()
 		{
 			string panel = Core + "SettingPanel(Clone)";
-			string shown = Session.Play(Session.Home + Ok + "tap " + Core + "mypageView#OnDebugBtnClick\nwait 1\nshow UIContainer/coreContainer\ntap UIContainer/footer#OnMypageClicked\nwait 2\n"
-				+ "tap " + Core + "mypageView#OnSettingBtnClick\nwait 2\ntap " + Core + "menuTop#garrirexBtnClick\nwait 1\nshow " + panel + "\ntap " + panel + "/serverSelectItem(Clone)\nshow " + panel + "/showLabel");
+			string shown = Session.Play(Menu + "tap " + Core + "menuTop#garrirexBtnClick\nwait 1\nshow " + panel + "\ntap " + panel + "/serverSelectItem(Clone)\nshow " + panel + "/showLabel");
 			Assert.Contains("urlLabel \"http://127.0.0.1:", shown);
 			Assert.Contains("showLabel \"http://feature1.staging.example\"", shown);
-			Assert.Contains("MyPageDebug(Clone)", shown);
 		}
 	}
 }

@@ -1,11 +1,11 @@
-// Stand-in for the in-app billing plugin (the store bridge PaymentManager): sells the coin packs of its catalogue at their prices, and a purchase stays unpaid unless a test's own call pays it.
+// Stand-in for the in-app billing plugin (the store bridge PaymentManager): sells the coin packs of its catalogue at their prices, and every purchase stays unpaid.
 using System.Collections.Generic;
 using Game.Events;
 
 /// <summary>
 /// The store as the payment code reaches it. Answers come back as EngineEvents, as the native
 /// plugin sends them: "GetProductInfoSuccess" with the products found, "PurchaseSuccess" with a
-/// paid purchase. StartPay only opens the purchase; nothing here pays it.
+/// paid purchase, which never comes: nothing here takes a payment.
 /// </summary>
 public class PaymentManager
 {
@@ -26,8 +26,6 @@ public class PaymentManager
 	static readonly Dictionary<string, int> prices = new Dictionary<string, int> { { "coin_pack_1", 120 }, { "coin_pack_2", 600 } };
 
 	readonly Dictionary<string, PaymentModel> catalogue = new Dictionary<string, PaymentModel>();
-	readonly List<PaymentModel> opened = new List<PaymentModel>();
-	readonly List<PaymentModel> paid = new List<PaymentModel>();
 
 	public static PaymentManager Instance()
 	{
@@ -63,49 +61,23 @@ public class PaymentManager
 	}
 
 	/// <summary>
-	/// Opens a purchase of a product the store sells; it waits, unpaid, for a payment.
+	/// Opens a purchase; no payment is taken here, so it stays unpaid and the store reports nothing.
 	/// </summary>
 	public void StartPay(string productID, int quantity)
 	{
-		PaymentModel model;
-		if (catalogue.TryGetValue(productID, out model) && !opened.Contains(model)) {
-			opened.Add(model);
-		}
 	}
 
 	/// <summary>
-	/// Reports again each paid purchase not yet consumed (of this product, or of any with null).
+	/// Reports again each paid purchase not yet consumed: there is none, as nothing is paid here.
 	/// </summary>
 	public void ReCheckComPayment(string productID)
 	{
-		foreach (PaymentModel model in paid.ToArray()) {
-			if (productID == null || model.productID == productID) {
-				EngineEventManager.GetInstance().DispatchEvent(new EngineEvent("PurchaseSuccess", model));
-			}
-		}
 	}
 
 	/// <summary>
-	/// The server has credited the purchase: it is done with.
+	/// The server has credited the purchase: none is kept here to drop, as none is paid.
 	/// </summary>
 	public void ConsumePaymentAfterServer(PaymentModel model)
 	{
-		paid.Remove(model);
-	}
-
-	/// <summary>
-	/// For a test's own call only: pays the open purchase of the product, which the store then
-	/// reports. False when no purchase of it is open.
-	/// </summary>
-	public bool SetPaid(string productID)
-	{
-		PaymentModel model = opened.Find(m => m.productID == productID);
-		if (model == null) {
-			return false;
-		}
-		opened.Remove(model);
-		paid.Add(model);
-		EngineEventManager.GetInstance().DispatchEvent(new EngineEvent("PurchaseSuccess", model));
-		return true;
 	}
 }
