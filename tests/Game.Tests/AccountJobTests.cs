@@ -122,8 +122,8 @@ namespace Game.Tests
 				// The gacha page: the scout button, its confirm, the drawn unit, and the pages to the reload.
 				+ Next(1, main + "TutorialBackground") + main + "RareGacha_rareGachaBtn#GachaBtn1Clicked\nwait 2\n" + Next(1, main + "TutorialBackground") + main + "RareGacha_btnConfirm#ConfirmBtnClicked\nwait 6\n"
 				+ "show UIContainer/coreContainer/GachaResult/nameLabel\n" + Next(4, main + "TutorialBackground") + "wait 6\n"
-				// The character, weapon, element and name pages (an empty name first), and the confirm.
-				+ "tap " + input + "inputStart/nextBtn\nwait 1\ntap " + input + "inputStart/confirmBtn\nwait 2\ntap " + input + "0030/confirmBtn\nwait 2\ntap " + input + "0040/confirmBtn\nwait 2\n"
+				// The character, weapon (the second: 細剣), element and name pages (an empty name first), and the confirm.
+				+ "tap " + input + "inputStart/nextBtn\nwait 1\ntap " + input + "inputStart/confirmBtn\nwait 2\ntap " + input + "0030/nextBtn\nwait 1\ntap " + input + "0030/confirmBtn\nwait 2\ntap " + input + "0040/confirmBtn\nwait 2\n"
 				+ "tap " + input + "0050/confirmBtn\nwait 1\nshow " + input + "0060\ntap " + input + "0050/PopupConfirmBtn\nwait 2\ntype " + input + "0050/nameInput ユウキ\ntap " + input + "0050/confirmBtn\nwait 2\n"
 				+ "show " + input + "0060/charaName\ntap " + input + "0060/confirmBtn\nwait 1\ntap " + input + "0060/MaskBackgroud\nwait 4\nshow UIContainer/coreContainer/mypageView/txt_name", newInstall: true);
 			Assert.Contains("textLabel \"戦闘が始まったよ。", shown);
@@ -133,6 +133,7 @@ namespace Game.Tests
 			Assert.Contains("txt_name \"ユウキ\"", shown);
 			PlayerSignInResponse created = System.Linq.Enumerable.Single(State.devices.Values, d => d.player != null).player;
 			Assert.Equal("ユウキ", created.player.name);
+			Assert.Equal(3, created.hero_character.m_weapon_category_id);
 			Assert.NotEqual(Session.Server.player.id, created.player.id);
 			Assert.False(created.play_tutorials.unit_clear || created.play_tutorials.item_clear || created.play_tutorials.quest_clear);
 			// The sign-up's gacha id gives the new player the unit its draw showed.
