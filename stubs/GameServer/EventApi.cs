@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Runtime.CompilerServices;
 using Game.Api.Model.PlayerSignIn;
 using Game.BusinessEntities;
 
@@ -372,26 +373,102 @@ namespace GameServer
 			return new DateTimeOffset(DateTime.SpecifyKind(DateTime.Parse(text, CultureInfo.InvariantCulture), DateTimeKind.Utc)).ToUnixTimeSeconds();
 		}
 
+		// Each player's count of the monsters of each m_hunter_quest_hunt_monster row felled in
+		// the hunt's stages, kept with the player's state (a fresh seed starts with none).
+		static ConditionalWeakTable<PlayerSignInResponse, Dictionary<int, int>> hunted = new ConditionalWeakTable<PlayerSignInResponse, Dictionary<int, int>>();
+
+		static int Hunted(int row)
+		{
+			int count;
+			return hunted.GetOrCreateValue(P).TryGetValue(row, out count) ? count : 0;
+		}
+
+		/// <summary>
+		/// The enabled hunt of m_hunter_quest_group whose period holds now, or null.
+		/// </summary>
+		static Dictionary<string, string> OpenHunt()
+		{
+			Dictionary<string, string> open = null;
+			foreach (Dictionary<string, string> group in Master.Table("m_hunter_quest_group").Values)
+			{
+				if (Master.Int(group, "is_enable") == 1 && Time(Master.Str(group, "start_at")) <= State.Now() && State.Now() <= Time(Master.Str(group, "end_at")))
+				{
+					open = group;
+				}
+			}
+			return open;
+		}
+
+		/// <summary>
+		/// The m_hunter_quest_hunt_monster rows of the quest while a hunt is open: none for a quest
+		/// that is not one of its stages.
+		/// </summary>
+		public static List<Dictionary<string, string>> Hunts(int questId)
+		{
+			List<Dictionary<string, string>> rows = new List<Dictionary<string, string>>();
+			if (OpenHunt() == null)
+			{
+				return rows;
+			}
+			foreach (Dictionary<string, string> hunt in Master.Table("m_hunter_quest_hunt_monster").Values)
+			{
+				if (Master.Int(hunt, "m_hunter_quest_id") == questId)
+				{
+					rows.Add(hunt);
+				}
+			}
+			return rows;
+		}
+
+		/// <summary>
+		/// A won stage of the hunt: each of its rows counts the monsters of its kind felled in the
+		/// battle (felled: count by m_monster id), and the quest end tells each row's count before
+		/// and after, with the player's points in the hunt's ranking.
+		/// </summary>
+		public static void Hunt(BELBattleFinishedResponse res, List<Dictionary<string, string>> rows, Dictionary<int, int> felled)
+		{
+			Dictionary<string, string> open = OpenHunt();
+			res.is_hunter_quest = true;
+			res.ranking_name = Master.Str(open, "name");
+			res.hunter_quest_hunt_info = new List<HunterQuestHuntInfo>();
+			foreach (Dictionary<string, string> hunt in rows)
+			{
+				Dictionary<string, string> monster = Master.Row("m_monster", Master.Int(hunt, "m_monster_id"));
+				HunterQuestHuntInfo info = new HunterQuestHuntInfo();
+				info.required_type = 0;
+				info.required_id = Master.Int(hunt, "m_monster_id");
+				info.required_hunt_num = Master.Int(hunt, "required_hunt_num");
+				info.name = Master.Str(monster, "name");
+				info.image_resource_name = Master.Str(monster, "avatar_resource_name");
+				info.m_elemental_id = Master.Int(monster, "m_elemental_id");
+				info.before_hunt_num = Hunted(Master.Int(hunt, "ID"));
+				felled.TryGetValue(info.required_id, out info.hunt_num);
+				info.after_hunt_num = hunted.GetOrCreateValue(P)[Master.Int(hunt, "ID")] = info.before_hunt_num + info.hunt_num;
+				res.hunter_quest_hunt_info.Add(info);
+			}
+			RankingGroup ranking = State.rankingGroups.Find(g => g.m_general_ranking_group_id == Master.Int(open, "ID"));
+			if (ranking != null && ranking.rankings[0].values.ContainsKey(P.player.id))
+			{
+				res.current_player_total_ranking = RankOf(ranking.rankings[0], P.player.id);
+				res.current_player_total_point = ranking.rankings[0].values[P.player.id];
+			}
+		}
+
 		/// <summary>
 		/// The enabled hunt of m_hunter_quest_group whose period holds now, with its stages: one
 		/// per quest of m_hunter_quest_hunt_monster (an m_quest id), in quest order, placed by
 		/// m_hunter_quest_place_image_disp_address, each locked until the quest before it is
-		/// cleared and asking its monsters to be hunted. Without one the hunt is closed and names
-		/// the last one that ended.
+		/// cleared and asking its monsters to be hunted, with the count felled so far. Without one
+		/// the hunt is closed and names the last one that ended.
 		/// </summary>
 		static object HunterTop(Req req)
 		{
-			Dictionary<string, string> open = null;
+			Dictionary<string, string> open = OpenHunt();
 			Dictionary<string, string> ended = null;
 			foreach (Dictionary<string, string> group in Master.Table("m_hunter_quest_group").Values)
 			{
-				long start = Time(Master.Str(group, "start_at"));
 				long end = Time(Master.Str(group, "end_at"));
-				if (Master.Int(group, "is_enable") == 1 && start <= State.Now() && State.Now() <= end)
-				{
-					open = group;
-				}
-				else if (end < State.Now() && (ended == null || end > Time(Master.Str(ended, "end_at"))))
+				if (end < State.Now() && (ended == null || end > Time(Master.Str(ended, "end_at"))))
 				{
 					ended = group;
 				}
@@ -472,6 +549,8 @@ namespace GameServer
 					progress.required_name = Master.Str(monster, "name");
 					progress.image_resource_name = Master.Str(monster, "avatar_resource_name");
 					progress.m_elemental_id = Master.Int(monster, "m_elemental_id");
+					progress.current_num = Hunted(Master.Int(hunt, "ID"));
+					progress.is_clear = progress.current_num >= progress.required_hunt_num;
 					stage.stage_progress.Add(progress);
 				}
 				res.stages.Add(stage);

@@ -47,6 +47,8 @@ namespace GameServer
 			public int partyIndex;
 			public int stamina;
 			public Dictionary<int, BattleQuestBattleMonsterDrop> drops = new Dictionary<int, BattleQuestBattleMonsterDrop>();
+			// The m_monster id of each monster of the battles, by its id in the battle.
+			public Dictionary<int, int> monsters = new Dictionary<int, int>();
 		}
 
 		static Running running;
@@ -110,6 +112,12 @@ namespace GameServer
 			res.param.m_ap_recovery_continue_shop = P.constant_data.m_ap_recovery_continue_shop;
 			res.battle = new BattleBattle();
 			res.battle.quest = Quest(questId, quest);
+			res.is_hunter_quest = EventApi.Hunts(questId).Count > 0;
+			foreach (BattleQuestBattle battle in res.battle.quest.quest_battles)
+			{
+				battle.battle_monsters.ForEach(m => running.monsters[m.id] = m.master_id);
+				battle.reinforce_monsters.ForEach(m => running.monsters[m.id] = m.master_id);
+			}
 			res.player = new Game.Api.Model.BattleResponse.Player.BattlePlayer();
 			res.player.player = new BattlePlayerInfo();
 			res.player.player.id = P.player.id;
@@ -615,7 +623,8 @@ namespace GameServer
 
 		/// <summary>
 		/// The clear is recorded (quest group and chapter), the quest's experience and money are
-		/// given, and the drops the battle carried that the client reports are granted.
+		/// given, the drops the battle carried that the client reports are granted, and a stage of
+		/// the hunt counts the hunt's monsters felled.
 		/// </summary>
 		static object End(Req req)
 		{
@@ -716,6 +725,21 @@ namespace GameServer
 			res.clear_reward_list = new List<LoginBonusEntity>();
 			res.quest_clear_rewards_info = new List<string>();
 			res.hunter_quest_hunt_info = new List<HunterQuestHuntInfo>();
+			List<Dictionary<string, string>> hunts = EventApi.Hunts(battle.questId);
+			if (hunts.Count > 0)
+			{
+				// The battle's kills by the monsters' ids, counted by m_monster id.
+				Dictionary<int, int> felled = new Dictionary<int, int>();
+				foreach (JsonData killed in req.List("kill_monsters"))
+				{
+					int master, count;
+					if (battle.monsters.TryGetValue(Req.IntOf(killed["monster_id"]), out master))
+					{
+						felled[master] = (felled.TryGetValue(master, out count) ? count : 0) + Req.IntOf(killed["amount"]);
+					}
+				}
+				EventApi.Hunt(res, hunts, felled);
+			}
 			res.updated_player_info = P.player;
 			res.updated_player_signin_response = PlayerApi.SignInData();
 			return res;

@@ -27,16 +27,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AStageStartsItsQuestsBattle()
+		public void AStageStartsItsQuestsBattleWhoseWinCountsTheHuntedMonsters()
 		{
+			const string result = Core + "questResultMain/";
 			string shown = Session.Play(Hunt + "tap " + Map + "0/npcBaseSprite#OnClickStage\nwait 4\nshow " + Core + "BossPartyItemSelect\n"
 				+ "tap " + Core + "BossPartyItemSelect/battle\nwait 3\ntap " + Core + "guestSelect/grid/QuestGuestSelectItem0\nwait 3\n"
-				+ "tap " + Core + "QuestPartyItemSelect/Button\nwait 20\nshow UI Root/Battle");
+				+ "tap " + Core + "QuestPartyItemSelect/Button\nwait 20\nshow UI Root/Battle\n"
+				// Won by the auto button; past the growth and gains screens the crusade result, its
+				// points, the stage clear, and the hunt page again.
+				+ "tap UIContainer/battleHeader/autoButton\nwait 80\ntap " + Core + "questResult/nextBtn#ClickedNextButton\nwait 3\n"
+				+ "tap " + result + "nextBtn#ClickedNext\nwait 3\ntap " + result + "nextBtn#ClickedNext\nwait 3\nshow " + result + "CrusadeResultPanel(Clone)\n"
+				+ "tap " + result + "CrusadeResultPanel(Clone)#clickHandle\nwait 2\ntap " + Core + "popup/okBtn#OnBtnOKClicked\nwait 2\n"
+				+ "tap " + result + "nextBtn#ClickedNext\nwait 3\ntap " + Core + "stageClear#onNextBtnClick\nwait 5\n"
+				+ "tap " + Map + "0/npcBaseSprite#OnClickStage\nwait 4\nshow " + Core + "BossPartyItemSelect/girdparent");
 			Assert.Contains("itemname \"草原の入口\"", shown);
 			Assert.Contains("itemname \"ゴブリン\"", shown);
 			Assert.Contains("enemyContainer_", shown);
 			// The seed player's 20 AP less the 3 of the stage's quest, paid once the battle scene has begun.
 			Assert.Equal(17, Session.Server.player.hp);
+			// The stage's goblin felled: one of the three the hunt asks for.
+			Assert.Contains("CrusadeResultItem(Clone)\n    nameText \"ゴブリン\"\n    numTxt_1 \"1\"\n    numTxt_2 \"3\"", shown);
+			Assert.Contains("nowprogress \"[ff0060]1[-]/[ffffff]3[-]\"", shown);
 		}
 
 		[Fact]
