@@ -17,8 +17,9 @@ namespace GameServer
 		{
 			csvBundle = CsvBundleBytes();
 			Dictionary<string, Program.Handler> r = Program.routes;
-			// The asset version list the client keeps as ResFileVersionInfo.csv.
-			r["/assetbundle/ResFileVersionInfo.csv"] = req => Encoding.UTF8.GetBytes("FileName,Size,Version,InitLoad,IsAssetBundle,IsTutorial\n" + CsvBundle + "," + csvBundle.Length + ",1,1,1,0\n");
+			// The asset version list the client keeps as ResFileVersionInfo.csv; the movie bundle of
+			// the seed's login display is not downloaded at the start: its missing local copy is a blank bundle.
+			r["/assetbundle/ResFileVersionInfo.csv"] = req => Encoding.UTF8.GetBytes("FileName,Size,Version,InitLoad,IsAssetBundle,IsTutorial\n" + CsvBundle + "," + csvBundle.Length + ",1,1,1,0\nswf/loginMovie,0,1,0,1,0\n");
 			r["/assetbundle/" + CsvBundle + ".assetbundle"] = req => csvBundle;
 			// The login test script fetches the NPC character table from its download folder under this name.
 			r["/dl_test1/m_npccharacter.csv"] = req => File.ReadAllBytes(Master.Resources("masterCsv/character/m_npc_character.csv"));

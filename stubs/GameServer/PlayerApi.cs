@@ -191,24 +191,46 @@ namespace GameServer
 			}
 			p.mail_unread_count = unread;
 			p.guest_player_list = SocialApi.Guests();
+			// The login bonus and display come with the sign-in alone.
+			p.login_campaign_list = new List<LoginBonusEntity>();
+			p.login_disp_direction = new List<LoginDisplayData>();
 			return p;
 		}
 
 		static object SignIn(Req req)
 		{
-			if (!req.device.signed_up)
-			{
-				throw new ApiError("PLY002", "This device has no player yet: sign up first.");
-			}
 			if (string.IsNullOrEmpty(State.player.player.name))
 			{
 				throw new ApiError("PLY001", "The player has no name yet.");
 			}
 			State.player.player.last_login_at = State.Now();
-			// The login bonus shows once: a later sign-in finds none.
-			State.player.login_campaign_list = State.loginBonus;
-			State.loginBonus = new List<LoginBonusEntity>();
-			return SignInData();
+			// The login bonus shows at the device's first sign-in of the day, and puts its day's
+			// reward in the gift box.
+			List<LoginBonusEntity> bonuses = req.device.login_bonus_date != DateTime.Today ? State.loginBonus : new List<LoginBonusEntity>();
+			req.device.login_bonus_date = DateTime.Today;
+			foreach (LoginBonusEntity bonus in bonuses)
+			{
+				LoginRewardListEntity reward = bonus.reward_list[State.loginBonusDay - 1];
+				PlayerMail mail = new PlayerMail();
+				mail.id = State.NewId();
+				mail.title = bonus.title;
+				mail.reward_message = reward.reward_message;
+				mail.reward_type = reward.reward_type;
+				mail.reward_level = reward.lv;
+				mail.rarity_num = reward.rarity_num;
+				mail.image_resource_name = reward.image_resource_name;
+				mail.is_new = mail.is_bonus = true;
+				mail.sender_type = 1;
+				mail.created_at = State.Now();
+				State.player.player_mail.Insert(0, mail);
+				Gift gift = JsonMapper.ToObject<Gift>(Program.ToJson(State.loginBonusGift));
+				gift.player_mail_id = mail.id;
+				State.gifts.Add(gift);
+			}
+			PlayerSignInResponse p = SignInData();
+			p.login_campaign_list = bonuses;
+			p.login_disp_direction = State.loginDisplay;
+			return p;
 		}
 
 		/// <summary>

@@ -209,6 +209,11 @@ namespace GameServer
 				{
 					throw new HttpFail(404, "no such path");
 				}
+				// A device that has no player yet has only sign-up among the player's paths.
+				if (!open && !req.device.signed_up && path != "/api/player/signup")
+				{
+					throw new ApiError("PLY002", "This device has no player yet: sign up first.");
+				}
 				// A device that signed up a player of its own is served that player's state.
 				Game.Api.Model.PlayerSignIn.PlayerSignInResponse seedPlayer = State.player;
 				if (req.device != null && req.device.player != null)

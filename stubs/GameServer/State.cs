@@ -13,7 +13,8 @@ namespace GameServer
 {
 	/// <summary>
 	/// A registered device; signed_up once it has created (or is bound to) a player. player is
-	/// the one it signed up, none for the seed player's device.
+	/// the one it signed up, none for the seed player's device; login_bonus_date the day its
+	/// sign-in last showed the login bonus.
 	/// </summary>
 	public class Device
 	{
@@ -22,6 +23,7 @@ namespace GameServer
 		public string secret_key;
 		public bool signed_up;
 		public PlayerSignInResponse player;
+		public DateTime login_bonus_date;
 	}
 
 	/// <summary>
@@ -57,6 +59,8 @@ namespace GameServer
 		public PlayerSignInResponse signin;
 		public List<OtherPlayer> others;
 		public List<Gift> gifts;
+		public int login_bonus_day;
+		public Gift login_bonus_gift;
 		public List<BELGachaEntity> gacha_list;
 		public List<BELQuestSpecialGroup> special_quest_groups;
 		public BattleParam battle_param;
@@ -76,8 +80,13 @@ namespace GameServer
 		public static List<BELQuestSpecialGroup> specialGroups;
 		// Quests opened with their key items.
 		public static List<int> released = new List<int>();
-		// The seed's login bonus, handed over at the next sign-in.
+		// The seed's login bonus, shown at a device's first sign-in of a day, and what its day
+		// (counted from 1 in each bonus's reward list) puts in the gift box.
 		public static List<LoginBonusEntity> loginBonus;
+		public static int loginBonusDay;
+		public static Gift loginBonusGift;
+		// The seed's login display, answered at each sign-in.
+		public static List<LoginDisplayData> loginDisplay;
 		public static BattleParam battleParam;
 		// The monsters of a quest's battles where the quest has its own; others meet m_monster in turn.
 		public static List<QuestBattleLayout> questBattles;
@@ -124,7 +133,9 @@ namespace GameServer
 			accountCode = random.Next(10000000, 100000000).ToString();
 			Fill(player);
 			loginBonus = player.login_campaign_list;
-			player.login_campaign_list = new List<LoginBonusEntity>();
+			loginBonusDay = seed.login_bonus_day;
+			loginBonusGift = seed.login_bonus_gift;
+			loginDisplay = player.login_disp_direction;
 			Fill(player.player_quest_clear);
 			UnitApi.Prepare();
 			if (player.player.hp_info == null)

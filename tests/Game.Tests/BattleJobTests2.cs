@@ -122,7 +122,7 @@ namespace Game.Tests
 		public void AHeldUnitOrMonsterShowsItsDetail()
 		{
 			string shown = Session.Play(BattleJobTests.Quest() + "hold UI Root/Battle/11 1\nwait 1\nshow UIContainer/battleCharacterDetail\n"
-				+ "tap UIContainer/battleCharacterDetail#CloseDetailView\nwait 1\nhold UI Root/Battle/enemyContainer_100000/100000 1\nwait 1\nshow UIContainer/battleMonsterDetail");
+				+ "tap UIContainer/battleCharacterDetail#CloseDetailView\nwait 1\nhold UI Root/Battle/enemyContainer_100001/100001 1\nwait 1\nshow UIContainer/battleMonsterDetail");
 
 			Assert.Contains("nameLabel \"ルーク\"", shown);
 			Assert.Matches(new Regex("unitStr\n\\s*value \"70\""), shown);

@@ -29,11 +29,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheServerDemoSignsInAndSendsTheMailReceipt()
+		public void TheServerDemoSignsInAndSendsTheMailReceiptWhichANewInstallIsRefused()
 		{
 			Session.Play("wait 2", false, "TestHttpcorutineDemo");
 			Assert.Contains("/api/player/signin\" get request ok", Session.Log);
 			Assert.Contains("/api/mail/receive\" post request success", Session.Log);
+			Session.Play("wait 2", true, "TestHttpcorutineDemo");
+			Assert.Contains("/api/mail/receive\" returned data:{\"code\":\"PLY002\"", Session.Log);
+		}
+
+		[Fact]
+		public void SpineTestLoadsTheLoginMovieBundleRoundAfterRound()
+		{
+			Session.Play("wait 3", false, "SpineTest");
+			Assert.True(Session.Log.Split("load loginMovie complete").Length > 3);
+			Assert.DoesNotContain("UnLoadAssetBundle", Session.Log);
 		}
 
 		[Fact]

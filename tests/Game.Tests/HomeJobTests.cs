@@ -39,27 +39,35 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void LoginBonusShowsItsDaysOnceAndClosesWithItsButton()
+		public void LoginBonusShowsAfterTheLoginMovieOnceADayAndPutsTheDaysRewardInTheGiftBox()
 		{
-			string shown = Session.Play(Bonus + "show " + Core + "loginCampaignPanel\ntap " + Core + "loginCampaignPanel#clickHandle\nwait 1\nshow UIContainer/coreContainer");
+			string list = Core + "MyPageGiftList";
+			string shown = Session.Play("wait 3\ntap UIContainer/LinkStart/linkStart\nwait 2.3\nshow UIContainer/loginDisplay\nwait 3.7\nshow " + Core + "loginCampaignPanel\n"
+				+ "tap " + Core + "loginCampaignPanel#clickHandle\nwait 1\nshow UIContainer/coreContainer\ntap " + Core + "popup/okBtn#OnBtnOKClicked\nwait 1\n"
+				+ "tap " + Core + "mypageView#OnMailBtnClick\nwait 2\nshow " + list + "/grid/MyPageGiftItem_0\ntap " + list + "#onBtnClicked\nwait 2");
+			Assert.StartsWith("loginDisplay\n", shown);
 			Assert.Contains("ログイン2日目！\n明日もログインしてね", shown);
 			Assert.Contains("2日目\n狼の牙 ×2", shown);
 			Assert.Equal(1, shown.Split("loginCampaignPanel").Length - 1);
-			Assert.Contains("popupMessage \"未受け取りのプレゼントが2件", shown);
-			Assert.Empty(GameServer.State.loginBonus);
+			Assert.Contains("popupMessage \"未受け取りのプレゼントが3件", shown);
+			Assert.Contains("lblGiftTitle \"ログインボーナス\"", shown);
+			Assert.Contains("lblGiftDescrible \"狼の牙 ×2\"", shown);
+			Assert.Equal(8, Session.Server.player_material.Find(m => m.m_material_id == 2).amount);
+			Assert.DoesNotContain("loginCampaignPanel", Session.Play(Bonus + "show UIContainer/coreContainer", again: true));
+			Assert.Equal(3, Session.Server.player_mail.Count);
 		}
 
 		[Fact]
 		public void GiftBoxReceivesOneFromItsDetailThenTheRest()
 		{
 			string list = Core + "MyPageGiftList";
-			string shown = Session.Play(Bonus + "tap " + Core + "mypageView#OnMailBtnClick\nwait 2\ntap " + list + "/grid/MyPageGiftItem_1/giftItem#ItemOnClicked\nwait 1\n"
+			string shown = Session.Play(Bonus + "tap " + Core + "mypageView#OnMailBtnClick\nwait 2\ntap " + list + "/grid/MyPageGiftItem_2/giftItem#ItemOnClicked\nwait 1\n"
 				+ "show " + Core + "MyPageGiftDetailDlg(Clone)\ntap " + Core + "MyPageGiftDetailDlg(Clone)#OnBtnReceiveClicked\nwait 2\nshow " + list + "/lblGiftNum\n"
 				+ "tap " + Core + "MyPageGiftResultDlg(Clone)#OnBtnOKClicked\nwait 1\ntap " + list + "#onBtnClicked\nwait 2\nshow " + list + "/lblGiftNum\n"
 				+ "tap " + Core + "MyPageGiftResultDlg(Clone)#OnBtnOKClicked\nwait 1\ntap UIContainer/header#OnReturnButtonClicked\nwait 2\nshow " + Core + "mypageView/mailLabel");
 			Assert.Contains("lblMessage \"エリナ\"", shown);
-			Assert.Contains("lblGiftNum \"1/2\"", shown);
-			Assert.Contains("lblGiftNum \"0/2\"", shown);
+			Assert.Contains("lblGiftNum \"2/3\"", shown);
+			Assert.Contains("lblGiftNum \"0/3\"", shown);
 			Assert.Contains("mailLabel \"\"", shown);
 			Assert.Equal(4910, Session.Server.player_material.Find(m => m.m_material_id == 1).amount);
 			Assert.Equal(3, Session.Server.player_npc_character.Count(u => u.m_npc_character_id == 2));
