@@ -40,7 +40,18 @@ public class Main : MonoBehaviour
 	void Start()
 	{
 		EngineEventManager.GetInstance().AddEventListener(PlayerSigninEvent, OnPlayerSignin);
-		if (PlayerData.playerSignInResponseData != null && PlayerSceneData.GetInstance().isBattleFinishing)
+		if (TutorialController.getInstance().currentPage == "0510")
+		{
+			// Back from the tutorial's first battle, whose last page is 0510: the second follows.
+			TutorialController.getInstance().StartSecondBattle();
+		}
+		else if (TutorialController.getInstance().currentPage == "0511")
+		{
+			// Back from the second battle, whose last page is 0511: the footer opens the tutorial
+			// player's gacha page for the tutorial's draw.
+			ShowGameScene();
+		}
+		else if (PlayerData.playerSignInResponseData != null && PlayerSceneData.GetInstance().isBattleFinishing)
 		{
 			// Back from a battle: the player is signed in already.
 			// After a battle the loading view stays until the returning page removes it.
@@ -49,23 +60,6 @@ public class Main : MonoBehaviour
 				ShowLoadingView();
 			}
 			ShowGameScene();
-		}
-		else if (TutorialController.getInstance().currentPage == "0510")
-		{
-			// Back from the tutorial's first battle, whose last page is 0510: the second follows.
-			TutorialController.getInstance().StartSecondBattle();
-		}
-		else if (TutorialController.getInstance().currentPage == "0511")
-		{
-			// Back from the second battle, whose last page is 0511: the tutorial player signs in on
-			// the local sign-in data, and the footer opens its gacha page for the tutorial's draw.
-			Game.Api.APIs.testLocalFlag = true;
-			StartCoroutine(Game.Api.APIs.Get<PlayerSignInResponse>(Game.Api.APIs.SERVER_HOST + Game.Api.APIs.PLAYER_SIGNIN, (obj, status) =>
-			{
-				PlayerData.GetPlayerData(obj as PlayerSignInResponse);
-				ShowGameScene();
-			}));
-			Game.Api.APIs.testLocalFlag = false;
 		}
 		else if (!string.IsNullOrEmpty(TutorialController.getInstance().currentPage) && string.IsNullOrEmpty(AppSystemInfo.GetPlayerDeviceId()))
 		{
@@ -284,8 +278,16 @@ public class Main : MonoBehaviour
 		}
 		else
 		{
-			// A new install: the tutorial's own pages register the device and create the player.
-			TutorialController.getInstance().StartTutorial(linkStartObj);
+			// A new install: the tutorial player signs in on the local sign-in data, whose guest
+			// joins the tutorial's battles; the tutorial's own pages register the device and create
+			// the player.
+			Game.Api.APIs.testLocalFlag = true;
+			StartCoroutine(Game.Api.APIs.Get<PlayerSignInResponse>(Game.Api.APIs.SERVER_HOST + Game.Api.APIs.PLAYER_SIGNIN, (obj, status) =>
+			{
+				PlayerData.GetPlayerData(obj as PlayerSignInResponse);
+				TutorialController.getInstance().StartTutorial(linkStartObj);
+			}));
+			Game.Api.APIs.testLocalFlag = false;
 		}
 	}
 

@@ -112,8 +112,8 @@ namespace Game.Tests
 				return string.Concat(System.Linq.Enumerable.Repeat(panel + "player0\nwait 3\n" + panel + "player5\nwait 3\n" + panel + "player1\nwait " + end + "\n", times));
 			}
 			const string page = "show UIContainer/tutorialBattlePrefb/BattleDlg/textLabel\n";
-			string shown = Session.Play("wait 3\ntap UIContainer/LinkStart/linkStart\nwait 12\n" + page
-				// The first battle: its pages, each attack the tutorial points at, then the battle won.
+			string shown = Session.Play("wait 3\ntap UIContainer/LinkStart/linkStart\nwait 12\n" + page + "show UIContainer/battlePanel/playerPanel/player5/nameLabel\n"
+				// The first battle, the local sign-in's guest its helper: its pages, each attack the tutorial points at, then the battle won.
 				+ Next(4) + tutorial + "player1Clone\nwait 8\n" + Next(3) + tutorial + "player0Clone\nwait 6\n" + tutorial + "background\nwait 6\n"
 				+ panel + "player5\nwait 6\n" + tutorial + "background\nwait 6\n" + Next(5) + tutorial + "player5Clone\nwait 6\n" + Turns(4, 8) + "wait 20\n" + page
 				// The second: a unit skill, the helper's and a unit's attack, the next wave, a sword skill.
@@ -126,7 +126,7 @@ namespace Game.Tests
 				+ "tap " + input + "inputStart/nextBtn\nwait 1\ntap " + input + "inputStart/confirmBtn\nwait 2\ntap " + input + "0030/confirmBtn\nwait 2\ntap " + input + "0040/confirmBtn\nwait 2\n"
 				+ "tap " + input + "0050/confirmBtn\nwait 1\nshow " + input + "0060\ntap " + input + "0050/PopupConfirmBtn\nwait 2\ntype " + input + "0050/nameInput ユウキ\ntap " + input + "0050/confirmBtn\nwait 2\n"
 				+ "show " + input + "0060/charaName\ntap " + input + "0060/confirmBtn\nwait 1\ntap " + input + "0060/MaskBackgroud\nwait 4\nshow UIContainer/coreContainer/mypageView/txt_name", newInstall: true);
-			Assert.Contains("textLabel \"戦闘が始まったよ。", shown);
+			Assert.Contains("textLabel \"戦闘が始まったよ。味方をタップすると攻撃できるの。\"\nnameLabel \"ミナ\"", shown);
 			Assert.Contains("textLabel \"ユニットスキルを使ってみよう。\"", shown);
 			Assert.Contains("textLabel \"ソードスキルのゲージが満タンになったぞ。\"", shown);
 			Assert.Contains("no active object at UIContainer/TutorialPage0060\ncharaName \"ユウキ\"", shown);

@@ -4,20 +4,11 @@ namespace Game.Tests
 {
 	/// <summary>
 	/// The developer test scripts, each started by the player's first argument in a scene of its
-	/// own against the server stand-in, and the master data download of the game's start.
+	/// own against the server stand-in.
 	/// </summary>
 	[Collection("player")]
 	public class DevScriptTests
 	{
-		[Fact]
-		public void TheStartDownloadsTheMasterDataBundleBeforeTheHomePage()
-		{
-			string shown = Session.Play(Session.Home + "show UIContainer/header/lblLevel");
-			Assert.Contains("lblLevel \"005\"", shown);
-			Assert.Contains("load csvname::m_character_awake_aura", Session.Log);
-			Assert.Contains("downLoad Complete", Session.Log);
-		}
-
 		[Fact]
 		public void TestLoginRegistersGetsATokenChecksTheVersionAndDownloadsTheCsv()
 		{

@@ -339,12 +339,9 @@ namespace Game.Scene.Tutorial
             // The local-data flag is on only around LoadBattleData. The named JSON under Resources
             // is used for this one load, and later loads go back to the server path.
             Game.Api.APIs.USE_LOCAL_BATTLE_DATA = true;
-            // The signed-in player's first guest joins the party. The first battle comes before
-            // sign-up, so there is no player yet and the battle JSON holds the whole party.
-            if (PlayerData.playerSignInResponseData != null)
-            {
-                PlayerSceneData.GetInstance().guestBattleInfo = BEPlayerInfoManager.GetGuestPlayerList()[0].battle_info;
-            }
+            // Takes the first guest entry. An empty guest list throws here, before any scene
+            // change starts.
+            PlayerSceneData.GetInstance().guestBattleInfo = BEPlayerInfoManager.GetGuestPlayerList()[0].battle_info;
             Api.APIs.LoadBattleData(name);
             Api.APIs.USE_LOCAL_BATTLE_DATA = false;
             // The scene switch happens only after the dim-down completes, so the battle loads
