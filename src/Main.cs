@@ -234,36 +234,6 @@ public class Main : MonoBehaviour
 	}
 
 	/// <summary>
-	/// What a scene started on its own (a developer test script) needs before it shows the game's
-	/// pages: the master data and contents, the stored device's access token and its player signed
-	/// in; then done is called.
-	/// </summary>
-	public static IEnumerator SignInStoredDevice(System.Action done)
-	{
-		LoadManager.LoadMasterCSVData();
-		bool loaded = false;
-		yield return DownloadContents(status => loaded = true);
-		while (!loaded)
-		{
-			yield return null;
-		}
-		bool authenticated = false;
-		BELAuthLogic authLogic = GameObject.Find("UICamera").AddComponent<BELAuthLogic>();
-		authLogic.playerUuid = PlayerData.playerUuid = AppSystemInfo.GetPlayerUuid();
-		authLogic.functionDel = (succeed, obj) => authenticated = true;
-		authLogic.launch = true;
-		while (!authenticated)
-		{
-			yield return null;
-		}
-		Destroy(authLogic);
-		object reply = null;
-		yield return Game.Api.APIs.Get<PlayerSignInResponse>(Game.Api.APIs.SERVER_HOST + Game.Api.APIs.PLAYER_SIGNIN, (obj, status) => reply = obj);
-		PlayerData.GetPlayerData((PlayerSignInResponse)reply);
-		done();
-	}
-
-	/// <summary>
 	/// With the contents loaded, the start goes on.
 	/// </summary>
 	private void OnContentsDownloaded(string status)

@@ -14,12 +14,7 @@ public class SpineTest : MonoBehaviour
 
     void Start()
     {
-        // The loader reads the signed-in player: this scene, started on its own, signs in first.
-        StartCoroutine(Main.SignInStoredDevice(Load));
-    }
-
-    void Load()
-    {
+        
         GameObjectDataLoader gameObjectDataLoader = this.gameObject.AddComponent<GameObjectDataLoader>();
         gameObjectDataLoader.loadComplete += LoadCompleteHandler;
     }

@@ -1,16 +1,13 @@
 using UnityEngine;
 using Game.Api;
 using Game.Scene.Common;
-using Game.Manager;
 
 public class TestBattleJsonPickerScript : MonoBehaviour
 {
 	// Use this for initialization
 	void Start ()
 	{
-		// The battle reads the master data, which this scene, started on its own, loads as the game's start does.
-		LoadManager.LoadMasterCSVData ();
-		StartCoroutine (Main.DownloadContents (null));
+
 	}
     
 	// Update is called once per frame

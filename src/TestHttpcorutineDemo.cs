@@ -11,7 +11,6 @@ using Game.Api.Model.PlayerSignIn;
 using Game.Api.Model.BattleResponse;
 using Game.MasterEntities;
 using Game.Network;
-using Game.BusinessEntities;
 using System;
 using GlobalData = Game.GlobalData;
 
@@ -219,17 +218,11 @@ public class TestHttpcorutineDemo : MonoBehaviour
 		GlobalData.PlayerData.playerUuid = GetPlayerUuid ();
 		MyDebug.Log (GlobalData.PlayerData.playerUuid);
 
-		// The device's access token comes first: the server answers the player's paths only with it.
-		BELAuthLogic authLogic = gameObject.AddComponent<BELAuthLogic> ();
-		authLogic.playerUuid = GlobalData.PlayerData.playerUuid;
-		authLogic.functionDel = (succeed, obj) => {
-			// Both requests are started back to back. The mail call does not wait for the sign-in
-			// callback, so their responses can arrive in either order.
-			TestGET_PLAYER_SIGNIN ();
+		// Both requests are started back to back. The mail call does not wait for the sign-in
+		// callback, so their responses can arrive in either order.
+		TestGET_PLAYER_SIGNIN ();
 
-			TestPOST_MAIL_RECEIVE(365);
-		};
-		authLogic.launch = true;
+		TestPOST_MAIL_RECEIVE(365);
 	}
 
 	void HttpMailReceiveResponse (object obj, string status)

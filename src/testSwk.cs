@@ -8,12 +8,6 @@ public class testSwk : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		// The pages read the signed-in player: this scene, started on its own, signs in first.
-		StartCoroutine (Main.SignInStoredDevice (ShowPages));
-	}
-
-	void ShowPages ()
-	{
 		// Throws if no object named "UIContainer" exists in the scene.
 		GameObject ui = GameObject.Find("UIContainer");
 		GameObject header = GameObject.Instantiate(Resources.Load("prefab/header")) as GameObject;

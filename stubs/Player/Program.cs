@@ -78,8 +78,9 @@ namespace Player
 		/// <summary>
 		/// Registers the scenes, loads the first one and runs its first frame. A name that is no
 		/// scene names a script (the developer test scripts): its scene holds the UI camera and
-		/// container and a root object carrying that script, whose object fields point at children
-		/// of their names.
+		/// container and a root object that, once the host has brought the game to where the script
+		/// expects it (StartUp), carries that script, whose object fields point at children of their
+		/// names.
 		/// </summary>
 		public static void Start(string firstScene)
 		{
@@ -88,8 +89,8 @@ namespace Player
 			Type type = scenes.ContainsKey(firstScene) ? null : Engine.FindType(firstScene, typeof(MonoBehaviour));
 			if (type != null)
 			{
-				scenes[firstScene] = new string[] { "UICamera:Camera,UICamera", "UIContainer", type.Name };
-				wiring[firstScene] = () =>
+				scenes[firstScene] = new string[] { "UICamera:Camera,UICamera", "UIContainer", "UIContainer/communicationAnimation:CommunicationAnimation", type.Name };
+				wiring[firstScene] = () => Find("UICamera").GetComponent<UICamera>().StartCoroutine(StartUp(() =>
 				{
 					GameObject root = Find(type.Name);
 					Component script = root.AddComponent(type);
@@ -102,7 +103,7 @@ namespace Player
 							field.SetValue(script, field.FieldType == typeof(GameObject) ? (object)child : child.AddComponent(field.FieldType));
 						}
 					}
-				};
+				}));
 			}
 			foreach (KeyValuePair<string, string[]> scene in scenes)
 			{
@@ -121,6 +122,58 @@ namespace Player
 			Engine.UrlOpener = OpenPage;
 			Engine.LoadScene(firstScene);
 			Engine.RunFrame();
+		}
+
+		/// <summary>
+		/// What the game's start (Main, on the title's tap) does for the stored device, through the
+		/// same classes: a device with a player gets its access token, the master data and the
+		/// contents are loaded, and the player signs in (its reply kept in PlayerData, as Main keeps
+		/// it); a new install gets the master data and contents alone, its player being the
+		/// tutorial's to make. Then done.
+		/// </summary>
+		static System.Collections.IEnumerator StartUp(Action done)
+		{
+			GameObject host = Find("UICamera");
+			Game.GlobalData.PlayerData.playerUuid = Game.Util.AppSystemInfo.GetPlayerUuid();
+			bool stored = !string.IsNullOrEmpty(Game.Util.AppSystemInfo.GetPlayerDeviceId()), ready = false;
+			if (stored)
+			{
+				Game.BusinessEntities.BELAuthLogic auth = host.AddComponent<Game.BusinessEntities.BELAuthLogic>();
+				auth.playerUuid = Game.GlobalData.PlayerData.playerUuid;
+				auth.functionDel = (succeed, obj) => ready = succeed;
+				auth.launch = true;
+				while (!ready)
+				{
+					yield return null;
+				}
+				Object.Destroy(auth);
+			}
+			Game.Manager.LoadManager.LoadMasterCSVData();
+			ready = false;
+			yield return global::Main.DownloadContents(status => ready = true);
+			while (!ready)
+			{
+				yield return null;
+			}
+			if (stored)
+			{
+				ready = false;
+				Game.Events.EngineEventManager.EventCallback signedIn = e =>
+				{
+					Game.GlobalData.PlayerData.GetPlayerData(((object[])e.eventParams)[0] as Game.Api.Model.PlayerSignIn.PlayerSignInResponse);
+					Constants.PlayerComplicateId = Game.GlobalData.PlayerData.playerSignInResponseData.player._complicate_id;
+					ready = true;
+				};
+				Game.Events.EngineEventManager.GetInstance().AddEventListener("player signin", signedIn);
+				host.AddComponent<Game.BusinessEntities.BELPlayerSigninLogic>();
+				while (!ready)
+				{
+					yield return null;
+				}
+				Game.Events.EngineEventManager.GetInstance().RemoveEventListener("player signin", signedIn);
+				Object.Destroy(host.GetComponent<Game.BusinessEntities.BELPlayerSigninLogic>());
+			}
+			done();
 		}
 
 		static readonly System.Net.Http.HttpClient http = new System.Net.Http.HttpClient();

@@ -32,8 +32,10 @@ namespace Game.Tests
 		{
 			Session.Play("wait 1", false, "testCSVs");
 			Assert.Contains("MasterData.weaponArrayHb.Count: 3", Session.Log);
+			Assert.Contains("key:1mWeaponRevolve.m_after_weapon_id:3", Session.Log);
+			// The monster script reads the battle test JSON, whose reply code (none) it logs last but one.
 			Session.Play("wait 1", false, "testCsvMonsterJson");
-			Assert.Contains("oops!", Session.Log);
+			Assert.Contains("Null\noops!", Session.Log);
 			Assert.DoesNotContain("Exception", Session.Log);
 		}
 
