@@ -40,7 +40,18 @@ public class Main : MonoBehaviour
 	void Start()
 	{
 		EngineEventManager.GetInstance().AddEventListener(PlayerSigninEvent, OnPlayerSignin);
-		if (PlayerData.playerSignInResponseData != null && PlayerSceneData.GetInstance().isBattleFinishing)
+		if (TutorialController.getInstance().currentPage == "0510")
+		{
+			// Back from the tutorial's first battle, whose last page is 0510: the second follows.
+			TutorialController.getInstance().StartSecondBattle();
+		}
+		else if (TutorialController.getInstance().currentPage == "0511")
+		{
+			// Back from the second battle, whose last page is 0511: the footer opens the tutorial
+			// player's gacha page for the tutorial's draw.
+			ShowGameScene();
+		}
+		else if (PlayerData.playerSignInResponseData != null && PlayerSceneData.GetInstance().isBattleFinishing)
 		{
 			// Back from a battle: the player is signed in already.
 			// After a battle the loading view stays until the returning page removes it.
@@ -49,23 +60,6 @@ public class Main : MonoBehaviour
 				ShowLoadingView();
 			}
 			ShowGameScene();
-		}
-		else if (TutorialController.getInstance().currentPage == "0510")
-		{
-			// Back from the tutorial's first battle, whose last page is 0510: the second follows.
-			TutorialController.getInstance().StartSecondBattle();
-		}
-		else if (TutorialController.getInstance().currentPage == "0511")
-		{
-			// Back from the second battle, whose last page is 0511: the tutorial player signs in on
-			// the local sign-in data, and the footer opens its gacha page for the tutorial's draw.
-			Game.Api.APIs.testLocalFlag = true;
-			StartCoroutine(Game.Api.APIs.Get<PlayerSignInResponse>(Game.Api.APIs.SERVER_HOST + Game.Api.APIs.PLAYER_SIGNIN, (obj, status) =>
-			{
-				PlayerData.GetPlayerData(obj as PlayerSignInResponse);
-				ShowGameScene();
-			}));
-			Game.Api.APIs.testLocalFlag = false;
 		}
 		else if (!string.IsNullOrEmpty(TutorialController.getInstance().currentPage) && string.IsNullOrEmpty(AppSystemInfo.GetPlayerDeviceId()))
 		{
@@ -240,36 +234,6 @@ public class Main : MonoBehaviour
 	}
 
 	/// <summary>
-	/// What a scene started on its own (a developer test script) needs before it shows the game's
-	/// pages: the master data and contents, the stored device's access token and its player signed
-	/// in; then done is called.
-	/// </summary>
-	public static IEnumerator SignInStoredDevice(System.Action done)
-	{
-		LoadManager.LoadMasterCSVData();
-		bool loaded = false;
-		yield return DownloadContents(status => loaded = true);
-		while (!loaded)
-		{
-			yield return null;
-		}
-		bool authenticated = false;
-		BELAuthLogic authLogic = GameObject.Find("UICamera").AddComponent<BELAuthLogic>();
-		authLogic.playerUuid = PlayerData.playerUuid = AppSystemInfo.GetPlayerUuid();
-		authLogic.functionDel = (succeed, obj) => authenticated = true;
-		authLogic.launch = true;
-		while (!authenticated)
-		{
-			yield return null;
-		}
-		Destroy(authLogic);
-		object reply = null;
-		yield return Game.Api.APIs.Get<PlayerSignInResponse>(Game.Api.APIs.SERVER_HOST + Game.Api.APIs.PLAYER_SIGNIN, (obj, status) => reply = obj);
-		PlayerData.GetPlayerData((PlayerSignInResponse)reply);
-		done();
-	}
-
-	/// <summary>
 	/// With the contents loaded, the start goes on.
 	/// </summary>
 	private void OnContentsDownloaded(string status)
@@ -284,8 +248,16 @@ public class Main : MonoBehaviour
 		}
 		else
 		{
-			// A new install: the tutorial's own pages register the device and create the player.
-			TutorialController.getInstance().StartTutorial(linkStartObj);
+			// A new install: the tutorial player signs in on the local sign-in data, whose guest
+			// joins the tutorial's battles; the tutorial's own pages register the device and create
+			// the player.
+			Game.Api.APIs.testLocalFlag = true;
+			StartCoroutine(Game.Api.APIs.Get<PlayerSignInResponse>(Game.Api.APIs.SERVER_HOST + Game.Api.APIs.PLAYER_SIGNIN, (obj, status) =>
+			{
+				PlayerData.GetPlayerData(obj as PlayerSignInResponse);
+				TutorialController.getInstance().StartTutorial(linkStartObj);
+			}));
+			Game.Api.APIs.testLocalFlag = false;
 		}
 	}
 
