@@ -26,7 +26,9 @@ namespace Game.Tests
 			Assert.Contains("/api/player/signin\" get request ok", Session.Log);
 			Assert.Contains("/api/mail/receive\" post request success", Session.Log);
 			Session.Play("wait 2", true, "TestHttpcorutineDemo");
-			Assert.Contains("/api/mail/receive\" returned data:{\"code\":\"PLY002\"", Session.Log);
+			// a new install holds no access token: the server refuses its calls
+			Assert.Contains("401 Unauthorized", Session.Log);
+			Assert.DoesNotContain("/api/mail/receive\" post request success", Session.Log);
 		}
 
 		[Fact]
