@@ -217,6 +217,12 @@ namespace Player
 		/// </summary>
 		public static bool Run(string line)
 		{
+			// " #" begins a comment (a '#' right after a path names a method)
+			int comment = (" " + line).IndexOf(" #");
+			if (comment >= 0)
+			{
+				line = line.Substring(0, comment);
+			}
 			string[] words = line.Split(new char[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
 			string rest = words.Length > 1 ? words[1].Trim() : "";
 			switch (words.Length > 0 ? words[0] : "")
@@ -256,12 +262,10 @@ namespace Player
 					Frame();
 					break;
 				case "type":
-					int space = rest.IndexOf(' ');
-					string path = space < 0 ? rest : rest.Substring(0, space);
-					Report(path, UICamera.SimulateType(Find(path), space < 0 ? "" : rest.Substring(space + 1)));
+					Type(rest);
 					break;
 				default:
-					Console.WriteLine("unknown command: " + line + " (tap PATH[#Method], type PATH TEXT, slide PATH[#Method] VALUE, swipe PATH up|down|left|right, hold PATH SECONDS, key NAME, wait SECONDS, show [PATH], quit)");
+					Console.WriteLine("unknown command: " + line + " (tap PATH[#Method], type PATH[#Method] TEXT, slide PATH[#Method] VALUE, swipe PATH up|down|left|right, hold PATH SECONDS, key NAME, wait SECONDS, show [PATH], quit)");
 					break;
 			}
 			return true;
@@ -305,8 +309,21 @@ namespace Player
 		}
 
 		/// <summary>
-		/// "PATH[#Method] VALUE" (or "PATH VALUE #Method"): the UISlider at or under PATH takes the
-		/// value as a drag gives it, firing its change; Method is then called as its change's target.
+		/// "PATH[#Method] TEXT": the UIInput at or under PATH takes the text as typed (an empty one
+		/// too) and submits it; Method is called as its change's target, once the text is typed.
+		/// </summary>
+		static void Type(string rest)
+		{
+			int space = rest.IndexOf(' ');
+			string path = space < 0 ? rest : rest.Substring(0, space);
+			string method = Method(ref path);
+			EventDelegate.Callback changed = method == null ? null : (EventDelegate.Callback)(() => Wire(UIInput.current.gameObject, method, path));
+			Report(path, UICamera.SimulateType(Find(path), space < 0 ? "" : rest.Substring(space + 1), changed));
+		}
+
+		/// <summary>
+		/// "PATH[#Method] VALUE": the UISlider at or under PATH takes the value as a drag gives it,
+		/// firing its change; Method is then called as its change's target.
 		/// </summary>
 		static void Slide(string rest)
 		{

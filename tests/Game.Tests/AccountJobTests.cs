@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Game.Api.Model.PlayerSignIn;
 using GameServer;
 using LitJson;
@@ -61,8 +62,8 @@ namespace Game.Tests
 		[Fact]
 		public void RecoverWithItsPasscodeSignsInAsTheLostPlayer()
 		{
-			const string recover = "tap UIContainer/coreContainer/helpTop/Scroll View/Grid/bindBtn#99\nwait 1\ntype UIContainer/coreContainer/AccountRecover/input {0}\ntap UIContainer/coreContainer/AccountRecover#OnNextBtnClicked\nwait 2\n";
-			string shown = Session.Play(Session.Home + Menu + "tap UIContainer/coreContainer/menuTop#helpBtnOnClick\nwait 2\n" + string.Format(recover, "00000000") + ErrorOk
+			const string recover = "tap UIContainer/coreContainer/helpTop/Scroll View/Grid/bindBtn#99\nwait 1\ntype UIContainer/coreContainer/AccountRecover/input#CheckInput {0}\ntap UIContainer/coreContainer/AccountRecover/nextBtn#OnNextBtnClicked\nwait 2\n";
+			string shown = Session.Play(Session.Home + Menu + "tap UIContainer/coreContainer/menuTop#helpBtnOnClick\nwait 2\n" + string.Format(recover, "") + string.Format(recover, "00000000") + ErrorOk
 				+ string.Format(recover, "12345678") + Restart, prepare: () =>
 				{
 					// A player of another device, whose code an export left.
@@ -72,6 +73,9 @@ namespace Game.Tests
 					State.devices[lost.device_id] = lost;
 					State.accounts["12345678"] = lost.device_id;
 				});
+			// An empty code leaves the recover button disabled: it sends nothing.
+			Assert.Contains("not taken: UIContainer/coreContainer/AccountRecover/nextBtn", shown);
+			Assert.Equal(2, Regex.Matches(Session.Log, "auth/migrate\" post request success").Count);
 			Assert.Contains("popupErrorCode \"ZLV001\"", shown);
 			Assert.Contains("txt_name \"ユウキ\"", shown);
 		}

@@ -338,10 +338,12 @@ namespace Game.Tests
 		{
 			string bases = Core + "unitLimitBreakBaseSelect/scrollView/grid/";
 			string shown = Session.Play(Units + "tap " + Core + "unitView/grid/limitBreakBtn\nwait 2\ntap " + bases + "playerNpcCharacter_3#ItemOnClicked\nwait 2\n"
-				+ "show " + Core + "unitLimitBreak/enhanceBtn\ntap UIContainer/header#OnReturnButtonClicked\nwait 2\ntap " + bases + "playerNpcCharacter_1#ItemOnClicked\nwait 2\n"
+				+ "show " + Core + "unitLimitBreak/enhanceBtn\ntap " + Core + "unitLimitBreak/enhanceBtn\ntap " + Core + "unitLimitBreak/enhanceBtn#ClickedEnhanceBtn\nwait 4\n"
+				+ "tap UIContainer/header#OnReturnButtonClicked\nwait 2\ntap " + bases + "playerNpcCharacter_1#ItemOnClicked\nwait 2\n"
 				+ "show " + Core + "unitLimitBreak\ntap " + Core + "unitLimitBreak/enhanceBtn#ClickedEnhanceBtn\nwait 4\nshow " + Core + "awakeResult");
-			// A level 1 unit cannot awaken yet.
+			// A level 1 unit cannot awaken yet: its disabled button takes no tap.
 			Assert.Contains("enhanceBtn sprite=commonBtnsmall_left_disabled", shown);
+			Assert.Contains("not taken: " + Core + "unitLimitBreak/enhanceBtn\nnot taken: " + Core + "unitLimitBreak/enhanceBtn\n", shown);
 			Assert.Contains("label_lv \"1/15\"", shown);
 			Assert.Contains("labelCostGold \"3,000\"", shown);
 			Assert.Contains("leaderSkillName \"剣士の誓い\"", shown);

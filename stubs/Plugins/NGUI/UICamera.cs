@@ -70,7 +70,7 @@ public class UICamera : MonoBehaviour
 	/// <summary>
 	/// A tap on the object: OnPress(true), OnPress(false) then OnClick reach its scripts (UIEventListener
 	/// and UIEventTrigger among them). Ignored, returning false, while every UI camera is disabled or
-	/// the object is not active.
+	/// the object is not active or its collider is off.
 	/// </summary>
 	public static bool SimulateClick(GameObject go)
 	{
@@ -110,11 +110,15 @@ public class UICamera : MonoBehaviour
 		Notify(go, "OnDrag", delta);
 	}
 
-	// Whether the object takes touches now; the touch is at its place on the screen.
+	// Whether the object takes touches now (a button is disabled by turning its collider off); the
+	// touch is at its place on the screen.
 	static bool Touch(GameObject go)
 	{
 		if (go == null || !go.activeInHierarchy)
 			return false;
+		foreach (Collider c in go.GetComponents<Collider>())
+			if (!c.enabled)
+				return false;
 		UICamera handler = eventHandler;
 		if (handler == null && list.Count > 0)
 			return false;
@@ -140,8 +144,9 @@ public class UICamera : MonoBehaviour
 		mCurrentCamera = null;
 	}
 
-	/// <summary>Selects the object's UIInput, replaces its text by typing `text` into it, and submits it.</summary>
-	public static bool SimulateType(GameObject go, string text)
+	/// <summary>Selects the object's UIInput, replaces its text by typing `text` into it (then `changed` runs as
+	/// the input's change), and submits it.</summary>
+	public static bool SimulateType(GameObject go, string text, EventDelegate.Callback changed = null)
 	{
 		if (go == null || !go.activeInHierarchy)
 			return false;
@@ -156,6 +161,12 @@ public class UICamera : MonoBehaviour
 		selectedObject = input.gameObject;
 		input.value = "";
 		input.Type(text);
+		if (changed != null)
+		{
+			UIInput.current = input;
+			changed();
+			UIInput.current = null;
+		}
 		input.Submit();
 		input.isSelected = false;
 		return true;

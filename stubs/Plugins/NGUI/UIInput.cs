@@ -84,6 +84,9 @@ public class UIInput : MonoBehaviour
 				sb.Append(c);
 		}
 		value = sb.ToString();
+		// the selected input's label shows what is typed, an empty text too
+		if (Label != null)
+			Label.text = mValue;
 	}
 
 	public void Submit()
