@@ -28,12 +28,12 @@ namespace Player
 				"SoundContainer/SE_Loop_Sound:CriAtomSource", "SoundContainer/SE_Pitched_Sound:CriAtomSource", "SoundContainer/VO_Sound:CriAtomSource",
 				"SoundContainer/JINGLE_Sound:CriAtomSource", "SoundContainer/SS_Sound:CriAtomSource", "Uniswf Camera:Camera", "Main Camera:Camera,Main", "UI Root:UIRoot" } },
 			{ "Galdetra", new string[] {
-				"UICamera:Camera,UICamera", "UIContainer:UIPanel", "UIContainer/coreContainer:BattleUIContainer", "UIContainer/battlePanel:BattlePanel",
-				"UIContainer/battlePanel/playerPanel", "UIContainer/battlePanel/playerPanel/player0:BattlePanelPlayer", "UIContainer/battlePanel/playerPanel/player1:BattlePanelPlayer",
-				"UIContainer/battlePanel/playerPanel/player2:BattlePanelPlayer", "UIContainer/battlePanel/playerPanel/player3:BattlePanelPlayer",
-				"UIContainer/battlePanel/playerPanel/player4:BattlePanelPlayer", "UIContainer/battlePanel/playerPanel/player5:BattlePanelPlayer",
-				"UIContainer/LogPanel:LogPanel",
-				"UI Root:UIRoot", "UI Root/Battle:Battle", "UI Root/Battle/Effect", "BattleSpinePartyContainer", "Main Camera Container",
+				"UICamera:Camera,UICamera", "UI Root:UIRoot", "UI Root/UIContainer:UIPanel", "UI Root/UIContainer/coreContainer:BattleUIContainer", "UI Root/UIContainer/battlePanel:BattlePanel",
+				"UI Root/UIContainer/battlePanel/playerPanel", "UI Root/UIContainer/battlePanel/playerPanel/player0:BattlePanelPlayer", "UI Root/UIContainer/battlePanel/playerPanel/player1:BattlePanelPlayer",
+				"UI Root/UIContainer/battlePanel/playerPanel/player2:BattlePanelPlayer", "UI Root/UIContainer/battlePanel/playerPanel/player3:BattlePanelPlayer",
+				"UI Root/UIContainer/battlePanel/playerPanel/player4:BattlePanelPlayer", "UI Root/UIContainer/battlePanel/playerPanel/player5:BattlePanelPlayer",
+				"UI Root/UIContainer/LogPanel:LogPanel",
+				"UI Root/Battle:Battle", "UI Root/Battle/Effect", "BattleSpinePartyContainer", "Main Camera Container",
 				"Main Camera Container/Main Camera:Camera,BattleGunsight", "Uniswf Camera:Camera", "Layer Camera:Camera",
 				"CRIWARE:CriAtom", "SoundContainer", "SoundContainer/BGM_Sound:CriAtomSource", "SoundContainer/SE_Sound:CriAtomSource",
 				"SoundContainer/SE_Loop_Sound:CriAtomSource", "SoundContainer/SE_Pitched_Sound:CriAtomSource", "SoundContainer/VO_Sound:CriAtomSource",
@@ -47,8 +47,8 @@ namespace Player
 			// The battle panel holds its six party slots, player0 to player5, in party position order.
 			{ "Galdetra", () =>
 				{
-					List<GameObject> slots = new List<GameObject>(Children(Find("UIContainer/battlePanel/playerPanel").transform));
-					Find("UIContainer/battlePanel").GetComponent<BattlePanel>().playersArray = slots.ToArray();
+					List<GameObject> slots = new List<GameObject>(Children(Find("UI Root/UIContainer/battlePanel/playerPanel").transform));
+					Find("UI Root/UIContainer/battlePanel").GetComponent<BattlePanel>().playersArray = slots.ToArray();
 				}
 			},
 			// The scenario scene plays the scenario the game asked for, and its end closes it.

@@ -126,6 +126,7 @@ namespace UnityEngine
 			Engine.DestroyNow(obj);
 		}
 
+		// Only a root object outlives a scene load; a child goes with its parent.
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject;
@@ -133,9 +134,9 @@ namespace UnityEngine
 			{
 				go = ((Component)target).gameObject;
 			}
-			if (go != null)
+			if (go != null && go.transform.parent == null)
 			{
-				go.transform.root.gameObject.m_dontDestroy = true;
+				go.m_dontDestroy = true;
 			}
 		}
 

@@ -106,7 +106,7 @@ namespace Game.Tests
 		[Fact]
 		public void NewPlayerGoesThroughTheTutorialToItsHomePage()
 		{
-			const string tutorial = "tap UIContainer/tutorialBattlePrefb/", panel = "tap UIContainer/battlePanel/playerPanel/", input = "UIContainer/TutorialPage", main = "tap UIContainer/coreContainer/TutorialMain/";
+			const string tutorial = "tap UI Root/UIContainer/tutorialBattlePrefb/", panel = "tap UI Root/UIContainer/battlePanel/playerPanel/", input = "UIContainer/TutorialPage", main = "tap UIContainer/coreContainer/TutorialMain/";
 			string Next(int times, string page = tutorial + "background")
 			{
 				return string.Concat(System.Linq.Enumerable.Repeat(page + "\nwait 1\n", times));
@@ -115,14 +115,14 @@ namespace Game.Tests
 			{
 				return string.Concat(System.Linq.Enumerable.Repeat(panel + "player0\nwait 3\n" + panel + "player5\nwait 3\n" + panel + "player1\nwait " + end + "\n", times));
 			}
-			const string page = "show UIContainer/tutorialBattlePrefb/BattleDlg/textLabel\n";
+			const string page = "show UI Root/UIContainer/tutorialBattlePrefb/BattleDlg/textLabel\n";
 			string shown = Session.Play("wait 3\ntap UIContainer/LinkStart/linkStart\nwait 12\n" + page
 				// The first battle: its pages, each attack the tutorial points at, then the battle won.
 				+ Next(4) + tutorial + "player1Clone\nwait 8\n" + Next(3) + tutorial + "player0Clone\nwait 6\n" + tutorial + "background\nwait 6\n"
 				+ panel + "player5\nwait 6\n" + tutorial + "background\nwait 6\n" + Next(5) + tutorial + "player5Clone\nwait 6\n" + Turns(4, 8) + "wait 20\n" + page
 				// The second: a unit skill, the helper's and a unit's attack, the next wave, a sword skill.
-				+ Next(2) + "swipe UIContainer/tutorialBattlePrefb/player0Clone down\nwait 8\n" + Next(2) + tutorial + "player5Clone\nwait 8\n" + tutorial + "player1Clone\nwait 10\n"
-				+ Turns(2) + page + Next(3) + "swipe UIContainer/tutorialBattlePrefb/player1Clone up\nwait 15\n" + Turns(4) + "wait 25\n"
+				+ Next(2) + "swipe UI Root/UIContainer/tutorialBattlePrefb/player0Clone down\nwait 8\n" + Next(2) + tutorial + "player5Clone\nwait 8\n" + tutorial + "player1Clone\nwait 10\n"
+				+ Turns(2) + page + Next(3) + "swipe UI Root/UIContainer/tutorialBattlePrefb/player1Clone up\nwait 15\n" + Turns(4) + "wait 25\n"
 				// The gacha page: the scout button, its confirm, the drawn unit, and the pages to the reload.
 				+ Next(1, main + "TutorialBackground") + main + "RareGacha_rareGachaBtn#GachaBtn1Clicked\nwait 2\n" + Next(1, main + "TutorialBackground") + main + "RareGacha_btnConfirm#ConfirmBtnClicked\nwait 6\n"
 				+ "show UIContainer/coreContainer/GachaResult/nameLabel\n" + Next(4, main + "TutorialBackground") + "wait 6\n"

@@ -27,8 +27,8 @@ namespace Game.Tests
 		/// <summary>
 		/// One turn: the hero, the helper and the unit attack, in that order.
 		/// </summary>
-		internal const string Turn = "tap UIContainer/battlePanel/playerPanel/player0\ntap UIContainer/battlePanel/playerPanel/player5\n"
-			+ "tap UIContainer/battlePanel/playerPanel/player1\nwait 8\n";
+		internal const string Turn = "tap UI Root/UIContainer/battlePanel/playerPanel/player0\ntap UI Root/UIContainer/battlePanel/playerPanel/player5\n"
+			+ "tap UI Root/UIContainer/battlePanel/playerPanel/player1\nwait 8\n";
 
 		internal static string Turns(int count, string after = "")
 		{
@@ -66,12 +66,12 @@ namespace Game.Tests
 		/// <summary>
 		/// The battle log's full list, opened as its panel's button does.
 		/// </summary>
-		internal const string Log = "tap UIContainer/LogPanel#onClick\nshow UIContainer/LogPanel\n";
+		internal const string Log = "tap UI Root/UIContainer/LogPanel#onClick\nshow UI Root/UIContainer/LogPanel\n";
 
 		[Fact]
 		public void BattleSetupPutsTheHeroTheUnitAndTheHelperInTheirSlots()
 		{
-			string shown = Session.Play(Quest() + "show UIContainer/battlePanel/playerPanel");
+			string shown = Session.Play(Quest() + "show UI Root/UIContainer/battlePanel/playerPanel");
 
 			int hero = shown.IndexOf("nameLabel \"アルト\"");
 			int unit = shown.IndexOf("nameLabel \"ルーク\"");
@@ -84,7 +84,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheBattleStartsAfterTheNetworkCheckAndPaysTheQuestsStamina()
 		{
-			string shown = Session.Play(Quest() + "show UIContainer/battleOrderBallPanel");
+			string shown = Session.Play(Quest() + "show UI Root/UIContainer/battleOrderBallPanel");
 
 			Assert.Contains("battleOrderBall", shown);
 			// The seed player's 20 AP less the quest's 3, paid once the battle scene has begun.
@@ -106,7 +106,7 @@ namespace Game.Tests
 		[Fact]
 		public void AFriendsTurnPutsItsBallInTheFirstEmptySlotBesideTheMonsters()
 		{
-			string shown = Session.Play(Quest() + "tap UIContainer/battlePanel/playerPanel/player0\nwait 0.5\nshow UIContainer/battleOrderBallPanel");
+			string shown = Session.Play(Quest() + "tap UI Root/UIContainer/battlePanel/playerPanel/player0\nwait 0.5\nshow UI Root/UIContainer/battleOrderBallPanel");
 
 			// The hero (fire) fills a ball with a red base; the goblin (water) has a blue one.
 			Assert.Matches(new Regex("battleOrderBall(@\\d)? sprite=\n    empty\n    baseRed sprite=\n    characterPicture\n"), shown);
@@ -116,8 +116,8 @@ namespace Game.Tests
 		[Fact]
 		public void AMonsterTappedAsTheTargetTakesTheNextAttack()
 		{
-			string shown = Session.Play(Quest() + Turns(3) + "tap UIContainer/TargetButton/buttonArray1\n"
-				+ "tap UIContainer/battlePanel/playerPanel/player0\nwait 8\n" + Log);
+			string shown = Session.Play(Quest() + Turns(3) + "tap UI Root/UIContainer/TargetButton/buttonArray1\n"
+				+ "tap UI Root/UIContainer/battlePanel/playerPanel/player0\nwait 8\n" + Log);
 
 			// Untargeted, the hero hits the wolf, the weakest; aimed, the ogre.
 			string last = shown.Substring(shown.LastIndexOf("lable \"アルトの攻撃！\""));
@@ -127,7 +127,7 @@ namespace Game.Tests
 		[Fact]
 		public void ANormalAttackLogsItsDamage()
 		{
-			string shown = Session.Play(Quest() + "tap UIContainer/battlePanel/playerPanel/player0\nwait 4\n" + Log);
+			string shown = Session.Play(Quest() + "tap UI Root/UIContainer/battlePanel/playerPanel/player0\nwait 4\n" + Log);
 
 			Assert.Matches(new Regex("lable \"アルトの攻撃！\"\n\\s*log\\d+\n\\s*lable \"ゴブリンに\\d+のダメージ\""), shown);
 		}
@@ -135,7 +135,7 @@ namespace Game.Tests
 		[Fact]
 		public void ElementsInChainMakeACombo()
 		{
-			string shown = Session.Play(Quest() + Watched(Turns(5), "show UIContainer/battleDamageRate/label\nshow UIContainer/battleComboValue\n", "0.1", 80));
+			string shown = Session.Play(Quest() + Watched(Turns(5), "show UI Root/UIContainer/battleDamageRate/label\nshow UI Root/UIContainer/battleComboValue\n", "0.1", 80));
 
 			// Element 1 then 2 (then 3, then 1) chain. The monsters' places in the order are random,
 			// but in the second area (wolf 1, ogre 2, the hero 1, the helper 2, the unit 1) each round
@@ -148,8 +148,8 @@ namespace Game.Tests
 		public void AutoAndQuickPlayTheBattleToItsWin()
 		{
 			// Quick is on from the start: the first tap turns it off, the second on again.
-			string shown = Session.Play(Quest() + "tap UIContainer/battleHeader/quickButton\nshow UIContainer/battleHeader/quickButton\n"
-				+ "tap UIContainer/battleHeader/quickButton\nshow UIContainer/battleHeader/quickButton\ntap UIContainer/battleHeader/autoButton\nshow UIContainer/battleHeader/autoButton\nwait 80\n"
+			string shown = Session.Play(Quest() + "tap UI Root/UIContainer/battleHeader/quickButton\nshow UI Root/UIContainer/battleHeader/quickButton\n"
+				+ "tap UI Root/UIContainer/battleHeader/quickButton\nshow UI Root/UIContainer/battleHeader/quickButton\ntap UI Root/UIContainer/battleHeader/autoButton\nshow UI Root/UIContainer/battleHeader/autoButton\nwait 80\n"
 				+ "show UIContainer/coreContainer/questResult/questName");
 
 			Assert.Contains("quickButton sprite=fastforwardBtn\n", shown);
@@ -163,7 +163,7 @@ namespace Game.Tests
 		{
 			// The list opened once the turn has begun, and watched: the goblin may fall to the last
 			// hit, and the next area clears the list.
-			string shown = Session.Play(Quest() + Watched(Turn.Replace("wait 8", "tap UIContainer/LogPanel#onClick\nwait 8"), "show UIContainer/LogPanel/BattleLogList\n", "0.5", 16));
+			string shown = Session.Play(Quest() + Watched(Turn.Replace("wait 8", "tap UI Root/UIContainer/LogPanel#onClick\nwait 8"), "show UI Root/UIContainer/LogPanel/BattleLogList\n", "0.5", 16));
 
 			Assert.Contains("log1\n", shown);
 			Assert.Contains("lable \"アルトの攻撃！\"", shown);

@@ -12,7 +12,7 @@ namespace Game.Tests
 	public class BattleJobTests2
 	{
 		const string Core = "UIContainer/coreContainer/";
-		const string Panel = "UIContainer/battlePanel/playerPanel/";
+		const string Panel = "UI Root/UIContainer/battlePanel/playerPanel/";
 
 		// The quest top's special quests, from the home page.
 		const string Special = Session.Home + "wait 1\ntap UIContainer/footer#OnQuestClicked\nwait 2\ntap " + Core + "questView#ClickedSpecial\nwait 2\n";
@@ -30,8 +30,8 @@ namespace Game.Tests
 			+ "tap " + Core + "QuestSpecialKeyNotEnoughPopup#ClickedConfirmButton\nwait 2\n" + Start + "wait 20\n";
 
 		// The menu opened from the header, and its give up confirmed.
-		const string GiveUp = "tap UIContainer/battleHeader/menuButton\nwait 2\nshow UIContainer/battleQuestMenu/battleTurnLabel\n"
-			+ "tap UIContainer/battleQuestMenu/menuButtons#ClickedQuit\nwait 1\ntap UIContainer/battleQuestMenu/battleGiveUpPop/btnConfirm\nwait 10\n";
+		const string GiveUp = "tap UI Root/UIContainer/battleHeader/menuButton\nwait 2\nshow UI Root/UIContainer/battleQuestMenu/battleTurnLabel\n"
+			+ "tap UI Root/UIContainer/battleQuestMenu/menuButtons#ClickedQuit\nwait 1\ntap UI Root/UIContainer/battleQuestMenu/battleGiveUpPop/btnConfirm\nwait 10\n";
 
 		[Fact]
 		public void AnUpwardSwipeOnAFullGaugeUsesTheSwordSkill()
@@ -72,7 +72,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheBossIsAnnouncedBeforeItAppears()
 		{
-			string shown = Session.Play(Training + "wait 4\n" + string.Concat(Enumerable.Repeat("wait 0.25\nshow UIContainer/bossApperance\n", 12))
+			string shown = Session.Play(Training + "wait 4\n" + string.Concat(Enumerable.Repeat("wait 0.25\nshow UI Root/UIContainer/bossApperance\n", 12))
 				+ "wait 15\n" + BattleJobTests.Turn + BattleJobTests.Log);
 
 			Assert.Contains("\nbossApperance\n", "\n" + shown);
@@ -91,14 +91,19 @@ namespace Game.Tests
 		[Fact]
 		public void ADishOfTheItemDeckHealsAndItsCountGoesDown()
 		{
-			// Two of the three breads go into the deck; one heals the poisoned hero, then the battle is given up.
+			// Two of the three breads go into the deck; the back key leaves the item mode, then one heals
+			// the poisoned hero, and the battle is given up.
 			string deck = Session.Home + "wait 2\ntap UIContainer/footer#OnInventryClicked\nwait 2\ntap " + Core + "inventryView/srGrid/composeBtn\nwait 5\n"
 				+ "tap " + Core + "itemCompose/gridInventory/dish_81#OnClicked\nwait 1\nslide " + Core + "packageEquipedDetail/slider#OnDragSlider 0.5\nwait 1\n"
 				+ "tap " + Core + "packageEquipedDetail/btnConfirm\nwait 3\ntap UIContainer/header#OnReturnButtonClicked\nwait 3\n";
 			string shown = Session.Play(deck + Training.Substring(Session.Home.Length) + "wait 20\n" + BattleJobTests.Turn
-				+ "tap UIContainer/battlePanel/itemGrid/item_0#OnClickedItem\nwait 1\ntap " + Panel + "player0\nwait 5\n"
-				+ "show " + Panel + "player0/hpLabel\nshow UIContainer/battlePanel/itemGrid\n" + BattleJobTests.Log + GiveUp);
+				+ "tap UI Root/UIContainer/battlePanel/itemGrid/item_0#OnClickedItem\nwait 1\nshow UI Root/UIContainer/battlePanel/itemInfoPanel\nkey Escape\nwait 1\n"
+				+ "show UI Root/UIContainer/battlePanel/itemInfoPanel\nshow UI Root/UIContainer/battleQuestMenu\n"
+				+ "tap UI Root/UIContainer/battlePanel/itemGrid/item_0#OnClickedItem\nwait 1\ntap " + Panel + "player0\nwait 5\n"
+				+ "show " + Panel + "player0/hpLabel\nshow UI Root/UIContainer/battlePanel/itemGrid\n" + BattleJobTests.Log + GiveUp);
 
+			Assert.StartsWith("itemInfoPanel\n", shown);
+			Assert.Contains("no active object at UI Root/UIContainer/battlePanel/itemInfoPanel\nno active object at UI Root/UIContainer/battleQuestMenu\n", shown);
 			Assert.Contains("lable \"焼きたてパンを使った！\"", shown);
 			Assert.Contains("lable \"アルトのHPが174回復した\"", shown);
 			Assert.Contains("hpLabel \"580/580\"", shown);
@@ -121,8 +126,8 @@ namespace Game.Tests
 		[Fact]
 		public void AHeldUnitOrMonsterShowsItsDetail()
 		{
-			string shown = Session.Play(BattleJobTests.Quest() + "hold UI Root/Battle/11 1\nwait 1\nshow UIContainer/battleCharacterDetail\n"
-				+ "tap UIContainer/battleCharacterDetail#CloseDetailView\nwait 1\nhold UI Root/Battle/enemyContainer_100000/100000 1\nwait 1\nshow UIContainer/battleMonsterDetail");
+			string shown = Session.Play(BattleJobTests.Quest() + "hold UI Root/Battle/11 1\nwait 1\nshow UI Root/UIContainer/battleCharacterDetail\n"
+				+ "tap UI Root/UIContainer/battleCharacterDetail#CloseDetailView\nwait 1\nhold UI Root/Battle/enemyContainer_100000/100000 1\nwait 1\nshow UI Root/UIContainer/battleMonsterDetail");
 
 			Assert.Contains("nameLabel \"ルーク\"", shown);
 			Assert.Matches(new Regex("unitStr\n\\s*value \"70\""), shown);
@@ -133,17 +138,17 @@ namespace Game.Tests
 		[Fact]
 		public void TheBackKeyOpensTheMenuAndClosesItAgain()
 		{
-			string shown = Session.Play(BattleJobTests.Quest() + "key Escape\nwait 1\nshow UIContainer/battleQuestMenu/battleTurnLabel\nkey Escape\nwait 1\nshow UIContainer/battleQuestMenu");
+			string shown = Session.Play(BattleJobTests.Quest() + "key Escape\nwait 1\nshow UI Root/UIContainer/battleQuestMenu/battleTurnLabel\nkey Escape\nwait 1\nshow UI Root/UIContainer/battleQuestMenu");
 
 			Assert.Contains("battleTurnLabel \"TURN 1\"", shown);
-			Assert.Contains("no active object at UIContainer/battleQuestMenu", shown);
+			Assert.Contains("no active object at UI Root/UIContainer/battleQuestMenu", shown);
 		}
 
 		[Fact]
 		public void AFallenPartyContinuesForACoin()
 		{
-			string shown = Session.Play(Training + "wait 20\n" + BattleJobTests.Turns(6) + "wait 5\nshow UIContainer/battleQuestMenu/continuePanel\n"
-				+ "tap UIContainer/battleQuestMenu/continuePanel#ClickedContinue\nwait 10\nshow UIContainer/battlePanel/playerPanel");
+			string shown = Session.Play(Training + "wait 20\n" + BattleJobTests.Turns(6) + "wait 5\nshow UI Root/UIContainer/battleQuestMenu/continuePanel\n"
+				+ "tap UI Root/UIContainer/battleQuestMenu/continuePanel#ClickedContinue\nwait 10\nshow UI Root/UIContainer/battlePanel/playerPanel");
 
 			Assert.Contains("requiredMoney \"1個\"", shown);
 			Assert.Contains("hpLabel \"580/580\"", shown);

@@ -49,7 +49,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheBattlePickerStartsTheChosenTestBattle()
 		{
-			string shown = Session.Play("wait 2\ntap TestBattleJsonPickerScript#clicked2\nwait 5\nshow UIContainer/battlePanel/playerPanel/player0", false, "TestBattleJsonPickerScript");
+			string shown = Session.Play("wait 2\ntap TestBattleJsonPickerScript#clicked2\nwait 5\nshow UI Root/UIContainer/battlePanel/playerPanel/player0", false, "TestBattleJsonPickerScript");
 			Assert.Contains("nameLabel \"ルーク\"", shown);
 			Assert.Contains("hpLabel \"900/900\"", shown);
 		}
