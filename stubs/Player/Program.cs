@@ -28,12 +28,12 @@ namespace Player
 				"SoundContainer/SE_Loop_Sound:CriAtomSource", "SoundContainer/SE_Pitched_Sound:CriAtomSource", "SoundContainer/VO_Sound:CriAtomSource",
 				"SoundContainer/JINGLE_Sound:CriAtomSource", "SoundContainer/SS_Sound:CriAtomSource", "Uniswf Camera:Camera", "Main Camera:Camera,Main", "UI Root:UIRoot" } },
 			{ "Galdetra", new string[] {
-				"UICamera:Camera,UICamera", "UIContainer:UIPanel", "UIContainer/coreContainer:BattleUIContainer", "UIContainer/battlePanel:BattlePanel",
-				"UIContainer/battlePanel/playerPanel", "UIContainer/battlePanel/playerPanel/player0:BattlePanelPlayer", "UIContainer/battlePanel/playerPanel/player1:BattlePanelPlayer",
-				"UIContainer/battlePanel/playerPanel/player2:BattlePanelPlayer", "UIContainer/battlePanel/playerPanel/player3:BattlePanelPlayer",
-				"UIContainer/battlePanel/playerPanel/player4:BattlePanelPlayer", "UIContainer/battlePanel/playerPanel/player5:BattlePanelPlayer",
-				"UIContainer/LogPanel:LogPanel",
-				"UI Root:UIRoot", "UI Root/Battle:Battle", "UI Root/Battle/Effect", "BattleSpinePartyContainer", "Main Camera Container",
+				"UICamera:Camera,UICamera", "UI Root:UIRoot", "UI Root/UIContainer:UIPanel", "UI Root/UIContainer/coreContainer:BattleUIContainer", "UI Root/UIContainer/battlePanel:BattlePanel",
+				"UI Root/UIContainer/battlePanel/playerPanel", "UI Root/UIContainer/battlePanel/playerPanel/player0:BattlePanelPlayer", "UI Root/UIContainer/battlePanel/playerPanel/player1:BattlePanelPlayer",
+				"UI Root/UIContainer/battlePanel/playerPanel/player2:BattlePanelPlayer", "UI Root/UIContainer/battlePanel/playerPanel/player3:BattlePanelPlayer",
+				"UI Root/UIContainer/battlePanel/playerPanel/player4:BattlePanelPlayer", "UI Root/UIContainer/battlePanel/playerPanel/player5:BattlePanelPlayer",
+				"UI Root/UIContainer/LogPanel:LogPanel",
+				"UI Root/Battle:Battle", "UI Root/Battle/Effect", "BattleSpinePartyContainer", "Main Camera Container",
 				"Main Camera Container/Main Camera:Camera,BattleGunsight", "Uniswf Camera:Camera", "Layer Camera:Camera",
 				"CRIWARE:CriAtom", "SoundContainer", "SoundContainer/BGM_Sound:CriAtomSource", "SoundContainer/SE_Sound:CriAtomSource",
 				"SoundContainer/SE_Loop_Sound:CriAtomSource", "SoundContainer/SE_Pitched_Sound:CriAtomSource", "SoundContainer/VO_Sound:CriAtomSource",
@@ -47,8 +47,8 @@ namespace Player
 			// The battle panel holds its six party slots, player0 to player5, in party position order.
 			{ "Galdetra", () =>
 				{
-					List<GameObject> slots = new List<GameObject>(Children(Find("UIContainer/battlePanel/playerPanel").transform));
-					Find("UIContainer/battlePanel").GetComponent<BattlePanel>().playersArray = slots.ToArray();
+					List<GameObject> slots = new List<GameObject>(Children(Find("UI Root/UIContainer/battlePanel/playerPanel").transform));
+					Find("UI Root/UIContainer/battlePanel").GetComponent<BattlePanel>().playersArray = slots.ToArray();
 				}
 			},
 			// The scenario scene plays the scenario the game asked for, and its end closes it.
@@ -270,6 +270,12 @@ namespace Player
 		/// </summary>
 		public static bool Run(string line)
 		{
+			// " #" begins a comment (a '#' right after a path names a method)
+			int comment = (" " + line).IndexOf(" #");
+			if (comment >= 0)
+			{
+				line = line.Substring(0, comment);
+			}
 			string[] words = line.Split(new char[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
 			string rest = words.Length > 1 ? words[1].Trim() : "";
 			switch (words.Length > 0 ? words[0] : "")
@@ -309,12 +315,10 @@ namespace Player
 					Frame();
 					break;
 				case "type":
-					int space = rest.IndexOf(' ');
-					string path = space < 0 ? rest : rest.Substring(0, space);
-					Report(path, UICamera.SimulateType(Find(path), space < 0 ? "" : rest.Substring(space + 1)));
+					Type(rest);
 					break;
 				default:
-					Console.WriteLine("unknown command: " + line + " (tap PATH[#Method], type PATH TEXT, slide PATH[#Method] VALUE, swipe PATH up|down|left|right, hold PATH SECONDS, key NAME, wait SECONDS, show [PATH], quit)");
+					Console.WriteLine("unknown command: " + line + " (tap PATH[#Method], type PATH[#Method] TEXT, slide PATH[#Method] VALUE, swipe PATH up|down|left|right, hold PATH SECONDS, key NAME, wait SECONDS, show [PATH], quit)");
 					break;
 			}
 			return true;
@@ -358,8 +362,21 @@ namespace Player
 		}
 
 		/// <summary>
-		/// "PATH[#Method] VALUE" (or "PATH VALUE #Method"): the UISlider at or under PATH takes the
-		/// value as a drag gives it, firing its change; Method is then called as its change's target.
+		/// "PATH[#Method] TEXT": the UIInput at or under PATH takes the text as typed (an empty one
+		/// too) and submits it; Method is called as its change's target, once the text is typed.
+		/// </summary>
+		static void Type(string rest)
+		{
+			int space = rest.IndexOf(' ');
+			string path = space < 0 ? rest : rest.Substring(0, space);
+			string method = Method(ref path);
+			EventDelegate.Callback changed = method == null ? null : (EventDelegate.Callback)(() => Wire(UIInput.current.gameObject, method, path));
+			Report(path, UICamera.SimulateType(Find(path), space < 0 ? "" : rest.Substring(space + 1), changed));
+		}
+
+		/// <summary>
+		/// "PATH[#Method] VALUE": the UISlider at or under PATH takes the value as a drag gives it,
+		/// firing its change; Method is then called as its change's target.
 		/// </summary>
 		static void Slide(string rest)
 		{

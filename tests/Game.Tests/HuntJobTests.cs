@@ -35,7 +35,7 @@ namespace Game.Tests
 				+ "tap " + Core + "QuestPartyItemSelect/Button\nwait 20\nshow UI Root/Battle\n"
 				// Won by the auto button; past the growth and gains screens the crusade result, its
 				// points, the stage clear, and the hunt page again.
-				+ "tap UIContainer/battleHeader/autoButton\nwait 80\ntap " + Core + "questResult/nextBtn#ClickedNextButton\nwait 3\n"
+				+ "tap UI Root/UIContainer/battleHeader/autoButton\nwait 80\ntap " + Core + "questResult/nextBtn#ClickedNextButton\nwait 3\n"
 				+ "tap " + result + "nextBtn#ClickedNext\nwait 3\ntap " + result + "nextBtn#ClickedNext\nwait 3\nshow " + result + "CrusadeResultPanel(Clone)\n"
 				+ "tap " + result + "CrusadeResultPanel(Clone)#clickHandle\nwait 2\ntap " + Core + "popup/okBtn#OnBtnOKClicked\nwait 2\n"
 				+ "tap " + result + "nextBtn#ClickedNext\nwait 3\ntap " + Core + "stageClear#onNextBtnClick\nwait 5\n"
