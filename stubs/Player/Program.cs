@@ -97,9 +97,11 @@ namespace Player
 					{
 						if (field.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract)
 						{
-							GameObject child = new GameObject(field.Name);
+							// a scene's object, built as a placeholder is: its parts are made up as a prefab's
+							GameObject child = (GameObject)Object.Instantiate(Resources.Load("scene/" + field.Name, typeof(GameObject)));
+							child.name = field.Name;
 							child.transform.SetParent(root.transform, false);
-							field.SetValue(script, field.FieldType == typeof(GameObject) ? (object)child : child.AddComponent(field.FieldType));
+							field.SetValue(script, field.FieldType == typeof(GameObject) ? (object)child : child.GetComponent(field.FieldType));
 						}
 					}
 				};

@@ -500,14 +500,13 @@ namespace UnityEngine
 				}
 				else
 				{
-					// an object whose parent the code shows or hides sits in a group of its own in the prefab
-					Type group = ShowsParent(f);
-					GameObject parent = group == null ? owner : (GameObject)PrefabChild(owner, f.Name + "Group", typeof(GameObject));
-					if (group != null && group != typeof(GameObject) && parent.FindComponent(group) == null)
+					bool clears;
+					value = PrefabChild(Container(owner, f, out clears), f.Name, t);
+					// a list's template, whose copies the code clears from its parent, is hidden there
+					if (clears && value != null)
 					{
-						parent.AddComponent(group);
+						(value as GameObject ?? ((Component)value).gameObject).SetActive(false);
 					}
-					value = PrefabChild(parent, f.Name, t);
 				}
 				if (value != null)
 				{
@@ -593,6 +592,69 @@ namespace UnityEngine
 			return t == typeof(GameObject) ? (object)child.gameObject : child.gameObject.FindComponent(t) ?? (GameObject.SetUpByPrefab(t, false) ? null : child.gameObject.GetComponent(t));
 		}
 
+		// Where the prefab holds the object of a field: an object whose parent the code shows or hides, or
+		// clears of a list's copies, sits in a group of its own, `<field>Group`; one whose parent the code
+		// keeps in a field of its own that sits so (a grid in its scroll view), in that field's object.
+		static GameObject Container(GameObject owner, FieldInfo f, out bool clears)
+		{
+			bool keptClears;
+			FieldInfo kept = UsesParent(f, out clears);
+			GameObject around = kept == null || kept == f ? owner : Container(owner, kept, out keptClears);
+			object holder = around == owner ? null : PrefabChild(around, kept.Name, kept.FieldType);
+			if (holder != null)
+			{
+				return holder as GameObject ?? ((Component)holder).gameObject;
+			}
+			Type group = ShowsParent(f) ?? (clears ? typeof(GameObject) : null);
+			GameObject parent = group == null ? owner : (GameObject)PrefabChild(owner, f.Name + "Group", typeof(GameObject));
+			if (group != null && group != typeof(GameObject) && parent.FindComponent(group) == null)
+			{
+				parent.AddComponent(group);
+			}
+			return parent;
+		}
+
+		// What the code of the field's script does with the parent of the field's object (ldfld, then
+		// get_transform and get_parent): whether it clears it, going through its children (get_childCount
+		// or GetChild, at once or on the local it stores it in); and the field it keeps that parent, or a
+		// component of it, in (stfld), or null.
+		static FieldInfo UsesParent(FieldInfo f, out bool clears)
+		{
+			FieldInfo kept = null;
+			clears = false;
+			foreach (MethodBase m in ScriptCode(f.DeclaringType))
+			{
+				byte[] il = IL(m);
+				for (int i = 0; i + 20 < il.Length; i++)
+				{
+					int at = i + 15;
+					if (il[i] != 0x7B || BitConverter.ToInt32(il, i + 1) != f.MetadataToken || Name(Called(m, il, i + 5)) != "get_transform"
+						|| Name(Called(m, il, i + 10)) != "get_parent" || Called(m, il, i + 10).DeclaringType != typeof(Transform))
+					{
+						continue;
+					}
+					int local = il[at] >= 0x0A && il[at] <= 0x0D ? il[at] - 0x0A : il[at] == 0x13 ? il[at + 1] : -1;
+					for (int j = at; j + 6 < il.Length && (j == at || local >= 0); j++)
+					{
+						int next = local < 0 ? j : local < 4 && il[j] == 0x06 + local ? j + 1 : il[j] == 0x11 && il[j + 1] == local ? j + 2 : -1;
+						clears |= next >= 0 && (Name(Called(m, il, next)) == "get_childCount" || Name(Called(m, il, next)) == "GetChild");
+					}
+					at += Name(Called(m, il, at)) == "get_gameObject" ? 5 : 0;
+					at += Name(Called(m, il, at)) == "GetComponent" ? 5 : 0;
+					if (kept == null && il[at] == 0x7D)
+					{
+						kept = m.Module.ResolveField(BitConverter.ToInt32(il, at + 1), m.DeclaringType.IsGenericType ? m.DeclaringType.GetGenericArguments() : null, null);
+					}
+				}
+			}
+			return kept;
+		}
+
+		internal static string Name(MethodBase m)
+		{
+			return m == null ? null : m.Name;
+		}
+
 		// Whether the code of the field's script calls SetActive on the parent of the field's object:
 		// ldfld, then the calls get_transform, get_parent, get_gameObject, a true or false, SetActive. The
 		// group it sits in is then a plain object; or, where the parent is a widget's own (get_parent with
@@ -635,10 +697,22 @@ namespace UnityEngine
 			return null;
 		}
 
-		// The method a callvirt at that place calls, or null.
-		static MethodBase Called(MethodBase m, byte[] il, int at)
+		// The method a call or callvirt at that place calls, or null.
+		internal static MethodBase Called(MethodBase m, byte[] il, int at)
 		{
-			return il[at] != 0x6F ? null : m.Module.ResolveMethod(BitConverter.ToInt32(il, at + 1), m.DeclaringType.IsGenericType ? m.DeclaringType.GetGenericArguments() : null, null);
+			if (at < 0 || at + 4 >= il.Length || (il[at] != 0x28 && il[at] != 0x6F))
+			{
+				return null;
+			}
+			try
+			{
+				return m.Module.ResolveMethod(BitConverter.ToInt32(il, at + 1), m.DeclaringType.IsGenericType ? m.DeclaringType.GetGenericArguments() : null, m.IsGenericMethod ? m.GetGenericArguments() : null);
+			}
+			catch (Exception)
+			{
+				// bytes that only look like a call
+				return null;
+			}
 		}
 
 		// --- reflection calls ---

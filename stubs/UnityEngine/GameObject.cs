@@ -254,7 +254,7 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			Component c = FindComponent(type);
-			if (c == null && IsPlaceholder && !m_destroyed && CanAdd(type) && !SetUpByPrefab(type, true) && !OtherPrefabScript(type))
+			if (c == null && IsPlaceholder && !m_destroyed && CanAdd(type) && !SetUpByPrefab(type, true) && !OtherPrefabScript(type) && !(m_placeholder && typeof(MonoBehaviour).IsAssignableFrom(type) && Asked(type)))
 			{
 				c = Add(type, true);
 			}
@@ -266,6 +266,55 @@ namespace UnityEngine
 		bool OtherPrefabScript(Type type)
 		{
 			return type.Name.EndsWith("Script") && m_components.Exists(c => c.GetType().Name.EndsWith("Script") && !c.m_destroyed);
+		}
+
+		// Whether the code asks if the object carries the script, comparing GetComponent's answer with null
+		// (at once, or in the local or field it stores it in): the IL after the call, in the code that calls
+		// the stand-in. Asked so, a prefab's object carries only the scripts it was given (which screen or
+		// popup it is), not one made up.
+		static bool Asked(Type type)
+		{
+			MethodBase callee = null;
+			foreach (System.Diagnostics.StackFrame frame in new System.Diagnostics.StackTrace().GetFrames())
+			{
+				MethodBase m = frame.GetMethod();
+				if (m == null || m.DeclaringType == null || m.DeclaringType.Assembly == typeof(GameObject).Assembly)
+				{
+					callee = m;
+					continue;
+				}
+				byte[] il = Engine.IL(m);
+				for (int at = Math.Max(frame.GetILOffset(), 0); at + 4 < il.Length; at++)
+				{
+					MethodBase called = Engine.Called(m, il, at);
+					if (called == null || called.Module != callee.Module || called.MetadataToken != callee.MetadataToken)
+					{
+						continue;
+					}
+					Type asked = called.IsGenericMethod ? called.GetGenericArguments()[0] : type;
+					if (called.Name != "GetComponent" || (asked != type && !asked.IsGenericParameter))
+					{
+						return false;
+					}
+					at += 5;
+					at += il[at] == 0x74 || il[at] == 0x75 || il[at] == 0xA5 ? 5 : 0;
+					// stloc(.s), then ldloc(.s) of that local; or stfld, then ldarg.0 and ldfld of that field
+					int local = il[at] >= 0x0A && il[at] <= 0x0D ? il[at] - 0x0A : il[at] == 0x13 ? il[at + 1] : -1;
+					if (local >= 0)
+					{
+						at += il[at] == 0x13 ? 2 : 1;
+						at = local < 4 && il[at] == 0x06 + local ? at + 1 : il[at] == 0x11 && il[at + 1] == local ? at + 2 : -1;
+					}
+					else if (il[at] == 0x7D)
+					{
+						at = at + 11 < il.Length && il[at + 5] == 0x02 && il[at + 6] == 0x7B && BitConverter.ToInt32(il, at + 1) == BitConverter.ToInt32(il, at + 7) ? at + 11 : -1;
+					}
+					string next = at < 0 ? null : Engine.Name(Engine.Called(m, il, il[at] == 0x14 ? at + 1 : at));
+					return at >= 0 && (il[at] == 0x14 ? next == "op_Equality" || next == "op_Inequality" : next == "op_Implicit");
+				}
+				return false;
+			}
+			return false;
 		}
 
 		public T GetComponent<T>()
@@ -311,8 +360,8 @@ namespace UnityEngine
 		}
 
 		// A component the code adds where it is missing (AddMissingComponent<T>, as the back key's
-		// popup handler is) is the code's own, not the prefab's: a search for it finds one only where
-		// the code put it.
+		// popup handler is; not in its own accessor, as UIEventListener.Get) is the code's own, not the
+		// prefab's: a search for it finds one only where the code put it.
 		static bool AddedWhereMissing(Type type)
 		{
 			if (addedWhereMissing == null)
@@ -342,7 +391,7 @@ namespace UnityEngine
 								try
 								{
 									MethodBase called = t.Module.ResolveMethod(BitConverter.ToInt32(il, i + 1));
-									if (called.Name == "AddMissingComponent" && called.IsGenericMethod)
+									if (called.Name == "AddMissingComponent" && called.IsGenericMethod && called.GetGenericArguments()[0] != t)
 									{
 										addedWhereMissing.Add(called.GetGenericArguments()[0]);
 									}
@@ -574,7 +623,8 @@ namespace UnityEngine
 		}
 
 		// The script whose code calls Find: the one whose message is running, or, where a placeholder's
-		// script calls a method of another script, the live placeholder's script of that other class.
+		// script calls a method of another script, the live placeholder's script of that other class;
+		// none where it calls a class that is no script.
 		static Component Caller()
 		{
 			Component running = Engine.Running;
@@ -590,9 +640,14 @@ namespace UnityEngine
 				{
 					type = type.DeclaringType;
 				}
-				if (type == null || !typeof(MonoBehaviour).IsAssignableFrom(type))
+				if (type == null || type.Assembly == typeof(GameObject).Assembly)
 				{
 					continue;
+				}
+				// code of a class that is no script (a manager the scripts call) looks outside any prefab
+				if (!typeof(MonoBehaviour).IsAssignableFrom(type))
+				{
+					return null;
 				}
 				if (type.IsInstanceOfType(running))
 				{

@@ -129,6 +129,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, string> prefabScripts = new Dictionary<string, string>
 		{
 			{ "googlePlay", "GooglePlayPef" }, { "InventryOtherItemList", "OtherItemList" }, { "Critical", "CriticalAnimation" }, { "medalExchangePanel", "MedalExchange" },
+			{ "TutorialInventoy", "TutorialInventory" },
 		};
 
 		// A prefab asset named after the last path part, carrying the script of that class name if one exists
