@@ -34,10 +34,12 @@ namespace Game.Tests
 			const string popup = "show UIContainer/coreContainer/CacheCleaningConfirmPopUp\n";
 			string shown = Session.Play("wait 3\ntap UIContainer/LinkStart/clearCacheBtn\nwait 1\n" + popup
 				+ "tap UIContainer/coreContainer/CacheCleaningConfirmPopUp/cancelBtn\nwait 1\n" + popup
+				+ "tap UIContainer/LinkStart/clearCacheBtn\nwait 1\nkey Escape\nwait 1\n" + popup
 				+ "tap UIContainer/LinkStart/clearCacheBtn\nwait 1\ntap UIContainer/coreContainer/CacheCleaningConfirmPopUp/confirmBtn\nwait 0.6\nshow Splash\nwait 3\n"
 				+ "tap UIContainer/LinkStart/linkStart\nwait 3\nshow UIContainer/header/lblGold");
 			Assert.StartsWith("CacheCleaningConfirmPopUp\n  confirmBtn\n  cancelBtn\n", shown);
-			Assert.Contains("no active object at UIContainer/coreContainer/CacheCleaningConfirmPopUp\nSplash\n", shown);
+			// closed by its cancel button, then by the back key
+			Assert.Contains("no active object at UIContainer/coreContainer/CacheCleaningConfirmPopUp\nno active object at UIContainer/coreContainer/CacheCleaningConfirmPopUp\nSplash\n", shown);
 			Assert.Contains("lblGold \"5,000\"", shown);
 		}
 
@@ -92,11 +94,13 @@ namespace Game.Tests
 		public void GuidedToursShowWhileTheirTutorialIsNotPlayed()
 		{
 			string shown = Session.Play(Session.Home + Opened + "show UIContainer/coreContainer/tutrialMyPage\n"
-				+ "tap UIContainer/coreContainer/tutrialMyPage/tutorialUnitNormallBg\nwait 1\ntap UIContainer/footer#OnUnitClicked\nwait 3\nshow UIContainer/coreContainer/TutorialUnit/SecondTutorialDlg/textLabel",
-				prepare: () => Session.Server.play_tutorials.unit_clear = false);
+				+ "tap UIContainer/coreContainer/tutrialMyPage/tutorialUnitNormallBg\nwait 1\ntap UIContainer/footer#OnUnitClicked\nwait 3\nshow UIContainer/coreContainer/TutorialUnit/SecondTutorialDlg/textLabel\n"
+				+ "tap UIContainer/footer#OnInventryClicked\nwait 3\nshow UIContainer/coreContainer/TutorialInventoy(Clone)/SecondTutorialDlg/textLabel",
+				prepare: () => Session.Server.play_tutorials.unit_clear = Session.Server.play_tutorials.item_clear = false);
 			Assert.Contains("tutrialMyPage\n  SecondTutorialDlg\n", shown);
 			Assert.Contains("  tutorialUnitNormallBg\n    TutorialPointer\n", shown);
 			Assert.Contains("textLabel \"ここがマイページです。", shown);
+			Assert.Contains("textLabel \"アイテム画面では持ち物を確認できます。\"", shown);
 		}
 
 		[Fact]

@@ -71,7 +71,10 @@ namespace Game.Tests
 		[Fact]
 		public void BattleSetupPutsTheHeroTheUnitAndTheHelperInTheirSlots()
 		{
-			string shown = Session.Play(Quest() + "show UIContainer/battlePanel/playerPanel");
+			// Another helper is chosen first and given up by the header's return: the one chosen again joins.
+			const string chosen = "tap UIContainer/coreContainer/guestSelect/grid/QuestGuestSelectItem0\n";
+			string shown = Session.Play(Quest().Replace(chosen, "tap UIContainer/coreContainer/guestSelect/grid/QuestGuestSelectItem1\nwait 3\ntap UIContainer/header#OnReturnButtonClicked\nwait 3\n" + chosen)
+				+ "show UIContainer/battlePanel/playerPanel");
 
 			int hero = shown.IndexOf("nameLabel \"アルト\"");
 			int unit = shown.IndexOf("nameLabel \"ルーク\"");

@@ -55,6 +55,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheWordAnimationScriptAnimatesItsLabel()
+		{
+			// The label's text goes to a label of each letter, which grows in, then comes back.
+			string shown = Session.Play("wait 2\ntap TestWordAnimation#onClick\nshow TestWordAnimation\nwait 1\nshow TestWordAnimation", true, "TestWordAnimation");
+			Assert.Contains("testLabel \"\"\n    New Game Object \"0\"", shown);
+			Assert.Contains("TestWordAnimation\n  testLabel \"0\"\n", shown);
+		}
+
+		[Fact]
 		public void ThePartyPageScriptSignsInAndShowsThePartyPageUnderTheHeader()
 		{
 			string shown = Session.Play("wait 4\nshow UIContainer", false, "testSwk");

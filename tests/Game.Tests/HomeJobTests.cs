@@ -32,7 +32,8 @@ namespace Game.Tests
 		[Fact]
 		public void NoticesOpenAfterTheGiftNoticeOnThisServersPagesAndClose()
 		{
-			string shown = Session.Play(Opened + "show " + Core + "firstInformation\ntap " + Core + "firstInformation#ClickedClose\nwait 1\nshow UIContainer/coreContainer");
+			// The gift notice closed by the back key, as by its OK.
+			string shown = Session.Play(Bonus + "tap " + Core + "loginCampaignPanel#clickHandle\nwait 1\nkey Escape\nwait 1\nshow " + Core + "firstInformation\ntap " + Core + "firstInformation#ClickedClose\nwait 1\nshow UIContainer/coreContainer");
 			Assert.StartsWith("firstInformation\n  webview", shown);
 			Assert.DoesNotContain("firstInformation", shown.Substring(shown.IndexOf("coreContainer")));
 			Assert.Matches("webview loading: http://127.0.0.1:\\d+/website/official_info/list/\\w+/", Session.Log);

@@ -39,10 +39,11 @@ namespace Game.Tests
 		{
 			string shown = Session.Play(Gachas + Draw(0) + "show " + Core + "GachaResult/nameLabel\ntap " + Core + "GachaResult#ReturnBack\nwait 3\n"
 				+ "tap " + Gacha + "leftArrowBtn#LeftArrowBtnClicked\nwait 2\n" + Draw(2) + "tap " + Core + "GachaResult#ReturnBack\nwait 3\n"
-				+ "tap " + Gacha + "gachaItem2/gachaBtnSprite2D1#GachaBtn1Clicked\nwait 1\nshow " + Core + "gachaConfirm");
+				+ "tap " + Gacha + "gachaItem2/gachaBtnSprite2D1#GachaBtn1Clicked\nwait 1\nshow UIContainer/coreContainer");
 			Assert.Contains("usePointLabel \"スカウトポイントを100消費します\"", shown);
 			Assert.Contains("nameLabel \"", shown);
 			Assert.Contains("alert \"ガチャチケットが足りません\"", shown);
+			Assert.DoesNotContain("bossBattleNpcMap", shown);
 			Assert.Equal(7, Session.Server.player_npc_character.Count);
 			Assert.Equal(200, Session.Server.player.friend_point);
 			Assert.Equal(0, GameServer.State.gachaList.Find(g => g.type == "ticket").having_num);
@@ -74,16 +75,20 @@ namespace Game.Tests
 		{
 			string panel = Core + "medalExchangePanel(Clone)/";
 			string popup = Core + "exchangePopup(Clone)";
+			string exchange = "wait 1\ntap " + popup + "/btnExchange#OnExchange\nwait 2\nshow " + Core + "exchangeResultPopup(Clone)/rewardName\ntap " + Core + "exchangeResultPopup(Clone)#OnClose\nwait 2\n";
+			// Two exchanges in a row, the second on the equipment tab: after each the list shows again.
 			string shown = Session.Play(Session.Home + Ok + "tap " + Cards + "13\nwait 3\nshow " + panel + "grid\ntap " + panel + "grid/exchangeItem1\nwait 1\nshow " + popup + "\ntap " + popup + "#OnClose\nwait 1\n"
-				+ "tap " + panel + "grid/exchangeItem0\nwait 1\ntap " + popup + "/btnExchange#OnExchange\nwait 2\nshow " + Core + "exchangeResultPopup(Clone)/rewardName\n"
-				+ "tap " + Core + "exchangeResultPopup(Clone)#OnClose\nwait 2\ntap UIContainer/footer#OnMypageClicked\nwait 2\ntap " + Cards + "13\nwait 3\nshow " + Core + "medalExchangePanel(Clone)");
+				+ "tap " + panel + "grid/exchangeItem0\n" + exchange + "show " + Core + "medalExchangePanel(Clone)\n"
+				+ "tap " + panel + "typeButtonPrefabGroup/typeButtonPrefab(Clone)@1\nwait 1\ntap " + panel + "grid/exchangeItem0\n" + exchange + "show " + panel + "grid");
 			Assert.Contains("itemName \"エリナ\"", shown);
 			Assert.Contains("exchangeText \"メダル50枚と交換しますか？\"", shown);
 			Assert.Contains("medalNotEnough", shown);
 			Assert.Contains("rewardName \"エリナ\"", shown);
 			Assert.Contains("playerMedalCount \"10\"", shown);
 			Assert.Contains("canChangeNum \"[e60012]0\"", shown);
-			Assert.Equal(10, Session.Server.player.stone_num);
+			Assert.Contains("rewardName \"シルバーレイピア\"", shown);
+			Assert.Contains("itemName \"シルバーレイピア\"", shown.Substring(shown.LastIndexOf("grid\n")));
+			Assert.Equal(5, Session.Server.player.stone_num);
 			Assert.Equal("メダル交換", Session.Server.player_mail[0].title);
 		}
 

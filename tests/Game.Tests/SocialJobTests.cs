@@ -38,12 +38,18 @@ namespace Game.Tests
 		public void TheRankingListsThePlayersAndAnotherBoardIsChosen()
 		{
 			string shown = Session.Play(Home + "tap " + Cards + "11\nwait 3\nshow " + Ranking + "\ntap " + Ranking + "#RankPopup\nwait 1\nshow " + Core + "RankChoosePop(Clone)\n"
-				+ "tap " + Core + "RankChoosePop(Clone)/grid/rankItem(Clone)@1\nwait 3\nshow " + Ranking + "/springList");
+				+ "tap " + Core + "RankChoosePop(Clone)/grid/rankItem(Clone)@1\nwait 3\nshow " + Ranking + "\ntap " + Ranking + "#RankPopup\nwait 1\n"
+				+ "tap " + Core + "RankChoosePop(Clone)/grid/rankItem(Clone)\nwait 3\nshow " + Ranking);
 			Assert.Contains("label_rank \"3\"", shown);
 			Assert.Contains("playerPt \"3,500\"", shown);
 			Assert.Contains("name \"ユニット育成\"", shown);
 			Assert.Contains("playerPt \"12\"", shown);
 			Assert.Contains("valueUnit \"体\"", shown);
+			// each board keeps the panel's header; the first one is chosen back
+			Assert.Equal(3, shown.Split("past \"過去の結果\"").Length - 1);
+			string back = shown.Substring(shown.LastIndexOf("rankingPanel(Clone)\n"));
+			Assert.Contains("playerPt \"3,500\"", back);
+			Assert.Contains("label_rankName \"総合ランキング\"", back);
 		}
 
 		[Fact]

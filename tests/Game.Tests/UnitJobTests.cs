@@ -45,6 +45,7 @@ namespace Game.Tests
 			Assert.Contains("favoriteBtn sprite=addFavoriteBtn_Detail_active", shown);
 			Assert.Contains("SelectedValue \"0/10\"", shown);
 			Assert.Single(Session.Server.player_npc_character, u => u.is_favorite);
+			Assert.DoesNotContain("BossPartyManage", Session.Log);
 		}
 
 		[Fact]
