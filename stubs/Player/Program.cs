@@ -89,7 +89,7 @@ namespace Player
 			Type type = scenes.ContainsKey(firstScene) ? null : Engine.FindType(firstScene, typeof(MonoBehaviour));
 			if (type != null)
 			{
-				scenes[firstScene] = new string[] { "UICamera:Camera,UICamera", "UIContainer", "UIContainer/communicationAnimation:CommunicationAnimation", type.Name };
+				scenes[firstScene] = new string[] { "UICamera:Camera,UICamera", "UIContainer", "UIContainer/communicationAnimation:CommunicationAnimation", "CRIWARE:CriAtom", "SoundContainer/BGM_Sound:CriAtomSource", type.Name };
 				wiring[firstScene] = () => Find("UICamera").GetComponent<UICamera>().StartCoroutine(StartUp(() =>
 				{
 					GameObject root = Find(type.Name);
