@@ -206,8 +206,8 @@ namespace GameServer
 			State.player.player.last_login_at = State.Now();
 			// The login bonus shows at the device's first sign-in of the day, and puts its day's
 			// reward in the gift box.
-			List<LoginBonusEntity> bonuses = req.device.login_bonus_date != DateTime.Today ? State.loginBonus : new List<LoginBonusEntity>();
-			req.device.login_bonus_date = DateTime.Today;
+			List<LoginBonusEntity> bonuses = req.device.login_bonus_date != State.Today() ? State.loginBonus : new List<LoginBonusEntity>();
+			req.device.login_bonus_date = State.Today();
 			foreach (LoginBonusEntity bonus in bonuses)
 			{
 				LoginRewardListEntity reward = bonus.reward_list[State.loginBonusDay - 1];

@@ -52,7 +52,7 @@ namespace GameServer
 			res.friend_list = new List<BELFriendListFriend>();
 			foreach (OtherPlayer other in State.others)
 			{
-				if (other.relation == relation && (presentStatus != 1 || other.presentDay != Today()))
+				if (other.relation == relation && (presentStatus != 1 || other.presentDay != State.Today()))
 				{
 					res.friend_list.Add(Shown(other));
 				}
@@ -94,19 +94,14 @@ namespace GameServer
 			{
 				if (other.relation == "friend" && (target == null || other.friend.player_id == target))
 				{
-					if (other.presentDay == Today() && target != null)
+					if (other.presentDay == State.Today() && target != null)
 					{
 						throw new ApiError("FRD004", "A present went to this friend today.");
 					}
-					other.presentDay = Today();
+					other.presentDay = State.Today();
 				}
 			}
 			return FriendList("friend", 1);
-		}
-
-		static int Today()
-		{
-			return State.Now() / 86400;
 		}
 
 		/// <summary>

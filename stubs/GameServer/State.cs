@@ -13,8 +13,8 @@ namespace GameServer
 {
 	/// <summary>
 	/// A registered device; signed_up once it has created (or is bound to) a player. player is
-	/// the one it signed up, none for the seed player's device; login_bonus_date the day its
-	/// sign-in last showed the login bonus.
+	/// the one it signed up, none for the seed player's device; login_bonus_date the day (since
+	/// 1970) its sign-in last showed the login bonus.
 	/// </summary>
 	public class Device
 	{
@@ -23,7 +23,7 @@ namespace GameServer
 		public string secret_key;
 		public bool signed_up;
 		public PlayerSignInResponse player;
-		public DateTime login_bonus_date;
+		public int login_bonus_date;
 	}
 
 	/// <summary>
@@ -174,6 +174,12 @@ namespace GameServer
 		public static int Now()
 		{
 			return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		}
+
+		// The day (since 1970) of the server's clock: presents and the login bonus go once a day.
+		public static int Today()
+		{
+			return Now() / 86400;
 		}
 
 		public static Device Register(string udid, string secretKey)
