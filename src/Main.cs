@@ -328,6 +328,11 @@ public class Main : MonoBehaviour
 		PlayerData.GetPlayerData(response[0] as PlayerSignInResponse);
 		Constants.PlayerComplicateId = PlayerData.playerSignInResponseData.player._complicate_id;
 		Destroy(GetComponent<BELPlayerSigninLogic>());
+		// The unit and item tours' pages show the tutorial's explanation images.
+		if (!PlayerData.playerSignInResponseData.play_tutorials.unit_clear || !PlayerData.playerSignInResponseData.play_tutorials.item_clear)
+		{
+			TutorialController.getInstance().LoadSecondAssetBundle();
+		}
 		ShowGameScene();
 	}
 
