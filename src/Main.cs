@@ -15,9 +15,10 @@ using Game.Util.CSVFileProcessors;
 
 /// <summary>
 /// Driver of the main scene, on its main camera. It shows the title screen (LinkStart); its tap
-/// checks the version and loads the master data, then a new install goes into the tutorial, whose
-/// pages create the player, and a known player gets an access token and signs in. The sign-in
-/// reply is kept in PlayerData, and the header and footer then open the home page.
+/// checks the version and loads the master data, then a device whose player has not finished the
+/// tutorial (a new install) goes into the tutorial, whose pages create the player, and a known
+/// player gets an access token and signs in. The sign-in reply is kept in PlayerData, and the
+/// header and footer then open the home page.
 /// </summary>
 public class Main : MonoBehaviour
 {
@@ -61,9 +62,10 @@ public class Main : MonoBehaviour
 			}
 			ShowGameScene();
 		}
-		else if (!string.IsNullOrEmpty(TutorialController.getInstance().currentPage) && string.IsNullOrEmpty(AppSystemInfo.GetPlayerDeviceId()))
+		else if (!string.IsNullOrEmpty(TutorialController.getInstance().currentPage) && !TutorialController.getInstance()._isTutorialUser)
 		{
-			// Back from the tutorial's draw (ReLoadMain): the player is created next, then signs in.
+			// Back from the tutorial's draw (ReLoadMain) of a player not yet created (as the version
+			// check told): the player is created next, then signs in.
 			TutorialController.getInstance().InputUserInfo(OnUserInputComplete, null);
 		}
 		else
@@ -238,7 +240,7 @@ public class Main : MonoBehaviour
 	/// </summary>
 	private void OnContentsDownloaded(string status)
 	{
-		if (!string.IsNullOrEmpty(AppSystemInfo.GetPlayerDeviceId()))
+		if (!string.IsNullOrEmpty(AppSystemInfo.GetPlayerDeviceId()) && versionCheckResponse.is_tutorial_end)
 		{
 			SignIn();
 		}
@@ -248,9 +250,9 @@ public class Main : MonoBehaviour
 		}
 		else
 		{
-			// A new install: the tutorial player signs in on the local sign-in data, whose guest
-			// joins the tutorial's battles; the tutorial's own pages register the device and create
-			// the player.
+			// A new install, or a registered device whose player was never created: the tutorial
+			// player signs in on the local sign-in data, whose guest joins the tutorial's battles;
+			// the tutorial's own pages register the device (if it is not yet) and create the player.
 			Game.Api.APIs.testLocalFlag = true;
 			StartCoroutine(Game.Api.APIs.Get<PlayerSignInResponse>(Game.Api.APIs.SERVER_HOST + Game.Api.APIs.PLAYER_SIGNIN, (obj, status) =>
 			{
