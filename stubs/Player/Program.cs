@@ -130,8 +130,9 @@ namespace Player
 		/// What the game's start (Main, on the title's tap) does for the stored device, through the
 		/// same classes: a device with a player gets its access token, the master data and the
 		/// contents are loaded, and the player signs in (its reply kept in PlayerData, as Main keeps
-		/// it); a new install gets the master data and contents alone, its player being the
-		/// tutorial's to make. Then done.
+		/// it); a new install, or a device whose player the version check says has not finished the
+		/// tutorial, gets the master data and contents alone, its player being the tutorial's to
+		/// make. Then done.
 		/// </summary>
 		static System.Collections.IEnumerator StartUp(Action done)
 		{
@@ -149,6 +150,23 @@ namespace Player
 					yield return null;
 				}
 				Object.Destroy(auth);
+				ready = false;
+				Game.BusinessEntities.BELResVesionCheckLogic check = host.AddComponent<Game.BusinessEntities.BELResVesionCheckLogic>();
+				// A failed check's popup sends it again, as on the title.
+				check.functionDel = (succeed, obj) =>
+				{
+					if (succeed)
+					{
+						stored = (obj as Game.BusinessEntities.MaintenaceAndVerCheckResponse).is_tutorial_end;
+						ready = true;
+					}
+				};
+				check.launch = true;
+				while (!ready)
+				{
+					yield return null;
+				}
+				Object.Destroy(check);
 			}
 			Game.Manager.LoadManager.LoadMasterCSVData();
 			ready = false;

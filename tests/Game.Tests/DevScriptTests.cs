@@ -17,6 +17,9 @@ namespace Game.Tests
 			Assert.Contains("accesstokenResponse.access_token received: True", Session.Log);
 			Assert.Contains("not equal", Session.Log);
 			Assert.Contains("Download finished", Session.Log);
+			// on a registered device whose player was never created, the script starts all the same
+			Session.Play("wait 2", false, "TestLogin", () => GameServer.State.devices[GameServer.State.seedDeviceId].signed_up = false);
+			Assert.Contains("Download finished", Session.Log);
 		}
 
 		[Fact]
