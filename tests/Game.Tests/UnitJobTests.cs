@@ -218,9 +218,12 @@ namespace Game.Tests
 		public void PartyTakesAUnitAndTheHomePageShowsIt()
 		{
 			string party = Core + "PartyCompile/grid/scrollView/party0/PartyMemberContainer/";
-			string shown = Session.Play(Units + "tap " + Core + "unitView/grid/formationBtn\nwait 3\ntap " + party + "PartyMember2\nwait 2\n"
+			// Left by the header's return with no unit changed, then opened again.
+			string shown = Session.Play(Units + "tap " + Core + "unitView/grid/formationBtn\nwait 3\ntap UIContainer/header#OnReturnButtonClicked\nwait 3\n"
+				+ "show " + Core + "unitView/grid/formationBtn/titleLabel\ntap " + Core + "unitView/grid/formationBtn\nwait 3\ntap " + party + "PartyMember2\nwait 2\n"
 				+ "tap " + Core + "unitSelectList/scrollView/grid/playerNpcCharacter_2#ItemOnClicked\nwait 2\nshow " + Core + "PartyCompile/costLabel\n"
 				+ "tap UIContainer/header#OnReturnButtonClicked\nwait 3\ntap UIContainer/footer#OnMypageClicked\nwait 3\nshow " + Core + "mypageView/item_1");
+			Assert.StartsWith("titleLabel \"パーティ編成\"", shown);
 			Assert.Contains("costLabel \"36/100\"", shown);
 			Assert.Contains("headBg sprite=fireBg", shown);
 			Assert.Contains(Session.Server.player_party_detail, d => d.character_id == 13 && d.position == 2 && d.type == 2);

@@ -53,6 +53,7 @@ namespace Game.Scene.Unit
 
 		void Start()
 		{
+			SceneController.GetInstance().SetHeaderStyle(HeaderStyle.NormalStyle);
 			BEPlayerInfo player = BEPlayerInfoManager.GetPlayerInfo(true);
 			if (TempList != null)
 			{
