@@ -89,7 +89,10 @@ namespace Player
 			Type type = scenes.ContainsKey(firstScene) ? null : Engine.FindType(firstScene, typeof(MonoBehaviour));
 			if (type != null)
 			{
-				scenes[firstScene] = new string[] { "UICamera:Camera,UICamera", "UIContainer", "UIContainer/communicationAnimation:CommunicationAnimation", "CRIWARE:CriAtom", "SoundContainer/BGM_Sound:CriAtomSource", type.Name };
+				// the main scene's sound objects too, which the pages a script pushes play on
+				List<string> objects = new List<string> { "UICamera:Camera,UICamera", "UIContainer", "UIContainer/communicationAnimation:CommunicationAnimation", type.Name };
+				objects.AddRange(Array.FindAll(scenes["Main"], o => o.StartsWith("CRIWARE") || o.StartsWith("SoundContainer")));
+				scenes[firstScene] = objects.ToArray();
 				wiring[firstScene] = () => Find("UICamera").GetComponent<UICamera>().StartCoroutine(StartUp(() =>
 				{
 					GameObject root = Find(type.Name);

@@ -71,10 +71,13 @@ namespace Game.Tests
 		[Fact]
 		public void ThePartyPageScriptSignsInAndShowsThePartyPageUnderTheHeader()
 		{
-			string shown = Session.Play("wait 4\nshow UIContainer", false, "testSwk");
+			// The empty slot's tap plays its sound and opens the unit list.
+			string shown = Session.Play("wait 4\nshow UIContainer\ntap UIContainer/coreContainer/PartyCompile/grid/scrollView/party0/PartyMemberContainer/PartyMember2\nwait 2\n"
+				+ "show UIContainer/coreContainer/unitSelectList/bgOwnNum", false, "testSwk");
 			Assert.Contains("lblLevel \"005\"", shown);
 			Assert.Contains("PartyCompile", shown);
 			Assert.Contains("costLabel \"31/100\"", shown);
+			Assert.Contains("lblOwnNum \"6/50\"", shown);
 		}
 	}
 }
