@@ -343,7 +343,7 @@ namespace GameServer
 			return p;
 		}
 
-		static string Resource(string path)
+		public static string Resource(string path)
 		{
 			string file = Master.Resources(path);
 			return file != null ? System.IO.File.ReadAllText(file) : null;

@@ -62,6 +62,12 @@ namespace GameServer
 		public static PlayerNpcCharacter Unit(int id)
 		{
 			PlayerNpcCharacter unit = P.player_npc_character.Find(u => u.id == id);
+			if (unit == null && id == int.MaxValue && !P.play_tutorials.unit_clear)
+			{
+				// The unit tour trains with the tutorial's own unit (Tutorial/LoginJson), by the id the client gives it.
+				unit = JsonMapper.ToObject<PlayerNpcCharacter>(PlayerApi.Resource("Tutorial/LoginJson/unitEnhance.json"));
+				unit.id = id;
+			}
 			if (unit == null)
 			{
 				throw new ApiError("CHR001", "No such unit: " + id);
@@ -72,6 +78,12 @@ namespace GameServer
 		static PlayerWeapon Weapon_(int id)
 		{
 			PlayerWeapon weapon = P.player_weapon.Find(w => w.id == id);
+			if (weapon == null && id == int.MaxValue && !P.play_tutorials.unit_clear)
+			{
+				// The unit tour's weapon training uses the tutorial's own weapon (Tutorial/LoginJson), by the id the client gives it.
+				weapon = JsonMapper.ToObject<PlayerWeapon>(PlayerApi.Resource("Tutorial/LoginJson/unitCompose.json"));
+				weapon.id = id;
+			}
 			if (weapon == null)
 			{
 				throw new ApiError("EQP001", "No such weapon: " + id);
