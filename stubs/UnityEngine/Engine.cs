@@ -501,7 +501,7 @@ namespace UnityEngine
 				else
 				{
 					bool clears;
-					value = PrefabChild(Container(owner, f, out clears), f.Name, t);
+					value = PrefabChild(Container(owner, f, out clears), PrefabName(f), t);
 					// a list's template, whose copies the code clears from its parent, is hidden there
 					if (clears && value != null)
 					{
@@ -513,6 +513,29 @@ namespace UnityEngine
 					f.SetValue(mb, value);
 				}
 			}
+			foreach (KeyValuePair<string, string> part in prefabNames)
+			{
+				if (part.Key == mb.GetType().Name + "." + part.Value)
+				{
+					PrefabChild(owner, part.Value, typeof(GameObject));
+				}
+			}
+		}
+
+		// The names that first-commit code finds a prefab's objects by where they are not the field's
+		// ("Script.field", its digits kept: the field's object carries that name, or sits at that path
+		// in the script's object), and the objects that no field names ("Script.name": a part of that
+		// script's object).
+		static readonly Dictionary<string, string> prefabNames = new Dictionary<string, string>
+		{
+			{ "WorldView.charpterGrid", "chapterGrid" }, { "UnitEnhance.unitFrame", "UnitMaterialFrame" }, { "UnitCompose.unitFrame", "UnitMaterialFrame" },
+			{ "QuestGuestSelectScript.grid", "QuestGuestSelectList/Grid" }, { "Footer.unitNormallBg", "unitNormallBg" }, { "Footer.inventryNormallBg", "inventryNormallBg" },
+		};
+
+		static string PrefabName(FieldInfo f)
+		{
+			string stem = f.Name.TrimEnd("0123456789".ToCharArray()), named;
+			return prefabNames.TryGetValue(f.DeclaringType.Name + "." + stem, out named) ? named + f.Name.Substring(stem.Length) : f.Name;
 		}
 
 		// How many objects the code of an array's script counts it to (a prefab sets its length): the
@@ -575,6 +598,12 @@ namespace UnityEngine
 			if (t != typeof(GameObject) && !GameObject.CanAdd(t))
 			{
 				return null;
+			}
+			int slash = name.LastIndexOf('/');
+			if (slash > 0)
+			{
+				owner = owner.transform.Find(name.Substring(0, slash)).gameObject;
+				name = name.Substring(slash + 1);
 			}
 			Transform child = null;
 			foreach (Transform c in owner.transform.m_children)

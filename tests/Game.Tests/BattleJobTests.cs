@@ -18,9 +18,9 @@ namespace Game.Tests
 		internal static string Quest(int guest = 0)
 		{
 			return Session.Home + "wait 3\ntap UIContainer/coreContainer/mypageView/scrollGrid/questDragItem_0\nwait 3\n"
-				+ "tap UIContainer/coreContainer/questPage/worldGrid/word_2/charpterGrid/map_1\nwait 3\n"
+				+ "tap UIContainer/coreContainer/questPage/worldGrid/word_2/chapterGrid/map_1\nwait 3\n"
 				+ "tap UIContainer/coreContainer/QuestCollectonView(Clone)/collectionView/grid/1\nwait 3\n"
-				+ "tap UIContainer/coreContainer/guestSelect/grid/QuestGuestSelectItem" + guest + "\nwait 3\n"
+				+ "tap UIContainer/coreContainer/guestSelect/QuestGuestSelectList/Grid/QuestGuestSelectItem" + guest + "\nwait 3\n"
 				+ "tap UIContainer/coreContainer/QuestPartyItemSelect/Button\nwait 20\n";
 		}
 
@@ -72,8 +72,8 @@ namespace Game.Tests
 		public void BattleSetupPutsTheHeroTheUnitAndTheHelperInTheirSlots()
 		{
 			// Another helper is chosen first and given up by the header's return: the one chosen again joins.
-			const string chosen = "tap UIContainer/coreContainer/guestSelect/grid/QuestGuestSelectItem0\n";
-			string shown = Session.Play(Quest().Replace(chosen, "tap UIContainer/coreContainer/guestSelect/grid/QuestGuestSelectItem1\nwait 3\ntap UIContainer/header#OnReturnButtonClicked\nwait 3\n" + chosen)
+			const string chosen = "tap UIContainer/coreContainer/guestSelect/QuestGuestSelectList/Grid/QuestGuestSelectItem0\n";
+			string shown = Session.Play(Quest().Replace(chosen, "tap UIContainer/coreContainer/guestSelect/QuestGuestSelectList/Grid/QuestGuestSelectItem1\nwait 3\ntap UIContainer/header#OnReturnButtonClicked\nwait 3\n" + chosen)
 				+ "show UI Root/UIContainer/battlePanel/playerPanel");
 
 			int hero = shown.IndexOf("nameLabel \"アルト\"");

@@ -18,7 +18,7 @@ namespace Game.Tests
 		const string Special = Session.Home + "wait 1\ntap UIContainer/footer#OnQuestClicked\nwait 2\ntap " + Core + "questView#ClickedSpecial\nwait 2\n";
 
 		// The guest of the first row and the party screen's start.
-		const string Start = "tap " + Core + "guestSelect/grid/QuestGuestSelectItem0\nwait 3\ntap " + Core + "QuestPartyItemSelect/Button\n";
+		const string Start = "tap " + Core + "guestSelect/QuestGuestSelectList/Grid/QuestGuestSelectItem0\nwait 3\ntap " + Core + "QuestPartyItemSelect/Button\n";
 
 		// The forest training: its AP refilled for a coin, then started; the battle (a boss that
 		// breathes poison over the party) begins about five seconds later.

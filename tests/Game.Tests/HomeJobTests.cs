@@ -78,7 +78,7 @@ namespace Game.Tests
 		public void QuestTopPagesItsWorldsAndOpensAChaptersQuests()
 		{
 			string shown = Session.Play(Bonus + "tap UIContainer/footer#OnQuestClicked\nwait 2\ntap " + Core + "questView#OnBtnNextClicked\nwait 1\ntap " + Core + "questView#OnBtnPrevClicked\nwait 1\n"
-				+ "show " + Core + "questView/worldGrid\ntap " + Core + "questView/worldGrid/word_2/charpterGrid/map_1\nwait 3\nshow " + Core + "QuestCollectonView(Clone)/collectionView");
+				+ "show " + Core + "questView/worldGrid\ntap " + Core + "questView/worldGrid/word_2/chapterGrid/map_1\nwait 3\nshow " + Core + "QuestCollectonView(Clone)/collectionView");
 			Assert.Contains("txtName \"第1章 旅立ち\"", shown);
 			Assert.Contains("Title \"森の入口\"", shown);
 			Assert.Contains("QPText \"4\"", shown);
@@ -89,7 +89,7 @@ namespace Game.Tests
 		public void QuestLogListsTheChaptersWithStoriesAndReplaysThem()
 		{
 			string shown = Session.Play(Bonus + "tap UIContainer/footer#OnQuestClicked\nwait 2\ntap " + Core + "questView#ClickedLog\nwait 1\n"
-				+ "tap " + Core + "questView/worldGrid/word_2/charpterGrid/map_1\nwait 3\nshow " + Core + "QuestLogGroupList(Clone)\ntap " + Core + "QuestLogGroupList(Clone)/theGrid/1\nwait 3");
+				+ "tap " + Core + "questView/worldGrid/word_2/chapterGrid/map_1\nwait 3\nshow " + Core + "QuestLogGroupList(Clone)\ntap " + Core + "QuestLogGroupList(Clone)/theGrid/1\nwait 3");
 			Assert.Contains("Text \"はじまりの草原\"", shown);
 			Assert.Contains("scenario close", Session.Log);
 		}
@@ -97,7 +97,7 @@ namespace Game.Tests
 		[Fact]
 		public void QuestRewardPageOpensTheChaptersListOnThisServer()
 		{
-			string shown = Session.Play(Bonus + "tap UIContainer/footer#OnQuestClicked\nwait 2\ntap " + Core + "questView/worldGrid/word_2/charpterGrid/map_1\nwait 3\n"
+			string shown = Session.Play(Bonus + "tap UIContainer/footer#OnQuestClicked\nwait 2\ntap " + Core + "questView/worldGrid/word_2/chapterGrid/map_1\nwait 3\n"
 				+ "tap " + Core + "QuestCollectonView(Clone)#RewardBtnClicked\nwait 1\nshow " + Core + "WebViewPresenter(Clone)");
 			Assert.Contains("title \"報酬一覧\"", shown);
 			Assert.Matches("webview loading: http://127.0.0.1:\\d+/website/quest/reward/list/1/\\w+/", Session.Log);
@@ -107,7 +107,7 @@ namespace Game.Tests
 		public void AQuestDoesNotStartWithTheMaterialsBagOverfilledByAGift()
 		{
 			string shown = Session.Play(Bonus + "tap " + Core + "mypageView#OnMailBtnClick\nwait 2\ntap " + Core + "MyPageGiftList#onBtnClicked\nwait 2\n"
-				+ "tap UIContainer/footer#OnQuestClicked\nwait 2\ntap " + Core + "questView/worldGrid/word_2/charpterGrid/map_1\nwait 3\n"
+				+ "tap UIContainer/footer#OnQuestClicked\nwait 2\ntap " + Core + "questView/worldGrid/word_2/chapterGrid/map_1\nwait 3\n"
 				+ "tap " + Core + "QuestCollectonView(Clone)/collectionView/grid/2\nwait 2\nshow " + Core + "packageFull");
 			Assert.Contains("Title \"素材所持数オーバー\"", shown);
 			Assert.Equal(20, Session.Server.player.hp);
@@ -118,7 +118,7 @@ namespace Game.Tests
 		{
 			string group = Core + "QuestSpecialSingleGroup(Clone)/theGrid/0";
 			string shown = Session.Play(SpecialList + "tap " + Core + "special/theGrid/0\nwait 2\ntap " + group + "\nwait 1\nshow " + Core + "QuestAPFailedDlg\n"
-				+ "tap " + Core + "QuestAPFailedDlg#onBtnPurchaseBtnClicked\nwait 2\nshow UIContainer/header\ntap " + group + "\nwait 2\nshow " + Core + "guestSelect/grid");
+				+ "tap " + Core + "QuestAPFailedDlg#onBtnPurchaseBtnClicked\nwait 2\nshow UIContainer/header\ntap " + group + "\nwait 2\nshow " + Core + "guestSelect/QuestGuestSelectList/Grid");
 			Assert.Contains("haveLbl \"10\"", shown);
 			Assert.Contains("apLabel \"50/30\"", shown);
 			Assert.Contains("friendName \"ミナ\"", shown);
@@ -142,7 +142,7 @@ namespace Game.Tests
 			string popup = Core + "QuestSpecialKeyNotEnoughPopup";
 			string stages = Core + "QuestSpecialSingleGroup(Clone)/theGrid/";
 			string shown = Session.Play(SpecialList + "tap " + Core + "special/theGrid/1\nwait 2\ntap " + stages + "1\nwait 1\nshow " + popup + "\ntap " + popup + "#ClickedOKButton\nwait 1\n"
-				+ "tap " + stages + "0\nwait 1\nshow " + popup + "\ntap " + popup + "#ClickedConfirmButton\nwait 2\nshow " + Core + "guestSelect/grid");
+				+ "tap " + stages + "0\nwait 1\nshow " + popup + "\ntap " + popup + "#ClickedConfirmButton\nwait 2\nshow " + Core + "guestSelect/QuestGuestSelectList/Grid");
 			Assert.Contains("requiredAmount \"3\"\n  gainedAmount \"2\"\n  notEnoughText\n  okButton", shown);
 			Assert.Contains("requiredAmount \"2\"\n  gainedAmount \"2\"\n  cancelButton\n  confirmButton", shown);
 			Assert.Contains("friendName \"ミナ\"", shown);

@@ -31,7 +31,7 @@ namespace Game.Tests
 		{
 			const string result = Core + "questResultMain/";
 			string shown = Session.Play(Hunt + "tap " + Map + "0/npcBaseSprite#OnClickStage\nwait 4\nshow " + Core + "BossPartyItemSelect\n"
-				+ "tap " + Core + "BossPartyItemSelect/battle\nwait 3\ntap " + Core + "guestSelect/grid/QuestGuestSelectItem0\nwait 3\n"
+				+ "tap " + Core + "BossPartyItemSelect/battle\nwait 3\ntap " + Core + "guestSelect/QuestGuestSelectList/Grid/QuestGuestSelectItem0\nwait 3\n"
 				+ "tap " + Core + "QuestPartyItemSelect/Button\nwait 20\nshow UI Root/Battle\n"
 				// Won by the auto button; past the growth and gains screens the crusade result, its
 				// points, the stage clear, and the hunt page again.

@@ -68,7 +68,7 @@ namespace Game.Tests
 		{
 			string materials = Core + "materialSelect/";
 			string shown = Session.Play(Units + "tap " + Core + "unitView/grid/enhanceBtn\nwait 2\ntap " + Core + "unitEnhanceBaseSelect/scrollView/grid/playerNpcCharacter_0#ItemOnClicked\nwait 2\n"
-				+ "show " + Core + "unitEnhance/enhanceBtn\ntap " + Core + "unitEnhance/unitFrame1#FrameOnClicked\nwait 2\n"
+				+ "show " + Core + "unitEnhance/enhanceBtn\ntap " + Core + "unitEnhance/UnitMaterialFrame1#FrameOnClicked\nwait 2\n"
 				+ "tap " + materials + "scrollView/grid/playerNpcCharacter_2#ItemOnClicked\ntap " + materials + "scrollView/grid/playerNpcCharacter_3#ItemOnClicked\nwait 1\n"
 				+ "tap " + materials + "footPanel/decideBtn\nwait 2\nshow " + Core + "unitEnhance\ntap " + Core + "unitEnhance/enhanceBtn#ClickedEnhanceBtn\nwait 1\n"
 				+ "tap " + Core + "composeConfirm#OnBtnConfirmClicked\nwait 3\nshow " + Core + "unitEnhanceResult");
@@ -291,7 +291,7 @@ namespace Game.Tests
 		{
 			string materials = Core + "materialSelect/";
 			string shown = Session.Play(Units + "tap " + Core + "unitView/grid/composeBtn\nwait 2\ntap " + Core + "unitComposeBaseSelect/scrollView/grid/playerCharacter#ItemOnClicked\nwait 2\n"
-				+ "show " + Core + "unitCompose/enhanceBtn\ntap " + Core + "unitCompose/unitFrame1#FrameOnClicked\nwait 2\n"
+				+ "show " + Core + "unitCompose/enhanceBtn\ntap " + Core + "unitCompose/UnitMaterialFrame1#FrameOnClicked\nwait 2\n"
 				+ "tap " + materials + "scrollView/grid/equipment_1#ItemOnClicked\ntap " + materials + "scrollView/grid/equipment_2#ItemOnClicked\nwait 1\ntap " + materials + "footPanel/decideBtn\nwait 2\n"
 				+ "show " + Core + "unitCompose\ntap " + Core + "unitCompose/enhanceBtn#ClickedEnhanceBtn\nwait 1\ntap " + Core + "composeConfirm#OnBtnConfirmClicked\nwait 3");
 			// With no weapon chosen the button is off; two weapons cost 3000 for the mastery's level and 100 and 200 for their rarities.
