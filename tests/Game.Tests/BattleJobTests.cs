@@ -18,8 +18,8 @@ namespace Game.Tests
 		internal static string Quest(int guest = 0)
 		{
 			return Session.Home + "wait 3\ntap UIContainer/coreContainer/mypageView/scrollGrid/questDragItem_0\nwait 3\n"
-				+ "tap UIContainer/coreContainer/questPage/worldGrid/word_2/charpterGrid/map_1\nwait 3\n"
-				+ "tap UIContainer/coreContainer/QuestCollectonView(Clone)/collectionView/grid/1\nwait 3\n"
+				+ "tap UIContainer/coreContainer/questPage/worldGrid/word_2/charpterGrid/map_101\nwait 3\n"
+				+ "tap UIContainer/coreContainer/QuestCollectonView(Clone)/collectionView/grid/1010101\nwait 3\n"
 				+ "tap UIContainer/coreContainer/guestSelect/grid/QuestGuestSelectItem" + guest + "\nwait 3\n"
 				+ "tap UIContainer/coreContainer/QuestPartyItemSelect/Button\nwait 20\n";
 		}
@@ -179,8 +179,8 @@ namespace Game.Tests
 			Assert.Contains("lblGold \"5,100\"", shown);
 			Assert.Equal(11, Session.Server.player_material.Find(m => m.m_material_id == 1).amount);
 			Assert.Equal(11, Session.Server.player_ingredient.Find(i => i.m_ingredient_id == 1).amount);
-			PlayerCurrentClearedQuestGroup group = Session.Server.player_quest_clear.current_cleared_quest_groups.Find(g => g.m_quest_group_id == 1);
-			Assert.True(group.last_m_quest_id == 2 && group.last_quest_is_new);
+			PlayerCurrentClearedQuestGroup group = Session.Server.player_quest_clear.current_cleared_quest_groups.Find(g => g.m_quest_group_id == 10101);
+			Assert.True(group.last_m_quest_id == 1010102 && group.last_quest_is_new);
 			// Back on the quest list, the quest after the cleared one is new.
 			Assert.Matches(new Regex("QuestCollectonView\\(Clone\\)(.|\n)*Title \"森の入口\"\n\\s*Label sprite=02_Quest_New_tag"), shown);
 		}
