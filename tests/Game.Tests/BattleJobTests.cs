@@ -18,7 +18,7 @@ namespace Game.Tests
 		internal static string Quest(int guest = 0)
 		{
 			return Session.Home + "wait 3\ntap UIContainer/coreContainer/mypageView/scrollGrid/questDragItem_0\nwait 3\n"
-				+ "tap UIContainer/coreContainer/questPage/worldGrid/word_2/chapterGrid/map_101\nwait 3\n"
+				+ "tap UIContainer/coreContainer/questPage/worldGrid/word_0/chapterGrid/map_101\nwait 3\n"
 				+ "tap UIContainer/coreContainer/QuestCollectonView(Clone)/collectionView/grid/1010101\nwait 3\n"
 				+ "tap UIContainer/coreContainer/guestSelect/QuestGuestSelectList/Grid/QuestGuestSelectItem" + guest + "\nwait 3\n"
 				+ "tap UIContainer/coreContainer/QuestPartyItemSelect/Button\nwait 20\n";

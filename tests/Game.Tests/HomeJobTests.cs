@@ -78,7 +78,7 @@ namespace Game.Tests
 		public void QuestTopPagesItsWorldsAndOpensAChaptersQuests()
 		{
 			string shown = Session.Play(Bonus + "tap UIContainer/footer#OnQuestClicked\nwait 2\ntap " + Core + "questView#OnBtnNextClicked\nwait 1\ntap " + Core + "questView#OnBtnPrevClicked\nwait 1\n"
-				+ "show " + Core + "questView/worldGrid\ntap " + Core + "questView/worldGrid/word_2/chapterGrid/map_101\nwait 3\nshow " + Core + "QuestCollectonView(Clone)/collectionView");
+				+ "show " + Core + "questView/worldGrid\ntap " + Core + "questView/worldGrid/word_0/chapterGrid/map_101\nwait 3\nshow " + Core + "QuestCollectonView(Clone)/collectionView");
 			Assert.Contains("txtName \"第1章 旅立ち\"", shown);
 			Assert.Contains("Title \"森の入口\"", shown);
 			Assert.Contains("QPText \"4\"", shown);
@@ -89,7 +89,7 @@ namespace Game.Tests
 		public void QuestLogListsTheChaptersWithStoriesAndReplaysThem()
 		{
 			string shown = Session.Play(Bonus + "tap UIContainer/footer#OnQuestClicked\nwait 2\ntap " + Core + "questView#ClickedLog\nwait 1\n"
-				+ "tap " + Core + "questView/worldGrid/word_2/chapterGrid/map_101\nwait 3\nshow " + Core + "QuestLogGroupList(Clone)\ntap " + Core + "QuestLogGroupList(Clone)/theGrid/10101\nwait 3");
+				+ "tap " + Core + "questView/worldGrid/word_0/chapterGrid/map_101\nwait 3\nshow " + Core + "QuestLogGroupList(Clone)\ntap " + Core + "QuestLogGroupList(Clone)/theGrid/10101\nwait 3");
 			Assert.Contains("Text \"はじまりの草原\"", shown);
 			Assert.Contains("scenario close", Session.Log);
 		}
@@ -97,7 +97,7 @@ namespace Game.Tests
 		[Fact]
 		public void QuestRewardPageOpensTheChaptersListOnThisServer()
 		{
-			string shown = Session.Play(Bonus + "tap UIContainer/footer#OnQuestClicked\nwait 2\ntap " + Core + "questView/worldGrid/word_2/chapterGrid/map_101\nwait 3\n"
+			string shown = Session.Play(Bonus + "tap UIContainer/footer#OnQuestClicked\nwait 2\ntap " + Core + "questView/worldGrid/word_0/chapterGrid/map_101\nwait 3\n"
 				+ "tap " + Core + "QuestCollectonView(Clone)#RewardBtnClicked\nwait 1\nshow " + Core + "WebViewPresenter(Clone)");
 			Assert.Contains("title \"報酬一覧\"", shown);
 			Assert.Matches("webview loading: http://127.0.0.1:\\d+/website/quest/reward/list/101/\\w+/", Session.Log);
@@ -107,7 +107,7 @@ namespace Game.Tests
 		public void AQuestDoesNotStartWithTheMaterialsBagOverfilledByAGift()
 		{
 			string shown = Session.Play(Bonus + "tap " + Core + "mypageView#OnMailBtnClick\nwait 2\ntap " + Core + "MyPageGiftList#onBtnClicked\nwait 2\n"
-				+ "tap UIContainer/footer#OnQuestClicked\nwait 2\ntap " + Core + "questView/worldGrid/word_2/chapterGrid/map_101\nwait 3\n"
+				+ "tap UIContainer/footer#OnQuestClicked\nwait 2\ntap " + Core + "questView/worldGrid/word_0/chapterGrid/map_101\nwait 3\n"
 				+ "tap " + Core + "QuestCollectonView(Clone)/collectionView/grid/1010102\nwait 2\nshow " + Core + "packageFull");
 			Assert.Contains("Title \"素材所持数オーバー\"", shown);
 			Assert.Equal(20, Session.Server.player.hp);

@@ -19,7 +19,7 @@ namespace Game.Tests
 			// version lists are no master tables.
 			foreach (FieldInfo field in typeof(MasterData).GetFields(BindingFlags.Public | BindingFlags.Static))
 			{
-				Hashtable table = field.GetValue(null) as Hashtable;
+				IDictionary table = field.GetValue(null) as IDictionary;
 				Assert.True(table == null || table.Count > 0 || field.Name.StartsWith("resFileVersionInfo"), field.Name + " is empty");
 			}
 			MUnitSkill skill = (MUnitSkill)MasterData.unitSkillHb[2];

@@ -43,7 +43,7 @@ namespace Game.Tests
 			Assert.Equal(4, MasterData.filterEquipmentReceiptHb.Count);
 
 			// A receipt with a start or end date is a limited one, left to the server.
-			Hashtable parsed = EquipmentCsvProcessor.GetEquipmentReceiptHb(Reader(
+			IDictionary parsed = EquipmentCsvProcessor.GetEquipmentReceiptHb(Reader(
 				"ID,equipment_type,m_equipment_id,price,required_player_rank,start_at,end_at",
 				"1,1,1,500,1,,",
 				"2,1,2,900,3,2015-01-01 00:00:00,",
@@ -86,24 +86,24 @@ namespace Game.Tests
 				"3,1,2,0.5,200,1",
 				"4,2,1,0.7,150,0" };
 
-			Hashtable byType = EquipmentCsvProcessor.GetEquipmentLevelUpSuccessRateList1KeyHb(Reader(rows));
+			IDictionary byType = EquipmentCsvProcessor.GetEquipmentLevelUpSuccessRateList1KeyHb(Reader(rows));
 			Assert.Equal(3, ((List<MEquipmentLevelUpSuccessRate>)byType[1]).Count);
 			Assert.Single((List<MEquipmentLevelUpSuccessRate>)byType[2]);
 
-			Hashtable byTypeAndLevel = EquipmentCsvProcessor.GetEquipmentLevelUpSuccessRateList2KeyHb(Reader(rows));
-			Hashtable type1 = (Hashtable)byTypeAndLevel[1];
+			IDictionary byTypeAndLevel = EquipmentCsvProcessor.GetEquipmentLevelUpSuccessRateList2KeyHb(Reader(rows));
+			IDictionary type1 = (IDictionary)byTypeAndLevel[1];
 			Assert.Equal(new[] { 1, 2 }, ((List<MEquipmentLevelUpSuccessRate>)type1["1"]).ConvertAll(r => r.ID).ToArray());
 			Assert.Equal(200, ((List<MEquipmentLevelUpSuccessRate>)type1["2"])[0].reinforce_price);
-			Assert.Equal(4, ((List<MEquipmentLevelUpSuccessRate>)((Hashtable)byTypeAndLevel[2])["1"])[0].ID);
+			Assert.Equal(4, ((List<MEquipmentLevelUpSuccessRate>)((IDictionary)byTypeAndLevel[2])["1"])[0].ID);
 
-			Hashtable byId = EquipmentCsvProcessor.GetEquipmentLevelUpSuccessRateHb(Reader(rows));
+			IDictionary byId = EquipmentCsvProcessor.GetEquipmentLevelUpSuccessRateHb(Reader(rows));
 			Assert.Equal(1, ((MEquipmentLevelUpSuccessRate)byId[3]).material_required_amount_plus_num);
 		}
 
 		[Fact]
 		public void SwordSkillEffectRowsWithoutMotionTakeTheOneAbove()
 		{
-			Hashtable effects = SwordSkillCsvProcessor.GetSwordSkillEffectHb(Reader(
+			IDictionary effects = SwordSkillCsvProcessor.GetSwordSkillEffectHb(Reader(
 				"ID,m_sword_skill_motion_resource_name,action_number,quake_id,is_motion_set,effect_angle,effect_position,flash_color,character_voice_resource_name",
 				"1,,1,0,0,0,0,0,",
 				"2,slash,1,0,1,0,0,0,",
@@ -120,7 +120,7 @@ namespace Game.Tests
 		[Fact]
 		public void LoadingTipsWithoutDatesAreAlwaysOpen()
 		{
-			Hashtable tips = CommonCsvProcessor.GetLoadingDes(Reader(
+			IDictionary tips = CommonCsvProcessor.GetLoadingDes(Reader(
 				"ID,view_category_id,disp_text,start_at,end_at,appearance",
 				"1,1,always,,,10",
 				"2,1,dated,2015/01/01 00:00:00,2015/01/02 00:00:00,5"));
@@ -135,7 +135,7 @@ namespace Game.Tests
 		[Fact]
 		public void ProductsAreTheAndroidRowsKeyedByStoreId()
 		{
-			Hashtable products = ProductCsvProcessor.GetProductHb(Reader(
+			IDictionary products = ProductCsvProcessor.GetProductHb(Reader(
 				"ID,product_id,platform,name,description,additional_paid_coin,additional_free_coin",
 				"1,coin_a,android,A,d,100,",
 				"2,coin_a,ios,A,d,100,5",
