@@ -451,7 +451,7 @@ namespace Player
 			{
 				foreach (MonoBehaviour script in t.GetComponents<MonoBehaviour>())
 				{
-					if (Engine.CallMessage(script, method, go))
+					if (Engine.CallMessage(Engine.Wired(script), method, go))
 					{
 						return true;
 					}

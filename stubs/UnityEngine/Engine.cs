@@ -530,6 +530,7 @@ namespace UnityEngine
 		{
 			{ "WorldView.charpterGrid", "chapterGrid" }, { "UnitEnhance.unitFrame", "UnitMaterialFrame" }, { "UnitCompose.unitFrame", "UnitMaterialFrame" },
 			{ "QuestGuestSelectScript.grid", "QuestGuestSelectList/Grid" }, { "Footer.unitNormallBg", "unitNormallBg" }, { "Footer.inventryNormallBg", "inventryNormallBg" },
+			{ "Header.btnReturn/buttonImage", "btnReturn/buttonImage" },
 		};
 
 		static string PrefabName(FieldInfo f)
@@ -841,6 +842,28 @@ namespace UnityEngine
 				}
 			}
 			return null;
+		}
+
+		// The script that a tap's wiring reaches: on a copy whose script was given no handler (Instantiate
+		// copies no delegate) where its original's holds one, the original's, as a tour's copy of a button
+		// is handed its original's click so that the real action runs; else the script itself.
+		public static Component Wired(Component c)
+		{
+			GameObject original = c.gameObject.m_copyOf;
+			Component o = original != null && original.activeInHierarchy ? original.FindComponent(c.GetType()) : null;
+			return o != null && !Handles(c) && Handles(o) ? o : c;
+		}
+
+		static bool Handles(Component c)
+		{
+			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+			{
+				if (typeof(Delegate).IsAssignableFrom(f.FieldType) && f.GetValue(c) != null)
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 
 		// Calls the script's method of that name, with the argument if it takes one (as SendMessage and a

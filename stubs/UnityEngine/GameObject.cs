@@ -149,6 +149,8 @@ namespace UnityEngine
 		// placeholder get their prefab fields filled: as they are made, or for the scene's, at Awake.
 		internal Component Add(Type type, bool madeUp)
 		{
+			// a prefab's widget that takes taps carries a box collider: one made up is that
+			type = madeUp && type == typeof(Collider) ? typeof(BoxCollider) : type;
 			if (type == typeof(Transform))
 			{
 				return m_transform;

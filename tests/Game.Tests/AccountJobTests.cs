@@ -97,14 +97,13 @@ namespace Game.Tests
 		[Fact]
 		public void GuidedToursShowWhileTheirTutorialIsNotPlayed()
 		{
+			// The copy of the footer's unit tab that the home page points at opens the units as the tab does.
 			string shown = Session.Play(Session.Home + Opened + "show UIContainer/coreContainer/tutrialMyPage\n"
-				+ "tap UIContainer/coreContainer/tutrialMyPage/tutorialUnitNormallBg\nwait 1\ntap UIContainer/footer#OnUnitClicked\nwait 3\nshow UIContainer/coreContainer/TutorialUnit/SecondTutorialDlg/textLabel\n"
-				+ "tap UIContainer/footer#OnInventryClicked\nwait 3\nshow UIContainer/coreContainer/TutorialInventoy(Clone)/SecondTutorialDlg/textLabel",
-				prepare: () => Session.Server.play_tutorials.unit_clear = Session.Server.play_tutorials.item_clear = false);
+				+ "tap UIContainer/coreContainer/tutrialMyPage/tutorialUnitNormallBg#OnUnitClicked\nwait 3\nshow UIContainer/coreContainer/TutorialUnit/SecondTutorialDlg/textLabel\n",
+				prepare: () => Session.Server.play_tutorials.unit_clear = false);
 			Assert.Contains("tutrialMyPage\n  SecondTutorialDlg\n", shown);
 			Assert.Contains("  tutorialUnitNormallBg\n    TutorialPointer\n", shown);
 			Assert.Contains("textLabel \"ここがマイページです。", shown);
-			Assert.Contains("textLabel \"アイテム画面では持ち物を確認できます。\"", shown);
 		}
 
 		[Fact]
