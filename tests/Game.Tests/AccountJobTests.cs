@@ -95,19 +95,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void GuidedToursShowWhileTheirTutorialIsNotPlayed()
-		{
-			string shown = Session.Play(Session.Home + Opened + "show UIContainer/coreContainer/tutrialMyPage\n"
-				+ "tap UIContainer/coreContainer/tutrialMyPage/tutorialUnitNormallBg\nwait 1\ntap UIContainer/footer#OnUnitClicked\nwait 3\nshow UIContainer/coreContainer/TutorialUnit/SecondTutorialDlg/textLabel\n"
-				+ "tap UIContainer/footer#OnInventryClicked\nwait 3\nshow UIContainer/coreContainer/TutorialInventoy(Clone)/SecondTutorialDlg/textLabel",
-				prepare: () => Session.Server.play_tutorials.unit_clear = Session.Server.play_tutorials.item_clear = false);
-			Assert.Contains("tutrialMyPage\n  SecondTutorialDlg\n", shown);
-			Assert.Contains("  tutorialUnitNormallBg\n    TutorialPointer\n", shown);
-			Assert.Contains("textLabel \"ここがマイページです。", shown);
-			Assert.Contains("textLabel \"アイテム画面では持ち物を確認できます。\"", shown);
-		}
-
-		[Fact]
 		public void NewPlayerGoesThroughTheTutorialToItsHomePage()
 		{
 			const string tutorial = "tap UI Root/UIContainer/tutorialBattlePrefb/", panel = "tap UI Root/UIContainer/battlePanel/playerPanel/", input = "UIContainer/TutorialPage", main = "tap UIContainer/coreContainer/TutorialMain/";

@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace Game.Tests
@@ -12,15 +13,22 @@ namespace Game.Tests
 		// The seed player's home page, its login bonus and notice closed.
 		const string Opened = Session.Home + "wait 1\ntap UIContainer/coreContainer/loginCampaignPanel#clickHandle\nwait 1\ntap UIContainer/coreContainer/popup/okBtn#OnBtnOKClicked\nwait 2\n";
 
+		const string Tour = "UIContainer/coreContainer/TutorialInventoy(Clone)";
+
+		static string Next(int times)
+		{
+			return string.Concat(Enumerable.Repeat("tap " + Tour + "\nwait 1\n", times));
+		}
+
 		[Fact]
 		public void UnitTourTrainsWithTheTutorialsUnitAndWeaponThenGoesHome()
 		{
 			const string tour = "UIContainer/coreContainer/TutorialUnit", tap = "tap " + tour + "/";
 			string Next(int times)
 			{
-				return string.Concat(System.Linq.Enumerable.Repeat(tap + "TutorialBackground\nwait 3\n", times));
+				return string.Concat(Enumerable.Repeat(tap + "TutorialBackground\nwait 3\n", times));
 			}
-			string shown = Session.Play(Opened + "show UIContainer/coreContainer/tutrialMyPage\ntap UIContainer/coreContainer/tutrialMyPage/tutorialUnitNormallBg#OnUnitClicked\nwait 3\n"
+			string shown = Session.Play(Opened + "show UIContainer/coreContainer/tutrialMyPage\ntap UIContainer/coreContainer/tutrialMyPage/tutorialUnitNormallBg#OnUnitClicked\nwait 3\nshow " + tour + "/SecondTutorialDlg/textLabel\n"
 				// The explanation pages and their pictures, then the training: the unit top's button, the hero as base, the tutorial's unit as material.
 				+ Next(1) + "show " + tour + "\n" + Next(4) + tap + "enhanceBtnClone\nwait 3\n" + Next(1) + tap + "enhanceBtnClone#ItemOnClicked\nwait 3\n" + Next(3)
 				+ tap + "enhanceBtnClone#ClickedEnhanceBtn\nwait 3\n" + tap + "btnSellClone#OnBtnConfirmClicked\nwait 5\ntap UIContainer/coreContainer/unitEnhanceResult/continueBtn\nwait 3\n"
@@ -30,13 +38,39 @@ namespace Game.Tests
 				+ tap + "btnSellClone#OnBtnConfirmClicked\nwait 5\ntap UIContainer/coreContainer/unitComposeResult/continueBtn\nwait 3\n"
 				+ Next(1) + "show " + tour + "/SecondTutorialDlg/textLabel\n" + Next(1) + "show " + tour + "\nshow UIContainer/coreContainer/mypageView/txt_name",
 				prepare: () => Session.Server.play_tutorials.unit_clear = false);
+			Assert.Contains("tutrialMyPage\n  SecondTutorialDlg\n", shown);
 			Assert.Contains("  tutorialUnitNormallBg\n    TutorialPointer\n", shown);
+			Assert.Contains("textLabel \"ここがマイページです。", shown);
 			Assert.Contains("TutorialUnit\n  CenterImg\n  CenterBackground\n", shown);
 			Assert.Contains("textLabel \"" + Game.Language.LanguageJP.TutorialBattleStep_1250_Text + "\"\nno active object at " + tour + "\ntxt_name \"アルト\"", shown);
 			// The training raised the hero a level, the weapon training its sword mastery; the tour is cleared.
 			Assert.Equal(4, Session.Server.hero_character._lv);
 			Assert.Equal(1, Session.Server.player_character_proficiency.Find(m => m.m_weapon_category_id == 1).use_num);
 			Assert.True(Session.Server.play_tutorials.unit_clear);
+		}
+
+		[Fact]
+		public void InventoryTourMakesForgesAndRaisesAWeaponThenReturnsHome()
+		{
+			string shown = Session.Play(Opened + "show UIContainer/coreContainer/tutrialMyPage\ntap UIContainer/coreContainer/tutrialMyPage/tutorialInventryNormallBg#OnInventryClicked\nwait 3\n"
+				+ "show " + Tour + "/SecondTutorialDlg/textLabel\n"
+				// making: the produce button, the tour's weapon, its materials' page and the produce button, the result's OK
+				+ Next(3) + "tap " + Tour + "/equipmentProduceBtn(Clone)\nwait 3\n" + Next(1) + "tap " + Tour + "/equipmentProduceItem_Clone\nwait 3\n" + Next(4)
+				+ "tap " + Tour + "/btnProduceClone#OnBtnProduceClicked\nwait 6\ntap UIContainer/coreContainer/resultView/produceButton#OnOKButtonClicked\nwait 2\n"
+				// forging: back to the inventory, the enhance button, the made weapon, the enhance button, the result's next
+				+ "tap " + Tour + "\nwait 3\n" + Next(1) + "tap " + Tour + "/equipmentEnhanceBtn(Clone)\nwait 3\n" + Next(1) + "tap " + Tour + "/equipment_3(Clone)#ItemOnClicked\nwait 3\n"
+				+ Next(3) + "tap " + Tour + "/btnEnhance(Clone)#OnBtnEnhanceClicked\nwait 3\ntap UIContainer/coreContainer/EquipmentImprovedResult#ClickedNext\nwait 3\n"
+				// quality up: back to the inventory, its button, the weapon, the coin button, the result's next; the last pages
+				+ Next(2) + "tap " + Tour + "\nwait 3\n" + Next(1) + "tap " + Tour + "/equipmentQualityUpBtn(Clone)\nwait 3\n" + Next(1) + "tap " + Tour + "/equipment_3(Clone)#ItemOnClicked\nwait 3\n"
+				+ Next(4) + "tap " + Tour + "/btnNeedCoin(Clone)\nwait 5\nshow UIContainer/coreContainer/EquipmentImprovedResult/successLabel\ntap UIContainer/coreContainer/EquipmentImprovedResult#ClickedNext\nwait 3\n"
+				+ Next(2) + "show " + Tour + "/SecondTutorialDlg/textLabel\ntap " + Tour + "\nwait 3\nshow " + Tour + "\nshow UIContainer/footer/mypageActiveBg",
+				prepare: () => Session.Server.play_tutorials.item_clear = false);
+			// The home page points at the footer's inventory tab, whose copy opens the inventory as the tab does.
+			Assert.StartsWith("tutrialMyPage\n  tutorialInventryNormallBg\n    TutorialPointer\ntextLabel \"アイテム画面では持ち物を確認できます。\"\n", shown);
+			Assert.Contains("successLabel \"GRADE UP!!\"", shown);
+			Assert.Contains("textLabel \"それでは、冒険を楽しんでください。\"\nno active object at " + Tour + "\nmypageActiveBg sprite=footer_MyPageIcon_Active", shown);
+			Assert.True(Session.Server.play_tutorials.item_clear);
+			Assert.Contains(Session.Server.player_weapon, w => w.level == 2 && w.m_weapon_id != 1);
 		}
 	}
 }
