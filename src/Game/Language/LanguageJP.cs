@@ -403,10 +403,10 @@ namespace Game.Language
 		public const string TutorialQuest_Q0010_Text = "クエストに出発しましょう。";
 		public const string TutorialQuest_Q0020_Text = "挑戦するエリアを選んでください。";
 		public const string TutorialQuest_Q0025_Text = "次に挑戦するクエストを選びます。";
-		public const string TutorialQuest_Q0040_Text = "一緒に戦うサポートを選んでください。";
-		public const string TutorialQuest_Q0060_Text = "パーティを確認して出撃しましょう。";
-		public const string TutorialQuest_Q0080_Text = "クエストをクリアすると報酬がもらえます。";
-		public const string TutorialQuest_Q0090_Text = "この調子でクエストを進めていきましょう。";
+		public const string TutorialQuest_Q0040_Text = "挑戦するクエストを選んでください。";
+		public const string TutorialQuest_Q0060_Text = "一緒に戦うサポートを選んでください。";
+		public const string TutorialQuest_Q0080_Text = "パーティを確認して出撃しましょう。";
+		public const string TutorialQuest_Q0090_Text = "クエストをクリアすると報酬がもらえます。";
 		public const string TutorialWeaponItem_01_Text = "扱いやすい片手剣です。攻撃と防御のバランスに優れています。";
 		public const string TutorialWeaponItem_01_Title = "片手剣";
 		public const string TutorialWeaponItem_03_Text = "素早い突きを繰り出す細剣です。手数で敵を圧倒します。";
