@@ -38,5 +38,32 @@ namespace Game.Tests
 			Assert.Equal(1, Session.Server.player_character_proficiency.Find(m => m.m_weapon_category_id == 1).use_num);
 			Assert.True(Session.Server.play_tutorials.unit_clear);
 		}
+
+		[Fact]
+		public void QuestTourLeadsIntoTheFirstQuestThenTheStoryOpens()
+		{
+			const string tour = "UIContainer/coreContainer/TutorialQuest", tap = "tap " + tour + "/", list = "UIContainer/coreContainer/QuestCollectonView(Clone)/collectionView/grid/", result = "tap UIContainer/coreContainer/questResultMain/";
+			string Next(int times)
+			{
+				return string.Concat(System.Linq.Enumerable.Repeat(tap + "TutorialBackground\nwait 2\n", times));
+			}
+			string page = "show " + tour + "/SecondTutorialDlg/textLabel\n";
+			string shown = Session.Play(Opened + "tap UIContainer/coreContainer/tutrialMyPage/questDragItem_quest_Clone\nwait 3\n"
+				// The quest top's pages and its first chapter, the list's page and quest 1010101, the helper, the party's pages and its start.
+				+ Next(3) + "show " + tour + "/QuestChapterSelectItemClone/txtName\n" + tap + "QuestChapterSelectItemClone\nwait 3\n" + page + Next(1) + tap + "QuestSelectItemClone\nwait 3\n"
+				+ page + Next(1) + "show " + tour + "/GestSelectItemClone/friendName\n" + tap + "GestSelectItemClone\nwait 3\n" + page + Next(2) + tap + "Button(Clone)\nwait 20\n"
+				// The battle on auto to the win, the result screens, back on the quest list.
+				+ "tap UI Root/UIContainer/battleHeader/autoButton\nwait 80\ntap UIContainer/coreContainer/questResult/nextBtn#ClickedNextButton\nwait 3\n" + result + "nextBtn#ClickedNext\nwait 3\n"
+				+ "show UIContainer/coreContainer/questResultMain/questName\n" + result + "questItemGetPanel(Clone)#clickHandle\nwait 3\n" + result + "questItemGetPanel(Clone)#clickHandle\nwait 3\n" + result + "nextBtn#ClickedNext\nwait 3\n"
+				+ "tap UIContainer/coreContainer/stageClear#onNextBtnClick\nwait 5\nshow " + list + "1010102/Label\n"
+				// The quest top's chapter now takes a tap: the next story quest, its helper and party page.
+				+ "tap UIContainer/header#OnReturnButtonClicked\nwait 3\ntap UIContainer/coreContainer/questView/worldGrid/word_0/chapterGrid/map_101\nwait 3\ntap " + list + "1010102\nwait 3\n"
+				+ "tap UIContainer/coreContainer/guestSelect/QuestGuestSelectList/Grid/QuestGuestSelectItem0\nwait 3\nshow UIContainer/coreContainer/QuestPartyItemSelect/questDesc",
+				prepare: () => Session.Server.play_tutorials.quest_clear = false);
+			Assert.Contains("txtName \"第1章 旅立ち\"\ntextLabel \"" + Game.Language.LanguageJP.TutorialQuest_Q0040_Text + "\"\ntextLabel \"" + Game.Language.LanguageJP.TutorialQuest_Q0060_Text
+				+ "\"\nfriendName \"ミナ\"\ntextLabel \"" + Game.Language.LanguageJP.TutorialQuest_Q0080_Text + "\"\n", shown);
+			Assert.Contains("questName \"草原の入口\"\nLabel sprite=02_Quest_New_tag\nquestDesc \"森の入口\"", shown);
+			Assert.True(Session.Server.play_tutorials.quest_clear);
+		}
 	}
 }
