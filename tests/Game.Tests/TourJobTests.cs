@@ -40,7 +40,7 @@ namespace Game.Tests
 				prepare: () => Session.Server.play_tutorials.unit_clear = false);
 			Assert.Contains("tutrialMyPage\n  SecondTutorialDlg\n", shown);
 			Assert.Contains("  tutorialUnitNormallBg\n    TutorialPointer\n", shown);
-			Assert.Contains("textLabel \"ここがマイページです。", shown);
+			Assert.Contains("textLabel \"" + Game.Language.LanguageJP.TutorialBattleStep_0790_Text + "\"\n", shown);
 			Assert.Contains("TutorialUnit\n  CenterImg\n  CenterBackground\n", shown);
 			Assert.Contains("textLabel \"" + Game.Language.LanguageJP.TutorialBattleStep_1250_Text + "\"\nno active object at " + tour + "\ntxt_name \"アルト\"", shown);
 			// The training raised the hero a level, the weapon training its sword mastery; the tour is cleared.
