@@ -41,6 +41,10 @@ public class AssetSpineAddition : MonoBehaviour
 			yield return StartCoroutine(skeletonGetter.GetAsset(skeletonUnit.resourceName, skeletonUnit.assetResourceName, skeletonUnit.resourceType));
 			TextAsset textAsset = skeletonGetter.assetBundle != null ? skeletonGetter.assetBundle.Load(skeletonUnit.assetResourceName, typeof(TextAsset)) as TextAsset : null;
 			Destroy(skeletonGetter);
+			// The copy loads that skeleton into an asset of its own: the cached character's is shared
+			// by its other copies, another hero of the same avatar with another weapon among them.
+			skeletonDataAsset = Instantiate(skeletonDataAsset);
+			spineAnimation.GetComponent<SkeletonAnimation>().skeletonDataAsset = skeletonDataAsset;
 			skeletonDataAsset.Reset();
 			SpineObjectCreator spineObjectCreator = gameObject.AddComponent<SpineObjectCreator>();
 			yield return StartCoroutine(spineObjectCreator.Create(spineAnimation, textAsset, atlasAsset, spineResourceName, weaponCategoryID, true, skeletonDataAsset.scale));

@@ -145,12 +145,18 @@ namespace Game.Tests
 			// Quick is on from the start: the first tap turns it off, the second on again.
 			string shown = Session.Play(Quest() + "tap UI Root/UIContainer/battleHeader/quickButton\nshow UI Root/UIContainer/battleHeader/quickButton\n"
 				+ "tap UI Root/UIContainer/battleHeader/quickButton\nshow UI Root/UIContainer/battleHeader/quickButton\ntap UI Root/UIContainer/battleHeader/autoButton\nshow UI Root/UIContainer/battleHeader/autoButton\nwait 80\n"
-				+ "show UIContainer/coreContainer/questResult/questName");
+				+ "show UIContainer/coreContainer/questResult/questName", prepare: () =>
+				{
+					// A rapier hero of the helper's avatar: each keeps its own skeleton to the growth screen.
+					Session.Server.hero_character.m_avatar_type_id = 2;
+					Session.Server.hero_character.m_weapon_category_id = 3;
+				});
 
 			Assert.Contains("quickButton sprite=fastforwardBtn\n", shown);
 			Assert.Contains("quickButton sprite=fastforwardBtn_active", shown);
 			Assert.Contains("autoButton sprite=autoBtn_active", shown);
 			Assert.Contains("questName \"草原の入口\"", shown);
+			Assert.DoesNotContain("Animation not found", Session.Log);
 		}
 
 		[Fact]
