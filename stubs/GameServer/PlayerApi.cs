@@ -236,7 +236,7 @@ namespace GameServer
 		/// <summary>
 		/// A device that has no player yet gets a new one (a device already signed up renames its
 		/// own), with the tutorial's choices on its hero; the unit of the tutorial gacha draw
-		/// (Resources/Tutorial/LoginJson) joins it.
+		/// (Resources/Tutorial/LoginJson) joins it, and the seed's new_player_items.
 		/// </summary>
 		static object SignUp(Req req)
 		{
@@ -285,6 +285,10 @@ namespace GameServer
 						UnitApi.NewUnit(drawn.result_npc[0].m_npc_character_id);
 					}
 				}
+				foreach (Gift item in State.newPlayerItems)
+				{
+					UnitApi.Grant(item.list, item.master_id, item.amount);
+				}
 			}
 			res.player_id = player.id;
 			return res;
@@ -292,8 +296,9 @@ namespace GameServer
 
 		/// <summary>
 		/// A new player: the seed player's constants and bags, at the first level, with the hero
-		/// alone in its parties, its first level's stats and nothing equipped, nothing else owned,
-		/// the first quest open and no tutorial played.
+		/// alone in its parties, its first level's stats and nothing equipped, nothing else owned
+		/// (the sign-up adds the seed's new_player_items), the first quest open and no tutorial
+		/// played.
 		/// </summary>
 		static PlayerSignInResponse NewPlayer()
 		{

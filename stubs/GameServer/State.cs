@@ -63,6 +63,7 @@ namespace GameServer
 		public List<Gift> gifts;
 		public int login_bonus_day;
 		public Gift login_bonus_gift;
+		public List<Gift> new_player_items;
 		public List<BELGachaEntity> gacha_list;
 		public List<BELQuestSpecialGroup> special_quest_groups;
 		public BattleParam battle_param;
@@ -87,6 +88,8 @@ namespace GameServer
 		public static List<LoginBonusEntity> loginBonus;
 		public static int loginBonusDay;
 		public static Gift loginBonusGift;
+		// What a new player owns from its sign-up: the item tour's materials and quality up stone.
+		public static List<Gift> newPlayerItems;
 		// The seed's login display, answered at each sign-in.
 		public static List<LoginDisplayData> loginDisplay;
 		public static BattleParam battleParam;
@@ -137,6 +140,7 @@ namespace GameServer
 			loginBonus = player.login_campaign_list;
 			loginBonusDay = seed.login_bonus_day;
 			loginBonusGift = seed.login_bonus_gift;
+			newPlayerItems = seed.new_player_items ?? new List<Gift>();
 			loginDisplay = player.login_disp_direction;
 			Fill(player.player_quest_clear);
 			UnitApi.Prepare();

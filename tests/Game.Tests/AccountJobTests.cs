@@ -131,6 +131,9 @@ namespace Game.Tests
 			Assert.Equal(3, created.hero_character.m_weapon_category_id);
 			Assert.NotEqual(Session.Server.player.id, created.player.id);
 			Assert.False(created.play_tutorials.unit_clear || created.play_tutorials.item_clear || created.play_tutorials.quest_clear);
+			// It owns what its item tour makes, forges and raises a weapon with: the seed's new_player_items.
+			Assert.Equal(6, System.Linq.Enumerable.Single(created.player_material).amount);
+			Assert.Equal(1, System.Linq.Enumerable.Single(created.player_quality_up_item).amount);
 			// The sign-up's gacha id gives the new player the unit its draw showed.
 			int drawn = System.Linq.Enumerable.Single(created.player_npc_character).m_npc_character_id;
 			Assert.Contains("nameLabel \"" + GameServer.Master.Row("m_character_kind", GameServer.Master.Int("m_npc_character", drawn, "m_character_kind_id"))["long_name"] + "\"", shown);

@@ -46,7 +46,7 @@ namespace Game.Tests
 		public void TheCsvScriptsReadTheirTables()
 		{
 			Session.Play("wait 1", false, "testCSVs");
-			Assert.Contains("MasterData.weaponArrayHb.Count: 3", Session.Log);
+			Assert.Contains("MasterData.weaponArrayHb.Count: 13", Session.Log);
 			Assert.Contains("key:1mWeaponRevolve.m_after_weapon_id:3", Session.Log);
 			// The monster script reads the battle test JSON, whose reply code (none) it logs last but one.
 			Session.Play("wait 1", false, "testCsvMonsterJson");

@@ -30,9 +30,9 @@ namespace Game.Tests
 		{
 			// The local path: sign-in rebuilds the live table from the base receipts.
 			LoadManager.LoadMasterCSVData();
-			Assert.Equal(4, MasterData.filterEquipmentReceiptHb.Count);
+			Assert.Equal(9, MasterData.filterEquipmentReceiptHb.Count);
 			MasterData.FillLimitedEquipmentData(new Dictionary<int, BELimitedEquipment>());
-			Assert.Equal(4, MasterData.equipmentReceiptHb.Count);
+			Assert.Equal(9, MasterData.equipmentReceiptHb.Count);
 			Assert.Equal(500, ((MEquipmentReceipt)MasterData.equipmentReceiptHb[1]).price);
 
 			// The bundle switch routes the same file to the same table.
@@ -40,7 +40,7 @@ namespace Game.Tests
 			MasterData.filterEquipmentReceiptHb = null;
 			CachedCsvReader reader = new CachedCsvReader(new StringReader(csv), true);
 			LoadManager.GetCsvDataHbs("m_equipment_receipt", reader);
-			Assert.Equal(4, MasterData.filterEquipmentReceiptHb.Count);
+			Assert.Equal(9, MasterData.filterEquipmentReceiptHb.Count);
 
 			// A receipt with a start or end date is a limited one, left to the server.
 			IDictionary parsed = EquipmentCsvProcessor.GetEquipmentReceiptHb(Reader(
