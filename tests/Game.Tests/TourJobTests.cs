@@ -1,4 +1,6 @@
 using System.Linq;
+using Game.Api.Model.PlayerSignIn;
+using GameServer;
 using Xunit;
 
 namespace Game.Tests
@@ -58,19 +60,33 @@ namespace Game.Tests
 				+ Next(3) + "tap " + Tour + "/equipmentProduceBtn(Clone)\nwait 3\n" + Next(1) + "tap " + Tour + "/equipmentProduceItem_Clone\nwait 3\n" + Next(4)
 				+ "tap " + Tour + "/btnProduceClone#OnBtnProduceClicked\nwait 6\ntap UIContainer/coreContainer/resultView/produceButton#OnOKButtonClicked\nwait 2\n"
 				// forging: back to the inventory, the enhance button, the made weapon, the enhance button, the result's next
-				+ "tap " + Tour + "\nwait 3\n" + Next(1) + "tap " + Tour + "/equipmentEnhanceBtn(Clone)\nwait 3\n" + Next(1) + "tap " + Tour + "/equipment_3(Clone)#ItemOnClicked\nwait 3\n"
+				+ "tap " + Tour + "\nwait 3\n" + Next(1) + "tap " + Tour + "/equipmentEnhanceBtn(Clone)\nwait 3\n" + Next(1) + "tap " + Tour + "/equipment_0(Clone)#ItemOnClicked\nwait 3\n"
 				+ Next(3) + "tap " + Tour + "/btnEnhance(Clone)#OnBtnEnhanceClicked\nwait 3\ntap UIContainer/coreContainer/EquipmentImprovedResult#ClickedNext\nwait 3\n"
 				// quality up: back to the inventory, its button, the weapon, the coin button, the result's next; the last pages
-				+ Next(2) + "tap " + Tour + "\nwait 3\n" + Next(1) + "tap " + Tour + "/equipmentQualityUpBtn(Clone)\nwait 3\n" + Next(1) + "tap " + Tour + "/equipment_3(Clone)#ItemOnClicked\nwait 3\n"
+				+ Next(2) + "tap " + Tour + "\nwait 3\n" + Next(1) + "tap " + Tour + "/equipmentQualityUpBtn(Clone)\nwait 3\n" + Next(1) + "tap " + Tour + "/equipment_0(Clone)#ItemOnClicked\nwait 3\n"
 				+ Next(4) + "tap " + Tour + "/btnNeedCoin(Clone)\nwait 5\nshow UIContainer/coreContainer/EquipmentImprovedResult/successLabel\ntap UIContainer/coreContainer/EquipmentImprovedResult#ClickedNext\nwait 3\n"
 				+ Next(2) + "show " + Tour + "/SecondTutorialDlg/textLabel\ntap " + Tour + "\nwait 3\nshow " + Tour + "\nshow UIContainer/footer/mypageActiveBg",
-				prepare: () => Session.Server.play_tutorials.item_clear = false);
+				prepare: () =>
+				{
+					// As after sign-up: the tutorial's hero (細剣, 3) with no weapon, and only a new player's materials and stone.
+					Session.Server.play_tutorials.item_clear = false;
+					Session.Server.hero_character.m_weapon_category_id = 3;
+					Session.Server.hero_character.player_weapon_id = 0;
+					Session.Server.player_weapon.Clear();
+					Session.Server.player_material.Clear();
+					Session.Server.player_quality_up_item.Clear();
+					State.newPlayerItems.ForEach(item => UnitApi.Grant(item.list, item.master_id, item.amount));
+				});
 			// The home page points at the footer's inventory tab, whose copy opens the inventory as the tab does.
 			Assert.StartsWith("tutrialMyPage\n  tutorialInventryNormallBg\n    TutorialPointer\ntextLabel \"アイテム画面では持ち物を確認できます。\"\n", shown);
 			Assert.Contains("successLabel \"GRADE UP!!\"", shown);
 			Assert.Contains("textLabel \"それでは、冒険を楽しんでください。\"\nno active object at " + Tour + "\nmypageActiveBg sprite=footer_MyPageIcon_Active", shown);
 			Assert.True(Session.Server.play_tutorials.item_clear);
-			Assert.Contains(Session.Server.player_weapon, w => w.level == 2 && w.m_weapon_id != 1);
+			// The weapon made (the 細剣 recipe's ブロンズレイピア, 4) is the one forged to level 2 and raised to its high quality (5).
+			PlayerWeapon made = Assert.Single(Session.Server.player_weapon);
+			Assert.Equal(2, made.level);
+			Assert.Equal(5, made.m_weapon_id);
+			Assert.Empty(Session.Server.player_material);
 		}
 
 		[Fact]
