@@ -23,11 +23,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheServerDemoSignsInAndSendsTheMailReceiptWhichANewInstallIsRefused()
+		public void TheServerDemoSignsInSendsTheMailReceiptAndStartsQuest1WhichANewInstallIsRefused()
 		{
-			Session.Play("wait 2", false, "TestHttpcorutineDemo");
+			Session.Play("wait 2\ntap TestHttpcorutineDemo#TestGET_BATTLE_JSON\nwait 2", false, "TestHttpcorutineDemo");
 			Assert.Contains("/api/player/signin\" get request ok", Session.Log);
 			Assert.Contains("/api/mail/receive\" post request success", Session.Log);
+			// the demo's quest start gets quest 1's battle and prepares its monster
+			Assert.Contains("/api/quest/start\" returned data:{\"battle\":{\"quest\":{\"ID\":1,", Session.Log);
+			Assert.Contains("unit skill changes: 0", Session.Log);
+			Assert.DoesNotContain("response.code:", Session.Log);
 			Session.Play("wait 2", true, "TestHttpcorutineDemo");
 			// a new install holds no access token: the server refuses its calls
 			Assert.Contains("401 Unauthorized", Session.Log);
