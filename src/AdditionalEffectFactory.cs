@@ -53,8 +53,11 @@ public class AdditionalEffectFactory
 		
 		string name = getAdditionalEffectStr (battleMAttachedEffectDetail.m_attached_effect_category_id);
 		
-		// Reflection builds the class from its name. An unknown category gives an empty name and a
-		// null instance, so nothing is created.
+		// Reflection builds the class from its name. An unknown category gives an empty name, so
+		// nothing is created.
+		if (string.IsNullOrEmpty (name)) {
+			return;
+		}
 		AdditionalEffect effectt = Assembly.GetExecutingAssembly ().CreateInstance (name) as AdditionalEffect;
 		if (effectt != null) {
 			effectt.isItem = isItem;
@@ -79,6 +82,9 @@ public class AdditionalEffectFactory
 		string str = getAdditionalEffectStr (battleMAttachedEffectDetail.m_attached_effect_category_id);
 
 		MyDebug.Log ("effect type name:" + str);
+		if (string.IsNullOrEmpty (str)) {
+			return;
+		}
 		// The second argument makes the type-name match case-sensitive.
 		AdditionalEffect effect = Assembly.GetExecutingAssembly ().CreateInstance (str, false) as AdditionalEffect;
 		
