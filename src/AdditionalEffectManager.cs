@@ -140,6 +140,7 @@ public class AdditionalEffectManager
                     if (attachedeffectcategory != null && oldMBattleMAttachedEffectCategroy != null && oldMBattleMAttachedEffectCategroy.debuff_priority > 0 && oldMBattleMAttachedEffectCategroy.debuff_priority > attachedeffectcategory.debuff_priority)
                     {
                         addedAdditionalEffect.RemoveAdditionalEffect(true);
+                        i--;
                         continue;
                     }
 
@@ -235,7 +236,7 @@ public class AdditionalEffectManager
                     if (oldMBattleMAttachedEffectCategroy != null && attachedeffectcategory != null && attachedeffectcategory.debuff_priority > oldMBattleMAttachedEffectCategroy.debuff_priority)
                     {
                         addedAdditionalEffect.RemoveAdditionalEffect(true);
-
+                        i--;
                         continue;
                     }
 
