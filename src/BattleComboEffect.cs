@@ -47,8 +47,9 @@ public class BattleComboEffect
 		MBattleCombo mBattleCombo = GlobalData.MasterData.GetMBattleComboByComboRangeMin(comboTime);
 		
 		var newComboLevel = mBattleCombo.combo_level;
-		// Old effects are cleared and the sound plays only when the level rises.
-		if(newComboLevel > this.comboLevel) {
+		bool isLevelUp = newComboLevel > this.comboLevel;
+		// Old effects are cleared, the sound plays and a new effect is created only when the level rises.
+		if(isLevelUp) {
 			foreach (Transform transform in comboEffectContainer.transform)
 			{
 				// Unity destroys at frame end, so removing children here does not change this
@@ -66,7 +67,7 @@ public class BattleComboEffect
 		// コンボ数による背景変更演出
 		// エフェクトが設定されていなければ何もしない
 	    String effectResourceName = mBattleCombo.combo_effect_resource_name;
-		if (String.IsNullOrEmpty(effectResourceName))
+		if (!isLevelUp || String.IsNullOrEmpty(effectResourceName))
 		{
 			return;
 		}
