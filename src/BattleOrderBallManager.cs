@@ -496,9 +496,10 @@ public class BattleOrderBallManager : MonoBehaviour
 		//设置当前球之后的球
 		private void setOtherNextBall(int sub)
 		{
+				List<BattleOrderBall> battleOrderBallListForCount = getBallList_new ();
 				for (int i = currentBattleOrderBall.index - sub; i >= 0; i--)
 				{
-						BattleOrderBall handleBattleOrderBall = battleOrderBallList[i];
+						BattleOrderBall handleBattleOrderBall = battleOrderBallListForCount[i];
 						handleBattleOrderBall.battleOrderBallSize = BattleOrderBallSize.Small;
 
 						if (i == currentBattleOrderBall.index - sub)
