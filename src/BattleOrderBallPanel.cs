@@ -201,7 +201,7 @@ public class BattleOrderBallPanel : MonoBehaviour
 		// Unsubscribes before destroying the icon, so the event no longer holds this panel.
 		go.GetComponent<BattleOrderIcon>().flyToComplete -= FlyToCompleteHandler;
 		Destroy(go);
-		ShowBattleFlashIcon(battlePlayer);
+		StartCoroutine(ShowBattleFlashIcon(battlePlayer));
 
 		// Friends and enemies get different sounds.
 		if (battlePlayer.playerType == PlayerType.Friend)
