@@ -79,7 +79,7 @@ public class BattleOrderIcon : MonoBehaviour
 		tweener = HOTween.To(gameObject.transform, MOVE_LINE_SPEED, 
 		                     new TweenParms().
 		                     Prop("localPosition", target.transform.localPosition).
-		                     OnComplete(OnInsertToCompleteHandler, target, battlePlayer));
+		                     OnComplete(OnInsertToCompleteHandler, gameObject, target, battlePlayer));
 	}
 	
 	/// <summary>
