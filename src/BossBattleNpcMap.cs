@@ -175,11 +175,11 @@ public class BossBattleNpcMap : MonoBehaviour
             }
 
             bool isLast = (maxStageOrder == stage.quest_order);
-            if (stageDic.ContainsKey(stage.quest_order + 1))
+            if (stageDic.ContainsKey(stage.quest_order + 1)
+                && bossBattleMapDic.ContainsKey(stageDic[stage.quest_order + 1].m_hunter_quest_sub_group_map_resource_order_num))
             {
                 Game.Api.Model.PlayerSignIn.Stage nextStage = stageDic[stage.quest_order + 1];
-                // This indexer assumes the next stage's map order number exists in the dictionary;
-                // unlike the current stage, it is not checked first.
+                // The next stage's map order number is checked above, like the current stage's.
                 BossBattleMap nextBossBattleMap = bossBattleMapDic[nextStage.m_hunter_quest_sub_group_map_resource_order_num];
                 tmpBossBattleMap.Init(stage, nextBossBattleMap.GetBossBattleNPC(nextStage.quest_order), isLast);
             }
