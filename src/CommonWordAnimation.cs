@@ -177,6 +177,7 @@ public class CommonWordAnimation : MonoBehaviour {
 
 			labelGameObject.GetComponent<UILabel>().text = words[i].ToString();
 			labelGameObject.transform.parent = currentLabel.transform;
+			labelGameObject.transform.localScale = Vector3.one;
 			
 			
 			labelGameObject.transform.localPosition = getPosition(i);
