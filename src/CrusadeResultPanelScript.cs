@@ -66,7 +66,7 @@ public class CrusadeResultPanelScript : MonoBehaviour
 		}
 		itemCount = endIndex - startIndex;
 		
-		// Both panels are shifted sideways first so that startAction can slide the top clip back
+		// Both panels are shifted sideways first so that startAction can slide both clips back
 		// to 0.
 		topPanel.clipOffset = new Vector2(680, 0);
 		bottomPanel.clipOffset = new Vector2(664, 0);
@@ -90,6 +90,8 @@ public class CrusadeResultPanelScript : MonoBehaviour
 			.Prop("clipOffset", new Vector2(0, 0)));
 
 		bottomBar.transform.localPosition = new Vector3 (0, -len * setHeight / 2 - 50, 0);
+		HOTween.To(bottomPanel, 0.8f, new TweenParms()
+			.Prop("clipOffset", new Vector2(0, 0)));
 		
 	}
 	
