@@ -460,7 +460,7 @@ public class DuelOrderBall : MonoBehaviour
         ShiftSet();
         onFlyCompleteEvent = onFlyComplete;
 
-        Vector3 startPosition = fromObj.TransformPoint(fromObj.localPosition);
+        Vector3 startPosition = fromObj.position;
         Vector3 endPosition = this.transform.TransformPoint(Vector3.zero);
 
         container.transform.position = startPosition;
