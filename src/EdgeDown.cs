@@ -34,5 +34,6 @@ public class EdgeDown : MonoBehaviour
 		
 		tex = RenderTexture.GetTemporary(width, height, 0);
 		Graphics.Blit(source,dest,material);
+		RenderTexture.ReleaseTemporary(tex);
 	}
 }

@@ -62,6 +62,10 @@ namespace UnityEngine
 		{
 			return new RenderTexture(width, height, depth);
 		}
+
+		public static void ReleaseTemporary(RenderTexture temp)
+		{
+		}
 	}
 
 	public class Sprite : Object
