@@ -195,10 +195,10 @@ public class EffectManager : MonoBehaviour
         float finalfinishtime = 0f;
         float f_longest = 0f;
         float countup = 0f;
-        EffectCreateParams eparam;
+        System.Collections.IEnumerator sync = this.EeffectSync;
         foreach (MEffectCombinationGroup group in effectCombinationGroup)
         {
-            eparam = new EffectCreateParams();
+            EffectCreateParams eparam = new EffectCreateParams();
             eparam.SetEffectParameters(group.effect_info_id);
             eparam.SetScale(group.scale);
             eparam.SetOffset(group.offset);
@@ -214,8 +214,8 @@ public class EffectManager : MonoBehaviour
                 // Each child prefab is expected to carry a RemoveTimeEffect, since its times are
                 // read here.
                 RemoveTimeEffect removeTimeEffect = ef.GetComponent<RemoveTimeEffect>();
-                r_longest = ((eparam.delay + removeTimeEffect.totalOfTime <= r_longest) ? r_longest : (param.delay + removeTimeEffect.totalOfTime));
-                f_longest = ((eparam.delay + removeTimeEffect.finishtime <= f_longest) ? f_longest : (param.delay + removeTimeEffect.finishtime));
+                r_longest = ((eparam.delay + removeTimeEffect.totalOfTime <= r_longest) ? r_longest : (eparam.delay + removeTimeEffect.totalOfTime));
+                f_longest = ((eparam.delay + removeTimeEffect.finishtime <= f_longest) ? f_longest : (eparam.delay + removeTimeEffect.finishtime));
                 // The count reaches the group size only after every child has reported, including
                 // children whose load was shared with another request.
                 if (countup == (float)effectCombinationGroup.Count)
@@ -225,7 +225,7 @@ public class EffectManager : MonoBehaviour
                         finalremovetime = r_longest;
                         finalfinishtime = f_longest;
                     }
-                    this.EeffectSync.MoveNext();
+                    sync.MoveNext();
                 }
             };
             // A child whose resource is already loading joins that load rather than starting
@@ -448,10 +448,10 @@ public class EffectManager : MonoBehaviour
         float finalfinishtime = 0f;
         float f_longest = 0f;
         float countup = 0f;
-        EffectCreateParams eparam;
+        System.Collections.IEnumerator sync = this.EeffectSync;
         foreach (MEffectCombinationGroup group in effectCombinationGroup)
         {
-            eparam = new EffectCreateParams();
+            EffectCreateParams eparam = new EffectCreateParams();
             eparam.SetNameAndOptions(group.effect_resource_name);
             eparam.SetScale(group.scale);
             eparam.SetOffset(group.offset);
@@ -464,8 +464,8 @@ public class EffectManager : MonoBehaviour
             {
                 countup += 1f;
                 RemoveTimeEffect removeTimeEffect = ef.GetComponent<RemoveTimeEffect>();
-                r_longest = ((eparam.delay + removeTimeEffect.totalOfTime <= r_longest) ? r_longest : (param.delay + removeTimeEffect.totalOfTime));
-                f_longest = ((eparam.delay + removeTimeEffect.finishtime <= f_longest) ? f_longest : (param.delay + removeTimeEffect.finishtime));
+                r_longest = ((eparam.delay + removeTimeEffect.totalOfTime <= r_longest) ? r_longest : (eparam.delay + removeTimeEffect.totalOfTime));
+                f_longest = ((eparam.delay + removeTimeEffect.finishtime <= f_longest) ? f_longest : (eparam.delay + removeTimeEffect.finishtime));
                 if (countup == (float)effectCombinationGroup.Count)
                 {
                     if (removeTimeEffect != null && removeTimeEffect.enabled)
@@ -473,7 +473,7 @@ public class EffectManager : MonoBehaviour
                         finalremovetime = r_longest;
                         finalfinishtime = f_longest;
                     }
-                    this.EeffectSync.MoveNext();
+                    sync.MoveNext();
                 }
             };
             if (!this.IsAlreadyLoading(eparam))
