@@ -14,6 +14,7 @@ public class EffectResourceLoader : MonoBehaviour
 	const string  BattleTextureAssetbundleName = "efyui_texture";
 	const string  BattleShaderAssetbundleName = "efyui_shader";
 	AssetBundle loadedShaderAssetBundle;
+	bool isLoadingShaderAssetBundle = false;
 	
 	/// <summary>
 	/// Bundle name to loaded bundle. It is filled only after a download succeeds.
@@ -309,8 +310,14 @@ public class EffectResourceLoader : MonoBehaviour
 	/// only when both are absent.
 	/// </summary>
 	IEnumerator CheckIfShaderAssetBundleLoaded(string abname) {
+		// A request made while the shader bundle is loading waits for that load to end.
+		while(isLoadingShaderAssetBundle) {
+			yield return null;
+		}
 		if(loadedTextureAssetBundle.Count == 0 && loadedShaderAssetBundle == null) {
+			isLoadingShaderAssetBundle = true;
 			yield return StartCoroutine(LoadAssetBundle(abname, string.Empty, ResourceType.efyui, EffectAssetType.SHADER));
+			isLoadingShaderAssetBundle = false;
 		}
 		else {
 			yield return null;
