@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Game.MasterEntities;
 using Game.GlobalData;
@@ -22,8 +23,8 @@ public class Equipmentdetailitemset : MonoBehaviour {
         else
         {
             var clearedMquest = PlayerData.playerSignInResponseData.current_cleared_quest_groups;
-            // Only the first cleared quest group is compared. An empty group list throws here.
-            if (data.m_quest_id <= clearedMquest[0].last_m_quest_id)
+            // Only the first cleared quest group is compared. An empty group list hides the source.
+            if (clearedMquest.Any() && data.m_quest_id <= clearedMquest[0].last_m_quest_id)
             {
                 name = data.description;
             }
@@ -51,7 +52,7 @@ public class Equipmentdetailitemset : MonoBehaviour {
         {
             var clearedMquest = PlayerData.playerSignInResponseData.current_cleared_quest_groups;
 
-            if (data.m_quest_id <= clearedMquest[0].last_m_quest_id)
+            if (clearedMquest.Any() && data.m_quest_id <= clearedMquest[0].last_m_quest_id)
             {
                 name = data.description;
             }
