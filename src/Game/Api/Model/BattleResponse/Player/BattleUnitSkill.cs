@@ -92,6 +92,8 @@ namespace Game.Api.Model.BattleResponse.Player
 				name = this.name,
 				description = this.description,
 				image_resource_name = this.image_resource_name,
+				whole_effect_resource_name = this.whole_effect_resource_name,
+				single_effect_resource_name = this.single_effect_resource_name,
 			};
 		}
 
