@@ -47,10 +47,10 @@ namespace Game.BusinessEntities
         {
             BELGaChaFreeRespon beltWorldListResonpon = obj as BELGaChaFreeRespon;
             BELGachaEntity entity = gachaEntity;
-            // Coin and friend points start at 0. If the reply lists no "coin" or "friend_point"
-            // entry, both balances below are set to 0.
-            int friend = 0;
-            int coin = 0;
+            // Coin and friend points start at the cached balances. If the reply lists no "coin" or
+            // "friend_point" entry, that balance below keeps its cached value.
+            int friend = (int)GlobalData.PlayerData.playerSignInResponseData.player.friend_point;
+            int coin = (int)GlobalData.PlayerData.playerSignInResponseData.player.coin;
             if (beltWorldListResonpon.consumes != null)
             {
                 for (int i = 0; i < beltWorldListResonpon.consumes.Count; i++)
