@@ -452,6 +452,7 @@ namespace Game.BusinessEntities
             SceneController.GetInstance().ClosePopup(false);
             if (needResent == true)
             {
+                needResent = false;
                 launch = true;
             }
             if (errorCallBack != null) {
