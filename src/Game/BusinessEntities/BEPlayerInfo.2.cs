@@ -339,13 +339,13 @@ namespace Game.BusinessEntities
                     }
                 }
 
-                    // Matches master rows by ID against the player character id, not the master
-                    // id. The first hit wins; with no hit swordSkill stays null. GetCharactersList
-                    // overwrites this value afterwards.
+                    // Matches master rows by sword skill id against the one stored on the player's
+                    // NPC record. The first hit wins; with no hit swordSkill stays null.
+                    // GetCharactersList overwrites this value afterwards.
                     foreach (DictionaryEntry de in Game.GlobalData.MasterData.npcSwordSkillProficiencyHb)
                 {
                     MNpcSwordSkillProficiency o = de.Value as MNpcSwordSkillProficiency;
-                    if (o.ID == characterInfo.id)
+                    if (o.m_sword_skill_id == npcCharacter.m_sword_skill_id)
                     {
                         characterInfo.swordSkill = GlobalData.MasterData.swordSkillHb[o.m_sword_skill_id] as MSwordSkill;
                         break;
