@@ -405,8 +405,10 @@ namespace Game.BusinessEntities
 						PlayerCurrentClearedQuestGroup clearGrp =
 							GlobalData.PlayerData.playerSignInResponseData.playerQuestClear
 								.current_cleared_quest_groups_hb[this.masterGroup.ID] as PlayerCurrentClearedQuestGroup;
-						// Reads clearGrp without a null check, so a group without a clear record
-						// throws here.
+						// A group without a clear record has not been reached, so its quests are
+						// left out.
+						if (clearGrp == null)
+							continue;
 						if(clearGrp.last_m_quest_id < mastQuest.ID)
 							continue;
 						
@@ -463,6 +465,8 @@ namespace Game.BusinessEntities
 						PlayerCurrentClearedQuestGroup clearGrp =
 							GlobalData.PlayerData.playerSignInResponseData.playerQuestClear
 								.current_cleared_quest_groups_hb[this.masterGroup.ID] as PlayerCurrentClearedQuestGroup;
+						if (clearGrp == null)
+							continue;
 						if(clearGrp.last_m_quest_id < mastQuest.ID)
 							continue;
 						
