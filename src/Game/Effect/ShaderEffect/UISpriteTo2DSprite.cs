@@ -68,7 +68,7 @@ namespace Game.Effect.ShaderEffect
             _2dObject.transform.parent = this.transform;
             _2dObject.transform.localPosition = Vector3.zero;
             _2dObject.transform.localScale = Vector3.one;
-            _2dObject.transform.localRotation = new Quaternion(0, 0, 0, 0);
+            _2dObject.transform.localRotation = Quaternion.identity;
             // Zero size hides the original, leaving only the copy visible until OnDestroy.
             _normalSprite.width = 0;
             _normalSprite.height = 0;
