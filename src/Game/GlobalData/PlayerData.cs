@@ -118,9 +118,10 @@ namespace Game.GlobalData
             playerSignInResponseData.player_mail = playerSignInResponse.player_mail;
             playerSignInResponseData.play_tutorials = playerSignInResponse.play_tutorials;
             playerSignInResponseData.is_disp_official_information = playerSignInResponse.is_disp_official_information;
-            // Stored as given, so it is null if the response has no list.
-            // updateAwakeNpcChatercterIds would then throw.
-            playerSignInResponseData.m_awake_already_npc_character_id = playerSignInResponse.m_awake_already_npc_character_ids;
+            // A missing list becomes an empty list, so updateAwakeNpcChatercterIds can add to it.
+            playerSignInResponseData.m_awake_already_npc_character_id = playerSignInResponse.m_awake_already_npc_character_ids == null ?
+                                                                new List<int>()
+                                                                : playerSignInResponse.m_awake_already_npc_character_ids;
             return playerSignInResponseData;
         }
 
