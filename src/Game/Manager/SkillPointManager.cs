@@ -504,7 +504,7 @@ namespace Game.Manager{
 					battleCheckUseSkill.battleSwordSkill = battleplayer.battlePropertyObject.monsterBattleSwordSkill;
 				}
 			}
-			if(rateSwordTmp <= rateSwordScale && !battleplayer.CheckIfSilence()){
+			if(rateSwordTmp < rateSwordScale && !battleplayer.CheckIfSilence()){
 			
 				// This assumes the player is a BattleEnemy; otherwise the cast yields null and the
 				// call throws.
