@@ -116,9 +116,12 @@ namespace Game.Scene.Common
 		{
 			if (headerInstance == null)
 			{
-				// Throws if no object named "header" exists, instead of leaving headerInstance
-				// null.
-				headerInstance = GameObject.Find("header").GetComponent<Header>();
+				// Leaves headerInstance null if no object named "header" exists.
+				GameObject headerObject = GameObject.Find("header");
+				if (headerObject != null)
+				{
+					headerInstance = headerObject.GetComponent<Header>();
+				}
 			}
 		}
 
