@@ -1042,7 +1042,7 @@ namespace Game.Scene.Common
 
             BELZalladexResponse response =  obj as BELZalladexResponse;
 
-            if (succeed) {
+            if (succeed && response.is_success) {
                 Game.Util.FileManage.WriteString(Game.Util.FileManage.PathFormat("Galdetra_Player_Device_Id.txt"), response.old_device_id);
                 PlayerPrefs.SetString("migrationType", String.Empty);
 
