@@ -699,12 +699,13 @@ namespace Game.Scene.Equipment
 										bonus.SetWeaponBonusGradeImage();
 										effect.GetComponent<UILabel>().text = bonus.description;
 										grade.GetComponent<UISprite>().spriteName = bonus.weapon_grade_image;
+										grade.GetComponent<UISprite>().enabled = true;
 				
 								}else{
 										effect.GetComponent<UILabel>().text = "---";
 				
-										// The grade sprite is disabled for empty slots but not
-										// enabled again for filled ones in this class.
+										// The grade sprite is disabled for empty slots and
+										// enabled again for filled ones.
 										grade.GetComponent<UISprite>().enabled = false;
 				
 								}
