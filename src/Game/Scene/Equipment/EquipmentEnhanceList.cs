@@ -95,7 +95,8 @@ namespace Game.Scene.Equipment
 								return;
 						}
 						// The sorted data is written into existing tiles by index, so the item
-						// count must match the tiles built by InitializeList.
+						// count must match the tiles built by InitializeList; otherwise the list
+						// is built again.
 						equipmentList = BEEquipmentDataManager.GetAllEquipments ((EquipmentType)this.itemType);
 						if (equipmentList != null && equipmentList.Count > 0) {
 				
@@ -104,12 +105,17 @@ namespace Game.Scene.Equipment
 								// rebuild.
 								PlayerPrefs.SetInt ("EquipmentEnhanceList_key", (int)sortType);
 				
+								if (equipmentList.Count != itemList.Count) {
+										StartCoroutine (InitializeList ());
+										return;
+								}
 								for (int i = 0; i < equipmentList.Count; i++) {
 										BEEquipment equipment = equipmentList [i];
 										if (equipment != null) {
 												ListItem item = itemList [i];
 												if (item != null) {
 														item.itemPressFunc = null;
+														item.itemClickFunc = null;
 														item.SetItemData (equipment, itemType, sortType);
 														item.allowClick = true;
 														// Items below max level can be clicked to enhance;
@@ -153,9 +159,9 @@ namespace Game.Scene.Equipment
 								SortType = SortType.Level;
 						}
 			
-						// When a build is already running, this yields once and then builds anyway
-						// instead of stopping.
-						if (rendering) {
+						// When a build is already running, this waits until it has finished
+						// before building.
+						while (rendering) {
 								yield return true;
 						}
 			
@@ -388,10 +394,10 @@ namespace Game.Scene.Equipment
 						if (isFirstLaunch) {
 								isFirstLaunch = false;
 						} else {
-								// Sort data is rewritten into the existing tiles first, and
-								// RefreshList then applies removals and changes.
-								SortEquipmentCallback (sortType, true);
+								// RefreshList applies removals and changes first, and sort
+								// data is then rewritten into the existing tiles.
 								RefreshList ();
+								SortEquipmentCallback (sortType, true);
 						}
 				}
 		
