@@ -110,7 +110,6 @@ namespace Game.Scene.Equipment
                 EquipmentGenerateItem equipmentItemScript = go1.GetComponent<EquipmentGenerateItem>();
 
                 // 作製に必要な素材が足りるかどうかを再計算する
-                if (equipmentItemScript.allowProduce)
                 {
                     // Logicから有効な素材所有数をセットして取得させる
                     equipmentItemScript.equipmentProduce.LoadProduceData();
