@@ -267,13 +267,13 @@ namespace Game.Scene.Equipment
 
 		public void OnBtnEnhanceClicked()
 		{
-			if (this.isRequestEnahnce)
+			if (this.isRequestEnahnce || base.gameObject.GetComponent<BELEquipmentForgeLogic>() != null)
 			{
 				return;
 			}
 			this.isRequestEnahnce = true;
-			// A new forge logic component is added on every accepted tap. The success path removes
-			// it again with GetComponent, which finds only one.
+			// A new forge logic component is added on every accepted tap. The reply removes it
+			// again with GetComponent.
 			BELEquipmentForgeLogic forgeLogic = base.gameObject.AddComponent<BELEquipmentForgeLogic>();
 			forgeLogic.equip = this.equipment;
 			forgeLogic.item = this.upItem;
@@ -284,15 +284,25 @@ namespace Game.Scene.Equipment
 			{
 				forgeLogic.errorCallBack = new BELGeneralAPILogic.ErrorPopupCallBackFunc(TutorialInventory.ErrorPopupCallBack);
 			}
+			forgeLogic.errorCallBack += new BELGeneralAPILogic.ErrorPopupCallBackFunc(this.OnEnhanceErrorClosed);
 			forgeLogic.launch = true;
-			// The guard only blocks repeat taps for 0.3 seconds, not until the server replies.
-			// After that, another tap adds another forge logic component.
+			// The flag blocks repeat taps for 0.3 seconds. A pending forge logic component blocks
+			// them until the server replies or its error popup closes without sending again.
 			base.Invoke("ResetRequestStatus", 0.3f);
 		}
 
 		private void ResetRequestStatus()
 		{
 			this.isRequestEnahnce = false;
+		}
+
+		private void OnEnhanceErrorClosed()
+		{
+			BELEquipmentForgeLogic component = base.gameObject.GetComponent<BELEquipmentForgeLogic>();
+			if (component != null && !component.launch)
+			{
+				UnityEngine.Object.DestroyObject(component);
+			}
 		}
 
 		public void OnBtnCancelClicked()
@@ -302,17 +312,17 @@ namespace Game.Scene.Equipment
 
 		public void OnEnhanceCallback(bool succeed, object obj)
 		{
+			BELEquipmentForgeLogic component = base.gameObject.GetComponent<BELEquipmentForgeLogic>();
+			if (component != null)
+			{
+				UnityEngine.Object.DestroyObject(component);
+			}
 			if (succeed)
 			{
 				// After a successful reply the button stops taking taps, so the result animation
 				// cannot be triggered twice.
 				this.btnEnhance.gameObject.GetComponent<BoxCollider>().enabled = false;
 				PlayerSceneData.GetInstance().playerChangedItemId = this.equipment.id;
-				BELEquipmentForgeLogic component = base.gameObject.GetComponent<BELEquipmentForgeLogic>();
-				if (component != null)
-				{
-					UnityEngine.Object.DestroyObject(component);
-				}
 				string title = string.Empty;
 				bool isSuccess = true;
 				BEEquipment equipment;
