@@ -41,10 +41,10 @@ namespace Game.Scene.Equipment
 				this.SortType = (SortType)PlayerPrefs.GetInt("EquipmentList_key");
 			}
 
-			// If a build is already running, this yields once and then carries on rather than
-			// stopping. A second call can therefore still clear and rebuild the list.
-			if (rendering) {
-				yield return true;
+			// If a build is already running, this waits until it finishes before clearing and
+			// rebuilding the list.
+			while (rendering) {
+				yield return null;
 			}
 			rendering = true;
 
@@ -254,14 +254,19 @@ namespace Game.Scene.Equipment
 			// InitializeList.
 			PlayerPrefs.SetInt("EquipmentList_key",(int)this.sortType);
 
+			if (rendering || equipmentList == null || equipmentList.Count != this.itemList.Count) {
+				StartCoroutine (InitializeList());
+				return;
+			}
+
 			if (equipmentList != null && equipmentList.Count >0) {
 				equipmentList = SortEquipmentList.SortUnitListOf(equipmentList,this.sortType);
 
 				for (int i = 0; i < equipmentList.Count; i++) {
 					BusinessEntities.BEEquipment equipment = equipmentList[i];
 					if (equipment != null) {
-						// This index assumes itemList has at least as many rows as equipmentList.
-						// If items were added since the last build, the indexer throws.
+						// itemList has as many rows as equipmentList here; a differing count
+						// rebuilds the list above.
 						Common.ListItem item = (Common.ListItem)this.itemList[i];
 						if (item != null) {
 							item.SetItemData (equipment, this.itemType,this.sortType);
