@@ -66,14 +66,18 @@ namespace Game.Scene.Equipment
 				// and otherwise defaults to EquipmentQualityUpLv.
 				PlayerPrefs.SetInt ("EquipmentQualityUpList_key", (Int32)sortType);
 
+				if (equipmentList.Count != itemList.Count) {
+					StartCoroutine (InitializeList ());
+					return;
+				}
+
 				for (int i = 0; i < equipmentList.Count; i++) {
 					BEEquipment equipment		= equipmentList[i];
 
 					if (equipment == null) continue;
 					
 					// The sort refresh reuses the existing rows by index and does not create or
-					// remove any. This assumes itemList holds at least as many rows as the freshly
-					// fetched list; otherwise this indexer throws.
+					// remove any; a row count that differs from the fetched list rebuilds it above.
 					ListItem itemScript			= itemList[i];
 					if (itemScript == null) continue;
 					
@@ -91,8 +95,9 @@ namespace Game.Scene.Equipment
 					{
 						// Items that cannot be upgraded are marked selected to grey them out, but
 						// the tick icon is hidden so they do not look chosen. Their old click
-						// handler is not cleared here.
+						// handler is cleared here.
 						itemScript.isSelected = true;
+						itemScript.itemClickFunc = null;
 						itemScript.selectedIcon.gameObject.SetActive(false);
 					}
 					itemScript.itemPressFunc = OnItemPressCallback;
@@ -122,9 +127,9 @@ namespace Game.Scene.Equipment
 			} else {
 				SortType = SortType.EquipmentQualityUpLv;
 			}
-			// If a build is already running, this yields once and then carries on, so two builds
-			// can still overlap; the flag only delays the second by a frame.
-			if(rendering) yield return true;
+			// If a build is already running, this waits until it finishes, so two builds do not
+			// overlap.
+			while(rendering) yield return true;
 			rendering				= true;
 			int index = 0;
 
