@@ -45,9 +45,9 @@ namespace Game.Scene.Equipment
 				SortType = (SortType)PlayerPrefs.GetInt("EquipmentSellList_key");
 			}
 			
-			// Only returns early when a render is already running, so overlapping filter clicks
-			// don't both rebuild the grid.
-			if (rendering)
+			// Waits while a render is already running, so overlapping filter clicks don't both
+			// rebuild the grid at once.
+			while (rendering)
 			{
 				yield return true;
 			}
@@ -219,6 +219,15 @@ namespace Game.Scene.Equipment
 						listItem.isSelected = ItemHasBeenSelected(listItem);
 						if (selectedEquipment.noHolder == false) 
 						{
+							if (equipmentSelectedIds.Contains(listItem.itemObject.id))
+							{
+								equipmentSelectedIds.Remove(listItem.itemObject.id);
+								equipmentSelectedList.Remove(listItem);
+								if (equipmentSelectedList.Count == Sell_Equipment_Total_Count - 1)
+								{
+									SetAllItemsEnabled(true);
+								}
+							}
 							listItem.isSelected = true;
 							listItem.selectedIcon.gameObject.SetActive(false);
 							listItem.itemClickFunc = null;
