@@ -249,9 +249,10 @@ namespace Game.Scene.Equipment
 			this.rendering = true;
 			
 			// Rebinds the existing rows to current data instead of rebuilding them.
-			if (this.itemType == ItemType.Items)
+			if (this.itemType == ItemType.Dish)
 			{
 				List <BEDish> dishList = BEDishDataManager.GetAllDishesOfPlayer(true);
+				int skipped = 0;
 				for(int i = 0; i < itemGameobjectList.Count; i ++)
 				{
 					GameObject itemComposeSingle = (GameObject)itemGameobjectList[i];
@@ -261,9 +262,9 @@ namespace Game.Scene.Equipment
 					ItemComposeSingle itemComposeSingleScript = itemComposeSingle.GetComponent<ItemComposeSingle>();
 					// Removing before adding keeps at most one subscription per row.
 					itemComposeSingleScript.itemClickCallBack -= new ItemComposeSingle.ItemClickCallback(this.OnItemClickCallback);
-					if (i < dishList.Count)
+					if (i + skipped < dishList.Count)
 					{
-						BEDish dishItem = dishList[i - dishList.Count];
+						BEDish dishItem = dishList[i + skipped];
 						if (dishItem != null  && dishItem.gainedNumber > 0)
 						{
 							itemComposeSingleScript.itemClickCallBack += new ItemComposeSingle.ItemClickCallback(this.OnItemClickCallback);
@@ -271,6 +272,7 @@ namespace Game.Scene.Equipment
 						}
 						else
 						{
+							skipped++;
 							i--;
 						}
 					}
@@ -278,12 +280,14 @@ namespace Game.Scene.Equipment
 					{
 						itemGameobjectList.Remove(itemComposeSingle);
 						GameObject.Destroy(itemComposeSingle);
+						i--;
 					}
 				}
 			}
 			else
 			{
 				List<BEDishedProducingIngredient> ingredientsList = BEDishDataManager.GetAllPlayerIngredients(true);
+				int skipped = 0;
 				for(int i = 0; i < itemGameobjectList.Count; i ++)
 				{
 					GameObject itemComposeSingle=(GameObject) itemGameobjectList[i];
@@ -291,17 +295,19 @@ namespace Game.Scene.Equipment
 					GameObject.Destroy(itemComposeSingle.transform.FindChild("item").gameObject);
 					ItemComposeSingle itemComposeSingleScript = itemComposeSingle.GetComponent<ItemComposeSingle>();
 					itemComposeSingleScript.itemClickCallBack -= new ItemComposeSingle.ItemClickCallback(this.OnItemClickCallback);
-					if (i < ingredientsList.Count) {
-						BEDishedProducingIngredient ingredientItem = ingredientsList [i - ingredientsList.Count];
+					if (i + skipped < ingredientsList.Count) {
+						BEDishedProducingIngredient ingredientItem = ingredientsList [i + skipped];
 						if (ingredientItem != null  && ingredientItem.gainedNumber > 0) {
 							itemComposeSingleScript.itemClickCallBack += new ItemComposeSingle.ItemClickCallback (this.OnItemClickCallback);
 							itemComposeSingleScript.SetItemData (ingredientItem, ComposeListType.Inventry);
 						} else {
+							skipped++;
 							i--;
 						}
 					} else {
 						itemGameobjectList.Remove(itemComposeSingle);
 						GameObject.Destroy(itemComposeSingle);
+						i--;
 					}
 				}
 			}
