@@ -78,9 +78,9 @@ namespace Game.Scene.Equipment
 		/// </summary>
 		IEnumerator InitializeItemList()
 		{
-			// This yield only pauses for one frame and then rebuilds anyway, so a second call can
-			// run alongside the first.
-			if (rendering)
+			// This yield waits frame by frame until the running rebuild finishes, so a second call
+			// never runs alongside the first.
+			while (rendering)
 				yield return true;
 			rendering = true;
 			
