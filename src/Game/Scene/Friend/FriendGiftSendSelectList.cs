@@ -115,7 +115,7 @@ namespace Game.Scene.Friend
         public void sendGiftAll(GameObject button)
         {
 
-            if (friendList.Count == 0)
+            if (friendList == null || friendList.Count == 0)
             {
                 return ;
             }
