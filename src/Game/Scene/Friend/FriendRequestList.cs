@@ -22,7 +22,8 @@ namespace Game.Scene.Friend
 		
 		/// <summary>
 		/// isFirstLaunch skips the reload on the first move-in because Start already requested the
-		/// list; isFristTime makes the Send tab fetch its data only on first open.
+		/// list; isFristTime makes the Send tab fetch its data on first open, or later while no list
+		/// is cached.
 		/// </summary>
 		private bool isFirstLaunch = true;
 		private bool isFristTime = true;
@@ -70,7 +71,7 @@ namespace Game.Scene.Friend
 			ListStatus = FriendStatus.Send;
 			
 			// 数据 是第一次获取直接跳转，否则刷新列表
-			if(isFristTime)
+			if(isFristTime || friendApplyList == null)
 			{
 				RequestFriendList();
 				isFristTime = false;
@@ -86,14 +87,19 @@ namespace Game.Scene.Friend
 		}
 		
 		/// <summary>
-		/// Switching to Receive never refetches; it reuses the list loaded in Start or by the
-		/// latest refresh.
+		/// Switching to Receive reuses the list loaded in Start or by the latest refresh, and
+		/// fetches it only while none was loaded.
 		/// </summary>
 		private void onApprovalBtnClick(GameObject button)
 		{
 			ListStatus = FriendStatus.Receive;
 			ClearItemList();
 			changeBtnBg();
+			if(friendApprovalList == null)
+			{
+				RequestFriendList();
+				return;
+			}
 			InitializeFriendList();
 		}
 		
@@ -199,18 +205,24 @@ namespace Game.Scene.Friend
 				logic = gameObject.AddComponent<BELFriendListLogic>();
 			}
 			logic.isPendingList = true;
-			logic.functionDel 	= FriendListCallback;
+			FriendStatus requestedStatus = ListStatus;
+			logic.functionDel 	= (succeed, obj) => OnFriendListLoaded(requestedStatus, succeed, obj);
 			// The server is asked for the tab that is active now; the callback stores the result
-			// under whichever tab is active when it returns.
+			// under that same tab.
 			logic.friend_status = (int)ListStatus;
 			logic.launch		= true;
 		}
 		
 		public void FriendListCallback(bool succeed, object obj)
 		{
+			OnFriendListLoaded(ListStatus, succeed, obj);
+		}
+		
+		private void OnFriendListLoaded(FriendStatus status, bool succeed, object obj)
+		{
 			if(succeed) 
 			{
-				if(ListStatus == FriendStatus.Receive)
+				if(status == FriendStatus.Receive)
 				{
 					friendApprovalList = (obj as List<BEFriendInfo>);
 				}
@@ -218,7 +230,11 @@ namespace Game.Scene.Friend
 				{
 					friendApplyList = (obj as List<BEFriendInfo>);
 				}
-				InitializeFriendList();
+				if(status == ListStatus)
+				{
+					ClearItemList();
+					InitializeFriendList();
+				}
 			}
 		}
 		
