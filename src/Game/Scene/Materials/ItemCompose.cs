@@ -82,6 +82,9 @@ namespace Game.Scene.Materials
     // 是否正在渲染
     private bool rendering;
 
+    // 最新渲染的编号
+    private int renderGeneration;
+
     // 每个项目离视点近的位置
     private float currentPos;
     
@@ -301,12 +304,14 @@ namespace Game.Scene.Materials
     /// </summary>
     private IEnumerator RefreshInventoryItemList()
     {
-      // If a render is already running, this yields once and then rebuilds anyway, so the flag
-      // does not stop two overlapping passes.
+      // If a render is already running, this yields once and then rebuilds; the older pass stops
+      // at its next yield, so two passes never overlap.
+      int generation = ++renderGeneration;
       if (rendering)
       {
         yield return true;
       }
+      if (generation != renderGeneration) yield break;
 
       rendering = true;
 
@@ -360,6 +365,7 @@ namespace Game.Scene.Materials
 
         counter++;
         yield return counter;
+        if (generation != renderGeneration) yield break;
       }
       
       // Empty filler slots have a null packageItem and are skipped, so only real pack dishes are
@@ -388,6 +394,7 @@ namespace Game.Scene.Materials
             
             counter++;
             yield return counter;
+            if (generation != renderGeneration) yield break;
           }
         }
       }
