@@ -68,6 +68,7 @@ namespace Game.Scene.Materials
             }
             else
             {
+                slider.enabled = true;
                 slider.value = 0;
             }
         }
