@@ -80,7 +80,9 @@ namespace Game.Scene.Quest
 
 
 						targetButton = go;
+						num = int.Parse (go.name);
 						if (tweenPosition == null) {
+								tweenPosition = nextLabel.GetComponent<TweenPosition> ();
 						}
 
 						// The label goes 140 units above the chosen button.
