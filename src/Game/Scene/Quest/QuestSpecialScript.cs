@@ -74,6 +74,7 @@ namespace Game.Scene.Quest
 				QuestSpecialItemScript script=myItem.GetComponent<QuestSpecialItemScript>();
 				if (textureImg==null) {
 					notFond.Add(key);
+					script.SetItem(specialItems[i],null);
 				}else{
 					script.SetItem(specialItems[i],Sprite.Create(textureImg as Texture2D,new Rect(0,0,textureImg.width,textureImg.height),new Vector2(0.5f,0.5f),100,0,SpriteMeshType.FullRect));
 				}
