@@ -167,6 +167,7 @@ namespace Game.Scene.Quest
 								// The log button is enabled only if some stage that is no longer
 								// new has a story. This matches LogBtnClicked, which skips new
 								// stages.
+								isLogBtnCkicked = false;
 								for (i = 0; i < count; i++) {
 										if (!stages [i].is_new) {
 												if (stages [i].m_start_story_id > 0 || stages [i].m_end_story_id > 0) {
@@ -228,11 +229,14 @@ namespace Game.Scene.Quest
 								btnList.Add (this.rankingBtn.gameObject);
 						}
 						if (this.isShowLogBtn) {
-								// The grey colour and disabled collider are never undone in this
-								// class, so a button greyed once stays greyed on later reloads.
+								// The grey colour and disabled collider are undone on a later
+								// reload once a viewable story exists.
 								if (!isLogBtnCkicked) {
 										logBtn.color = Color.grey;
 										logBtn.GetComponent<BoxCollider> ().enabled = false;
+								} else {
+										logBtn.color = Color.white;
+										logBtn.GetComponent<BoxCollider> ().enabled = true;
 								}
 								this.logBtn.gameObject.SetActive (true);
 								btnList.Add (this.logBtn.gameObject);
