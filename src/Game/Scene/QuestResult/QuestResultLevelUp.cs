@@ -236,12 +236,14 @@ namespace Game.Scene.QuestResult
         {
             if (canNext)
             {
+                canNext = false;
                 if (skip)
                 {
                     lastItemMoveOutComplete(null);
                 }
                 else
                 {
+                    skip = true;
                     itemMoveOut();
                 }
 
