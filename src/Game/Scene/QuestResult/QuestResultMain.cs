@@ -414,8 +414,11 @@ namespace Game.Scene.QuestResult
 			{
 				// Completes every running HOTween tween, not only the header slide.
 				HOTween.Complete();
-				upBg.transform.localPosition = new Vector3(0, upBg.transform.localPosition.y, upBg.transform.localPosition.z);
-				UpGameObjectActionComplete(null);
+				if (upBg.transform.localPosition.x != 0)
+				{
+					upBg.transform.localPosition = new Vector3(0, upBg.transform.localPosition.y, upBg.transform.localPosition.z);
+					UpGameObjectActionComplete(null);
+				}
 			}
 		}
 		
