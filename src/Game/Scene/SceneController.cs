@@ -169,10 +169,11 @@ namespace Game.Scene
 				if (sharedInstance == null) {
 					sharedInstance = new SceneController ();
 				}
+				SceneController instance = sharedInstance;
 				if (!m_isInit) {
-					sharedInstance.Init ();
+					instance.Init ();
 				}
-				return sharedInstance;
+				return instance;
 			}
 
 			/// <summary>
