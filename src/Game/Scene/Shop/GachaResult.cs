@@ -185,6 +185,11 @@ namespace Game.Scene.Shop
                         GachaListCloseCallBack,
                         false);
                 }
+                else
+                {
+                    SceneController.GetInstance().PopPrefab(1);
+                    SceneController.GetInstance().HideHeaderAndFooter(false);
+                }
                 
                 
                 
