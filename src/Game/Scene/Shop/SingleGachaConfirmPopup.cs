@@ -132,8 +132,8 @@ namespace Game.Scene.Shop
 				gachaResultScript.bonuses = newBonuses;				
 				SceneController.GetInstance().PushPrefabWithName(go, String.Empty, false);
 				
-				// having_num is refreshed with friend points even for ticket gachas.
-				gachaData.having_num = BEPlayerInfoManager.GetPlayerInfo(false).friend_point;
+				// having_num is refreshed with the ticket count for ticket gachas, else with friend points.
+				gachaData.having_num = gachaData.type == "ticket" ? PlayerData.playerSignInResponseData.player.GetTicket(gachaData.consume_id) : BEPlayerInfoManager.GetPlayerInfo(false).friend_point;
 				
 			}
 		}
