@@ -180,8 +180,8 @@ namespace Game.Scene.Tutorial{
             else
             {
                 SceneController.GetInstance().ShowCommunicationAnimation(false);
-                // On sign-up failure the mask stays active, so the confirm button remains blocked.
-                MaskBackgroud.gameObject.SetActive(true);
+                // On sign-up failure the mask is hidden so the player can confirm again.
+                MaskBackgroud.gameObject.SetActive(false);
             }
 
 
