@@ -111,16 +111,16 @@ namespace Game.Scene.Tutorial
 
         void onNextBtnClick(GameObject button){
 
-            // Each button press moves the spring target by 320 units, the step updateIndex divides
+            // Each button press moves the spring target by 640 units, the step updateIndex divides
             // by.
-            scrollPanel.target.x-=320f;
+            scrollPanel.target.x-=640f;
             this.scrollPanel.enabled=true;
             this.updateIndex();
         }
 
         void onPrevBtnClick(GameObject button){
 
-            scrollPanel.target.x+=320f;
+            scrollPanel.target.x+=640f;
             this.scrollPanel.enabled=true;
             this.updateIndex();
         }
@@ -128,8 +128,8 @@ namespace Game.Scene.Tutorial
         void updateIndex(){
 
             // Maps the scroll offset to a list index that wraps both ways. With 4 items, target x
-            // = -1280 gives 4 % 4 = 0, and x = 320 gives -1 % 4 = -1, corrected to 3 below.
-            this.currentIndex=-Mathf.RoundToInt(scrollPanel.target.x)/320%this.data.Count;
+            // = -2560 gives 4 % 4 = 0, and x = 640 gives -1 % 4 = -1, corrected to 3 below.
+            this.currentIndex=-Mathf.RoundToInt(scrollPanel.target.x)/640%this.data.Count;
             // C# % keeps the sign of the dividend, so a positive offset yields a negative
             // remainder that needs shifting.
             if(this.currentIndex<0){
