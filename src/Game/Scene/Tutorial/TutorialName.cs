@@ -73,7 +73,7 @@ namespace Game.Scene.Tutorial{
 		// 透過插件抓取
 		void Update()
 		{
-			if ( Input.GetKeyDown(KeyCode.Return) && nameInput.enabled)
+			if ( Input.GetKeyDown(KeyCode.Return) && nameInput.enabled && enableClick)
 				checkWord();
 
 			// After a check, further checks are blocked for just over one second of frames, so
