@@ -178,6 +178,7 @@ namespace Game.Scene.Tutorial
             cloneObjet1 = CloneButton (GameObject.Find ("QuestPartyItemSelect/Button"), true, delegate
             {
                 canMoveStep = false;
+                isComunicationError = false;
                 var tutorial = FindObjectOfType(typeof (QuestPartyItemSelectScript)) as QuestPartyItemSelectScript;
                 Invoke("HideAll", 1.0f);
             }
