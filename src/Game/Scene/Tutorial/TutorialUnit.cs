@@ -275,7 +275,9 @@ namespace Game.Scene.Tutorial
 					ShowDlg();
 					break;
 
-				case "1200":currentPage = "1210";
+				case "1200":
+					if(cloneObjet1 == null){currentPage = "1240";ShowDlg();break;}
+					currentPage = "1210";
 					HideDlg();
 					cloneObjet1.GetComponent<BoxCollider>().enabled = true;
 					break;
