@@ -634,6 +634,11 @@ namespace Game.Scene.Unit
 		/// 星级L
 		/// </summary>
 		private List<GameObject> stars;
+
+		/// <summary>
+		/// Resting positions of the unit skill name labels
+		/// </summary>
+		private Vector3[] skillNamePos;
 		
 		/// <summary>
 		/// Coroutine that fills the whole screen for one unit. It yields one frame for each star
@@ -993,12 +998,18 @@ namespace Game.Scene.Unit
 				// Every skill slot is reset to "---" and its name shifted by (-61, -11). Each slot
 				// that gets a real skill below shifts back by (61, 11), so the two offsets must
 				// stay equal and opposite.
+				if(skillNamePos == null)
+				{
+					skillNamePos = new Vector3[3];
+					for(int j = 0; j < 3; j++)
+						skillNamePos[j] = unitSkill.transform.FindChild("skill" + (j + 1)).FindChild("name").localPosition;
+				}
 				for(int i = 0; i < 3; i++)
 				{
                     GameObject go = unitSkill.transform.FindChild("skill" + (i + 1)).gameObject;
                     go.transform.FindChild("name").GetComponent<UILabel>().text = "---";
                     go.transform.FindChild("description").GetComponent<UILabel>().text = string.Empty;
-                    go.transform.FindChild("name").localPosition += new Vector3(-61,-11,0);
+                    go.transform.FindChild("name").localPosition = skillNamePos[i] + new Vector3(-61,-11,0);
 					yield return 1;
 				}
 				
@@ -1301,6 +1312,11 @@ namespace Game.Scene.Unit
 			else
 			{
 				panel.transform.FindChild("name").GetComponent<UILabel>().text =weapon.name;
+				Transform old = panel.transform.FindChild("weapon");
+				if(old != null)
+				{
+					Destroy(old.gameObject);
+				}
 
 				GameObject item = (GameObject)Instantiate(Resources.Load("prefab/ListItem"));
 				item.name = "weapon";
@@ -1383,6 +1399,12 @@ namespace Game.Scene.Unit
 			else
 			{
 				panel.transform.FindChild("name").GetComponent<UILabel>().text = armor.name;
+				Transform old = panel.transform.FindChild("armor");
+				if(old != null)
+				{
+					Destroy(old.gameObject);
+				}
+				armorAttachedButton.SetActive(true);
 
 				GameObject item = (GameObject)Instantiate(Resources.Load("prefab/ListItem"));
 				item.name = "armor";
@@ -1420,6 +1442,12 @@ namespace Game.Scene.Unit
 			else
 			{
 				panel.transform.FindChild("name").GetComponent<UILabel>().text = accessory.name;
+				Transform old = panel.transform.FindChild("accessory");
+				if(old != null)
+				{
+					Destroy(old.gameObject);
+				}
+				accessoryAttachedButton.SetActive(true);
 
 				GameObject item = (GameObject)Instantiate(Resources.Load("prefab/ListItem"));
 				item.name = "accessory";
