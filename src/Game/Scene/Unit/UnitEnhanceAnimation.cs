@@ -27,6 +27,7 @@ namespace Game.Scene.Unit
 		private List<string> iconNameList;
 		private List<Texture> elementalTexList;
 		private Texture largeTexture;	// 進化アニメーション用画像
+		private bool isContinued;
 
 		/// <summary>
 		/// Start this instance.
@@ -155,6 +156,8 @@ namespace Game.Scene.Unit
 		/// </summary>
 		public void UnitEnhanceContinue()
 		{
+			if (isContinued) return;
+			isContinued = true;
 			DestroyTexture();
 			new CriAtomSourceCreator().StopJINGLE();
 			GameObject anchor = (GameObject)Instantiate(Resources.Load("prefab/CharacterEnhanceResult"));
@@ -168,8 +171,9 @@ namespace Game.Scene.Unit
 		private void DestroyTexture()
 		{
 			// iconNameList[i] names the bundle of iconTexList[i]. The two lists are filled in the
-			// same order and must stay aligned. After this runs iconTexList is null, so calling it
-			// a second time would throw.
+			// same order and must stay aligned. After this runs iconTexList is null, and a later
+			// call does nothing.
+			if (iconTexList == null) return;
 			for(int i = 0; i < iconTexList.Count; i++)
 			{
 				Resources.UnloadAsset(iconTexList[i]);
