@@ -184,6 +184,9 @@ namespace Game.Scene.Unit {
                 List<BEPlayerCharacterInfo> playerNpcCharacters = BEPlayerInfoManager.GetCharactersList();
                 playerNpcCharacters = SortUnitList.SortUnitListOf(playerNpcCharacters, this.sortType);
 
+                this.tempCharacterList.Clear();
+                this.tempCharacterList.AddRange(playerNpcCharacters);
+
                 int characterCount = 1;
 
                 List<ListItem> newItemList = new List<ListItem>();
