@@ -358,7 +358,7 @@ namespace Game.Scene.Unit
                     {
                         script.itemClickFunc = OnItemClickCallback;
                         script.selectedIcon.gameObject.SetActive(true);
-                        script.isSelected = false;
+                        script.isSelected = unitSelectedIds.Contains(playerNpcCharacter.id);
                     }
 
                     if (lastCheckTime > 0 && playerNpcCharacter.createdTime > lastCheckTime)
@@ -370,6 +370,10 @@ namespace Game.Scene.Unit
                         script.isNew = false;
                     }
 
+                }
+                if (unitSelectedList.Count == Sell_Unit_Total_Count)
+                {
+                    SetAllItemsEnabled(false);
                 }
             }
         }
