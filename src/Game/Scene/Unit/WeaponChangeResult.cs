@@ -81,9 +81,9 @@ namespace Game.Scene.Unit
 				}
 			}
 
-			if (null != changedCharacter.weapon.attachedEffect)
+			if (null != changedCharacter.weapon.attachedEffect && changedCharacter.weapon.attachedEffect.Count > 0)
 			{
-				// Only null is checked here, so an empty attachedEffect list fails on index 0.
+				// Only a non-empty attachedEffect list sets the description from its first entry.
 				effectDepict.GetComponent<UILabel>().text = changedCharacter.weapon.attachedEffect[0].description;
 			}
 
