@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using System.IO;
 
 using UnityEngine;
@@ -105,9 +106,9 @@ namespace Game.Util.CSVFileProcessors
 				data.attack_effect_resource_name = csv[21];
 				data.attackside_effect_resource_name =	csv[25];
 				data.attack_sound_resource_name = csv[22];
-				// float.Parse and double.Parse follow the current culture, so a decimal such as
-				// 1.5 depends on the device locale's separator.
-				data.disp_percent_rate = float.Parse(csv[23]);
+				// float.Parse and double.Parse use the invariant culture, so a decimal such as
+				// 1.5 does not depend on the device locale's separator.
+				data.disp_percent_rate = float.Parse(csv[23], CultureInfo.InvariantCulture);
 				data.size = int.Parse(csv[17]);
 				data.boss_type = int.Parse(csv[24]);
 				// The perform rates stay raw strings, unparsed.
@@ -145,7 +146,7 @@ namespace Game.Util.CSVFileProcessors
 				data.combo_range_min = int.Parse(csv[1]);
 				data.combo_range_max = int.Parse(csv[2]);
 				data.skill_point = int.Parse(csv[3]);
-				data.damage_rate = double.Parse(csv[4]);
+				data.damage_rate = double.Parse(csv[4], CultureInfo.InvariantCulture);
 				data.combo_level = int.Parse(csv[5]);
 				data.combo_effect_resource_name = csv[6];
 				data.combo_broken_effect_resource_name = csv[7];
