@@ -52,8 +52,8 @@ namespace Game.Util.CSVFileProcessors
 				if(tempStr != null && !tempStr.Equals(string.Empty)){
 					elemental.strong_elemental_id = int.Parse(tempStr);
 				}
-				// The change rate is required, and float.Parse is culture-dependent.
-				elemental.strong_effect_change_rate = float.Parse(csv[3]);
+				// The change rate is required and is parsed with the invariant culture.
+				elemental.strong_effect_change_rate = float.Parse(csv[3], CultureInfo.InvariantCulture);
 				HashTable.Add(elemental.ID, elemental);
 			}
 			return HashTable;
