@@ -34,5 +34,6 @@ public class GrayOut : MonoBehaviour
 		
 		tex = RenderTexture.GetTemporary(width, height, 0);
 		Graphics.Blit(source,dest,material);
+		RenderTexture.ReleaseTemporary(tex);
 	}
 }
