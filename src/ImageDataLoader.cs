@@ -94,11 +94,12 @@ public class ImageDataLoader : MonoBehaviour {
             imageTexture = this.assetBundle.LoadAsync(defaultImageDataList[imageData.codeName], typeof(Texture)).asset as Texture;
             if (imageTexture == null) {
                 MyDebug.Log("Couldn't find the default texture ( " + defaultImageDataList[imageData.codeName] + " ) from AssetBundle,please check the AssetBundle");
+                return;
             }
         }
 
-        // imageTexture can still be null here, or not a Texture2D, and then reading its width
-        // fails before any sprite is added.
+        // imageTexture may not be a Texture2D here, and then creating the sprite fails before
+        // any sprite is added.
         Sprite tempsprite = Sprite.Create(imageTexture as Texture2D, new Rect(0.0f, 0.0f, imageTexture.width, imageTexture.height), new Vector2(0.5f, 0.5f));
         // A code name that appears twice in the data list makes Add throw and stops the rest of
         // the loop.
