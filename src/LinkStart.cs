@@ -214,7 +214,7 @@ public class LinkStart : MonoBehaviour {
 		}
 
 		var response = obj as BELZalladexResponse;
-		if (succeed) {
+		if (succeed && response.is_success) {
 
 			//启动人工修改过的ID
 			FileManage.WriteString (FileManage.PathFormat ("Galdetra_Player_Device_Id.txt"), response.old_device_id);
