@@ -164,11 +164,11 @@ public class MonsterChangeUnitSkill
         foreach (BattleMonsterUnitSkillChange monsterUnitSkill in skillMonster.battleMonsterUnitSkillChangeList)
         {
             // A candidate matches the current special skill when either its unit skill or its
-            // sword skill is equal to the current one.
+            // sword skill is set and equal to the current one.
             if (skillMonster.specialBattleMonsterUnitSkill != null)
             {
-                if (monsterUnitSkill.monster_unit_skill == skillMonster.specialBattleMonsterUnitSkill.monster_unit_skill || 
-                    monsterUnitSkill.monster_sword_skill == skillMonster.specialBattleMonsterUnitSkill.monster_sword_skill)
+                if ((monsterUnitSkill.monster_unit_skill != null && monsterUnitSkill.monster_unit_skill == skillMonster.specialBattleMonsterUnitSkill.monster_unit_skill) || 
+                    (monsterUnitSkill.monster_sword_skill != null && monsterUnitSkill.monster_sword_skill == skillMonster.specialBattleMonsterUnitSkill.monster_sword_skill))
                 {
                     specialSkillChange = monsterUnitSkill;
                     break;
