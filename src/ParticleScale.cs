@@ -5,9 +5,12 @@ public class ParticleScale : MonoBehaviour
     // 基準のUI高さ
     public static float baseheight = 639f;
 
+    // 適用済みの倍率
+    private float applied = 1f;
+
     /// <summary>
     /// Multiplies by 639 / activeHeight, e.g. activeHeight 1278 halves size, speed and gravity.
-    /// Values change in place, so each re-enable scales again. Needs a "UI Root" object with
+    /// Values change in place, relative to the factor already applied. Needs a "UI Root" object with
     /// UIRoot.
     /// </summary>
     void OnEnable()
@@ -17,7 +20,9 @@ public class ParticleScale : MonoBehaviour
 
         ParticleSystem[] partsys = this.GetComponentsInChildren<ParticleSystem>();
 
-        float deno = baseheight / ui.activeHeight;
+        float target = baseheight / ui.activeHeight;
+        float deno = target / applied;
+        applied = target;
 
         foreach (ParticleSystem ps in partsys)
         {
