@@ -123,6 +123,7 @@ public class PlayerTacticsAI {
 			UpdateTempPlayerAIComboControl(friendEGroup, enemyEGroup, order);
 			break;
 		case PlayerAIAttackPriority.DAMAGE:
+			order.playerAIEntity = friendEGroup.GetRandomUnActionedPlayerAIEntity();
 			UpdateTempPlayerAICharacterTargetPriority(friendEGroup, enemyEGroup, order);
 			break;
 		case PlayerAIAttackPriority.RANDOM:
