@@ -65,6 +65,7 @@ public class QuestResultUnitGrowthPopUp : MonoBehaviour
     public UISprite unlockBg;
     public bool isCostUp;
     bool skip;
+    bool levelUpTextRan;
     BattlePauseManager battlePauseManager;
 
     /// <summary>
@@ -126,9 +127,12 @@ public class QuestResultUnitGrowthPopUp : MonoBehaviour
             underBg.alpha = 1;
             headAction();
         }
-        // LevelUpText may already have run from a completed tween's handler; calling it again with
-        // skip set only re-snaps positions.
-        LevelUpText();
+        // LevelUpText may already have run from a completed tween's handler; it runs here only if
+        // the chain had not reached it yet.
+        if (levelUpTextRan == false)
+        {
+            LevelUpText();
+        }
     }
 
     private void SkipToEndForUnlock()
@@ -204,6 +208,7 @@ public class QuestResultUnitGrowthPopUp : MonoBehaviour
     /// </summary>
     void LevelUpText()
     {
+        levelUpTextRan = true;
         animationOver = false;
         if (isLeveUp == true)
         {
@@ -476,6 +481,7 @@ public class QuestResultUnitGrowthPopUp : MonoBehaviour
         levelUpPanel.SetActive(false);
         isLeveUp = true;
         canNext = true;
+        levelUpTextRan = false;
     }
 
     void OnDestroy()
