@@ -165,7 +165,7 @@ public class QuestresultFristRewordScript : MonoBehaviour
 								GameObject go = itemList [addCount];
 								go.transform.parent = gameObject.transform;
 								go.transform.localScale = Vector3.one;
-								go.transform.localPosition = new Vector3 (60f, 170f, 0f);
+								go.transform.localPosition = new Vector3 (60f, 170f - addCount * setHeight, 0f);
 								go.SetActive (true);
 								addCount++;
 								// The labels always show the first row's texts, and labelList
@@ -176,11 +176,11 @@ public class QuestresultFristRewordScript : MonoBehaviour
 								if (addCount < itemList.Count) {
 										Invoke ("insertToStage", 0.1f);
 								} else {
-										// OK is accepted only once all rows are shown. With no
-										// rows this is never reached, so the popup cannot be
-										// closed through the OK button.
+										// OK is accepted only once all rows are shown.
 										isCanClick = true;
 								}
+						} else {
+								isCanClick = true;
 						}
 				
 				}
