@@ -178,7 +178,7 @@ public class RankPanel : MonoBehaviour
                 Destroy(buttonClone.GetComponent<BoxCollider>());
                 buttonClone.GetComponent<RankTypeButton>().Disable();
             }
-            else if (i == 1)
+            else if (i == 0)
             {
                 // OnClick runs OnSelected, which calls OnTabSelected and starts loading members
                 // for this tab.
