@@ -71,7 +71,7 @@ public class ResurrectionMedicine : MedicineBase
         bool flag = false;
 
         //死亡判断
-        if (battleplayer.playerStatus != PlayerStatus.Dead)
+        if (battleplayer.playerStatus == PlayerStatus.Dead)
         {
             flag = true;
         }
@@ -125,7 +125,7 @@ public class ResurrectionMedicine : MedicineBase
 
             // The percent is recomputed from the capped point value so the gauge bar matches the
             // points.
-            battlePlayer.battlePropertyObject.swordSkillPointPercent = battlePlayer.battlePropertyObject.swordSkillPoint / GlobalData.BattleData.battleResponsData.param.m_skillpointmax.skill_point_max;
+            battlePlayer.battlePropertyObject.swordSkillPointPercent = (1d * battlePlayer.battlePropertyObject.swordSkillPoint) / GlobalData.BattleData.battleResponsData.param.m_skillpointmax.skill_point_max;
         }
     }
 
