@@ -50,7 +50,7 @@ public class StateRecoverForFriendHelpUnitSkillConjureBattlePlayerActorBehavior 
 				if (additionalHelpfulEffectList.Count > 0)
 				{
 					// Checks every entry per ID, not only the first match.
-					for (int j = 0; j < additionalHelpfulEffectList.Count; j++)
+					for (int j = additionalHelpfulEffectList.Count - 1; j >= 0; j--)
 					{
 						if (additionalHelpfulEffectList[j].battleMAttachedEffectDetail.m_attached_effect_category_id == this.removeIdList[i])
 						{
