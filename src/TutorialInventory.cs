@@ -385,7 +385,7 @@ public class TutorialInventory : MonoBehaviour {
 		if (go.collider != null) {
 			go.collider.enabled = enable;
 		} else  {
-			go.GetComponentInChildren<BoxCollider>().enabled = base.enabled;
+			go.GetComponentInChildren<BoxCollider>().enabled = enable;
 		}
 		go.SetActive(false);
 		go.SetActive(true);
