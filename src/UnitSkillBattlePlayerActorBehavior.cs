@@ -104,7 +104,10 @@ public class UnitSkillBattlePlayerActorBehavior : BattlePlayerActorBehavior
 			{
 				this.effectCount += this.CreateUnitSkillSingleEffect(mUnitSkill, new RemoveTimeEffect.SendRemoveTimeEffect(this.ActorBehaviorCompleteHandler));
 			}
-			this.actorSender.SetUniqueUnitSkillAnimationByAnimationName(mUnitSkill.unique_motion_resource_name);
+			if (mUnitSkill != null)
+			{
+				this.actorSender.SetUniqueUnitSkillAnimationByAnimationName(mUnitSkill.unique_motion_resource_name);
+			}
 		}
 		this.DealWithReceiver();
 		// With no effect to wait for, completion runs at once, or the turn would never end.
@@ -531,7 +534,14 @@ public class UnitSkillBattlePlayerActorBehavior : BattlePlayerActorBehavior
 			// position.
 			EffectManager.Instance.InstantiateEffect(mUnitSkill.whole_effect_resource_name, new Vector3(localPosition.x + this.GetWholeEffectOffsetX(), BattlePosition.GetCenterFrontFriendPosition().y + 100f, 1f), new Vector3(0f, this.actorSender.ForwardRotation, 0f), Vector3.one, GameObject.Find("Battle/Effect").transform, delegate(GameObject ef)
 			{
-				ef.GetComponent<RemoveTimeEffect>().sendFinishTimeEffect += completeHandler;
+				if (ef != null)
+				{
+					ef.GetComponent<RemoveTimeEffect>().sendFinishTimeEffect += completeHandler;
+				}
+				else if (completeHandler != null)
+				{
+					completeHandler(null);
+				}
 			});
 			MyDebug.Log("whole : " + mUnitSkill.whole_effect_resource_name);
 			this.CreateUnitskillSE(mUnitSkill.sound_resource_name);
