@@ -59,10 +59,13 @@ public class UnitSkillDetal : MonoBehaviour {
 			unit_skill_level.text = value.unit_skill_level + "";
 			hit_num.text = value.hit_num + "";
 			m_effect_id.text = value.m_effect_id + "";
+			for (int i=0; i< m_attached_effect_category_id.Count; i++) {
+				m_attached_effect_category_id[i].text = "0";
+			}
 			if (value.m_attached_effect_category_id != null) {
 				for (int i=0; i< value.m_attached_effect_category_id.Count; i++) {
 					// Extra ids beyond the available labels are dropped; labels past the value's
-					// count keep whatever text they had before.
+					// count are reset to "0".
 					if (i < m_attached_effect_category_id.Count) {
 						m_attached_effect_category_id[i].text = value.m_attached_effect_category_id[i] + "";
 					}
