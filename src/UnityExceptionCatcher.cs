@@ -23,6 +23,12 @@ public class UnityExceptionCatcher : MonoBehaviour
 			}
 			hasClear = true;
 		}
+		Application.RegisterLogCallback(RegisterLogCallbackHandler);
+	}
+
+	void OnDestroy()
+	{
+		Application.RegisterLogCallback(null);
 	}
 
 	void RegisterLogCallbackHandler(string message, string stackTrace, LogType type)
