@@ -569,7 +569,14 @@ public class UnitSkillBattlePlayerActorBehavior : BattlePlayerActorBehavior
 					if (completeHandler != null && !eventAdded)
 					{
 						eventAdded = true;
-						ef.GetComponent<RemoveTimeEffect>().sendFinishTimeEffect += completeHandler;
+						if (ef != null)
+						{
+							ef.GetComponent<RemoveTimeEffect>().sendFinishTimeEffect += completeHandler;
+						}
+						else
+						{
+							completeHandler(null);
+						}
 					}
 				});
 			}
