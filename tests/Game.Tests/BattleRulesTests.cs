@@ -97,6 +97,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnEffectOfACategoryWithNoClassIsSkippedAndTheNextOneStillApplies()
+		{
+			BattleFriend friend = Unit<BattleFriend>("skilled");
+			BattleMAttachedEffectDetail unknown = Detail(109, 0.1, 3);
+			unknown.ID = 1;
+			BattleMAttachedEffectDetail damageUp = Detail(106, 0.2, 3);
+			damageUp.ID = 2;
+			Game.GlobalData.BattleData.battleResponsData = new Game.GlobalData.BattleResponseData();
+			Game.GlobalData.BattleData.battleResponsData.param = new Game.GlobalData.BattleParamData();
+			BattleParam param = new BattleParam();
+			param.m_attachedeffectdetail = new List<BattleMAttachedEffectDetail> { unknown, damageUp };
+			Game.GlobalData.BattleData.battleResponsData.param.m_attachedeffectdetail_hb = param.GetMAttachedEffectDetailHb();
+
+			AdditionalEffectFactory.createEffect(friend, friend, null, new List<int> { 1, 2 });
+
+			Assert.IsType<DamageUpAdditionalEffect>(Assert.Single(friend.additionalHelpfulEffectList));
+		}
+
+		[Fact]
 		public void TheTurnLimitEndsTheFightAsALoss()
 		{
 			if (GameObject.Find("LogPanel") == null)
