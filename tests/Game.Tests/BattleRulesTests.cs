@@ -116,6 +116,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AReviveItemIsForAFallenUnitAndLeavesALivingOneAsItIs()
+		{
+			BattleFriend fallen = Unit<BattleFriend>("fallen");
+			fallen.playerStatus = PlayerStatus.Dead;
+			BattleFriend living = Unit<BattleFriend>("living");
+			living.battlePropertyObject.currentOfHp = 100;
+			Game.Api.Model.BattleResponse.Player.BattleItem item = new Game.Api.Model.BattleResponse.Player.BattleItem();
+			item.effect = new Game.Api.Model.BattleResponse.Player.BattleEffect();
+			item.effect.is_revive = true;
+			item.effect.revived_hp_rate = 0.5;
+
+			// The item list offers it for the fallen unit; used on a living one it does nothing.
+			Assert.True(BattleItemController.CheckItemCanUse(fallen, item));
+			Assert.False(new ResurrectionMedicine().Calculation(living, item));
+			Assert.Equal(100, living.battlePropertyObject.currentOfHp);
+		}
+
+		[Fact]
 		public void TheTurnLimitEndsTheFightAsALoss()
 		{
 			if (GameObject.Find("LogPanel") == null)
