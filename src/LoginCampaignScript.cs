@@ -77,7 +77,7 @@ public class LoginCampaignScript : MonoBehaviour
 	public void setData (LoginBonusEntity value)
 	{
 		loginBonusData = value;
-		// With an empty list no row is inserted, so isCanClick never becomes true.
+		// With an empty list no row is inserted, and insertToStage then accepts clicks.
 		len = loginBonusData.reward_list.Count;
 		nameText.text = changeString (loginBonusData.count_message);
 		startAction ();
@@ -265,6 +265,10 @@ public class LoginCampaignScript : MonoBehaviour
 				// The last row has been inserted, so clicks are now accepted.
 				isCanClick = true;
 			}
+		}
+		else
+		{
+			isCanClick = true;
 		}
 
 
