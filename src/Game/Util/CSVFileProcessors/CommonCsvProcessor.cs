@@ -105,12 +105,12 @@ namespace Game.Util.CSVFileProcessors
 		}
 		
 		/// <summary>
-		/// Null or empty gives 0. Parsing uses the current culture.
+		/// Null or empty gives 0. Parsing uses the invariant culture.
 		/// </summary>
 		public static float FloatValueOfString(string str){
 			float result = 0;
 			if(!String.IsNullOrEmpty(str)){
-				result = float.Parse(str);
+				result = float.Parse(str, CultureInfo.InvariantCulture);
 			}
 			return result;
 		}
