@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Game.MasterEntities;
@@ -558,12 +559,12 @@ namespace Game.Util.CSVFileProcessors
 				npcCharacterRarity.base_training_cost = int.Parse(csv[4]);
 				npcCharacterRarity.training_acquired_exp = int.Parse(csv[5]);
 				npcCharacterRarity.rarity_num = int.Parse(csv[6]);
-				// double.Parse uses the current culture. A decimal point written in the file can
-				// fail or misread under cultures that use a comma.
-				npcCharacterRarity.sword_skill_power_rate = double.Parse(csv[7]);
+				// double.Parse uses the invariant culture, so a decimal point written in the file
+				// reads the same under cultures that use a comma.
+				npcCharacterRarity.sword_skill_power_rate = double.Parse(csv[7], CultureInfo.InvariantCulture);
 				npcCharacterRarity.base_unlimited_training_cost = int.Parse(csv[8]);
-				npcCharacterRarity.unlimited_training_base_success_rate = double.Parse(csv[9]);
-				npcCharacterRarity.unlimited_training_partner_success_rate = double.Parse(csv[10]);
+				npcCharacterRarity.unlimited_training_base_success_rate = double.Parse(csv[9], CultureInfo.InvariantCulture);
+				npcCharacterRarity.unlimited_training_partner_success_rate = double.Parse(csv[10], CultureInfo.InvariantCulture);
 				npcCharacterRarity.medal_num = int.Parse(csv[11]);
 				HashTable.Add(npcCharacterRarity.ID, npcCharacterRarity);
 			}
@@ -762,8 +763,8 @@ namespace Game.Util.CSVFileProcessors
 				mHerogrowthPatternExperience.vit = int.Parse(csv[6]);
 				mHerogrowthPatternExperience.intl = int.Parse(csv[7]);
 				mHerogrowthPatternExperience.men = int.Parse(csv[8]);
-				// This uses a culture-dependent double.Parse, like the rarity rates.
-				mHerogrowthPatternExperience.sword_skill_power_rate = double.Parse(csv[9]);	
+				// This uses the invariant culture, like the rarity rates.
+				mHerogrowthPatternExperience.sword_skill_power_rate = double.Parse(csv[9], CultureInfo.InvariantCulture);	
 				mHerogrowthPatternExperience.cost = int.Parse(csv[10]);
 				mHerogrowthPatternExperience.rarity_num = int.Parse(csv[11]);
 				// The key is hero_level, not ID or growth pattern. So the file can hold only one
