@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Collections;
 using System.Collections.Generic;
@@ -80,9 +81,9 @@ namespace Game.Util.CSVFileProcessors
 				    info.vit_max = IntegerValueOfString(infoAry[4]);
 				    info.int_max = IntegerValueOfString(infoAry[5]);
 				    info.men_max = IntegerValueOfString(infoAry[6]);
-				    // float.Parse follows the current culture, so a decimal point in the CSV can
-				    // fail to parse on a device whose culture uses a comma.
-				    info.critical_hit_incidence_rate = float.Parse(infoAry[7]);
+				    // float.Parse uses the invariant culture, so a decimal point in the CSV also
+				    // parses on a device whose culture uses a comma.
+				    info.critical_hit_incidence_rate = float.Parse(infoAry[7], CultureInfo.InvariantCulture);
 				    
 				    // Add comes before Remove. If Add throws, the raw row stays, so the row is not
 				    // lost from both tables.
@@ -290,8 +291,8 @@ namespace Game.Util.CSVFileProcessors
 			    info.name = csv[1];
 			    info.bonus_category = IntegerValueOfString(csv[2]);
 			    // Both rates use Single.Parse, so blank cells throw.
-			    info.bonus_min_rate = Single.Parse(csv[3]);
-			    info.bonus_max_rate = Single.Parse(csv[4]);
+			    info.bonus_min_rate = Single.Parse(csv[3], CultureInfo.InvariantCulture);
+			    info.bonus_max_rate = Single.Parse(csv[4], CultureInfo.InvariantCulture);
 			    info.image_resource_name = csv[5];
 			    retHb.Add(
 					    info.ID, 
@@ -312,7 +313,7 @@ namespace Game.Util.CSVFileProcessors
 			    info.name = csv[1];
 			    info.target_parameter_type = IntegerValueOfString(csv[2]);
 			    info.value_type = IntegerValueOfString(csv[3]);
-			    info.value_min_interval_rate = Single.Parse(csv[4]);
+			    info.value_min_interval_rate = Single.Parse(csv[4], CultureInfo.InvariantCulture);
 			    // Columns 5 and 6 go through CommonCsvProcessor.FloatValueOfString, while column 4
 			    // uses Single.Parse directly.
 			    info.bonus_min_rate = CommonCsvProcessor.FloatValueOfString(csv[5]);
@@ -770,9 +771,9 @@ namespace Game.Util.CSVFileProcessors
 			    info.ID = IntegerValueOfString(csv[0]);
 			    info.equip_type = IntegerValueOfString(csv[1]);
 			    info.level = IntegerValueOfString(csv[2]);
-			    // Single.Parse has no empty check, so a blank rate cell throws. It also follows
-			    // the current culture.
-			    info.equip_levelup_rate = Single.Parse(csv[3]);
+			    // Single.Parse has no empty check, so a blank rate cell throws. It uses the
+			    // invariant culture.
+			    info.equip_levelup_rate = Single.Parse(csv[3], CultureInfo.InvariantCulture);
 			    info.reinforce_price = IntegerValueOfString(csv[4]);
 			    info.material_required_amount_plus_num = IntegerValueOfString(csv[5]);
 			    retHb.Add(
@@ -822,7 +823,7 @@ namespace Game.Util.CSVFileProcessors
                 // indexes here are one higher than in the m_equipment_level_up_success_rate table.
                 info.equip_type = IntegerValueOfString(csv[2]);
                 info.level = IntegerValueOfString(csv[3]);
-			    info.equip_levelup_rate = Single.Parse(csv[4]);
+			    info.equip_levelup_rate = Single.Parse(csv[4], CultureInfo.InvariantCulture);
                 info.group_id = IntegerValueOfString(csv[1]);
 
                 retHb.Add(
@@ -964,7 +965,7 @@ namespace Game.Util.CSVFileProcessors
 			while (csv.ReadNextRecord ()) {
 				MEquipmentLevelUpSuccessRate info = new MEquipmentLevelUpSuccessRate();
 				info.ID = IntegerValueOfString (csv [0]);
-				info.equip_levelup_rate = Single.Parse (csv [3]);
+				info.equip_levelup_rate = Single.Parse (csv [3], CultureInfo.InvariantCulture);
 				info.reinforce_price = IntegerValueOfString (csv [4]);
 				info.level = IntegerValueOfString (csv [2]);
 				String tmpKey = csv [1];
@@ -1035,7 +1036,7 @@ namespace Game.Util.CSVFileProcessors
 			while (csv.ReadNextRecord ()) {
 				MEquipmentLevelUpSuccessRate info = new MEquipmentLevelUpSuccessRate();
 				info.ID = IntegerValueOfString (csv [0]);
-				info.equip_levelup_rate = Single.Parse (csv [3]);
+				info.equip_levelup_rate = Single.Parse (csv [3], CultureInfo.InvariantCulture);
 				info.reinforce_price = IntegerValueOfString (csv [4]);
 				String tmpKey1 = csv [1];
 				String tmpKey2 = csv [2];
