@@ -3,6 +3,7 @@ using System.Collections;
 using UnityEngine;
 using Csv;
 using System.IO;
+using System.Globalization;
 
 namespace Game.Util.CSVFileProcessors {
 	/// <summary>
@@ -336,9 +337,9 @@ namespace Game.Util.CSVFileProcessors {
 				entity.ID = int.Parse(csv[0]);
 				entity.name = csv[1];
 				entity.description = csv[2];
-				// float.Parse follows the current culture, so the decimal separator the device
-				// expects must match the table.
-				entity.level_up_success_rate = float.Parse(csv[3]);
+				// float.Parse uses the invariant culture, so the table's decimal point reads the
+				// same whatever separator the device expects.
+				entity.level_up_success_rate = float.Parse(csv[3], CultureInfo.InvariantCulture);
 				entity.image_resource_name = csv[4];
 				result.Add(entity.ID,entity);
 			}
