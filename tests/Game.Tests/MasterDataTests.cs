@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using System.Reflection;
 using Game.GlobalData;
 using Game.Manager;
@@ -25,6 +26,30 @@ namespace Game.Tests
 			MUnitSkill skill = (MUnitSkill)MasterData.unitSkillHb[2];
 			Assert.Equal("癒しの祈り", skill.name);
 			Assert.Equal(2, skill.ID);
+		}
+
+		[Fact]
+		public void DecimalRatesReadTheSameOnADeviceWhoseCultureWritesADecimalComma()
+		{
+			// As on a German device: "," separates decimals and "." groups thousands.
+			CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+			comma.NumberFormat.NumberDecimalSeparator = ",";
+			comma.NumberFormat.NumberGroupSeparator = ".";
+			CultureInfo before = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = comma;
+			try
+			{
+				LoadManager.LoadMasterCSVData();
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = before;
+			}
+
+			Assert.Equal(1.1, ((MBattleCombo)MasterData.battleComboHb[1]).damage_rate, 6);
+			Assert.Equal(1.5f, ((MElemental)MasterData.elementalHb[1]).strong_effect_change_rate);
+			Assert.Equal(0.1f, ((MSuccessRateUpItem)MasterData.successRateUpItemHb[1]).level_up_success_rate);
+			Assert.Equal(1.1, ((MNpcCharacterRarity)MasterData.npcCharacterRarityHb[2]).sword_skill_power_rate, 6);
 		}
 	}
 }
