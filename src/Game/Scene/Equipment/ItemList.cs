@@ -104,8 +104,8 @@ namespace Game.Scene.Equipment
 		private IEnumerator InitializeItemList()
 		{
 			// rendering marks a build in progress; it is set here and cleared once the rows are
-			// placed.
-			if (true == this.rendering)
+			// placed. A second build waits for it.
+			while (true == this.rendering)
 			{
 				yield return true;
 			}
