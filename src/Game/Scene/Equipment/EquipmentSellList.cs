@@ -320,13 +320,18 @@ namespace Game.Scene.Equipment
 			{
 				equipmentList = SortEquipmentList.SortUnitListOf (equipmentList,  sortType);
 				PlayerPrefs.SetInt("EquipmentSellList_key", (int)sortType);
+				if (equipmentList.Count != itemList.Count)
+				{
+					StartCoroutine(InitializeList());
+					return;
+				}
 				for(int i = 0; i < equipmentList.Count; i ++)
 				{
 					BEEquipment equipment = equipmentList[i];
 					if (equipment != null) 
 					{
-						// Reuses existing rows by position. This assumes the freshly fetched list
-						// has the same count as itemList.
+						// Reuses existing rows by position; the freshly fetched list has the same
+						// count as itemList here.
 						ListItem itemScript = itemList[i];
 						if (itemScript != null)
 						{
