@@ -54,6 +54,7 @@ namespace Game.Scene.Materials
 				slider.value = 1f;
 				slider.enabled = false;
 			} else {
+				this.slider.enabled = true;
 				this.slider.value = 0f;
 			}
 		}
