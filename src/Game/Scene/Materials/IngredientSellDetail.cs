@@ -52,6 +52,7 @@ namespace Game.Scene.Materials
 				slider.enabled = false;
 			}
 			else {
+				this.slider.enabled = true;
 				this.slider.value = 0f;
 			}
 		}
