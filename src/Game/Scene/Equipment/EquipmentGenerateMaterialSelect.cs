@@ -119,9 +119,10 @@ namespace Game.Scene.Equipment
          */
 		public void OnBtnProduceClicked()
 		{
-            // Repeated taps are dropped until ResetRequestStatus runs 0.3 s later. On the tutorial
-            // path that reset is never scheduled, so the button stays locked.
-            if (isRequestPrduce == true) return;
+            // Repeated taps are dropped until ResetRequestStatus runs 0.3 s later, and while a
+            // produce request waits for its reply. On the tutorial path that reset is never
+            // scheduled, so the button stays locked.
+            if (isRequestPrduce == true || gameObject.GetComponent<BELEquipmentProduceLogic>() != null) return;
             isRequestPrduce = true;
 
             if (TutorialController.getInstance().isTutorialPlayer()) {
@@ -151,6 +152,7 @@ namespace Game.Scene.Equipment
 				if(!GlobalData.PlayerData.playerSignInResponseData.play_tutorials.item_clear) {
 					equipmentProduce.errorCallBack = TutorialInventory.ErrorPopupCallBack;
 				}
+				equipmentProduce.errorCallBack += this.OnProduceErrorClosed;
                 equipmentProduce.launch = true;
 			}
 
@@ -159,6 +161,13 @@ namespace Game.Scene.Equipment
 
         void ResetRequestStatus() {
             isRequestPrduce = false;
+        }
+
+        void OnProduceErrorClosed() {
+            BELEquipmentProduceLogic equipmentProduce = gameObject.GetComponent<BELEquipmentProduceLogic>();
+            if (equipmentProduce != null && !equipmentProduce.launch) {
+                Destroy(equipmentProduce);
+            }
         }
 
         /**
@@ -182,6 +191,10 @@ namespace Game.Scene.Equipment
          * 装備製作  结果回调
          */
 		void EquipmentProduceCallback(bool succeed, object obj){
+			BELEquipmentProduceLogic equipmentProduce = gameObject.GetComponent<BELEquipmentProduceLogic>();
+			if (equipmentProduce != null) {
+				Destroy(equipmentProduce);
+			}
 			if (succeed) {
 				// A success with a null object sends no result popup, but the local material
 				// counts are still reduced.
