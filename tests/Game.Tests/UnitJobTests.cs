@@ -251,6 +251,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AMaterialsSourceStaysHiddenForAPlayerWhoHasClearedNoQuest()
+		{
+			string select = Core + "EquipmentGenerateMaterialSelect/eqGenerateMaterialGrid/eqGenerateMateriaItem0";
+			string shown = Session.Play(Inventory + "tap " + Core + "inventryView/srGrid/equipmentProduceBtn\nwait 2\ntap " + Core + "equipmentDevelopment/grid/equipmentDevelopmentItem(Clone)\nwait 2\n"
+				+ "tap " + Core + "equipmentGenerateList/grid/equipmentProduceItem_0\nwait 2\ntap " + select + "#OnClicked\nwait 2\nshow " + Core + "getmaterialdetail/grid",
+				prepare: () => Session.Server.player_quest_clear.current_cleared_quest_groups.Clear());
+			// The ore drops in quest 1010101, which is not cleared yet.
+			Assert.Contains("materialItemDetailListItem_0\n    desciption \"？？？？？\"", shown);
+		}
+
+		[Fact]
 		public void QualityUpTurnsTheSwordIntoItsBetterQuality()
 		{
 			string up = Core + "equipmentQualityUp";
