@@ -64,6 +64,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void UnitDetailPagesBackToAUnitsArmourAndItsEffectButton()
+		{
+			string detail = Core + "UnitDetail/";
+			string shown = Session.Play(Units + "tap " + Core + "unitView/grid/listBtn\nwait 2\ntap " + Core + "unitList/scrollView/grid/playerCharacter#ItemOnClicked\nwait 2\n"
+				+ "tap " + detail + "nextBtn#nextDrag\nwait 2\ntap " + detail + "nextBtn#nextDrag\nwait 2\ntap " + detail + "frontBtn#frontDrag\nwait 2\n"
+				+ "show " + detail + "equipmentPanel/armorPanel\nshow " + detail + "armorAttachedButton");
+			// From the hero to a Luke in chain mail, to a Luke with none, and back.
+			Assert.Contains("name \"チェインメイル\"", shown);
+			Assert.DoesNotContain("armor@1", shown);
+			Assert.DoesNotContain("no active object at " + detail + "armorAttachedButton", shown);
+		}
+
+		[Fact]
 		public void UnitTrainingCostsWhatTheScreenShows()
 		{
 			string materials = Core + "materialSelect/";
