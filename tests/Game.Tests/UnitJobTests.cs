@@ -111,6 +111,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void WeaponWithoutAnEffectShowsTheChangesResult()
+		{
+			string shown = Session.Play(Units + "tap " + Core + "unitView/grid/equChangeBtn\nwait 2\ntap " + Core + "unitEquipmentChangeList/mGrid/playerNpcCharacter_1/weapon#OnWeaponClick\nwait 2\n"
+				+ "tap " + Core + "weaponSelect/scrollView/grid/equipment_1#ItemOnClicked\nwait 2\ntap " + Core + "equipmentSelectConfirm/changeButton\nwait 3\nshow " + Core + "resultPopUp",
+				prepare: () => Session.Server.player_weapon.Single(w => w.id == 23).attached_effect.Clear());
+			Assert.Contains("afterValue \"[00ff00]+20[-]\"", shown);
+		}
+
+		[Fact]
 		public void SellingUnitsPaysTheirPriceAndLeavesThePartysUnit()
 		{
 			string list = Core + "unitSellList/";
