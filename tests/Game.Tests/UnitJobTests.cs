@@ -134,6 +134,19 @@ namespace Game.Tests
 			Assert.Equal(5120, Session.Server.player.money);
 			Assert.Equal(new[] { 11, 18, 57 }, Session.Server.player_npc_character.Select(u => u.id).OrderBy(i => i));
 		}
+
+		[Fact]
+		public void SellListKeepsItsSelectionThroughASort()
+		{
+			string grid = Core + "unitSellList/scrollView/grid/";
+			string shown = Session.Play(Units + "tap " + Core + "unitView/grid/leaveBtn\nwait 2\ntap " + grid + "playerNpcCharacter_2#ItemOnClicked\nwait 1\n"
+				+ "tap " + Core + "unitSellList/sortPanel/sortBtn\nwait 1\ntap " + Core + "equipmentSort#EquipmentSort_OnBtnIntClicked\nwait 1\n"
+				+ "show " + grid + "playerNpcCharacter_2/selectedIcon\nshow " + grid + "playerNpcCharacter_4/selectedIcon");
+			// By INT the chosen level 1 Luke moves from the third row to the fifth.
+			Assert.Contains("no active object at " + grid + "playerNpcCharacter_2/selectedIcon", shown);
+			Assert.DoesNotContain("no active object at " + grid + "playerNpcCharacter_4/selectedIcon", shown);
+		}
+
 		[Fact]
 		public void ProfileCommentRefusesAForbiddenWordAndKeepsAnother()
 		{
