@@ -176,7 +176,7 @@ namespace Game.Scene.Tutorial{
 				Object.Destroy(dialog);
 			}
 			if (cloneObjet != null) {	
-				Object.Destroy(dialog);
+				Object.Destroy(cloneObjet);
 			}
 
 		}
