@@ -86,6 +86,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AChapterReachedBeforeItsGroupHasARecordShowsLockedOnTheQuestTop()
+		{
+			string shown = Session.Play(Bonus + "tap UIContainer/footer#OnQuestClicked\nwait 2\nshow " + Core + "questView/worldGrid/word_0/chapterGrid",
+				prepare: () => Session.Server.player_quest_clear.current_cleared_chapters.Add(new Game.Api.Model.PlayerSignIn.PlayerCurrentClearedChapter { m_quest_chapter_id = 102, last_m_quest_group_id = 10201, is_lock = true }));
+			Assert.Contains("lockChapter \"「第1章 旅立ち」をクリアすると解放されます\"", shown);
+			Assert.Contains("txtName \"第1章 旅立ち\"", shown);
+		}
+
+		[Fact]
 		public void QuestLogListsTheChaptersWithStoriesAndReplaysThem()
 		{
 			string shown = Session.Play(Bonus + "tap UIContainer/footer#OnQuestClicked\nwait 2\ntap " + Core + "questView#ClickedLog\nwait 1\n"
