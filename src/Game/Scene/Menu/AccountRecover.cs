@@ -35,7 +35,7 @@ namespace Game.Scene.Menu{
 			}
 			
 			Game.BusinessEntities.BELZalladexResponse zalvidorResponse = obj as Game.BusinessEntities.BELZalladexResponse;
-			if(succeed)
+			if(succeed && zalvidorResponse.is_success)
 			{
 				Game.Scene.Common.SceneController.GetInstance().ClosePopup(false);
 		    	// On success the response's old_device_id is written to the device id file, so
