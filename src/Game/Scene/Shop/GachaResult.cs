@@ -548,7 +548,7 @@ namespace Game.Scene.Shop
         /// </summary>
         public void ShowBonus()
         {
-            if (bonuses != null)
+            if (bonuses != null && bonuses.Count > 0)
             {
                 SceneController.GetInstance().ShowMessagePopup(
                     LanguageJP.Gacha_Bonus_Title,
