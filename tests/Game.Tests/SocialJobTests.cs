@@ -53,6 +53,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void APlayerNotOnTheBoardSeesItsTopPlayers()
+		{
+			string shown = Session.Play(Home + "tap " + Cards + "11\nwait 3\nshow " + Ranking,
+				prepare: () => GameServer.State.rankingGroups.Find(g => g.m_general_ranking_group_id == 12).rankings[0].values.Remove("p0001"));
+			Assert.Contains("rankout \"圏外\"", shown);
+			Assert.Contains("playerPt \"3,500\"", shown);
+		}
+
+		[Fact]
 		public void PastRankingsListTheEarlierPeriodsAndOneOpens()
 		{
 			string shown = Session.Play(Home + "tap " + Cards + "11\nwait 3\ntap " + Ranking + "#PastResult\nwait 3\nshow " + Core + "pastranking\n"
