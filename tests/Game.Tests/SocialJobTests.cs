@@ -120,6 +120,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheReceivedRequestsStayUnderTheirTabWhenTheSentOnesArriveAfterSwitchingBack()
+		{
+			string list = Core + "requestList/";
+			string shown = Session.Play(Home + "tap " + Cards + "9\nwait 2\ntap " + list + "applyBtn\ntap " + list + "approvalBtn\nwait 2\nshow " + list + "scrGrid");
+			Assert.Contains("friendName \"ガレン\"", shown);
+			Assert.DoesNotContain("カイ", shown);
+		}
+
+		[Fact]
 		public void AGiftIsSentToAFriendOnceADayAndARankLockedOneIsRefused()
 		{
 			string gifts = Core + "friendGiftSendList/grid/";
