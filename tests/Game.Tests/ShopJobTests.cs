@@ -50,6 +50,14 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheDrawResultsNextLeadsBackToTheGachaList()
+		{
+			string shown = Session.Play(Gachas + Draw(0) + "tap " + Core + "GachaResult/resultPanel/bottomPanel/nextBg#ShowBonus\nwait 3\nshow UIContainer/coreContainer");
+			Assert.DoesNotContain("GachaResult", shown);
+			Assert.Contains("havingNum \"200pt\"", shown);
+		}
+
+		[Fact]
 		public void CoinDrawsSpendTheCoinsHeldUntilTooFewAreLeft()
 		{
 			string back = "show UIContainer/header/lblCoin\ntap " + Core + "GachaResult#ReturnBack\nwait 3\n";
