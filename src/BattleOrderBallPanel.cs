@@ -163,7 +163,7 @@ public class BattleOrderBallPanel : MonoBehaviour
 			battleGunsightGameObject.transform.parent = battlePlayer.battleOrderBall.transform;
 			battleGunsightGameObject.transform.localPosition = Vector3.zero;
 			battleGunsightGameObject.transform.localScale = new Vector3(0.7f, 0.7f, 1f);
-			battleGunsightGameObject.transform.localRotation = new Quaternion(0, 0, 0, 0);
+			battleGunsightGameObject.transform.localRotation = Quaternion.identity;
 			if (isShow == true)
 			{
 				battleGunsightGameObject.SetActive(true);
