@@ -9,7 +9,7 @@ namespace Game.Tests
 	/// continue, the detail panel, the back key, the boss and reinforcements.
 	/// </summary>
 	[Collection("player")]
-	public class BattleJobTests2
+	public class SpecialQuestBattleJobTests
 	{
 		const string Core = "UIContainer/coreContainer/";
 		const string Panel = "UI Root/UIContainer/battlePanel/playerPanel/";
