@@ -110,11 +110,9 @@ namespace Game.Scene.Equipment
                 EquipmentGenerateItem equipmentItemScript = go1.GetComponent<EquipmentGenerateItem>();
 
                 // 作製に必要な素材が足りるかどうかを再計算する
-                {
-                    // Logicから有効な素材所有数をセットして取得させる
-                    equipmentItemScript.equipmentProduce.LoadProduceData();
-                    equipmentItemScript.allowProduce = equipmentItemScript.equipmentProduce.checkIngredientsEnough();                    
-                }
+                // Logicから有効な素材所有数をセットして取得させる
+                equipmentItemScript.equipmentProduce.LoadProduceData();
+                equipmentItemScript.allowProduce = equipmentItemScript.equipmentProduce.checkIngredientsEnough();                    
 
                 // Achievementチェックをすりぬけて作製した武器の可能性あり
                 if (equipmentItemScript.equipmentProduce.receiptId == PlayerSceneData.GetInstance().playerChangedItemId)
