@@ -49,8 +49,8 @@ namespace Game.BusinessEntities
             BELGachaEntity entity = gachaEntity;
             // Coin and friend points start at the cached balances. If the reply lists no "coin" or
             // "friend_point" entry, that balance below keeps its cached value.
-            int friend = (int)GlobalData.PlayerData.playerSignInResponseData.player.friend_point;
-            int coin = (int)GlobalData.PlayerData.playerSignInResponseData.player.coin;
+            int friend = GlobalData.PlayerData.playerSignInResponseData.player.friend_point;
+            int coin = GlobalData.PlayerData.playerSignInResponseData.player.coin;
             if (beltWorldListResonpon.consumes != null)
             {
                 for (int i = 0; i < beltWorldListResonpon.consumes.Count; i++)
