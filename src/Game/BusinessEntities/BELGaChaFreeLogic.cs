@@ -40,12 +40,12 @@ namespace Game.BusinessEntities
         
 		public override void UpdateLocalDataAndCallDelegateFunction(object obj)
 		{
-			BELGaChaFreeRespon beltWorldListResonpon = obj as BELGaChaFreeRespon;
+			BELGaChaFreeRespon gachaResponse = obj as BELGaChaFreeRespon;
 			List<BEPlayerCharacterInfo> characterInfos = new List<BEPlayerCharacterInfo>();
 
 			// Only the awakened id set is updated here. The character table is not touched, so the
 			// list handed to functionDel stays empty.
-			foreach (PlayerNpcCharacter npcCharacter in beltWorldListResonpon.result_npc)
+			foreach (PlayerNpcCharacter npcCharacter in gachaResponse.result_npc)
 			{
                 GlobalData.PlayerData.updateAwakeNpcChatercterIds(npcCharacter.m_npc_character_id);
             }

@@ -43,14 +43,14 @@ namespace Game.BusinessEntities
         
 		public override void UpdateLocalDataAndCallDelegateFunction(object obj)
 		{
-			BELGaChaPaymentRespon beltWorldListResonpon = obj as BELGaChaPaymentRespon;
+			BELGaChaPaymentRespon gachaResponse = obj as BELGaChaPaymentRespon;
 			List<BEPlayerCharacterInfo> characterInfos = new List<BEPlayerCharacterInfo>();
             // The server value is the authoritative balance after the draw.
-            GlobalData.PlayerData.playerSignInResponseData.player.coin = beltWorldListResonpon.player_coin;
+            GlobalData.PlayerData.playerSignInResponseData.player.coin = gachaResponse.player_coin;
 
-            for (int i = 0; i < beltWorldListResonpon.result_list.Count; i++)
+            for (int i = 0; i < gachaResponse.result_list.Count; i++)
             {
-                PlayerNpcCharacter npcCharacter = beltWorldListResonpon.result_list[i];
+                PlayerNpcCharacter npcCharacter = gachaResponse.result_list[i];
                 // Add throws if this id is already in the table, so each returned character id
                 // must be new to the player.
                 GlobalData.PlayerData.playerSignInResponseData.player_npc_character_hb.Add(npcCharacter.id, npcCharacter);

@@ -45,31 +45,31 @@ namespace Game.BusinessEntities
 
         public override void UpdateLocalDataAndCallDelegateFunction(object obj)
         {
-            BELGaChaFreeRespon beltWorldListResonpon = obj as BELGaChaFreeRespon;
+            BELGaChaFreeRespon gachaResponse = obj as BELGaChaFreeRespon;
             BELGachaEntity entity = gachaEntity;
             // Coin and friend points start at the cached balances. If the reply lists no "coin" or
             // "friend_point" entry, that balance below keeps its cached value.
             int friend = GlobalData.PlayerData.playerSignInResponseData.player.friend_point;
             int coin = GlobalData.PlayerData.playerSignInResponseData.player.coin;
-            if (beltWorldListResonpon.consumes != null)
+            if (gachaResponse.consumes != null)
             {
-                for (int i = 0; i < beltWorldListResonpon.consumes.Count; i++)
+                for (int i = 0; i < gachaResponse.consumes.Count; i++)
                 {
                     // Tickets are saved at once per consume_id. Coin and friend points are only
                     // collected here and written further down.
-                    if (beltWorldListResonpon.consumes[i].type == "ticket".ToString())
+                    if (gachaResponse.consumes[i].type == "ticket".ToString())
                     {
-                        GlobalData.PlayerData.playerSignInResponseData.player.SaveTicket(beltWorldListResonpon.consumes[i].consume_id, beltWorldListResonpon.consumes[i].having_num);
+                        GlobalData.PlayerData.playerSignInResponseData.player.SaveTicket(gachaResponse.consumes[i].consume_id, gachaResponse.consumes[i].having_num);
 
                     }
-                    else if (beltWorldListResonpon.consumes[i].type == "coin".ToString())
+                    else if (gachaResponse.consumes[i].type == "coin".ToString())
                     {
-                        coin = beltWorldListResonpon.consumes[i].having_num;
+                        coin = gachaResponse.consumes[i].having_num;
 
                     }
-                    else if (beltWorldListResonpon.consumes[i].type == "friend_point".ToString())
+                    else if (gachaResponse.consumes[i].type == "friend_point".ToString())
                     {
-                        friend = beltWorldListResonpon.consumes[i].having_num;
+                        friend = gachaResponse.consumes[i].having_num;
 
                     }
 
@@ -89,9 +89,9 @@ namespace Game.BusinessEntities
             }
 
 
-            if (beltWorldListResonpon.result_npc_proficiency != null)
+            if (gachaResponse.result_npc_proficiency != null)
             {
-                foreach (PlayerNpcCharacterProficiency characterProficiency in beltWorldListResonpon.result_npc_proficiency)
+                foreach (PlayerNpcCharacterProficiency characterProficiency in gachaResponse.result_npc_proficiency)
                 {
                     // Add throws on an id that is already present, so proficiency ids must be new.
                     GlobalData.PlayerData.playerSignInResponseData.player_npc_character_proficiency_hb.Add(characterProficiency.id, characterProficiency);
@@ -108,7 +108,7 @@ namespace Game.BusinessEntities
             BELGachaRequestReturnObject returnObj = new BELGachaRequestReturnObject();
             returnObj.character = new List<BEPlayerCharacterInfo>();
 
-            foreach (PlayerNpcCharacter npcCharacter in beltWorldListResonpon.result_npc)
+            foreach (PlayerNpcCharacter npcCharacter in gachaResponse.result_npc)
             {
                 // Adds to the character table before building the info, because
                 // CharacterInfoFromID reads the entry just added.
@@ -119,20 +119,20 @@ namespace Game.BusinessEntities
 
             // Awakened ids are updated in a second pass, only after every new character has been
             // stored.
-            foreach (PlayerNpcCharacter npcCharacter in beltWorldListResonpon.result_npc)
+            foreach (PlayerNpcCharacter npcCharacter in gachaResponse.result_npc)
             {
                 GlobalData.PlayerData.updateAwakeNpcChatercterIds(npcCharacter.m_npc_character_id);
             }
 
 
-            returnObj.result_bonus = beltWorldListResonpon.result_bonus;
-            returnObj.gacha_info = beltWorldListResonpon.gacha_info;
+            returnObj.result_bonus = gachaResponse.result_bonus;
+            returnObj.gacha_info = gachaResponse.gacha_info;
             // Mail and the unread count are replaced only when the reply includes mail. Otherwise
             // the cached mail is kept.
-            if (beltWorldListResonpon.player_mail != null)
+            if (gachaResponse.player_mail != null)
             {
-                GlobalData.PlayerData.playerSignInResponseData.player_mail = beltWorldListResonpon.player_mail;
-                GlobalData.PlayerData.playerSignInResponseData.mail_unread_count = beltWorldListResonpon.mail_unread_count;
+                GlobalData.PlayerData.playerSignInResponseData.player_mail = gachaResponse.player_mail;
+                GlobalData.PlayerData.playerSignInResponseData.mail_unread_count = gachaResponse.mail_unread_count;
             }
 
 
