@@ -73,12 +73,12 @@ namespace Game.BusinessEntities
             {
                 // Friend-point pools carry the player's current friend-point total, so that total
                 // is copied straight over.
-                if (entity.type == "friend_point".ToString())
+                if (entity.type == "friend_point")
                 {
                     GlobalData.PlayerData.playerSignInResponseData.player.friend_point = entity.having_num;
 
                 }
-                else if (entity.type == "ticket".ToString())
+                else if (entity.type == "ticket")
                 {
                     // Ticket pools are stored per consume_id, so pools using different tickets
                     // don't overwrite each other.

@@ -57,17 +57,17 @@ namespace Game.BusinessEntities
                 {
                     // Tickets are saved at once per consume_id. Coin and friend points are only
                     // collected here and written further down.
-                    if (gachaResponse.consumes[i].type == "ticket".ToString())
+                    if (gachaResponse.consumes[i].type == "ticket")
                     {
                         GlobalData.PlayerData.playerSignInResponseData.player.SaveTicket(gachaResponse.consumes[i].consume_id, gachaResponse.consumes[i].having_num);
 
                     }
-                    else if (gachaResponse.consumes[i].type == "coin".ToString())
+                    else if (gachaResponse.consumes[i].type == "coin")
                     {
                         coin = gachaResponse.consumes[i].having_num;
 
                     }
-                    else if (gachaResponse.consumes[i].type == "friend_point".ToString())
+                    else if (gachaResponse.consumes[i].type == "friend_point")
                     {
                         friend = gachaResponse.consumes[i].having_num;
 

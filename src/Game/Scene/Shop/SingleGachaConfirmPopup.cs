@@ -63,7 +63,7 @@ namespace Game.Scene.Shop
 			}
 
 			//ガチャ種類がチケットガチャだった場合
-			if (gachaEntity.type == "ticket".ToString()) {
+			if (gachaEntity.type == "ticket") {
 				this.transform.FindChild("gachaConfirmContent/title").GetComponent<UILabel>().text = LanguageJP.Gacha_ticketPopupTitle;
 
 				this.transform.FindChild("gachaConfirmContent/singleGacha/bottom/left").GetComponent<UILabel>().text = LanguageJP.HasAmount + gachaData.consume_name;
