@@ -226,8 +226,8 @@ namespace Game.Scene.Unit
 			this.getExpLabel.text = string.Format("{0:0.0}%", 100f * successRate);
 			this.needCoinTitle.text = LanguageJP.UnitEnhance_NeedCoin_Title;
 			this.needCoinLabel.text = string.Format("{0}", TextFormatter.CommaSeperatedNumberFromInt(this.LimitBreakNeedCoins(this.unitSelectedList)));
-			// Starts at 1 so the base unit, which is not in the list, counts toward the roster;
-			// e.g. 49 listed plus base gives 50. Above the inventory total the count turns red
+			// Starts at 1 so the player's own character, which is not in the list, counts toward the
+			// roster; e.g. 49 listed plus the hero gives 50. Above the inventory total the count turns red
 			// through an NGUI colour tag.
 			int ownedCount = 1;
 			if (BEPlayerInfoManager.GetCharactersList() != null)
