@@ -93,8 +93,8 @@ namespace Game.Scene.Unit
             currentCharacter = charater;
 
             changedEquipment = equipment;
-            // Turns the disabled overlay on and writes the requirement text for every candidate,
-            // whether or not the character meets it.
+            // Writes the requirement text, and shows the disabled overlay only where the
+            // character misses a requirement.
             SetEquipmentChangeEnable();
 
             // The current accessory may be null here, so each difference below falls back to the
@@ -199,11 +199,15 @@ namespace Game.Scene.Unit
 
         /// <summary>
         /// Builds the requirement text: the level line always, then a sex line for sexType 1 or 2,
-        /// then a hero or NPC line for selfOrNPCOrCommon 1 or 2; other values add nothing.
+        /// then a hero or NPC line for selfOrNPCOrCommon 1 or 2; other values add nothing. The
+        /// overlay shows where the character's level, sex or kind misses them, as in
+        /// UnitEquipmentSelect.
         /// </summary>
         void SetEquipmentChangeEnable()
         {
-            disabledPanel.SetActive(true);
+            disabledPanel.SetActive(changedEquipment.requiredLevel > currentCharacter.currentLv
+                || (changedEquipment.sexType != (int)SexType.SexType_All && changedEquipment.sexType != currentCharacter.sex)
+                || (changedEquipment.selfOrNPCOrCommon != (int)ItemWithHolderType.AllTypes && changedEquipment.selfOrNPCOrCommon != (currentCharacter.isNPC ? (int)ItemWithHolderType.CertainNPC : (int)ItemWithHolderType.CertainPlayer)));
 
             // 获取禁止更换Reason的string
             string reason = string.Format(Language.LanguageJP.UnitEquipmentSelect_Level, changedEquipment.requiredLevel);
