@@ -131,9 +131,10 @@ public class TestHttpcorutineDemo : MonoBehaviour
 		PlayerWeapon playerWeapon = GlobalData.PlayerData.playerSignInResponseData.hero_character.GetPlayerWeapon ();
 		if (playerWeapon != null) {
 			MyDebug.Log (playerWeapon.m_weapon_id);
-			MArmor weaponArmor = playeArmor.GetMArmor ();
-			if (weaponArmor != null) {
-				MyDebug.Log (weaponArmor.name);
+			MWeapon mWeapon = playerWeapon.GetMWeapon ();
+			if (mWeapon != null) {
+				// A weapon's name is its generate group's.
+				MyDebug.Log ((GlobalData.MasterData.weaponGenerateGroupHb [mWeapon.m_weapon_generate_group_id] as MWeaponGenerateGroup).name);
 			}
 		}
 		PlayerAccessory playerAccessory = GlobalData.PlayerData.playerSignInResponseData.hero_character.GetPlayerAccessory ();
