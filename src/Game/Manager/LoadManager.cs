@@ -39,12 +39,12 @@ namespace Game.Manager {
 			// cache by path and version together.
 			WWW www = WWW.LoadFromCacheOrDownload(path, version_no);
 			yield return www;
-			// On a download error the coroutine shows a popup and stops without calling the
-			// response handler. Callers waiting on the handler get no status for this path, and
-			// the bundle is not unloaded because none was obtained.
+			// On a download error the coroutine shows a popup, reports APIs.ERROR to the response
+			// handler and stops; the bundle is not unloaded because none was obtained.
 			if (!string.IsNullOrEmpty (www.error)) {
 				MyDebug.Log("error is :" + www.error);
 				SceneController.GetInstance().ShowMessagePopup(1, "load csv error", www.error);
+				loadCsvResponseHandler(APIs.ERROR);
 				yield break;
 			}
 			MyDebug.Log ("download " + path);
