@@ -15,7 +15,7 @@ public class TutorialListItemWeapon : MonoBehaviour {
 
 	private LitJson.JsonData elementData;
 
-	private void setData(LitJson.JsonData data){
+	public void setData(LitJson.JsonData data){
 		elementData = data;
 	}
 
