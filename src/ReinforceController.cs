@@ -81,10 +81,10 @@ public class ReinforceController : MonoBehaviour {
                 reinforceCount --;
                 //清空BattleOrderBallManager里保存的怪物，需要为增援完成以后重新添加怪物
                 GameObject.Find("Battle").GetComponent<BattleOrderBallManager>().battleEnemyOrderBallList = new List<BattleOrderBall>();
-                addToList();
-                // From here the timer adds one monster about every 0.3 seconds until count is
-                // reached, then unsubscribes.
+                // Subscribed before the first add, so that with count 0 that add unsubscribes it and
+                // calls back once. The timer adds the rest about every 0.3 seconds, then unsubscribes.
                 BattleEnemyDropManager.getTimer().timeUp += timeUpHandle;
+                addToList();
             }
             else{_callBack(false, null);}
         }

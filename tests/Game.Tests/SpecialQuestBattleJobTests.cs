@@ -89,6 +89,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnEmptyReinforcementWaveIsOverOnce()
+		{
+			// A wave with no monsters to send, due at the first turn's end, calls back true once.
+			Session.Play(Treasury + BattleJobTests.Turns(1), prepare: () =>
+			{
+				GameServer.QuestBattleLayout treasury = GameServer.State.questBattles.Find(b => b.m_quest_id == 5);
+				treasury.reinforce_monsters.Clear();
+				treasury.reinforce_execute_remaining_monster_number = 1;
+			});
+
+			Assert.Single(Regex.Matches(Session.Log, "reinforce over   result ==  True"));
+		}
+
+		[Fact]
 		public void ADishOfTheItemDeckHealsAndItsCountGoesDown()
 		{
 			// Two of the three breads go into the deck; the back key leaves the item mode, then one heals
